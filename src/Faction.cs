@@ -1191,8 +1191,8 @@ public class Faction
     /// 媾和
     /// </summary>
     /// <param name="factionId">目标国</param>
-    /// <param name="type">条件类型：1金钱，2物资，3星球，4互换</param>
-    public void MakePeace(int factionId, int type)
+    /// <param name="type">条件类型：1金钱，2物资，3星球，4互换; 0 (the default) makes peace with no condition</param>
+    public void MakePeace(int factionId, int type = 0)
     {
         Faction asker = Informations.Instance.GetFaction(factionId);
         enemies.Remove(factionId);

@@ -93,7 +93,7 @@ public partial class StrategyController : StateMachine
     /// Returns the in-map cells within Manhattan distance radius of origin, a diamond; radius 2
     /// covers up to 13 cells, or 12 without the centre.
     /// </summary>
-    public List<Point> GetCircle(Point origin,int radius, bool hasCenter)
+    public List<Point> GetCircle(Point origin,int radius, bool hasCenter = false)
     {
         List<Point> list = new List<Point>();
         for (int i = -radius; i <= radius; i++)

@@ -348,6 +348,73 @@ public partial class StrategyController : StateMachine
         mousePosition = screenPosition;
     }
 
+    /// <summary>
+    /// Pixels from a screen edge within which the cursor pans the camera.
+    /// </summary>
+    public int cameraBorder = 1;
+    /// <summary>
+    /// Camera speed and bounds; MoveCamera sets them for the current zoom.
+    /// </summary>
+    public float cameraMoveSpeed = 10f;
+    public float cameraPosMinX = -27f;
+    public float cameraPosMaxX = 29f;
+    public float cameraPosMinY = -13.5f;
+    public float cameraPosMaxY = 13.5f;
+    /// <summary>
+    /// The map's size in cells, the size of strategyPoints.
+    /// </summary>
+    public int xMax = 120;
+    public int yMax = 60;
+    /// <summary>
+    /// Anchored positions of the panels: shown in the centre, or moved out of sight.
+    /// </summary>
+    public Vector2 bigMenuTransformCenter;
+    public Vector2 bigMenuTransformRight;
+    public Vector2 middleMenuTransformCenter;
+    public Vector2 middleMenuTransformRight;
+    public Vector2 downMenuTransformCenter;
+    public Vector2 downMenuTransformDown;
+
+    /// <summary>
+    /// Covers the map with fog, under fogBack.
+    /// </summary>
+    public void CreateFog()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Draws every space lane, under laneBack.
+    /// </summary>
+    public void CreateLanes()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Records a lane in the cells it crosses.
+    /// </summary>
+    public void SetLane(int laneId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Clears the fog where the player's faction and its allies can see.
+    /// </summary>
+    public void ShowFog()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Moves the camera to the war that is about to be fought.
+    /// </summary>
+    public IEnumerator ICameraGoToWar()
+    {
+        throw new System.NotImplementedException();
+    }
+
     void Awake()
     {
         // Start at the widest zoom, 4, which is the maximum the wheel allows.

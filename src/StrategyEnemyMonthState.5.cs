@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class StrategyEnemyMonthState : StrategyState
+public partial class StrategyEnemyMonthState : StrategyState
 {
 	/// <summary>
 	/// Coroutine run when the player answers an enemy attack by fighting. An order of 0 fights with
@@ -968,6 +968,4 @@ public class StrategyEnemyMonthState : StrategyState
 			return target;
 		}
 	}
-
-	private List<Fleet> aidFleets;
 }

@@ -2606,7 +2606,7 @@ public class Troop : MonoBehaviour
 	}
 
 	//*武器命中率
-	public int CheckHit(Troop target, Weapon weapon, bool dodge, bool auto)
+	public int CheckHit(Troop target, Weapon weapon, bool dodge = false, bool auto = false)
 	{
 		//* 击中必定击中的
 		if(weapon.ability.damageType == 1 || weapon.ability.damageType == 2 || weapon.ability.damageType == 6)

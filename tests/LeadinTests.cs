@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The logo scene, played through the console player.</summary>
+public class LeadinTests
+{
+    [Fact]
+    public void LogoShowsPlaysItsSoundAndLoadsTheTitle()
+    {
+        GamePlayer player = new GamePlayer();
+        player.Start();
+        Leadin leadin = (Leadin)player.root;
+        Assert.Equal("scene Leadin state -", player.Execute("state"));
+        Assert.True(leadin.companyLogo.activeSelf);
+        Assert.False(leadin.publishLogo.activeSelf);
+
+        player.Execute("wait 1.1");
+        Assert.Equal("Effect/UI/companySound", SoundController.Instance.lastSound);
+        Assert.Equal("Leadin", Runtime.sceneName);
+
+        player.Execute("wait 1.5");
+        Assert.Equal("StartGame", Runtime.sceneName);
+        Assert.False(leadin);
+        Assert.Empty(Runtime.errors);
+    }
+}
