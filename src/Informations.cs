@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -10,9 +13,9 @@ public class Informations
 {
     public const int factionNum = 20;
     public const int planetNum = 70;
-    public const int spaceLaneNum = 80;
+    public const int spaceLaneNum = 81;
     public const int policyNum = 30;
-    public const int commanderSkillNum = 30;
+    public const int commanderSkillNum = 32;
     public const int saveSoltNum = 9;
     public const int beginYear = 1000;
     public const int battleTurnLimit = 20;
@@ -95,6 +98,134 @@ public class Informations
     public int actingFaction;
     public List<int> RougeList = new List<int>();
     public bool skipMeeting;
+
+    /// <summary>
+    /// A fresh game from the data: every table loaded, each fleet of Fleet.txt with its units, each
+    /// faction's planets, policies and relations set up.
+    /// </summary>
+    public static Informations NewGame()
+    {
+        Informations info = new Informations();
+        info.factions = LoadTable<Faction>("Faction");
+        info.planets = LoadTable<Planet>("Planet");
+        info.commanders = LoadTable<Commander>("Commander");
+        info.lanes = LoadTable<Lane>("Lane");
+        info.policies = LoadTable<Policy>("Policy");
+        info.unitTypes = LoadTable<UnitTypeData>("UnitType");
+        info.unitAbilities = LoadTable<UnitAbility>("UnitAbility");
+        info.unitEffects = LoadTable<UnitEffect>("UnitEffect");
+        info.commanderSkills = LoadTable<CommanderSkill>("CommanderSkill");
+        info.commanderTactics = LoadTable<CommanderTactics>("CommanderTactics");
+        instance = info;
+        foreach (Faction faction in info.factions)
+        {
+            faction.policyStatus = new PolicyStatus[policyNum];
+            for (int i = 0; i < policyNum; i++)
+            {
+                faction.policyStatus[i] = new PolicyStatus();
+            }
+        }
+        foreach (Planet planet in info.planets)
+        {
+            if (planet.faction > 0)
+            {
+                info.GetFaction(planet.faction).planets.Add(planet.id);
+            }
+        }
+        foreach (string[] row in Rows("Fleet"))
+        {
+            Fleet fleet = new Fleet(int.Parse(row[0]), int.Parse(row[1]), (Point)Parse(typeof(Point), row[2]));
+            string[] molds = row[3].Split('|');
+            for (int i = 0; i < molds.Length; i++)
+            {
+                fleet.units.Add(new Unit(int.Parse(molds[i]), 0, fleet, i == 0));
+            }
+            info.GetFaction(fleet.faction).fleets.Add(fleet);
+            info.GetCommander(fleet.commander).busying = true;
+        }
+        foreach (Faction faction in info.factions)
+        {
+            foreach (Faction other in info.factions)
+            {
+                if (faction.active == 1 && other.active == 1 && other != faction)
+                {
+                    faction.relationTable[other.id] = faction.InitRelation(other.id);
+                }
+            }
+        }
+        return info;
+    }
+
+    /// <summary>
+    /// The rows of Resources/Data/&lt;name&gt;: tab-separated cells, the first row naming the
+    /// columns; lines starting with # are comments.
+    /// </summary>
+    private static List<string[]> Rows(string name)
+    {
+        List<string[]> rows = new List<string[]>();
+        TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
+        foreach (string line in asset.text.Split('\n'))
+        {
+            string text = line.TrimEnd('\r');
+            if (text.Length > 0 && !text.StartsWith("#"))
+            {
+                rows.Add(text.Split('\t'));
+            }
+        }
+        rows.RemoveAt(0);
+        return rows;
+    }
+
+    /// <summary>
+    /// A table whose columns name the fields of T: numbers, 0 or 1 for bool, x,y for a Point, and
+    /// lists of numbers separated by |.
+    /// </summary>
+    public static List<T> LoadTable<T>(string name) where T : new()
+    {
+        TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
+        string[] header = asset.text.Split('\n')[0].TrimEnd('\r').Split('\t');
+        List<T> list = new List<T>();
+        foreach (string[] row in Rows(name))
+        {
+            T item = new T();
+            for (int i = 0; i < header.Length && i < row.Length; i++)
+            {
+                FieldInfo field = typeof(T).GetField(header[i]);
+                field.SetValue(item, Parse(field.FieldType, row[i]));
+            }
+            list.Add(item);
+        }
+        return list;
+    }
+
+    private static object Parse(Type type, string cell)
+    {
+        if (type == typeof(bool))
+        {
+            return cell == "1" || cell == "true";
+        }
+        if (type == typeof(string))
+        {
+            return cell;
+        }
+        if (type == typeof(Point))
+        {
+            string[] xy = cell.Split(',');
+            return new Point(int.Parse(xy[0]), int.Parse(xy[1]));
+        }
+        if (type.IsArray || type.IsGenericType)
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            string[] parts = cell.Length == 0 ? new string[0] : cell.Split('|');
+            Array array = Array.CreateInstance(element, parts.Length);
+            for (int i = 0; i < parts.Length; i++)
+            {
+                array.SetValue(Parse(element, parts[i]), i);
+            }
+            return type.IsArray ? array : Activator.CreateInstance(type, array);
+        }
+        return Convert.ChangeType(cell, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
 
     public Faction GetFaction(int id)
     {

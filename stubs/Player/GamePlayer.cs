@@ -16,6 +16,7 @@ public class GamePlayer
     public static readonly Dictionary<string, int> fillLengths = new Dictionary<string, int>
     {
         { "Troop.faceSelectButtons", 4 },
+        { "StartGameController.factionButtons", Informations.factionNum },
     };
 
     /// <summary>How many blank sprites Resources.LoadAll gives for a path (1 when not listed).</summary>
@@ -27,7 +28,7 @@ public class GamePlayer
     public static readonly Dictionary<string, KeyValuePair<string, Type>> scenes = new Dictionary<string, KeyValuePair<string, Type>>
     {
         { "Leadin", new KeyValuePair<string, Type>("Leadin", typeof(Leadin)) },
-        { "StartGame", new KeyValuePair<string, Type>("StartGame", null) },
+        { "StartGame", new KeyValuePair<string, Type>("StartGame", typeof(StartGameController)) },
         { "Strategy", new KeyValuePair<string, Type>("StrategyController", typeof(StrategyController)) },
         { "Battle", new KeyValuePair<string, Type>("Board", typeof(BattleController)) },
     };

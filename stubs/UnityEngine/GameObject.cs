@@ -88,7 +88,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        /// <summary>A placeholder with no such component in its tree adds it to itself.</summary>
+        public T GetComponentInChildren<T>()
+        {
+            T found = GetComponentInChildren<T>(false);
+            if (found == null && placeholder) found = GetComponent<T>();
+            return found;
+        }
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {

@@ -66,8 +66,9 @@ namespace UnityEngine
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             string text = e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace;
+            // Unity's console collapses repeats: each distinct error is printed once.
+            if (!errors.Contains(text)) Console.Error.WriteLine(text);
             errors.Add(text);
-            Console.Error.WriteLine(text);
         }
 
         /// <summary>One frame: Start for new behaviours, Update, coroutines, then destruction and scene loading.</summary>
