@@ -15,7 +15,7 @@ public class Informations
     public const int planetNum = 70;
     public const int spaceLaneNum = 81;
     public const int policyNum = 30;
-    public const int commanderSkillNum = 32;
+    public const int commanderSkillNum = 45;
     public const int saveSoltNum = 9;
     public const int beginYear = 1000;
     public const int battleTurnLimit = 20;

@@ -12,6 +12,7 @@ public class StartGameController : MonoBehaviour
 
     void Start()
     {
+        RecordController.LoadCollections();
         Informations data = Informations.NewGame();
         for (int i = 0; i < factionButtons.Length; i++)
         {
