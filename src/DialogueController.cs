@@ -20,13 +20,28 @@ public class DialogueController : MonoBehaviour
     [Serializable]
     public class EventShow
     {
+        public int faction;
+        public int leader;
+        public int counsellor;
+        public int chiefStaff;
+        public int guest;
+        /// <summary>
+        /// Commander speaking in the room; 0 before anyone speaks.
+        /// </summary>
+        public int speaker;
+
         /// <summary>
         /// Shows faction's hall with its leader, counsellor and chief of staff; guest is an extra
         /// commander present (0 for none).
         /// </summary>
         public void Show(int faction, int leader, int counsellor, int chiefStaff, int guest = 0)
         {
-            throw new NotImplementedException();
+            this.faction = faction;
+            this.leader = leader;
+            this.counsellor = counsellor;
+            this.chiefStaff = chiefStaff;
+            this.guest = guest;
+            speaker = 0;
         }
 
         /// <summary>
@@ -34,7 +49,7 @@ public class DialogueController : MonoBehaviour
         /// </summary>
         public void Speak(int commanderId)
         {
-            throw new NotImplementedException();
+            speaker = commanderId;
         }
     }
 
@@ -71,9 +86,9 @@ public class DialogueController : MonoBehaviour
     /// <summary>
     /// Anchored position of eventShowUI when it is hidden above the screen.
     /// </summary>
-    public Vector3 menuTransformUp;
+    public Vector3 menuTransformUp = new Vector3(0f, 1080f, 0f);
 
-    public EventShow eventShow;
+    public EventShow eventShow = new EventShow();
 
     /// <summary>
     /// Panel of the event room; slides between menuTransformUp and menuTransformCenter.
@@ -81,12 +96,52 @@ public class DialogueController : MonoBehaviour
     public RectTransform eventShowUI;
 
     /// <summary>
+    /// The talk box; slides up from talkTransformDown to talkTransformCenter.
+    /// </summary>
+    public RectTransform talkUI;
+
+    /// <summary>
+    /// Speaker's name; empty for narration.
+    /// </summary>
+    public Text nameText;
+
+    public Text wordText;
+
+    public Vector2 talkTransformCenter;
+
+    public Vector2 talkTransformDown = new Vector2(0f, -1080f);
+
+    /// <summary>
+    /// Set by okButton while a short talk waits to be read.
+    /// </summary>
+    private bool read;
+
+    /// <summary>
+    /// The scripted dialogues, loaded on first use.
+    /// </summary>
+    private static List<Dialogue> dialogues;
+
+    void Awake()
+    {
+        mask.SetActive(false);
+        eventShowUI.gameObject.SetActive(false);
+        talkUI.gameObject.SetActive(false);
+        HideButtons();
+    }
+
+    /// <summary>
     /// One line spoken by commanderId. callback runs when the line ends; hideMask also takes the
     /// mask down as the box moves out.
     /// </summary>
     public IEnumerator TalkShort(int commanderId, string word, UnityAction callback = null, bool hideMask = true)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        yield return WaitRead();
+        yield return MoveOut(hideMask);
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     /// <summary>
@@ -94,7 +149,8 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator RoomTalkShort(int commanderId, string word, UnityAction callback = null, bool hideMask = true)
     {
-        throw new NotImplementedException();
+        eventShow.Speak(commanderId);
+        yield return TalkShort(commanderId, word, callback, hideMask);
     }
 
     /// <summary>
@@ -102,7 +158,7 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator EventShort(string word, UnityAction callback = null, bool hideMask = true)
     {
-        throw new NotImplementedException();
+        yield return TalkShort(0, word, callback, hideMask);
     }
 
     /// <summary>
@@ -110,7 +166,35 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator Dialogue(int dialogueId, UnityAction callback)
     {
-        throw new NotImplementedException();
+        if (dialogues == null)
+        {
+            dialogues = Informations.LoadTable<Dialogue>("Dialogue");
+        }
+        for (int id = dialogueId; id > 0;)
+        {
+            Dialogue line = dialogues.Find(d => d.id == id);
+            string word = LanguageCollect.Instance.GetMenuName(line.dialogue);
+            // A line with a room (roomData[0], the faction) is spoken in the event room.
+            if (line.roomData[0] > 0)
+            {
+                eventShow.Show(line.roomData[0], line.roomData[1], line.roomData[2], line.roomData[3], line.roomData[4]);
+                eventShowUI.gameObject.SetActive(true);
+                eventShowUI.anchoredPosition = menuTransformCenter;
+                yield return RoomTalkShort(line.speaker, word, null, false);
+            }
+            else
+            {
+                eventShowUI.gameObject.SetActive(false);
+                yield return TalkShort(line.speaker, word, null, false);
+            }
+            id = line.nextId;
+        }
+        eventShowUI.gameObject.SetActive(false);
+        mask.SetActive(false);
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     /// <summary>
@@ -118,7 +202,9 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator TalkTwoButton(int commanderId, string word, int okText = 1829, int cancelText = 1830)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        ShowButton(okButton, okText);
+        ShowButton(cancelButton, cancelText);
     }
 
     /// <summary>
@@ -126,7 +212,10 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator TalkThreeButton(int commanderId, string word, int okText, int checkText, int cancelText)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        ShowButton(okButton, okText);
+        ShowButton(checkButton, checkText);
+        ShowButton(cancelButton, cancelText);
     }
 
     /// <summary>
@@ -134,7 +223,9 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator SelectOptionOneButton(int commanderId, string word, int checkText, List<int> options, bool hideMask = true)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        ShowOptions(options);
+        ShowButton(checkButton, checkText);
     }
 
     /// <summary>
@@ -142,7 +233,10 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator SelectOptionTwoButton(int commanderId, string word, int okText, int cancelText, List<int> options)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        ShowOptions(options);
+        ShowButton(okButton, okText);
+        ShowButton(cancelButton, cancelText);
     }
 
     /// <summary>
@@ -151,7 +245,11 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator SelectOptionThreeButton(int commanderId, string word, int okText, int checkText, int cancelText, List<int> options)
     {
-        throw new NotImplementedException();
+        yield return ShowLine(commanderId, word);
+        ShowOptions(options);
+        ShowButton(okButton, okText);
+        ShowButton(checkButton, checkText);
+        ShowButton(cancelButton, cancelText);
     }
 
     /// <summary>
@@ -159,7 +257,11 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public void Select(int order)
     {
-        throw new NotImplementedException();
+        selectOrder = order;
+        for (int i = 0; i < selectOptionButtons.Length; i++)
+        {
+            selectOptionButtons[i].GetComponent<Image>().color = i == order ? Color.yellow : Color.white;
+        }
     }
 
     /// <summary>
@@ -167,6 +269,81 @@ public class DialogueController : MonoBehaviour
     /// </summary>
     public IEnumerator MoveOut(bool hideMask)
     {
-        throw new NotImplementedException();
+        HideButtons();
+        if (talkUI.gameObject.activeSelf)
+        {
+            talkUI.AnchorTo(talkTransformDown, 0.2f);
+            yield return new WaitForSeconds(0.2f);
+            talkUI.gameObject.SetActive(false);
+        }
+        nameText.text = "";
+        wordText.text = "";
+        if (hideMask)
+        {
+            mask.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Puts the mask and the box up with the speaker's name and the line; a box already up only
+    /// changes its text.
+    /// </summary>
+    private IEnumerator ShowLine(int commanderId, string word)
+    {
+        HideButtons();
+        mask.SetActive(true);
+        Commander commander = Informations.Instance.GetCommander(commanderId);
+        nameText.text = commander != null ? LanguageCollect.Instance.GetMenuName(commander.name) : "";
+        wordText.text = word;
+        if (!talkUI.gameObject.activeSelf)
+        {
+            talkUI.anchoredPosition = talkTransformDown;
+            talkUI.gameObject.SetActive(true);
+            talkUI.AnchorTo(talkTransformCenter, 0.2f);
+            yield return new WaitForSeconds(0.2f);
+        }
+    }
+
+    /// <summary>
+    /// Shows okButton alone and waits until it is clicked.
+    /// </summary>
+    private IEnumerator WaitRead()
+    {
+        read = false;
+        UnityAction onRead = () => read = true;
+        ShowButton(okButton, 1829);
+        okButton.onClick.AddListener(onRead);
+        yield return new WaitUntil(() => read);
+        okButton.onClick.RemoveListener(onRead);
+    }
+
+    private void ShowButton(Button button, int text)
+    {
+        button.GetComponentInChildren<Text>().text = LanguageCollect.Instance.GetMenuName(text);
+        button.gameObject.SetActive(true);
+    }
+
+    private void ShowOptions(List<int> options)
+    {
+        selectOrder = 0;
+        for (int i = 0; options != null && i < options.Count; i++)
+        {
+            ShowButton(selectOptionButtons[i], options[i]);
+        }
+        if (options != null && options.Count > 0)
+        {
+            Select(0);
+        }
+    }
+
+    private void HideButtons()
+    {
+        okButton.gameObject.SetActive(false);
+        cancelButton.gameObject.SetActive(false);
+        checkButton.gameObject.SetActive(false);
+        foreach (Button button in selectOptionButtons)
+        {
+            button.gameObject.SetActive(false);
+        }
     }
 }

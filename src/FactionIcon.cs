@@ -1,5 +1,5 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Faction flag button on the diplomacy minimap, placed over the faction's greatest planet.
@@ -11,12 +11,28 @@ public class FactionIcon : MonoBehaviour
     /// </summary>
     public int id;
 
+    public Image flag;
+
+    /// <summary>
+    /// The faction's name under the flag.
+    /// </summary>
+    public Text nameText;
+
+    /// <summary>
+    /// Frame shown around the chosen flag.
+    /// </summary>
+    public GameObject selectMark;
+
     /// <summary>
     /// Shows faction id's flag and stores id.
     /// </summary>
     public void Show(int id)
     {
-        throw new NotImplementedException();
+        this.id = id;
+        Faction faction = Informations.Instance.GetFaction(id);
+        flag.sprite = Resources.Load<Sprite>("UI/Flag/flag" + faction.colorStyle);
+        nameText.text = LanguageCollect.Instance.GetMenuName(faction.name);
+        selectMark.SetActive(false);
     }
 
     /// <summary>
@@ -24,6 +40,6 @@ public class FactionIcon : MonoBehaviour
     /// </summary>
     public void Select(bool selected)
     {
-        throw new NotImplementedException();
+        selectMark.SetActive(selected);
     }
 }

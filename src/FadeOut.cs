@@ -1,4 +1,6 @@
+using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -6,12 +8,17 @@ using UnityEngine.UI;
 /// </summary>
 public class FadeOut : MonoBehaviour
 {
+    public Image cover;
+
+    public float duration = 0.5f;
+
     /// <summary>
     /// Fades out and then loads the scene levelName.
     /// </summary>
     public void SetLevelName(string levelName)
     {
-        throw new System.NotImplementedException();
+        gameObject.SetActive(true);
+        StartCoroutine(IFade(levelName));
     }
 
     /// <summary>
@@ -19,6 +26,24 @@ public class FadeOut : MonoBehaviour
     /// </summary>
     public void FakeLoad()
     {
-        throw new System.NotImplementedException();
+        gameObject.SetActive(true);
+        StartCoroutine(IFade(null));
+    }
+
+    /// <summary>
+    /// Darkens the cover over duration seconds, then loads levelName unless it is null.
+    /// </summary>
+    private IEnumerator IFade(string levelName)
+    {
+        for (float t = 0f; t < duration; t += Time.deltaTime)
+        {
+            cover.color = new Color(0f, 0f, 0f, t / duration);
+            yield return null;
+        }
+        cover.color = Color.black;
+        if (levelName != null)
+        {
+            SceneManager.LoadScene(levelName);
+        }
     }
 }

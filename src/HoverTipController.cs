@@ -1,18 +1,44 @@
-using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Tooltip shown while the pointer hovers over a UI element; the content depends on the tip
 /// type.
 /// </summary>
-public class HoverTipController : MonoBehaviour
+public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
+    public TipType type;
+
+    /// <summary>
+    /// Text of a Help tip.
+    /// </summary>
+    public string text;
+
+    /// <summary>
+    /// Unit of a unit tip, and the weapon or ability number.
+    /// </summary>
+    public Unit unit;
+    public int index;
+
+    /// <summary>
+    /// Style and id of an id tip.
+    /// </summary>
+    public int style;
+    public int id;
+
+    /// <summary>
+    /// The tip box, shown while the pointer is over the element.
+    /// </summary>
+    public Text tipText;
+
     /// <summary>
     /// Tip showing a plain text.
     /// </summary>
     public void SetData(TipType type, string text)
     {
-        throw new NotImplementedException();
+        this.type = type;
+        this.text = text;
     }
 
     /// <summary>
@@ -20,7 +46,9 @@ public class HoverTipController : MonoBehaviour
     /// </summary>
     public void SetData(TipType type, Unit unit, int index = 0)
     {
-        throw new NotImplementedException();
+        this.type = type;
+        this.unit = unit;
+        this.index = index;
     }
 
     /// <summary>
@@ -28,6 +56,26 @@ public class HoverTipController : MonoBehaviour
     /// </summary>
     public void SetData(TipType type, int style, int id)
     {
-        throw new NotImplementedException();
+        this.type = type;
+        this.style = style;
+        this.id = id;
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        if (type == TipType.Help)
+        {
+            tipText.text = text;
+        }
+        else if (type == TipType.Faction)
+        {
+            tipText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(id).name);
+        }
+        tipText.gameObject.SetActive(true);
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        tipText.gameObject.SetActive(false);
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Fleet marker on the strategy map: the ship sprite in its faction's colours, with its
@@ -12,20 +12,42 @@ public class MapFleetController : MonoBehaviour
     /// </summary>
     public Fleet fleet;
 
+    public SpriteRenderer shipSprite;
+
+    /// <summary>
+    /// The commander's name under the ship.
+    /// </summary>
+    public Text nameText;
+
+    /// <summary>
+    /// Shown once the fleet has acted this month.
+    /// </summary>
+    public GameObject actOverMark;
+
+    /// <summary>
+    /// Shown while the fleet sleeps.
+    /// </summary>
+    public GameObject sleepMark;
+
     /// <summary>
     /// Redraws the marker from fleet's current state.
     /// </summary>
     public void Show()
     {
-        throw new NotImplementedException();
+        Faction faction = Informations.Instance.GetFaction(fleet.faction);
+        shipSprite.sprite = Resources.Load<Sprite>("Strategy/Fleet/fleet" + faction.colorStyle);
+        nameText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(fleet.commander).name);
+        sleepMark.SetActive(fleet.isSleep);
+        CheckActOver();
     }
 
     /// <summary>
     /// Sets the sprites' sorting order from the marker's map row, so lower rows draw in front.
+    /// Fleets draw over the planets of the same row.
     /// </summary>
     public void SortingOrder()
     {
-        throw new NotImplementedException();
+        shipSprite.sortingOrder = (100 - fleet.point.y) * 2 + 1;
     }
 
     /// <summary>
@@ -33,6 +55,7 @@ public class MapFleetController : MonoBehaviour
     /// </summary>
     public void CheckActOver()
     {
-        throw new NotImplementedException();
+        actOverMark.SetActive(fleet.actOver);
+        shipSprite.color = fleet.actOver ? Color.gray : Color.white;
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Planet marker on the strategy map: the planet sprite in its owner's colours, with its siege
@@ -12,12 +12,39 @@ public class MapPlanetController : MonoBehaviour
     /// </summary>
     public Planet planet;
 
+    public SpriteRenderer planetSprite;
+
+    /// <summary>
+    /// Ring in the owner's colours; hidden for an unowned planet.
+    /// </summary>
+    public SpriteRenderer factionRing;
+
+    /// <summary>
+    /// The planet's name and its owner's.
+    /// </summary>
+    public Text nameText;
+
+    /// <summary>
+    /// Shown while a hostile fleet besieges the planet.
+    /// </summary>
+    public GameObject seigeMark;
+
     /// <summary>
     /// Redraws the marker from planet's current owner and state.
     /// </summary>
     public void Show()
     {
-        throw new NotImplementedException();
+        planetSprite.sprite = Resources.Load<Sprite>("Strategy/Planet/planet" + planet.planetType);
+        string name = LanguageCollect.Instance.GetMenuName(planet.name);
+        if (planet.faction > 0)
+        {
+            Faction faction = Informations.Instance.GetFaction(planet.faction);
+            factionRing.sprite = Resources.Load<Sprite>("Strategy/Planet/ring" + faction.colorStyle);
+            name += " (" + LanguageCollect.Instance.GetMenuName(faction.name) + ")";
+        }
+        factionRing.enabled = planet.faction > 0;
+        nameText.text = name;
+        CheckSeige();
     }
 
     /// <summary>
@@ -25,7 +52,8 @@ public class MapPlanetController : MonoBehaviour
     /// </summary>
     public void SortingOrder()
     {
-        throw new NotImplementedException();
+        planetSprite.sortingOrder = (100 - planet.point.y) * 2;
+        factionRing.sortingOrder = planetSprite.sortingOrder;
     }
 
     /// <summary>
@@ -33,6 +61,6 @@ public class MapPlanetController : MonoBehaviour
     /// </summary>
     public void CheckSeige()
     {
-        throw new NotImplementedException();
+        seigeMark.SetActive(transform.root.GetComponent<StrategyController>().CheckSeige(planet) != -1);
     }
 }

@@ -369,50 +369,133 @@ public partial class StrategyController : StateMachine
     /// Anchored positions of the panels: shown in the centre, or moved out of sight.
     /// </summary>
     public Vector2 bigMenuTransformCenter;
-    public Vector2 bigMenuTransformRight;
+    public Vector2 bigMenuTransformRight = new Vector2(1920f, 0f);
     public Vector2 middleMenuTransformCenter;
-    public Vector2 middleMenuTransformRight;
+    public Vector2 middleMenuTransformRight = new Vector2(1920f, 0f);
     public Vector2 downMenuTransformCenter;
-    public Vector2 downMenuTransformDown;
+    public Vector2 downMenuTransformDown = new Vector2(0f, -1080f);
+
+    /// <summary>
+    /// Fog tiles by cell, made by CreateFog; a tile is shown while its cell is out of sight.
+    /// </summary>
+    GameObject[,] fogs;
 
     /// <summary>
     /// Covers the map with fog, under fogBack.
     /// </summary>
     public void CreateFog()
     {
-        throw new System.NotImplementedException();
+        for (int i = fogBack.childCount - 1; i >= 0; i--)
+        {
+            Destroy(fogBack.GetChild(i).gameObject);
+        }
+        fogs = new GameObject[xMax, yMax];
+        UnityEngine.Object prefab = Resources.Load("Prefabs/Strategy/fog");
+        for (int x = 0; x < xMax; x++)
+        {
+            for (int y = 0; y < yMax; y++)
+            {
+                GameObject fog = (GameObject)Instantiate(prefab);
+                fog.transform.SetParent(fogBack, false);
+                fog.transform.localPosition = PointtoPos(new Point(x, y));
+                fogs[x, y] = fog;
+            }
+        }
     }
 
     /// <summary>
-    /// Draws every space lane, under laneBack.
+    /// Draws every space lane, under laneBack: a bar from one planet to the other.
     /// </summary>
     public void CreateLanes()
     {
-        throw new System.NotImplementedException();
+        for (int i = laneBack.childCount - 1; i >= 0; i--)
+        {
+            Destroy(laneBack.GetChild(i).gameObject);
+        }
+        for (int i = 1; i <= Informations.spaceLaneNum; i++)
+        {
+            Lane lane = Informations.Instance.GetLane(i);
+            Vector3 from = PointtoPos(Informations.Instance.GetPlanet(lane.planet1).point);
+            Vector3 to = PointtoPos(Informations.Instance.GetPlanet(lane.planet2).point);
+            GameObject laneObject = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/lane"));
+            laneObject.transform.SetParent(laneBack, false);
+            laneObject.transform.localPosition = (from + to) / 2;
+            laneObject.transform.localScale = new Vector3(Vector3.Distance(from, to), 1f, 1f);
+            laneObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)(Math.Atan2(to.y - from.y, to.x - from.x) * 180 / Math.PI));
+        }
     }
 
     /// <summary>
-    /// Records a lane in the cells it crosses.
+    /// Records a lane in the cells it crosses, the cells between its two planets.
     /// </summary>
     public void SetLane(int laneId)
     {
-        throw new System.NotImplementedException();
+        Lane lane = Informations.Instance.GetLane(laneId);
+        Point from = Informations.Instance.GetPlanet(lane.planet1).point;
+        Point to = Informations.Instance.GetPlanet(lane.planet2).point;
+        int steps = Mathf.Max(Mathf.Abs(to.x - from.x), Mathf.Abs(to.y - from.y));
+        for (int i = 1; i < steps; i++)
+        {
+            Point point = new Point(from.x + Mathf.RoundToInt((to.x - from.x) * i / (float)steps), from.y + Mathf.RoundToInt((to.y - from.y) * i / (float)steps));
+            strategyPoints[point.x, point.y].lane = laneId;
+        }
     }
 
     /// <summary>
-    /// Clears the fog where the player's faction and its allies can see.
+    /// Clears the fog where the player's faction and its allies can see: within radarRange of
+    /// their planets and of their fleets on the map.
     /// </summary>
     public void ShowFog()
     {
-        throw new System.NotImplementedException();
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        bool[,] seen = new bool[xMax, yMax];
+        for (int i = 0; i < Informations.factionNum; i++)
+        {
+            Faction faction = Informations.Instance.GetFaction(i);
+            if (faction.active == 1 && (i == Controller.playFaction || player.CheckFriend(i)))
+            {
+                List<Point> eyes = new List<Point>();
+                foreach (int p in faction.planets)
+                {
+                    eyes.Add(Informations.Instance.GetPlanet(p).point);
+                }
+                foreach (Fleet fleet in faction.fleets)
+                {
+                    if (fleet.lost == 0 && CheckPoint(fleet.point))
+                    {
+                        eyes.Add(fleet.point);
+                    }
+                }
+                foreach (Point eye in eyes)
+                {
+                    foreach (Point point in GetCircle(eye, Informations.radarRange, true))
+                    {
+                        seen[point.x, point.y] = true;
+                    }
+                }
+            }
+        }
+        for (int x = 0; x < xMax; x++)
+        {
+            for (int y = 0; y < yMax; y++)
+            {
+                fogs[x, y].SetActive(!seen[x, y]);
+            }
+        }
     }
 
     /// <summary>
-    /// Moves the camera to the war that is about to be fought.
+    /// Moves the camera to the war that is about to be fought: it zooms in on the camera's
+    /// point while the fade-out runs.
     /// </summary>
     public IEnumerator ICameraGoToWar()
     {
-        throw new System.NotImplementedException();
+        isCamControll = false;
+        while (Camera.main.orthographicSize > 2f)
+        {
+            Camera.main.orthographicSize = Mathf.Max(2f, Camera.main.orthographicSize - 4f * Time.deltaTime);
+            yield return null;
+        }
     }
 
     void Awake()

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,12 +26,12 @@ public class StrategyDownController : MonoBehaviour
     /// <summary>
     /// 1-based page of fleet heads shown; page p shows fleets (p - 1) * 9 to (p - 1) * 9 + 8.
     /// </summary>
-    public int currentPage;
+    public int currentPage = 1;
 
     /// <summary>
     /// Index in the player's fleets list of the selected fleet head.
     /// </summary>
-    public int selectPlayerFleet;
+    public int selectPlayerFleet = -1;
 
     /// <summary>
     /// Data panel of the selected fleet; slides up from below.
@@ -45,11 +44,42 @@ public class StrategyDownController : MonoBehaviour
     public GameObject link;
 
     /// <summary>
+    /// Parent of the fleet heads.
+    /// </summary>
+    public Transform fleetHeadBack;
+
+    /// <summary>
+    /// Texts of the data panel.
+    /// </summary>
+    public Text fleetCommander;
+    public Text fleetFaction;
+    public Text fleetPower;
+    public Text fleetEnergy;
+    public Text fleetAssault;
+    public Text fleetBombing;
+
+    /// <summary>
     /// Rebuilds the fleet heads of currentPage and the arrows' enabled state.
     /// </summary>
     public void Show()
     {
-        throw new NotImplementedException();
+        for (int i = fleetHeadBack.childCount - 1; i >= 0; i--)
+        {
+            Destroy(fleetHeadBack.GetChild(i).gameObject);
+        }
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        fleetButtons = new Button[player.fleets.Count];
+        for (int i = 0; i < player.fleets.Count; i++)
+        {
+            GameObject head = (GameObject)Instantiate(Resources.Load("Prefabs/UI/FleetHead/fleetHead"));
+            head.transform.SetParent(fleetHeadBack, false);
+            head.name = "fleetHead" + i;
+            fleetButtons[i] = head.GetComponent<Button>();
+            fleetButtons[i].interactable = player.fleets[i].lost == 0;
+            head.GetComponent<FleetHeadButton>().Show(player.fleets[i]);
+        }
+        CheckFleetHead();
+        ShowPage();
     }
 
     /// <summary>
@@ -57,7 +87,12 @@ public class StrategyDownController : MonoBehaviour
     /// </summary>
     public void ShowSelectFleet(Fleet fleet)
     {
-        throw new NotImplementedException();
+        fleetCommander.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(fleet.commander).name);
+        fleetFaction.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(fleet.faction).name);
+        fleetPower.text = fleet.TotalPower + "/" + fleet.TotalPowerMax;
+        fleetEnergy.text = fleet.TotalEnergy + "/" + fleet.TotalEnergyMax;
+        fleetAssault.text = fleet.TotalAssault.ToString();
+        fleetBombing.text = fleet.TotalBombing.ToString();
     }
 
     /// <summary>
@@ -65,7 +100,13 @@ public class StrategyDownController : MonoBehaviour
     /// </summary>
     public void CheckFleetHead()
     {
-        throw new NotImplementedException();
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        for (int i = 0; i < fleetButtons.Length; i++)
+        {
+            FleetHeadButton head = fleetButtons[i].GetComponent<FleetHeadButton>();
+            head.selectMark.SetActive(i == selectPlayerFleet);
+            head.actOverMark.SetActive(player.fleets[i].actOver);
+        }
     }
 
     /// <summary>
@@ -73,7 +114,12 @@ public class StrategyDownController : MonoBehaviour
     /// </summary>
     public IEnumerator IPageUp()
     {
-        throw new NotImplementedException();
+        if (currentPage > 1)
+        {
+            currentPage--;
+            ShowPage();
+        }
+        yield return new WaitForSeconds(0.1f);
     }
 
     /// <summary>
@@ -81,6 +127,25 @@ public class StrategyDownController : MonoBehaviour
     /// </summary>
     public IEnumerator IPageDown()
     {
-        throw new NotImplementedException();
+        if (currentPage * 9 < fleetButtons.Length)
+        {
+            currentPage++;
+            ShowPage();
+        }
+        yield return new WaitForSeconds(0.1f);
+    }
+
+    /// <summary>
+    /// Shows the heads of currentPage only and enables the arrows that lead to another page.
+    /// </summary>
+    private void ShowPage()
+    {
+        currentPage = Mathf.Clamp(currentPage, 1, Mathf.Max(1, (fleetButtons.Length + 8) / 9));
+        for (int i = 0; i < fleetButtons.Length; i++)
+        {
+            fleetButtons[i].gameObject.SetActive(i / 9 + 1 == currentPage);
+        }
+        leftArrow.enabled = currentPage > 1;
+        rightArrow.enabled = currentPage * 9 < fleetButtons.Length;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,11 +37,31 @@ public class StrategyUpController : MonoBehaviour
     public RectTransform minmapBox;
 
     /// <summary>
+    /// Parent of the minimap's planet icons, placed like minmapBox at three times the map
+    /// position.
+    /// </summary>
+    public RectTransform minmapPlanets;
+
+    public Text dateText;
+
+    public Text factionText;
+
+    public Text prestigeText;
+
+    public Text goldText;
+
+    public Text supplyText;
+
+    /// <summary>
     /// Refreshes the whole bar: date, resources and faction data.
     /// </summary>
     public void Show()
     {
-        throw new NotImplementedException();
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        dateText.text = LanguageCollect.Instance.ShowTime();
+        factionText.text = LanguageCollect.Instance.GetMenuName(player.name);
+        prestigeText.text = player.prestige.ToString();
+        ShowResource();
     }
 
     /// <summary>
@@ -50,15 +69,34 @@ public class StrategyUpController : MonoBehaviour
     /// </summary>
     public void ShowResource()
     {
-        throw new NotImplementedException();
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        goldText.text = player.gold.ToString();
+        supplyText.text = player.supply.ToString();
     }
 
     /// <summary>
-    /// Redraws the minimap planets in their owners' colours.
+    /// Redraws the minimap planets in their owners' colours; the player's are marked.
     /// </summary>
     public void ShowMinmap()
     {
-        throw new NotImplementedException();
+        for (int i = minmapPlanets.childCount - 1; i >= 0; i--)
+        {
+            Destroy(minmapPlanets.GetChild(i).gameObject);
+        }
+        StrategyController owner = transform.root.GetComponent<StrategyController>();
+        for (int i = 1; i <= Informations.planetNum; i++)
+        {
+            Planet planet = Informations.Instance.GetPlanet(i);
+            GameObject iconObject = (GameObject)Instantiate(Resources.Load("Prefabs/UI/MiniMap/planetIcon"));
+            iconObject.transform.SetParent(minmapPlanets, false);
+            Vector3 pos = owner.PointtoPos(planet.point);
+            iconObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(pos.x * 3, pos.y * 3);
+            PlanetIcon icon = iconObject.GetComponent<PlanetIcon>();
+            icon.id = i;
+            GameObject color = (GameObject)Instantiate(Resources.Load("Prefabs/UI/MiniMap/PlanetIconColor/planetIconColor" + Informations.Instance.GetFaction(planet.faction).colorStyle));
+            color.transform.SetParent(icon.spriteBack, false);
+            icon.selected.SetActive(planet.faction == Controller.playFaction);
+        }
     }
 
     /// <summary>
@@ -66,6 +104,7 @@ public class StrategyUpController : MonoBehaviour
     /// </summary>
     public void SetMinmapBox()
     {
-        throw new NotImplementedException();
+        Vector3 cam = Camera.main.transform.position;
+        minmapBox.anchoredPosition = new Vector2(cam.x * 3, cam.y * 3);
     }
 }

@@ -17,11 +17,13 @@ public class GamePlayer
     {
         { "Troop.faceSelectButtons", 4 },
         { "StartGameController.factionButtons", Informations.factionNum },
+        { "DialogueController.selectOptionButtons", 6 },
     };
 
     /// <summary>How many blank sprites Resources.LoadAll gives for a path (1 when not listed).</summary>
     public static readonly Dictionary<string, int> loadAllCounts = new Dictionary<string, int>
     {
+        { "Map/mapFog", 16 },
     };
 
     /// <summary>The scene table: each scene's root object and the component the scene would hold.</summary>

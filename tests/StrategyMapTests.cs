@@ -1,0 +1,195 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The strategy map and the player's month, played through the console player from a new game.
+/// </summary>
+public class StrategyMapTests
+{
+    /// <summary>
+    /// A new game as faction 1, played through the council meeting (no goal taken) to the
+    /// player's month.
+    /// </summary>
+    private static GamePlayer NewGame()
+    {
+        GamePlayer player = new GamePlayer();
+        player.Start("StartGame");
+        player.Execute("click factionButtons[1]");
+        // Until the unit, fleet and planet rules (issue 5) are in, the fleets go without units
+        // and the first month's council meeting, which weighs fleets and planets, is skipped.
+        foreach (Faction faction in Informations.Instance.factions)
+        {
+            faction.fleets.ForEach(f => f.units.Clear());
+        }
+        Informations.Instance.skipMeeting = true;
+        player.Wait(1);
+        PlayToMain(player);
+        return player;
+    }
+
+    /// <summary>
+    /// Reads every dialogue line and declines the council's goals until the player's month.
+    /// </summary>
+    private static void PlayToMain(GamePlayer player)
+    {
+        StrategyController owner = (StrategyController)player.root;
+        for (int i = 0; i < 200 && !(owner.CurrentState is StrategyMainState); i++)
+        {
+            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
+            {
+                player.Execute("click adviseCtrl.downButton");
+            }
+            player.Wait(0.3f);
+        }
+        Assert.Equal("StrategyMainState", owner.CurrentState.GetType().Name);
+    }
+
+    [Fact]
+    public void TheMapShowsThePlayersPlanetsFleetsAndResources()
+    {
+        GamePlayer player = NewGame();
+        string planets = player.Execute("show planetList");
+        Assert.Equal(3, planets.Split("(Aurora League)").Length - 1);
+        Assert.Contains("Planet 1 (Aurora League)", planets);
+        Assert.Equal(4, player.Execute("show fleetList").Split('\n').Length);
+        string top = player.Execute("show upUICtrl");
+        Assert.Contains("goldText: 10000", top);
+        Assert.Contains("factionText: Aurora League", top);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void AClickOnAFleetSelectsItAndOneOnAPlanetOpensItsManagement()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        // The player's fleet stands on its capital, planet 1 at cell (6, 5).
+        player.Execute("map -26.75 -12.25");
+        player.Execute("press MouseLeftButton");
+        player.Wait(1);
+        Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
+        Assert.Equal(new Point(6, 5), owner.selectPoint);
+        Assert.Equal(0, owner.downUICtrl.selectPlayerFleet);
+        Assert.Contains("fleetCommander: ", player.Execute("show downUICtrl"));
+
+        player = NewGame();
+        owner = (StrategyController)player.root;
+        // Planet 2 at cell (18, 5) has no fleet.
+        player.Execute("map -20.75 -12.25");
+        player.Execute("press MouseLeftButton");
+        Assert.Equal("scene Strategy state StrategyPlanetManageState", player.Execute("state"));
+        Assert.Equal(new Point(18, 5), owner.selectPoint);
+    }
+
+    [Fact]
+    public void TheCameraPansAtTheScreenEdgeAndZoomsWithinItsBounds()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        Vector3 left = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 0));
+        float y = Camera.main.transform.position.y;
+        player.Execute(FormattableString.Invariant($"map {left.x} {left.y}"));
+        player.Wait(1);
+        Assert.Equal(-27f, Camera.main.transform.position.x);
+        Assert.Equal(y, Camera.main.transform.position.y);
+
+        // Zooming in widens the bounds by one unit.
+        player.Execute("press MouseWheel 1");
+        player.Wait(0.5f);
+        Assert.Equal(3f, Camera.main.orthographicSize);
+        Assert.Equal(-28f, Camera.main.transform.position.x);
+        player.Execute("press MouseWheel 1");
+        Assert.Equal(3f, Camera.main.orthographicSize);
+        player.Execute("press MouseWheel -1");
+        player.Execute("press MouseWheel -1");
+        Assert.Equal(4f, Camera.main.orthographicSize);
+    }
+
+    [Fact(Skip = "The computer factions' month and the monthly bookkeeping need the fleet and planet rules of issue 5")]
+    public void EndMonthLetsTheOtherFactionsActAndStartsTheNextMonth()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        Faction me = Informations.Instance.GetFaction(1);
+        me.fleets[0].actOver = true;
+        player.Execute("click downUICtrl.endMonthButton");
+        Assert.Equal("scene Strategy state StrategyEnemyMonthState", player.Execute("state"));
+        // The banner names each acting faction, the first being faction 2.
+        bool shown = false;
+        for (int i = 0; i < 20 && !shown; i++)
+        {
+            player.Wait(0.05f);
+            shown = player.Execute("show enemyMonthUI").Contains("factionName: Iron Dominion");
+        }
+        Assert.True(shown);
+        PlayToMain(player);
+        Assert.Equal(2, Controller.month);
+        Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
+        Assert.False(me.fleets[0].actOver);
+        Assert.Contains("dateText: [1927] 1000 2", player.Execute("show upUICtrl"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void TheFogLiftsWithinRadarRangeOfThePlayersPlanetsAndFleetsOnly()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        Transform fog = owner.fogBack;
+        Func<int, int, bool> fogged = (x, y) => fog.GetChild(x * owner.yMax + y).gameObject.activeSelf;
+        Assert.False(fogged(6, 5));
+        Assert.False(fogged(6 + Informations.radarRange, 5));
+        Assert.True(fogged(6 + Informations.radarRange + 1, 5 + 1));
+        // The other factions' capitals are out of sight.
+        Assert.True(fogged(114, 53));
+    }
+
+    [Fact]
+    public void ALaneMarksTheCellsBetweenItsPlanetsOnly()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        // Lane 1 runs from planet 1 (6, 5) to planet 2 (18, 5).
+        Assert.Equal(0, owner.GetStrategyPoint(new Point(6, 5)).lane);
+        Assert.Equal(1, owner.GetStrategyPoint(new Point(7, 5)).lane);
+        Assert.Equal(1, owner.GetStrategyPoint(new Point(17, 5)).lane);
+        Assert.Equal(0, owner.GetStrategyPoint(new Point(12, 6)).lane);
+    }
+
+    [Fact]
+    public void ATalkWaitsForOkAndThePromptReturnsWithItsButtonsUp()
+    {
+        GamePlayer player = NewGame();
+        StrategyController owner = (StrategyController)player.root;
+        DialogueController talk = owner.dialogueCtrl;
+        Coroutine line = owner.StartCoroutine(talk.TalkShort(1, "Hello"));
+        player.Wait(1);
+        Assert.Contains("wordText: Hello", player.Execute("show dialogueCtrl"));
+        Assert.True(talk.mask.activeSelf);
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(0.3f);
+        Assert.Equal("", player.Execute("show dialogueCtrl"));
+        Assert.False(talk.mask.activeSelf);
+
+        bool up = false;
+        owner.StartCoroutine(Prompt(talk, () => up = true));
+        player.Wait(0.3f);
+        Assert.True(up);
+        Assert.True(talk.cancelButton.gameObject.activeSelf);
+        Assert.False(talk.checkButton.gameObject.activeSelf);
+        Assert.True(talk.selectOptionButtons[1].gameObject.activeSelf);
+        Assert.False(talk.selectOptionButtons[2].gameObject.activeSelf);
+    }
+
+    private static System.Collections.IEnumerator Prompt(DialogueController talk, Action done)
+    {
+        yield return talk.SelectOptionTwoButton(1, "Which?", 1829, 1830, new System.Collections.Generic.List<int> { 1, 2 });
+        done();
+    }
+}
