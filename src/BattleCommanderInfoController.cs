@@ -9,15 +9,46 @@ using UnityEngine.UI;
 public class BattleCommanderInfoController : MonoBehaviour
 {
     /// <summary>The sides shown, filled by Show; sideButtons[i] selects sides[i].</summary>
-    public List<Sides> sides;
+    public List<Sides> sides = new List<Sides>();
     public Button[] sideButtons;
     public Button backButton;
     /// <summary>Commander detail panel with its story and skill buttons.</summary>
     public PrisonerController commanderInfoCtrl;
 
+    public BattleController bCtrl;
+
+    /// <summary>The commander of each entry of sides.</summary>
+    private List<int> commanders = new List<int>();
+
     public void Show()
     {
-        throw new System.NotImplementedException();
+        sides = new List<Sides>();
+        commanders.Clear();
+        AddSide(Sides.Player, bCtrl.playerFleet);
+        AddSide(Sides.PlayerAid, bCtrl.playerAidFleet);
+        AddSide(Sides.Enemy, bCtrl.enemyFleet);
+        AddSide(Sides.EnemyAid, bCtrl.enemyAidFleet);
+        for (int i = 0; i < sideButtons.Length; i++)
+        {
+            sideButtons[i].gameObject.SetActive(i < sides.Count);
+            if (i < sides.Count)
+            {
+                sideButtons[i].GetComponentInChildren<Text>().text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(commanders[i]).name);
+            }
+        }
+        SelectSide(0);
+    }
+
+    /// <summary>
+    /// Lists a side that has a fleet, and so a commander; a planet's garrison has none.
+    /// </summary>
+    private void AddSide(Sides side, Fleet fleet)
+    {
+        if (fleet != null && fleet.commander > 0)
+        {
+            sides.Add(side);
+            commanders.Add(fleet.commander);
+        }
     }
 
     /// <summary>
@@ -25,7 +56,12 @@ public class BattleCommanderInfoController : MonoBehaviour
     /// </summary>
     public void SelectSide(int order)
     {
-        throw new System.NotImplementedException();
+        commanderInfoCtrl.Show(commanders[order], false);
+        // In battle the panel only informs: the prisoner choices stay hidden.
+        commanderInfoCtrl.recruitButton.gameObject.SetActive(false);
+        commanderInfoCtrl.executeButton.gameObject.SetActive(false);
+        commanderInfoCtrl.releaseButton.gameObject.SetActive(false);
+        OnStory();
     }
 
     /// <summary>
@@ -33,7 +69,8 @@ public class BattleCommanderInfoController : MonoBehaviour
     /// </summary>
     public void OnStory()
     {
-        throw new System.NotImplementedException();
+        commanderInfoCtrl.storyUI.SetActive(true);
+        commanderInfoCtrl.skillUI.SetActive(false);
     }
 
     /// <summary>
@@ -41,6 +78,7 @@ public class BattleCommanderInfoController : MonoBehaviour
     /// </summary>
     public void OnSkill()
     {
-        throw new System.NotImplementedException();
+        commanderInfoCtrl.storyUI.SetActive(false);
+        commanderInfoCtrl.skillUI.SetActive(true);
     }
 }

@@ -6,8 +6,17 @@ using UnityEngine.UI;
 /// </summary>
 public class BuffShow : MonoBehaviour
 {
+    public Text effectName;
+    /// <summary>Turns the effect has left.</summary>
+    public Text effectTime;
+
+    /// <summary>
+    /// Shows the effect; flag shows it as a new one, without the turns left.
+    /// </summary>
     public void Show(TroopEffect troopEffect, bool flag)
     {
-        throw new System.NotImplementedException();
+        effectName.text = LanguageCollect.Instance.GetMenuName(troopEffect.effect.name);
+        effectTime.text = flag ? "" : troopEffect.time.ToString();
+        effectName.color = troopEffect.effect.badEffect ? Color.red : Color.white;
     }
 }

@@ -13,12 +13,26 @@ public class TroopActButtonController : MonoBehaviour
     /// <summary>Backing of the close button; hidden while a move can be undone or a weapon is chosen.</summary>
     public GameObject closeBack;
     public Text title;
+    /// <summary>Parent of the entry buttons.</summary>
+    public RectTransform buttonRoot;
 
     /// <summary>
-    /// Builds one button per menu string.
+    /// Builds one button per menu string. The old buttons go with their listeners and tips, since
+    /// the state binds new ones by position.
     /// </summary>
     public void Show(List<string> menuStrings)
     {
-        throw new System.NotImplementedException();
+        foreach (Button b in buttons)
+        {
+            Destroy(b.gameObject);
+        }
+        buttons.Clear();
+        foreach (string s in menuStrings)
+        {
+            GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Battle/troopActButton"));
+            go.transform.SetParent(buttonRoot, false);
+            go.GetComponentInChildren<Text>().text = s;
+            buttons.Add(go.GetComponent<Button>());
+        }
     }
 }
