@@ -16,12 +16,25 @@ public class GamePlayer
     public static readonly Dictionary<string, int> fillLengths = new Dictionary<string, int>
     {
         { "Troop.faceSelectButtons", 4 },
+        { "BattleCommanderInfoController.sideButtons", 4 },
+        { "FightCheckController.orderButtons", 4 },
+        { "TroopDataController.weapons", 2 },
+        { "TroopDataController.ablitys", 3 },
+        { "FightUnit76.hitPoints", 1 },
+        { "FightUnit117.hitPoints", 1 },
         { "StartGameController.factionButtons", Informations.factionNum },
     };
 
     /// <summary>How many blank sprites Resources.LoadAll gives for a path (1 when not listed).</summary>
     public static readonly Dictionary<string, int> loadAllCounts = new Dictionary<string, int>
     {
+        { "Map/faceSelectBlue", 4 },
+        { "Map/faceSelectWhite", 4 },
+        { "MapUnits/mapUnit001Color", 80 },
+        { "MapUnits/mapUnit002Color", 80 },
+        { "MapUnits/mapUnit003Color", 80 },
+        { "MapUnits/mapUnit004Color", 80 },
+        { "MapUnits/mapUnit010Color", 80 },
     };
 
     /// <summary>The scene table: each scene's root object and the component the scene would hold.</summary>

@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battle scene, played through the console player from a new game's fleets.</summary>
+public class BattleTests
+{
+    /// <summary>
+    /// The battle needs the unit rules (Unit, Weapon: issue 5), the dialogue, hover tips, battle
+    /// fog and fade (DialogueController, HoverTipController, Fog, FadeOut: issue 6) and
+    /// PrisonerController.Show; these tests run once those are merged.
+    /// </summary>
+    private const string Blocked = "needs Unit/Weapon (issue 5), DialogueController, HoverTipController, Fog, FadeOut (issue 6), PrisonerController.Show";
+
+    /// <summary>
+    /// A new game as faction 1, whose fleet attacks faction 2's fleet two cells east of it in open
+    /// space; the battle scene is loaded as the strategy map would, with the fight view off.
+    /// </summary>
+    private static GamePlayer StartBattle(out BattleController battle)
+    {
+        GamePlayer player = new GamePlayer();
+        UnityEngine.Random.InitState(8);
+        Informations info = Informations.NewGame();
+        Controller.playFaction = 1;
+        info.isfightView = false;
+        Fleet mine = info.GetFaction(1).fleets[0];
+        Fleet theirs = info.GetFaction(2).fleets[0];
+        theirs.point = new Point(mine.point.x + 2, mine.point.y);
+        BattleController.attackFleet = mine;
+        BattleController.defenceFleet = theirs;
+        BattleController.attackAidFleet = null;
+        BattleController.defenceAidFleet = null;
+        BattleController.planetId = 0;
+        BattleController.systemId = 1;
+        BattleController.noPlanetFleetType = 0;
+        player.Start("Battle");
+        battle = (BattleController)player.root;
+        player.Wait(15);
+        return player;
+    }
+
+    /// <summary>A left click on the map cell p.</summary>
+    private static void ClickCell(GamePlayer player, Point p)
+    {
+        Vector3 v = BattleController.PointToPostion(p);
+        player.Execute(FormattableString.Invariant($"map {v.x} {v.y}"));
+        player.Execute("press MouseLeftButton");
+        player.Wait(2);
+    }
+
+    /// <summary>The index of the troop menu entry with that text.</summary>
+    private static int Entry(BattleController battle, string text)
+    {
+        return battle.troopActCtrl.buttons.FindIndex(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == text);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void TheBattleLoadsItsMapAndDeploysBothSides()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+        Assert.Equal(14, battle.xMax);
+        Assert.Equal(10, battle.yMax);
+        Assert.Equal(4, battle.playerTroops.Count);
+        Assert.Equal(4, battle.enemyTroops.Count);
+        // The attacker comes in from the west edge facing east; the defender holds the middle.
+        Assert.All(battle.playerTroops, t => Assert.True(t.point.x <= 2 && t.dir == Directions.East));
+        Assert.All(battle.enemyTroops, t => Assert.True(t.point.x >= 6 && t.point.x <= 7 && t.dir == Directions.West));
+        Assert.All(battle.playerTroops, t => Assert.Same(t, battle.GetTile(t.point).troop));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void ATroopMovesAndTurnsToAFacing()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Troop troop = battle.playerTroops[0];
+        Point start = troop.point;
+        ClickCell(player, start);
+        Assert.Equal("scene Battle state BattlePlayerTroopControlState", player.Execute("state"));
+
+        Point target = battle.GetMoveTargetArea(troop).Keys.First(p => p.Distance(start) == 2);
+        ClickCell(player, target);
+        Assert.Equal(target, troop.point);
+        Assert.Null(battle.GetTile(start).troop);
+        Assert.Same(troop, battle.GetTile(target).troop);
+
+        // The last entry is the wait, which asks for a facing.
+        player.Execute("click troopActCtrl.buttons[" + (battle.troopActCtrl.buttons.Count - 1) + "]");
+        player.Wait(1);
+        Assert.True(troop.faceSelect.activeSelf);
+        player.Execute("click playerTroops[0].faceSelectButtons[" + (int)Directions.South + "]");
+        player.Wait(1);
+        Assert.Equal(Directions.South, troop.dir);
+        Assert.True(troop.actionOver);
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void ATroopAttacksAnEnemyInRange()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Troop troop = battle.playerTroops[0];
+        Troop enemy = battle.enemyTroops[0];
+        // The enemy has come alongside.
+        Point next = troop.point.Right;
+        battle.GetTile(enemy.point).troop = null;
+        enemy.point = next;
+        battle.GetTile(next).troop = enemy;
+        battle.CheckFog();
+        int power = enemy.currentPower;
+        int energy = troop.currentEnergy;
+
+        ClickCell(player, troop.point);
+        player.Execute("click troopActCtrl.buttons[0]");
+        player.Wait(1);
+        player.Execute("click troopActCtrl.buttons[0]");
+        player.Wait(1);
+        Assert.Equal("scene Battle state BattlePlayerTroopActionState", player.Execute("state"));
+        ClickCell(player, next);
+        player.Wait(5);
+
+        Assert.True(troop.actionOver);
+        Assert.Equal(Directions.East, troop.dir);
+        Assert.True(troop.currentEnergy < energy);
+        Assert.True(enemy.currentPower < power || troop.currentPower < troop.MaxPower);
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void TheInfoPanelsOpenAndClose()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        player.Execute("click leftUpCtrl.commandButton");
+        Assert.True(battle.leftUpCtrl.missionButton.gameObject.activeSelf);
+
+        player.Execute("click leftUpCtrl.infoButton");
+        player.Wait(1);
+        Assert.Equal("scene Battle state BattleCommanderInfoState", player.Execute("state"));
+        Assert.Equal(new List<Sides> { Sides.Player, Sides.Enemy }, battle.commanderInfoCtrl.sides);
+        player.Execute("click commanderInfoCtrl.commanderInfoCtrl.skillButton");
+        Assert.True(battle.commanderInfoCtrl.commanderInfoCtrl.skillUI.activeSelf);
+        player.Execute("press MouseRightButton");
+        player.Wait(1);
+        Assert.False(battle.commanderInfoCtrl.gameObject.activeSelf);
+
+        player.Execute("click leftUpCtrl.missionButton");
+        player.Wait(1);
+        Assert.Contains("20", player.Execute("show missionCtrl.turnText"));
+        player.Execute("click missionCtrl.backButton");
+        player.Wait(1);
+
+        // The options switch the grid off.
+        player.Execute("click leftUpCtrl.optionButton");
+        player.Wait(1);
+        player.Execute("click battleOptionCtrol.gridButton");
+        Assert.False(Informations.Instance.isGridView);
+        player.Execute("click battleOptionCtrol.backButton");
+        player.Wait(1);
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+
+        // A troop's data, from its menu.
+        ClickCell(player, battle.playerTroops[1].point);
+        player.Execute("click troopActCtrl.buttons[" + (battle.troopActCtrl.buttons.Count - 2) + "]");
+        player.Wait(1);
+        Assert.Equal("scene Battle state BattleTroopDataUIState", player.Execute("state"));
+        Assert.Equal(battle.playerTroops[1].Name, battle.troopDataCtrl.selectUnitName.text);
+        player.Execute("click troopDataCtrl.backButton");
+        player.Wait(1);
+        Assert.Equal("scene Battle state BattlePlayerTroopControlState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void TheCommandersTacticStrikesEveryEnemy()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Informations.Instance.GetCommander(battle.playerFleet.commander).tactics = 1;
+        battle.playerTP = battle.playerTPMax;
+        // The menu looks again at the points when the turn comes back to it.
+        player.Execute("click leftUpCtrl.commandButton");
+        player.Execute("click leftUpCtrl.missionButton");
+        player.Wait(1);
+        player.Execute("click missionCtrl.backButton");
+        player.Wait(1);
+
+        player.Execute("click leftUpCtrl.tacticsButton");
+        player.Wait(10);
+        Assert.All(battle.enemyTroops, t => Assert.True(t.EffectListContain(5)));
+        Assert.Equal(0, battle.playerTP);
+        Assert.Equal(Informations.tacticsCost + Informations.tacticsCostAdd, battle.playerTPMax);
+        Assert.False(battle.leftUpCtrl.tacticsButton.enabled);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void TheEnemyActsInItsTurnAndTheTurnComesBack()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        List<Point> before = battle.enemyTroops.Select(t => t.point).ToList();
+        player.Execute("click turnEndButton");
+        player.Wait(1);
+        Assert.Equal(Sides.Enemy, battle.sideTurn[battle.currentSide]);
+        // Each attack on the player's troops waits for the answer to be chosen.
+        for (int i = 0; i < 60 && player.Execute("state") != "scene Battle state BattlePlayerTurnState"; i++)
+        {
+            if (battle.fightCheckCtrl.gameObject.activeSelf)
+            {
+                player.Execute("click fightCheckCtrl.counterFightButton");
+            }
+            player.Wait(1);
+        }
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+        Assert.Equal(2, battle.turnCount);
+        Assert.NotEqual(before, battle.enemyTroops.Select(t => t.point).ToList());
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact(Skip = Blocked)]
+    public void TheBattleEndsWithItsReportAndGoesBackToTheMap()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        // The defenders flee.
+        foreach (Troop t in battle.enemyTroops)
+        {
+            t.isRetreat = true;
+        }
+        player.Execute("click turnEndButton");
+        player.Wait(30);
+        Assert.Equal("scene Battle state BattleEndingState", player.Execute("state"));
+        Assert.Equal(0, Informations.Instance.battleReport.result);
+        Assert.Same(battle.playerFleet, Informations.Instance.battleReport.attackFleet);
+        Assert.True(battle.battleEndCtrl.exitButton.gameObject.activeSelf);
+        Assert.False(battle.battleEndCtrl.refightButton.gameObject.activeSelf);
+
+        player.Execute("click battleEndCtrl.exitButton");
+        player.Wait(5);
+        Assert.Equal("Strategy", Runtime.sceneName);
+    }
+}
