@@ -36,6 +36,75 @@ public class Mission
     /// </summary>
     public bool CheckSuccess()
     {
-        throw new System.NotImplementedException();
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        int count = Informations.Instance.strategyMissionCurrentCount;
+        // Only read by the kinds whose targetCount is a planet id.
+        Planet planet = Informations.Instance.GetPlanet(targetCount);
+        switch (target)
+        {
+            case 1: // Defeat faction targetCount: it is no longer an active faction.
+                return Informations.Instance.GetFaction(targetCount).active != 1;
+            case 2: // Destroy targetCount enemy fleets, counted as battles are won.
+                return count >= targetCount;
+            case 3: // Destroy targetCount2 fleets of faction targetCount.
+                return count >= targetCount2;
+            case 4: // Take planet targetCount.
+                return planet.faction == player.id;
+            case 5: // Hold targetCount planets.
+                return player.planets.Count >= targetCount;
+            case 6: // targetCount units across the fleets on the map.
+                return CountUnits(player, u => true) >= targetCount;
+            case 7: // targetCount units of type 1 (battleship); 8 to 10 are types 2 to 4.
+            case 8:
+            case 9:
+            case 10:
+                return CountUnits(player, u => u.Type == target - 6) >= targetCount;
+            case 11: // targetCount2 units of mold targetCount.
+                return CountUnits(player, u => u.Mold == targetCount) >= targetCount2;
+            case 12:
+                return player.gold >= targetCount;
+            case 13:
+                return player.supply >= targetCount;
+            case 14:
+                return player.TotalTrade() >= targetCount;
+            case 15:
+                return player.TotalIndustry() >= targetCount;
+            case 16:
+                return player.TotalFort() >= targetCount;
+            case 17: // Policy of order targetCount finished.
+                return player.policyStatus[targetCount - 1].learned == 2;
+            // 18 to 22: planet targetCount, still the player's, reaches targetCount2.
+            case 18:
+                return planet.faction == player.id && planet.trade >= targetCount2;
+            case 19:
+                return planet.faction == player.id && planet.industry >= targetCount2;
+            case 20:
+                return planet.faction == player.id && planet.loyalty >= targetCount2;
+            case 21:
+                return planet.faction == player.id && planet.defence >= targetCount2;
+            case 22: // Forts on the planet.
+                return planet.faction == player.id && planet.FortCount() >= targetCount2;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Units matching match across the faction's fleets that are on the map.
+    /// </summary>
+    static int CountUnits(Faction faction, System.Func<Unit, bool> match)
+    {
+        int count = 0;
+        foreach (Fleet f in faction.fleets)
+        {
+            if (f.lost == 0)
+            {
+                foreach (Unit unit in f.units)
+                {
+                    if (match(unit))
+                        count++;
+                }
+            }
+        }
+        return count;
     }
 }
