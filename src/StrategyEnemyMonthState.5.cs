@@ -419,8 +419,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 				{
 					yield return base.StartCoroutine(this.owner.CheckWinBonus(report.attackAidFleet));
 				}
-				// Mission progress counts only when the player was the attacking aid. Type 2
-				// counts every enemy fleet destroyed, and type 3 counts only fleets whose faction
+				// Mission progress counts only when the player was the attacking aid. Kind 2
+				// counts every enemy fleet destroyed, and kind 3 counts only fleets whose faction
 				// equals targetCount.
 				if (report.attackAidFleet != null && report.attackAidFleet.faction == Controller.playFaction)
 				{
@@ -430,7 +430,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					}
 					if (Informations.Instance.strategyMission != null)
 					{
-						if (Informations.Instance.strategyMission.type == 2)
+						if (Informations.Instance.strategyMission.target == 2)
 						{
 							if (report.defenceFleet != null)
 							{
@@ -443,7 +443,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
 							}
 						}
-						if (Informations.Instance.strategyMission.type == 3)
+						if (Informations.Instance.strategyMission.target == 3)
 						{
 							if (report.defenceFleet != null && report.defenceFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{

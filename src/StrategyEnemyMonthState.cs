@@ -199,9 +199,9 @@ public partial class StrategyEnemyMonthState : StrategyState {
 					}
 					if(Informations.Instance.strategyMission != null)
 					{
-						// Type 2 counts every defending fleet destroyed. Type 3 counts only those
+						// Kind 2 counts every defending fleet destroyed. Kind 3 counts only those
 						// whose faction equals targetCount.
-						if(Informations.Instance.strategyMission.type == 2)
+						if(Informations.Instance.strategyMission.target == 2)
 						{
 							if(report.defenceFleet != null)
 							{
@@ -212,7 +212,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
 								Informations.Instance.strategyMissionCurrentCount ++;
 							}
 						}
-						if(Informations.Instance.strategyMission.type == 3)
+						if(Informations.Instance.strategyMission.target == 3)
 						{
 							if(report.defenceFleet != null && report.defenceFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{
