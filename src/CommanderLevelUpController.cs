@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +7,8 @@ using UnityEngine.UI;
 public class CommanderLevelUpController : MonoBehaviour
 {
     /// <summary>
-    /// One button per offered skill; three entries, matching report.newSkills.
+    /// One button per offered skill; three entries, matching report.newSkills. Each carries a
+    /// ChooseOption with the skill's name.
     /// </summary>
     public Button[] skillButtons;
 
@@ -22,9 +22,38 @@ public class CommanderLevelUpController : MonoBehaviour
     /// </summary>
     public int select;
 
+    public Text nameText;
+
+    public Text starText;
+
+    /// <summary>
+    /// Military and administer, old and new.
+    /// </summary>
+    public Text militaryText;
+
+    public Text administerText;
+
+    /// <summary>
+    /// What the selected skill does.
+    /// </summary>
+    public Text skillInfoText;
+
+    private CommanderLevelUpReport report;
+
     public void Show(CommanderLevelUpReport report)
     {
-        throw new NotImplementedException();
+        this.report = report;
+        Commander commander = Informations.Instance.GetCommander(report.commanderId);
+        nameText.text = LanguageCollect.Instance.GetMenuName(commander.name);
+        starText.text = commander.star.ToString();
+        militaryText.text = report.oldMilitary + " > " + commander.military;
+        administerText.text = report.oldAdminister + " > " + commander.administer;
+        for (int i = 0; i < skillButtons.Length; i++)
+        {
+            skillButtons[i].GetComponent<ChooseOption>().buttonText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(report.newSkills[i]).name);
+        }
+        select = 0;
+        ShowSelectSkill();
     }
 
     /// <summary>
@@ -32,6 +61,10 @@ public class CommanderLevelUpController : MonoBehaviour
     /// </summary>
     public void ShowSelectSkill()
     {
-        throw new NotImplementedException();
+        for (int i = 0; i < skillButtons.Length; i++)
+        {
+            skillButtons[i].GetComponent<ChooseOption>().Select(i == select);
+        }
+        skillInfoText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(report.newSkills[select]).info);
     }
 }

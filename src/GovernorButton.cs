@@ -9,4 +9,14 @@ public class GovernorButton : MonoBehaviour
     /// Commander id of the candidate this entry shows.
     /// </summary>
     public int candidate;
+
+    /// <summary>
+    /// Shows candidate commander co.
+    /// </summary>
+    public void Show(int co)
+    {
+        candidate = co;
+        Commander commander = Informations.Instance.GetCommander(co);
+        GetComponent<ChooseOption>().buttonText.text = LanguageCollect.Instance.GetMenuName(commander.name) + " " + commander.administer;
+    }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,11 +25,19 @@ public class PrisonerController : MonoBehaviour
     public GameObject storyUI;
 
     /// <summary>
+    /// The prisoner's details.
+    /// </summary>
+    public FleetInfoController.CommanderInfo coInfo;
+
+    /// <summary>
     /// Shows commander co; canExecute false (a prisoner handed over by diplomacy) leaves the
     /// execute option out.
     /// </summary>
     public void Show(int co, bool canExecute = true)
     {
-        throw new NotImplementedException();
+        coInfo.Show(co);
+        executeButton.gameObject.SetActive(canExecute);
+        skillUI.SetActive(true);
+        storyUI.SetActive(false);
     }
 }

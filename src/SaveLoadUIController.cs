@@ -1,29 +1,60 @@
-using System;
+using System.IO;
+using System.Text.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Save and load panel. Slot 0 (saveSolt0) is the automatic save and can only be loaded; slots 1
-/// to Informations.saveSoltNum are held in slots, indexed by slot number.
+/// to Informations.saveSoltNum are held in slots, indexed by slot number, and shown a page at a
+/// time.
 /// </summary>
 public class SaveLoadUIController : MonoBehaviour
 {
     /// <summary>
     /// One save slot entry of the list.
     /// </summary>
-    [Serializable]
-    public class SaveSlot
+    public class SaveSlot : MonoBehaviour
     {
+        /// <summary>
+        /// Carries a ChooseOption, selected while the slot is.
+        /// </summary>
         public Button selectButton;
+
+        /// <summary>
+        /// The saved game's date and faction, or nothing for an empty slot.
+        /// </summary>
+        public Text dateText;
+
+        public Text factionText;
 
         /// <summary>
         /// Shows the summary of save file num, or an empty slot when there is none.
         /// </summary>
         public void Show(int num)
         {
-            throw new NotImplementedException();
+            string path = Application.persistentDataPath + "/savedata" + num + ".cg";
+            dateText.text = "";
+            factionText.text = "";
+            if (File.Exists(path))
+            {
+                // The save holds RecordController's record, its fields named after their class.
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
+                {
+                    JsonElement record = doc.RootElement;
+                    int month = record.GetProperty("Record.month").GetInt32();
+                    int year = record.GetProperty("Record.year").GetInt32();
+                    int faction = record.GetProperty("Record.playFaction").GetInt32();
+                    dateText.text = LanguageCollect.Instance.GetMenuName(1927, year.ToString(), (month % 12 == 0 ? 12 : month % 12).ToString());
+                    factionText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(faction).name);
+                }
+            }
         }
     }
+
+    /// <summary>
+    /// Numbered slots shown on a page.
+    /// </summary>
+    public const int pageSize = 3;
 
     /// <summary>
     /// The automatic save slot, number 0.
@@ -36,7 +67,7 @@ public class SaveLoadUIController : MonoBehaviour
     public SaveSlot[] slots;
 
     /// <summary>
-    /// Slot number currently selected.
+    /// Slot number currently selected; 0 for none in save mode, -1 for none in load mode.
     /// </summary>
     public int selectOrder;
 
@@ -55,28 +86,71 @@ public class SaveLoadUIController : MonoBehaviour
     public Button downButton;
 
     /// <summary>
+    /// Names the mode: save or load.
+    /// </summary>
+    public Text titleText;
+
+    /// <summary>
+    /// 1-based page of numbered slots shown.
+    /// </summary>
+    public int page;
+
+    /// <summary>
     /// Opens the panel in save mode (save true) or load mode.
     /// </summary>
     public void Show(bool save)
     {
-        throw new NotImplementedException();
+        titleText.text = LanguageCollect.Instance.GetMenuName(save ? 1857 : 1858);
+        saveSolt0.Show(0);
+        for (int i = 1; i <= Informations.saveSoltNum; i++)
+        {
+            slots[i].Show(i);
+        }
+        page = 1;
+        ShowPage();
+        SelectSlot(save ? 0 : -1, save);
     }
 
     /// <summary>
-    /// Selects slot num and stores it in selectOrder.
+    /// Selects slot num and stores it in selectOrder. Saving needs a numbered slot, loading a slot
+    /// with a save.
     /// </summary>
     public void SelectSlot(int num, bool save)
     {
-        throw new NotImplementedException();
+        selectOrder = num;
+        saveSolt0.selectButton.GetComponent<ChooseOption>().Select(num == 0 && !save);
+        for (int i = 1; i <= Informations.saveSoltNum; i++)
+        {
+            slots[i].selectButton.GetComponent<ChooseOption>().Select(i == num);
+        }
+        saveLoadButton.interactable = save ? num > 0 : num >= 0 && File.Exists(Application.persistentDataPath + "/savedata" + num + ".cg");
     }
 
     public void PageUp(bool save)
     {
-        throw new NotImplementedException();
+        if (page > 1)
+        {
+            page--;
+            ShowPage();
+        }
     }
 
     public void PageDown(bool save)
     {
-        throw new NotImplementedException();
+        if (page * pageSize < Informations.saveSoltNum)
+        {
+            page++;
+            ShowPage();
+        }
+    }
+
+    private void ShowPage()
+    {
+        for (int i = 1; i <= Informations.saveSoltNum; i++)
+        {
+            slots[i].gameObject.SetActive((i - 1) / pageSize == page - 1);
+        }
+        upButton.interactable = page > 1;
+        downButton.interactable = page * pageSize < Informations.saveSoltNum;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,7 +15,8 @@ public class SelectGovernorController : MonoBehaviour
     public Planet planet;
 
     /// <summary>
-    /// Candidate buttons of the current page; each carries a GovernorButton naming its candidate.
+    /// Candidate buttons of the current page; each carries a GovernorButton naming its candidate
+    /// and a ChooseOption.
     /// </summary>
     public List<Button> govButtons;
 
@@ -45,11 +45,44 @@ public class SelectGovernorController : MonoBehaviour
     public GameObject storyUI;
 
     /// <summary>
-    /// Fills the candidate list for planet.
+    /// The selected candidate's details.
+    /// </summary>
+    public FleetInfoController.CommanderInfo coInfo;
+
+    /// <summary>
+    /// The planet and its current governor.
+    /// </summary>
+    public Text planetText;
+
+    public Text governorText;
+
+    /// <summary>
+    /// 1-based page of candidates shown.
+    /// </summary>
+    public int page;
+
+    private List<int> candidates = new List<int>();
+
+    /// <summary>
+    /// Fills the candidate list for planet: the commanders of the player's deployed fleets who
+    /// govern no planet, best administrators first.
     /// </summary>
     public void Show()
     {
-        throw new NotImplementedException();
+        Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
+        candidates.Clear();
+        foreach (Fleet fleet in faction.fleets)
+        {
+            if (fleet.lost == 0 && !faction.planets.Exists(p => Informations.Instance.GetPlanet(p).governor == fleet.commander))
+            {
+                candidates.Add(fleet.commander);
+            }
+        }
+        candidates.Sort((a, b) => Informations.Instance.GetCommander(b).administer.CompareTo(Informations.Instance.GetCommander(a).administer));
+        planetText.text = LanguageCollect.Instance.GetMenuName(planet.name);
+        governorText.text = planet.governor > 0 ? LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(planet.governor).name) : "";
+        page = 1;
+        ShowPage();
     }
 
     /// <summary>
@@ -57,16 +90,55 @@ public class SelectGovernorController : MonoBehaviour
     /// </summary>
     public void SelectGov(int order)
     {
-        throw new NotImplementedException();
+        this.order = order;
+        FleetRecruitController.Select(govButtons, order);
+        coInfo.Show(govButtons[order].GetComponent<GovernorButton>().candidate);
+        skillUI.SetActive(true);
+        storyUI.SetActive(false);
     }
 
     public IEnumerator IPageUp()
     {
-        throw new NotImplementedException();
+        if (page > 1)
+        {
+            SoundController.Instance.PlaySound("Effect/UI/buttonL");
+            yield return new WaitForSeconds(0.1f);
+            page--;
+            ShowPage();
+        }
     }
 
     public IEnumerator IPageDown()
     {
-        throw new NotImplementedException();
+        if (page * govButtons.Count < candidates.Count)
+        {
+            SoundController.Instance.PlaySound("Effect/UI/buttonL");
+            yield return new WaitForSeconds(0.1f);
+            page++;
+            ShowPage();
+        }
+    }
+
+    /// <summary>
+    /// Shows the candidates of page and selects the first; with none the appoint button is off.
+    /// </summary>
+    private void ShowPage()
+    {
+        int first = (page - 1) * govButtons.Count;
+        for (int i = 0; i < govButtons.Count; i++)
+        {
+            govButtons[i].gameObject.SetActive(first + i < candidates.Count);
+            if (first + i < candidates.Count)
+            {
+                govButtons[i].GetComponent<GovernorButton>().Show(candidates[first + i]);
+            }
+        }
+        pageUp.interactable = page > 1;
+        pageDown.interactable = page * govButtons.Count < candidates.Count;
+        appointButton.interactable = first < candidates.Count;
+        if (first < candidates.Count)
+        {
+            SelectGov(0);
+        }
     }
 }

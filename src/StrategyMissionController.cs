@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,12 +28,53 @@ public class StrategyMissionController : MonoBehaviour
     /// </summary>
     public Button strategyOKButton;
 
+    public RectTransform strategyUI;
+
     /// <summary>
-    /// Checks the player's missions for completion or failure and announces the results.
+    /// The strategy goal: its name, deadline and progress since it was chosen.
+    /// </summary>
+    public Text strategyNameText;
+
+    public Text strategyLimitText;
+
+    public Text strategyProgressText;
+
+    public RectTransform historyUI;
+
+    /// <summary>
+    /// The story's goal under way, the conquest of planet 40 while towerHeavenTime runs, and its
+    /// deadline.
+    /// </summary>
+    public Text historyNameText;
+
+    public Text historyLimitText;
+
+    private Vector2 menuTransformCenter = new Vector2(0f, 0f);
+    private Vector2 menuTransformRight = new Vector2(1200f, 0f);
+
+    /// <summary>
+    /// Checks the player's strategy goal after an event that may settle it: a goal met is
+    /// announced (the council rewards it at the month's start), and a goal against a faction that
+    /// has fallen can't be met, so it is announced and dropped.
     /// </summary>
     public IEnumerator CheckMission()
     {
-        throw new NotImplementedException();
+        Mission mission = Informations.Instance.strategyMission;
+        if (mission == null)
+        {
+            yield break;
+        }
+        DialogueController dialogueCtrl = FindObjectOfType<StrategyController>().dialogueCtrl;
+        string name = LanguageCollect.Instance.GetMenuName(mission.missionName);
+        if ((mission.target == 1 || mission.target == 3) && Informations.Instance.GetFaction(mission.targetCount).active != 1)
+        {
+            Informations.Instance.strategyMission = null;
+            yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(1941) + " " + name));
+        }
+        else if (mission.CheckSuccess())
+        {
+            yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(1940) + " " + name));
+        }
     }
 
     /// <summary>
@@ -42,7 +82,11 @@ public class StrategyMissionController : MonoBehaviour
     /// </summary>
     public IEnumerator StrategyUIIn()
     {
-        throw new NotImplementedException();
+        Mission mission = Informations.Instance.strategyMission;
+        strategyNameText.text = LanguageCollect.Instance.GetMenuName(mission != null ? mission.missionName : 1842);
+        strategyLimitText.text = mission != null ? MonthText(mission.monthLimit) : "";
+        strategyProgressText.text = mission != null ? Informations.Instance.strategyMissionCurrentCount.ToString() : "";
+        yield return StartCoroutine(UIIn(strategyUI));
     }
 
     /// <summary>
@@ -50,7 +94,10 @@ public class StrategyMissionController : MonoBehaviour
     /// </summary>
     public IEnumerator HistoryUIIn()
     {
-        throw new NotImplementedException();
+        int time = Informations.Instance.towerHeavenTime;
+        historyNameText.text = time > 0 ? LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(40).name) : LanguageCollect.Instance.GetMenuName(1842);
+        historyLimitText.text = time > 0 ? MonthText(time) : "";
+        yield return StartCoroutine(UIIn(historyUI));
     }
 
     /// <summary>
@@ -58,6 +105,38 @@ public class StrategyMissionController : MonoBehaviour
     /// </summary>
     public IEnumerator UIOut()
     {
-        throw new NotImplementedException();
+        bool strategy = strategyUI.gameObject.activeSelf;
+        bool history = historyUI.gameObject.activeSelf;
+        if (strategy)
+        {
+            strategyUI.AnchorTo(menuTransformRight, 0.2f);
+        }
+        if (history)
+        {
+            historyUI.AnchorTo(menuTransformRight, 0.2f);
+        }
+        if (strategy || history)
+        {
+            yield return new WaitForSeconds(0.2f);
+            strategyUI.gameObject.SetActive(false);
+            historyUI.gameObject.SetActive(false);
+        }
+    }
+
+    private IEnumerator UIIn(RectTransform ui)
+    {
+        ui.anchoredPosition = menuTransformRight;
+        ui.gameObject.SetActive(true);
+        ui.AnchorTo(menuTransformCenter, 0.2f);
+        yield return new WaitForSeconds(0.2f);
+    }
+
+    /// <summary>
+    /// A month count since the start as a date (text 1927), as the advise panel shows deadlines.
+    /// </summary>
+    private static string MonthText(int month)
+    {
+        int m = month % 12 == 0 ? 12 : month % 12;
+        return LanguageCollect.Instance.GetMenuName(1927, (month / 12 + Informations.beginYear).ToString(), m.ToString());
     }
 }

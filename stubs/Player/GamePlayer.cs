@@ -17,6 +17,18 @@ public class GamePlayer
     {
         { "Troop.faceSelectButtons", 4 },
         { "StartGameController.factionButtons", Informations.factionNum },
+        { "FleetRecruitController.recruitButtons", 2 * FleetRecruitController.pageSize },
+        { "FleetRecruitController.unitButtons", FleetRecruitController.unitMax },
+        { "FleetDisbandController.unitButtons", FleetRecruitController.unitMax },
+        { "FleetTransferController.leftButtons", FleetRecruitController.unitMax },
+        { "FleetTransferController.rightButtons", FleetRecruitController.unitMax },
+        { "PolicyUIController.policyButtons", Informations.policyNum },
+        { "CommanderLevelUpController.skillButtons", 3 },
+        { "SaveLoadUIController.slots", Informations.saveSoltNum + 1 },
+        { "SelectGovernorController.govButtons", 6 },
+        { "PersonnelUIController.personButtons", 6 },
+        { "PlanetManageController.planetButtons", 6 },
+        { "PlanetManageController.fortButtons", 4 },
     };
 
     /// <summary>How many blank sprites Resources.LoadAll gives for a path (1 when not listed).</summary>
