@@ -96,10 +96,16 @@ public class SaveLoadUIController : MonoBehaviour
     public int page;
 
     /// <summary>
+    /// The mode Show opened the panel in.
+    /// </summary>
+    private bool saveMode;
+
+    /// <summary>
     /// Opens the panel in save mode (save true) or load mode.
     /// </summary>
     public void Show(bool save)
     {
+        saveMode = save;
         titleText.text = LanguageCollect.Instance.GetMenuName(save ? 1857 : 1858);
         saveSolt0.Show(0);
         for (int i = 1; i <= Informations.saveSoltNum; i++)
@@ -113,10 +119,12 @@ public class SaveLoadUIController : MonoBehaviour
 
     /// <summary>
     /// Selects slot num and stores it in selectOrder. Saving needs a numbered slot, loading a slot
-    /// with a save.
+    /// with a save. The mode the panel was opened in decides, whatever save says: the save and load
+    /// states leave their slot listeners on the buttons, so a slot click reaches both.
     /// </summary>
     public void SelectSlot(int num, bool save)
     {
+        save = saveMode;
         selectOrder = num;
         saveSolt0.selectButton.GetComponent<ChooseOption>().Select(num == 0 && !save);
         for (int i = 1; i <= Informations.saveSoltNum; i++)
