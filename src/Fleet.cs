@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +18,7 @@ public class Fleet
     /// <summary>
     /// Cell on the strategy map; (-1, -1) when the fleet is not deployed.
     /// </summary>
-    public Point point;
+    public Point point = new Point(-1, -1);
     public List<Unit> units = new List<Unit>();
     /// <summary>
     /// The map object showing this fleet.
@@ -35,11 +36,11 @@ public class Fleet
     /// <summary>
     /// Cell the fleet moved from this month, so the move can be undone; (-1, -1) when none.
     /// </summary>
-    public Point moveBackPoint;
+    public Point moveBackPoint = new Point(-1, -1);
     /// <summary>
     /// Cell where the fleet was destroyed.
     /// </summary>
-    public Point deadPoint;
+    public Point deadPoint = new Point(-1, -1);
     /// <summary>
     /// Supply shortage counter: raised each unfed month, lowered each fed month.
     /// </summary>
@@ -73,45 +74,68 @@ public class Fleet
     }
 
     /// <summary>
-    /// Move points on the strategy map.
+    /// Move points on the strategy map: those of its slowest unit; 0 for a fleet without units.
     /// </summary>
     public int Move
     {
-        get { throw new System.NotImplementedException(); }
+        get
+        {
+            int move = 0;
+            for (int i = 0; i < units.Count; i++)
+            {
+                if (i == 0 || units[i].Move < move)
+                {
+                    move = units[i].Move;
+                }
+            }
+            return move;
+        }
     }
 
     /// <summary>
-    /// True when the fleet can use a nuclear strike on a planet.
+    /// True when the fleet can use a nuclear strike on a planet: one of its units carries the
+    /// nuclear bomb (weapon 3, as in battle).
     /// </summary>
     public bool Nuclear
     {
-        get { throw new System.NotImplementedException(); }
+        get { return units.Exists(u => Array.Exists(u.Weapons, w => w != null && w.id == 3)); }
     }
 
     /// <summary>
-    /// True when the fleet can spread plague on a planet.
+    /// True when the fleet can spread plague on a planet: one of its units has the plague ability.
     /// </summary>
     public bool Plague
     {
-        get { throw new System.NotImplementedException(); }
+        get { return units.Exists(u => u.AblityIds.Contains((int)UnitAblity.Plague)); }
     }
 
     /// <summary>
-    /// Percentage of maximum power and energy units recover each fed month.
+    /// Percentage of maximum power and energy units recover each fed month: 20, doubled while the
+    /// fleet lies at one of its faction's planets.
     /// </summary>
     public int RecoveryRate
     {
-        get { throw new System.NotImplementedException(); }
+        get
+        {
+            Point at = point;
+            return Informations.Instance.planets.Exists(p => p.point == at && p.faction == faction) ? 40 : 20;
+        }
     }
 
+    /// <summary>
+    /// Defence a planet loses to the fleet's assault.
+    /// </summary>
     public int TotalAssault
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => Informations.Instance.GetUnitTypeData(u.Mold).assault); }
     }
 
+    /// <summary>
+    /// Defence a planet loses to the fleet's bombing.
+    /// </summary>
     public int TotalBombing
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => Informations.Instance.GetUnitTypeData(u.Mold).bombing); }
     }
 
     /// <summary>
@@ -119,27 +143,27 @@ public class Fleet
     /// </summary>
     public int TotalCost
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => Informations.Instance.GetUnitTypeData(u.Mold).cost); }
     }
 
     public int TotalEnergy
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => u.energy); }
     }
 
     public int TotalEnergyMax
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => u.EnergyMax); }
     }
 
     public int TotalPower
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => u.power); }
     }
 
     public int TotalPowerMax
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => u.PowerMax); }
     }
 
     /// <summary>
@@ -147,15 +171,33 @@ public class Fleet
     /// </summary>
     public int TotalUpKeep
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Sum(u => Informations.Instance.GetUnitTypeData(u.Mold).upKeep); }
+    }
+
+    private int Sum(Func<Unit, int> value)
+    {
+        int sum = 0;
+        foreach (Unit unit in units)
+        {
+            sum += value(unit);
+        }
+        return sum;
     }
 
     /// <summary>
-    /// Adds a new unit of the given unit type.
+    /// Adds a new unit of the given unit type; with pay, the faction pays its gold and supply.
+    /// The callers check the limits and the faction's means first.
     /// </summary>
     public void RecruitUnit(int unitType, bool pay)
     {
-        throw new System.NotImplementedException();
+        if (pay)
+        {
+            UnitTypeData data = Informations.Instance.GetUnitTypeData(unitType);
+            Faction owner = Informations.Instance.GetFaction(faction);
+            owner.gold -= data.BuildGold(this);
+            owner.supply -= data.BuildSupply(this);
+        }
+        units.Add(new Unit(unitType, 0, this, false));
     }
 
     /// <summary>
@@ -163,16 +205,42 @@ public class Fleet
     /// </summary>
     public void DiscardUnit(int index)
     {
-        throw new System.NotImplementedException();
+        units.RemoveAt(index);
     }
 
+    /// <summary>
+    /// Supply to train the fleet: 100 per command point of each unit below the top level; 0 when
+    /// no unit can learn more.
+    /// </summary>
     public int GetTrainCost()
     {
-        throw new System.NotImplementedException();
+        int cost = 0;
+        foreach (Unit unit in units)
+        {
+            if (unit.Level < Unit.levelMax)
+            {
+                cost += Informations.Instance.GetUnitTypeData(unit.Mold).cost * 100;
+            }
+        }
+        return cost;
     }
 
+    /// <summary>
+    /// The faction pays GetTrainCost in supply and each unit below the top level gains twice the
+    /// commander's military in experience. Training uses up the fleet's action.
+    /// </summary>
     public void Train()
     {
-        throw new System.NotImplementedException();
+        Informations.Instance.GetFaction(faction).supply -= GetTrainCost();
+        int exp = Informations.Instance.GetCommander(commander).military * 2;
+        foreach (Unit unit in units)
+        {
+            if (unit.Level < Unit.levelMax)
+            {
+                unit.AddExp(exp);
+            }
+        }
+        actOver = true;
+        moveBackPoint = new Point(-1, -1);
     }
 }

@@ -77,6 +77,7 @@ public class Informations
     public List<UnitTypeData> unitTypes = new List<UnitTypeData>();
     public List<UnitAbility> unitAbilities = new List<UnitAbility>();
     public List<UnitEffect> unitEffects = new List<UnitEffect>();
+    public List<UnitWeapon> unitWeapons = new List<UnitWeapon>();
     public List<CommanderSkill> commanderSkills = new List<CommanderSkill>();
     public List<CommanderTactics> commanderTactics = new List<CommanderTactics>();
 
@@ -114,6 +115,7 @@ public class Informations
         info.unitTypes = LoadTable<UnitTypeData>("UnitType");
         info.unitAbilities = LoadTable<UnitAbility>("UnitAbility");
         info.unitEffects = LoadTable<UnitEffect>("UnitEffect");
+        info.unitWeapons = LoadTable<UnitWeapon>("UnitWeapon");
         info.commanderSkills = LoadTable<CommanderSkill>("CommanderSkill");
         info.commanderTactics = LoadTable<CommanderTactics>("CommanderTactics");
         instance = info;
@@ -268,6 +270,11 @@ public class Informations
     public UnitEffect GetUnitEffect(int id)
     {
         return unitEffects.Find(e => e.id == id);
+    }
+
+    public UnitWeapon GetUnitWeapon(int id)
+    {
+        return unitWeapons.Find(w => w.id == id);
     }
 
     public CommanderSkill GetCommanderSkill(int id)

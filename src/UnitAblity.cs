@@ -9,4 +9,6 @@ public enum UnitAblity
     Speeding = 17,
     /// <summary>Stays on the field at 0 morale instead of leaving the battle.</summary>
     Indomitable = 20,
+    /// <summary>Carries a plague: its fleet can spread plague on a planet.</summary>
+    Plague = 21,
 }

@@ -25,6 +25,13 @@ public class UnitWeapon
     public int damageType;
     /// <summary>Base hit rate, in percent.</summary>
     public int hit;
+    /// <summary>UnitEffect id a hit puts on the target; 0 for none.</summary>
+    public int effect;
+
+    /// <summary>For the table loader.</summary>
+    public UnitWeapon()
+    {
+    }
 
     /// <summary>Copies weapon, so that a battle can change the copy.</summary>
     public UnitWeapon(UnitWeapon weapon)
@@ -39,5 +46,6 @@ public class UnitWeapon
         damage = weapon.damage;
         damageType = weapon.damageType;
         hit = weapon.hit;
+        effect = weapon.effect;
     }
 }

@@ -20,18 +20,18 @@ public class Weapon
     /// <summary>Energy spent per attack.</summary>
     public int Energy
     {
-        get { throw new NotImplementedException(); }
+        get { return ability.energy; }
     }
 
     /// <summary>Id of the effect a hit puts on the target; 0 for none.</summary>
     public int Effect
     {
-        get { throw new NotImplementedException(); }
+        get { return ability.effect; }
     }
 
     /// <summary>Display name for the action menu.</summary>
     public string Name
     {
-        get { throw new NotImplementedException(); }
+        get { return LanguageCollect.Instance.GetMenuName(ability.name); }
     }
 }
