@@ -36,9 +36,24 @@ public class BattleTests
         BattleController.systemId = 1;
         BattleController.noPlanetFleetType = 0;
         player.Start("Battle");
-        battle = (BattleController)player.root;
-        player.Wait(15);
+        BattleController b = (BattleController)player.root;
+        Read(player, () => b.CurrentState is BattlePlayerTurnState);
+        battle = b;
         return player;
+    }
+
+    /// <summary>Reads every dialogue line until done (for at most 150 s).</summary>
+    private static void Read(GamePlayer player, Func<bool> done)
+    {
+        BattleController battle = (BattleController)player.root;
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            if (battle.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            player.Wait(0.5f);
+        }
     }
 
     /// <summary>A left click on the map cell p.</summary>
@@ -56,7 +71,7 @@ public class BattleTests
         return battle.troopActCtrl.buttons.FindIndex(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == text);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void TheBattleLoadsItsMapAndDeploysBothSides()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -72,7 +87,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void ATroopMovesAndTurnsToAFacing()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -99,7 +114,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void ATroopAttacksAnEnemyInRange()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -131,7 +146,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void TheInfoPanelsOpenAndClose()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -175,7 +190,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void TheCommandersTacticStrikesEveryEnemy()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -189,7 +204,8 @@ public class BattleTests
         player.Wait(1);
 
         player.Execute("click leftUpCtrl.tacticsButton");
-        player.Wait(10);
+        Read(player, () => battle.enemyTroops.All(t => t.EffectListContain(5)));
+        player.Wait(5);
         Assert.All(battle.enemyTroops, t => Assert.True(t.EffectListContain(5)));
         Assert.Equal(0, battle.playerTP);
         Assert.Equal(Informations.tacticsCost + Informations.tacticsCostAdd, battle.playerTPMax);
@@ -197,7 +213,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void TheEnemyActsInItsTurnAndTheTurnComesBack()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -220,7 +236,7 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = Blocked)]
+    [Fact]
     public void TheBattleEndsWithItsReportAndGoesBackToTheMap()
     {
         GamePlayer player = StartBattle(out BattleController battle);
@@ -230,7 +246,8 @@ public class BattleTests
             t.isRetreat = true;
         }
         player.Execute("click turnEndButton");
-        player.Wait(30);
+        Read(player, () => battle.battleEndCtrl.resultText.text.Length > 0);
+        player.Wait(1);
         Assert.Equal("scene Battle state BattleEndingState", player.Execute("state"));
         Assert.Equal(0, Informations.Instance.battleReport.result);
         Assert.Same(battle.playerFleet, Informations.Instance.battleReport.attackFleet);
