@@ -1,0 +1,251 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The strategic rules of fleets, planets and units, played on the map of a new game through the
+/// console player.
+/// </summary>
+public class StrategyRulesTests
+{
+    /// <summary>
+    /// A new game as faction 1 (planets 1, 2 and 11; its fleet of a battleship, a cruiser and two
+    /// escorts at planet 1), played through the council meeting to the player's month.
+    /// </summary>
+    private static GamePlayer NewGame()
+    {
+        UnityEngine.Random.InitState(5);
+        GamePlayer player = new GamePlayer();
+        player.Start();
+        player.Execute("wait 3");
+        player.Execute("click factionButtons[1]");
+        player.Wait(1);
+        PlayToMain(player);
+        return player;
+    }
+
+    /// <summary>Reads every dialogue line and declines the council's goals until the player's month.</summary>
+    private static void PlayToMain(GamePlayer player)
+    {
+        StrategyController owner = Map(player);
+        for (int i = 0; i < 400 && !(owner.CurrentState is StrategyMainState); i++)
+        {
+            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
+            {
+                player.Execute("click adviseCtrl.downButton");
+            }
+            player.Wait(0.3f);
+        }
+        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+    }
+
+    private static StrategyController Map(GamePlayer player)
+    {
+        return (StrategyController)player.root;
+    }
+
+    /// <summary>Pans the camera to the map cell point and clicks it.</summary>
+    private static void ClickCell(GamePlayer player, Point point)
+    {
+        Vector3 pos = Map(player).PointtoPos(point);
+        Map(player).SetCam(pos);
+        player.Execute(FormattableString.Invariant($"map {pos.x} {pos.y}"));
+        player.Execute("press MouseLeftButton");
+        player.Wait(1);
+    }
+
+    /// <summary>Puts the fleet on the map cell point, as if it had sailed there.</summary>
+    private static void Place(GamePlayer player, Fleet fleet, Point point)
+    {
+        Map(player).GetStrategyPoint(fleet.point).fleet = null;
+        fleet.point = point;
+        Map(player).GetStrategyPoint(point).fleet = fleet;
+    }
+
+    private static Faction Player
+    {
+        get { return Informations.Instance.GetFaction(1); }
+    }
+
+    [Fact]
+    public void AFleetMovesAsFarAsItsSlowestShipAndThenItsMoveIsSpent()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Player.fleets[0];
+        ClickCell(player, new Point(6, 5));
+        // The battleship's 5 move points carry the fleet 10 cells along its own lane at 0.5 a cell.
+        Assert.Equal(5, fleet.Move);
+        Assert.True(Map(player).GetMoveRange(fleet).ContainsKey(new Point(16, 5)));
+        Assert.False(Map(player).GetMoveRange(fleet).ContainsKey(new Point(17, 5)));
+
+        ClickCell(player, new Point(16, 5));
+        Assert.Equal(new Point(16, 5), fleet.point);
+        Assert.Equal(new Point(6, 5), fleet.moveBackPoint);
+        Assert.Empty(Map(player).GetMoveRange(fleet));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void TrainingCostsSupplyAndRaisesTheUnitsLevels()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Player.fleets[0];
+        fleet.units[0].SetExp(150);
+        ClickCell(player, new Point(6, 5));
+        player.Execute("click trainButton");
+        player.Wait(1);
+        // 100 supply a command point: battleship 3, cruiser 2, escorts 1 each.
+        Assert.Contains("[2829] Aster 700", player.Execute("show dialogueCtrl"));
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(1);
+        // Each unit learns twice its commander's military (61); at 200 the battleship reaches level 1.
+        Assert.Contains("[2830][2831] Battleship", player.Execute("show dialogueCtrl"));
+        Assert.Equal(9300, Player.supply);
+        Assert.Equal(272, fleet.units[0].Exp);
+        Assert.Equal(1, fleet.units[0].Level);
+        Assert.Equal(3300, fleet.units[0].PowerMax);
+        Assert.Equal(0, fleet.units[1].Level);
+        Assert.True(fleet.actOver);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void RecruitingPaysTheBuildCostWithinTheTypesLimitAndTheGold()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Player.fleets[0];
+        ClickCell(player, new Point(6, 5));
+        player.Execute("click recruitButton");
+        player.Wait(1);
+        Assert.Equal("scene Strategy state StrategyPlayerRecruitState", player.Execute("state"));
+        // The battleship is the commander's favourite, a fifth off: 2400 gold and 800 supply.
+        for (int i = 0; i < 2; i++)
+        {
+            player.Execute("click fleetRecruitCtrl.recruitButtons[0]");
+            player.Execute("click fleetRecruitCtrl.actButton");
+            player.Wait(0.2f);
+        }
+        Assert.Equal(6, fleet.units.Count);
+        Assert.Equal(5200, Player.gold);
+        Assert.Equal(8400, Player.supply);
+        Assert.Equal(fleet.units[5].PowerMax, fleet.units[5].power);
+        Assert.True(fleet.actOver);
+        // A fleet holds at most three battleships.
+        player.Execute("click fleetRecruitCtrl.recruitButtons[0]");
+        Assert.False(Map(player).fleetRecruitCtrl.actButton.interactable);
+        // A cruiser costs 2000 gold.
+        Player.gold = 1999;
+        player.Execute("click fleetRecruitCtrl.recruitButtons[1]");
+        Assert.False(Map(player).fleetRecruitCtrl.actButton.interactable);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void APlanetIsBombedOneMonthAndTakenByAssaultTheNext()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Player.fleets[0];
+        Planet planet = Informations.Instance.GetPlanet(3);
+        Place(player, fleet, planet.point);
+        ClickCell(player, planet.point);
+        player.Execute("click captureButton");
+        player.Wait(1);
+        Assert.False(Map(player).captureNuclearBack.activeSelf);
+        player.Execute("click captureBombingButton");
+        player.Wait(1);
+        Assert.Contains("[2197] Planet 3 280", player.Execute("show dialogueCtrl"));
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(1);
+        // Bombing takes 280 defence, half of it from trade and industry, and 10 loyalty; the
+        // bombers spend a tenth of their energy.
+        Assert.Equal(20, planet.defence);
+        Assert.Equal(160, planet.industry);
+        Assert.Equal(40, planet.loyalty);
+        Assert.Equal(0, planet.faction);
+        Assert.Equal(270, fleet.units[0].energy);
+        Assert.True(fleet.actOver);
+
+        player.Execute("click downUICtrl.endMonthButton");
+        PlayToMain(player);
+        ClickCell(player, planet.point);
+        player.Execute("click captureButton");
+        player.Wait(1);
+        player.Execute("click captureAssaultButton");
+        player.Wait(1);
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(1);
+        Assert.Contains("[2151] Planet 3", player.Execute("show dialogueCtrl"));
+        // Assault (120) takes the rest; the new owner's commander (administer 57) costs 22 loyalty.
+        Assert.Equal(1, planet.faction);
+        Assert.Contains(3, Player.planets);
+        Assert.Equal(18, planet.loyalty);
+        // The landing ships lose a tenth of their power.
+        Assert.Equal(fleet.units[1].PowerMax * 9 / 10, fleet.units[1].power);
+        Assert.Equal(fleet.units[0].PowerMax, fleet.units[0].power);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void EndingTheMonthPaysThePlanetsTaxesAndTheFleetsUpkeep()
+    {
+        GamePlayer player = NewGame();
+        int gold = Player.gold;
+        int supply = Player.supply;
+        player.Execute("click downUICtrl.endMonthButton");
+        PlayToMain(player);
+        // Planet 1's governor (administer 85) grows its trade and industry by 8 and loyalty by 4;
+        // the others lose 2 loyalty. Each pays value times loyalty over 200.
+        Assert.Equal(308, Informations.Instance.GetPlanet(1).trade);
+        Assert.Equal(84, Informations.Instance.GetPlanet(1).loyalty);
+        Assert.Equal(78, Informations.Instance.GetPlanet(2).loyalty);
+        int tax = 308 * 84 / 200 + 2 * (300 * 78 / 200);
+        int income = 2 * 20 + 200;
+        Assert.Equal(gold + tax + income, Player.gold);
+        // Upkeep: battleship 60, cruiser 40, escorts 20 each.
+        Assert.Equal(supply + tax + income - 140, Player.supply);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void APlanetActSpendsGoldOnceAMonthAndItsGovernorAddsToIt()
+    {
+        GamePlayer player = NewGame();
+        Planet planet = Informations.Instance.GetPlanet(1);
+        player.Execute("click upUICtrl.manageButton");
+        player.Wait(1);
+        Assert.Same(planet, Map(player).planetMCtrl.planet);
+        player.Execute("click planetMCtrl.tradeButton");
+        // 50 and the governor's administer (85).
+        Assert.Equal(435, planet.trade);
+        Assert.Equal(9500, Player.gold);
+        Assert.False(Map(player).planetMCtrl.tradeButton.interactable);
+        player.Execute("click planetMCtrl.defenceButton");
+        // 50 and the governor's military (65).
+        Assert.Equal(415, planet.defence);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void NuclearAndPlagueStrikesLeaveThePlanetDefencelessAtACostInPrestige()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Player.fleets[0];
+        Planet planet = Informations.Instance.GetPlanet(3);
+        planet.forts[0] = 10;
+        Map(player).StartCoroutine(planet.Nuclear(fleet));
+        player.Wait(0.1f);
+        Assert.Equal(0, planet.defence + planet.trade + planet.industry + planet.loyalty + planet.FortCount());
+        Assert.Equal(80, Player.prestige);
+
+        planet = Informations.Instance.GetPlanet(4);
+        Map(player).StartCoroutine(planet.Plague(fleet));
+        player.Wait(0.1f);
+        Assert.Equal(0, planet.defence + planet.loyalty);
+        Assert.Equal(150, planet.trade);
+        Assert.Equal(70, Player.prestige);
+    }
+}
