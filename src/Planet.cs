@@ -76,6 +76,12 @@ public class Planet
         get { return Informations.Instance.GetCommander(governor); }
     }
 
+    /// <summary>The governor's administer; 0 without a governor.</summary>
+    private int Administer
+    {
+        get { return governor > 0 ? Governor.administer : 0; }
+    }
+
     private Faction Owner
     {
         get { return Informations.Instance.GetFaction(faction); }
@@ -149,11 +155,6 @@ public class Planet
         Owner.gold -= Owner.GetLoyaltyCost();
         loyalty = Mathf.Min(loyalty + 5 + Administer / 10, 100);
         discontentActOver = true;
-    }
-
-    private int Administer
-    {
-        get { return governor > 0 ? Governor.administer : 0; }
     }
 
     /// <summary>
