@@ -44,7 +44,102 @@ public class StrategyMainState : StrategyState
             owner.strategyDownUI.gameObject.SetActive(true);
             owner.strategyDownUI.AnchorTo(owner.downMenuTransformCenter, 0.2f);
         }
+        if (Informations.Instance.battleReport != null)
+        {
+            StartCoroutine(IBattleReport());
+            return;
+        }
         inState = true;
+    }
+
+    /// <summary>
+    /// Settles the player's own attack when its battle returns to the map: the beaten side's
+    /// fleets are destroyed (a winning attacker takes the defender's cell and the planet's forts
+    /// fall), prestige changes, and the attacking fleet's month is over.
+    /// </summary>
+    IEnumerator IBattleReport()
+    {
+        BattleReport report = Informations.Instance.battleReport;
+        Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        Planet planet = report.planetId > 0 ? Informations.Instance.GetPlanet(report.planetId) : null;
+        Point defencePoint = report.defenceFleet != null ? report.defenceFleet.point : planet.point;
+        int defenceFaction = report.defenceFleet != null ? report.defenceFleet.faction : planet.faction;
+        bool win = report.result == 0;
+        if (win)
+        {
+            foreach (Fleet fleet in new[] { report.defenceFleet, report.defenceAidFleet })
+            {
+                if (fleet != null)
+                {
+                    // Mission kinds 2 and 3 count the fleets the player destroys (3: of faction targetCount).
+                    Mission mission = Informations.Instance.strategyMission;
+                    if (mission != null && (mission.target == 2 || (mission.target == 3 && fleet.faction == mission.targetCount)))
+                    {
+                        Informations.Instance.strategyMissionCurrentCount++;
+                    }
+                    DestroyFleet(fleet);
+                }
+            }
+            if (planet != null && planet.FortCount() > 0)
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    planet.forts[i] = 0;
+                }
+                planet.controller.Show();
+            }
+            yield return StartCoroutine(owner.RunPath(report.attackFleet, defencePoint));
+        }
+        else if (report.result == 2)
+        {
+            DestroyFleet(report.attackFleet);
+            if (report.attackAidFleet != null)
+            {
+                DestroyFleet(report.attackAidFleet);
+            }
+        }
+        string prestige = win ? LanguageCollect.Instance.GetMenuName(2078, player.GetBattlePrestige(true).ToString()) : LanguageCollect.Instance.GetMenuName(2062, player.GetBattlePrestige(false).ToString());
+        player.BattleModifyPrestige(win);
+        Informations.Instance.GetFaction(defenceFaction).BattleModifyPrestige(!win);
+        yield return StartCoroutine(owner.dialogueCtrl.EventShort(prestige));
+        if (win)
+        {
+            yield return StartCoroutine(owner.CheckWinBonus(report.attackFleet));
+        }
+        if (report.attackFleet.lost == 0)
+        {
+            report.attackFleet.moveBackPoint = new Point(-1, -1);
+            report.attackFleet.actOver = true;
+            report.attackFleet.controller.CheckActOver();
+        }
+        Informations.Instance.battleReport = null;
+        BattleController.attackFleet = null;
+        BattleController.defenceFleet = null;
+        BattleController.attackAidFleet = null;
+        BattleController.defenceAidFleet = null;
+        owner.ShowFog();
+        owner.upUICtrl.Show();
+        owner.downUICtrl.Show();
+        inState = true;
+    }
+
+    /// <summary>
+    /// Takes a fleet destroyed in battle off the map.
+    /// </summary>
+    void DestroyFleet(Fleet fleet)
+    {
+        fleet.status = 0;
+        fleet.lost = 3;
+        fleet.deadPoint = fleet.point;
+        Informations.Instance.GetFaction(fleet.faction).RemoveGovernor(fleet.commander);
+        StrategyPoint data = owner.GetStrategyPoint(fleet.point);
+        data.fleet = null;
+        if (data.planet != null)
+        {
+            data.planet.controller.Show();
+        }
+        fleet.point = new Point(-1, -1);
+        Destroy(fleet.controller.gameObject);
     }
 
     public override void Exit()
