@@ -147,6 +147,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void ACruiserFocusesItsFire()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Troop cruiser = battle.playerTroops.First(t => t.unit.Mold == 2);
+        int energy = cruiser.currentEnergy;
+        ClickCell(player, cruiser.point);
+        player.Execute("click troopActCtrl.buttons[" + Entry(battle, "Focus Fire") + "]");
+        player.Wait(1);
+        Assert.Contains("all shots hit for three turns", player.Execute("show dialogueCtrl.wordText"));
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(2);
+        Assert.True(cruiser.EffectListContain(18));
+        Assert.Equal(energy - 30, cruiser.currentEnergy);
+        Assert.True(cruiser.actionOver);
+        Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
     public void TheInfoPanelsOpenAndClose()
     {
         GamePlayer player = StartBattle(out BattleController battle);
