@@ -42,18 +42,34 @@ public class BattleTests
         return player;
     }
 
-    /// <summary>Reads every dialogue line until done (for at most 150 s).</summary>
+    /// <summary>
+    /// Reads every dialogue line, and declines the council's goals, until done (for at most 150 s).
+    /// </summary>
     private static void Read(GamePlayer player, Func<bool> done)
     {
-        BattleController battle = (BattleController)player.root;
         for (int i = 0; i < 300 && !done(); i++)
         {
-            if (battle.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            StrategyController map = player.root as StrategyController;
+            DialogueController talk = map != null ? map.dialogueCtrl : ((BattleController)player.root).dialogueCtrl;
+            if (talk.okButton.gameObject.activeInHierarchy)
             {
                 player.Execute("click dialogueCtrl.okButton");
             }
+            else if (map != null && map.CurrentState is StrategyMissionShortCheckState && map.adviseCtrl.downButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click adviseCtrl.downButton");
+            }
             player.Wait(0.5f);
         }
+    }
+
+    /// <summary>Puts the mouse over a strategy map cell and clicks it.</summary>
+    private static void ClickMap(GamePlayer player, Point p)
+    {
+        Vector3 v = ((StrategyController)player.root).PointtoPos(p);
+        player.Execute(FormattableString.Invariant($"map {v.x} {v.y}"));
+        player.Execute("press MouseLeftButton");
+        player.Wait(1);
     }
 
     /// <summary>A left click on the map cell p.</summary>
@@ -147,19 +163,27 @@ public class BattleTests
     }
 
     [Fact]
-    public void ACruiserFocusesItsFire()
+    public void ACruiserSuppliesEnergyToAShipAlongside()
     {
         GamePlayer player = StartBattle(out BattleController battle);
         Troop cruiser = battle.playerTroops.First(t => t.unit.Mold == 2);
+        Troop ship = battle.playerTroops.First(t => t.unit.Mold == 1);
+        // The battleship has spent energy and lies alongside.
+        Point next = battle.GetCircle(cruiser.point, 1, false).First(p => battle.GetTile(p).troop == null || battle.GetTile(p).troop == ship);
+        battle.GetTile(ship.point).troop = null;
+        ship.point = next;
+        battle.GetTile(next).troop = ship;
+        ship.currentEnergy -= 100;
         int energy = cruiser.currentEnergy;
+
         ClickCell(player, cruiser.point);
-        player.Execute("click troopActCtrl.buttons[" + Entry(battle, "Focus Fire") + "]");
+        player.Execute("click troopActCtrl.buttons[" + Entry(battle, "Supply") + "]");
         player.Wait(1);
-        Assert.Contains("all shots hit for three turns", player.Execute("show dialogueCtrl.wordText"));
-        player.Execute("click dialogueCtrl.okButton");
-        player.Wait(2);
-        Assert.True(cruiser.EffectListContain(18));
-        Assert.Equal(energy - 30, cruiser.currentEnergy);
+        Assert.Equal("scene Battle state BattlePlayerTroopActionState", player.Execute("state"));
+        ClickCell(player, next);
+        player.Wait(3);
+        Assert.Equal(ship.MaxEnergy, ship.currentEnergy);
+        Assert.Equal(energy - 100, cruiser.currentEnergy);
         Assert.True(cruiser.actionOver);
         Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
         Assert.Empty(Runtime.errors);
@@ -256,9 +280,31 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheBattleEndsWithItsReportAndGoesBackToTheMap()
+    public void AnAttackFromTheMapIsFoughtAndTheMapSettlesItsReport()
     {
-        GamePlayer player = StartBattle(out BattleController battle);
+        GamePlayer player = new GamePlayer();
+        player.Start("StartGame");
+        player.Execute("click factionButtons[1]");
+        Read(player, () => ((StrategyController)player.root).CurrentState is StrategyMainState);
+        StrategyController map = (StrategyController)player.root;
+        Fleet mine = Informations.Instance.GetFaction(1).fleets[0];
+        Fleet theirs = Informations.Instance.GetFaction(2).fleets[0];
+        // Faction 2's fleet has come alongside.
+        map.GetStrategyPoint(theirs.point).fleet = null;
+        theirs.point = new Point(mine.point.x + 1, mine.point.y);
+        map.CreateFleets();
+        Point there = theirs.point;
+
+        ClickMap(player, mine.point);
+        player.Execute("click attackButton");
+        player.Wait(1);
+        ClickMap(player, there);
+        Assert.Contains("okButton: [1860]", player.Execute("show dialogueCtrl"));
+        player.Execute("click dialogueCtrl.okButton");
+        Read(player, () => Runtime.sceneName == "Battle" && ((BattleController)player.root).CurrentState is BattlePlayerTurnState);
+        BattleController battle = (BattleController)player.root;
+        Assert.Same(mine, battle.playerFleet);
+
         // The defenders flee.
         foreach (Troop t in battle.enemyTroops)
         {
@@ -267,14 +313,22 @@ public class BattleTests
         player.Execute("click turnEndButton");
         Read(player, () => battle.battleEndCtrl.resultText.text.Length > 0);
         player.Wait(1);
-        Assert.Equal("scene Battle state BattleEndingState", player.Execute("state"));
         Assert.Equal(0, Informations.Instance.battleReport.result);
-        Assert.Same(battle.playerFleet, Informations.Instance.battleReport.attackFleet);
-        Assert.True(battle.battleEndCtrl.exitButton.gameObject.activeSelf);
+        Assert.Contains("resultText: Victory", player.Execute("show battleEndCtrl"));
         Assert.False(battle.battleEndCtrl.refightButton.gameObject.activeSelf);
 
         player.Execute("click battleEndCtrl.exitButton");
         player.Wait(5);
         Assert.Equal("Strategy", Runtime.sceneName);
+        Assert.Contains("Our prestige rises by 10.", player.Execute("show dialogueCtrl"));
+        player.Execute("click dialogueCtrl.okButton");
+        player.Wait(1);
+        Assert.Equal(3, theirs.lost);
+        Assert.Equal(there, mine.point);
+        Assert.True(mine.actOver);
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Equal(110, Informations.Instance.GetFaction(1).prestige);
+        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
     }
 }
