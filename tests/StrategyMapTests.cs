@@ -17,13 +17,6 @@ public class StrategyMapTests
         GamePlayer player = new GamePlayer();
         player.Start("StartGame");
         player.Execute("click factionButtons[1]");
-        // Until the unit, fleet and planet rules (issue 5) are in, the fleets go without units
-        // and the first month's council meeting, which weighs fleets and planets, is skipped.
-        foreach (Faction faction in Informations.Instance.factions)
-        {
-            faction.fleets.ForEach(f => f.units.Clear());
-        }
-        Informations.Instance.skipMeeting = true;
         player.Wait(1);
         PlayToMain(player);
         return player;
@@ -111,7 +104,7 @@ public class StrategyMapTests
         Assert.Equal(4f, Camera.main.orthographicSize);
     }
 
-    [Fact(Skip = "The computer factions' month and the monthly bookkeeping need the fleet and planet rules of issue 5")]
+    [Fact]
     public void EndMonthLetsTheOtherFactionsActAndStartsTheNextMonth()
     {
         GamePlayer player = NewGame();

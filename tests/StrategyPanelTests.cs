@@ -35,7 +35,7 @@ public class StrategyPanelTests
         player.Execute("wait 1");
     }
 
-    [Fact(Skip = map)]
+    [Fact]
     public void FleetInfoShowsTheCommanderAndGoesBackToTheFleet()
     {
         GamePlayer player = NewGame();
@@ -56,7 +56,7 @@ public class StrategyPanelTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = map)]
+    [Fact]
     public void APolicyIsResearchedFromThePolicyPanel()
     {
         GamePlayer player = NewGame();
@@ -87,7 +87,7 @@ public class StrategyPanelTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = map)]
+    [Fact]
     public void AGameSavedToASlotLoadsBackFromThePanel()
     {
         GamePlayer player = NewGame();
@@ -120,7 +120,7 @@ public class StrategyPanelTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = map)]
+    [Fact]
     public void ExitLeadsToTheTitleAndTheClearPanelCloses()
     {
         GamePlayer player = NewGame();
@@ -139,7 +139,7 @@ public class StrategyPanelTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = map)]
+    [Fact]
     public void TheStrategyAndHistoryPanelsShowTheGoals()
     {
         GamePlayer player = NewGame();
@@ -164,7 +164,7 @@ public class StrategyPanelTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact(Skip = rules)]
+    [Fact]
     public void APlanetsPanelAppointsAGovernor()
     {
         GamePlayer player = NewGame();
