@@ -58,7 +58,13 @@ public class StrategyMainState : StrategyState
         owner.upUICtrl.policyButton.onClick.AddListener(() => GoTo<StrategyPolicyState>());
         owner.upUICtrl.diplomacyButton.onClick.AddListener(() => GoTo<StrategyDiplomacyState>());
         owner.upUICtrl.manageButton.onClick.AddListener(() => GoTo<StrategyPlanetManageState>());
-        owner.upUICtrl.personnelButton.onClick.AddListener(ShowPersonnel);
+        owner.upUICtrl.personnelButton.onClick.AddListener(() =>
+        {
+            if (inState)
+            {
+                StartCoroutine(IPersonnel());
+            }
+        });
         owner.upUICtrl.clearButton.onClick.AddListener(() => GoTo<StrategyGameClearState>());
         owner.upUICtrl.saveButton.onClick.AddListener(() => GoTo<StrategySaveState>());
         owner.upUICtrl.loadButton.onClick.AddListener(() => GoTo<StrategyLoadState>());
@@ -148,12 +154,14 @@ public class StrategyMainState : StrategyState
     }
 
     /// <summary>
-    /// Shows the personnel panel, which works on its own over the map.
+    /// Runs the personnel panel over the map; the map takes clicks again once it is closed.
     /// </summary>
-    void ShowPersonnel()
+    IEnumerator IPersonnel()
     {
+        inState = false;
         SoundController.Instance.PlaySound("Effect/UI/buttonL");
-        owner.personnelCtrl.gameObject.SetActive(true);
+        yield return StartCoroutine(owner.personnelCtrl.Open());
+        inState = owner.CurrentState == this;
     }
 
     /// <summary>

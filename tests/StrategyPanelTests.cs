@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +10,8 @@ public class StrategyPanelTests
     private const string rules = "needs the strategy map (issue 6) and the planet rules (issue 5)";
 
     /// <summary>A new game as faction 1 (planets 1 to 3, its one fleet at planet 1), on the player's month.</summary>
-    private static GamePlayer NewGame()
+    /// <remarks>setup changes the new game's data before the map is built.</remarks>
+    private static GamePlayer NewGame(Action<Informations> setup = null)
     {
         GamePlayer player = new GamePlayer();
         player.Start();
@@ -17,8 +19,49 @@ public class StrategyPanelTests
         player.Execute("click factionButtons[1]");
         // The month's council is its own job; these start on the map.
         Informations.Instance.skipMeeting = true;
+        setup?.Invoke(Informations.Instance);
         player.Execute("wait 2");
         return player;
+    }
+
+    /// <summary>Gives faction 1 a second fleet, Elin's escort, next to the first at (7, 5).</summary>
+    private static void SecondFleet(Informations info)
+    {
+        Fleet fleet = new Fleet(1, 5, new Point(7, 5));
+        fleet.units.Add(new Unit(3, 0, fleet, true));
+        info.GetFaction(1).fleets.Add(fleet);
+        info.GetCommander(5).busying = true;
+    }
+
+    /// <summary>
+    /// Puts faction 1's fleet on planet 3 (30, 5), one bombing from falling, and gives its
+    /// commander 10 experience short of a level.
+    /// </summary>
+    private static void BeforePlanet3(Informations info)
+    {
+        info.GetFaction(1).fleets[0].point = new Point(30, 5);
+        info.GetPlanet(3).defence = 1;
+        info.GetCommander(1).exp = 40;
+    }
+
+    /// <summary>Whether the panel at path shows a commander (the stand-in's panels start out active, but blank).</summary>
+    private static bool Shows(GamePlayer player, string path)
+    {
+        return player.Execute("show " + path).Contains("nameText");
+    }
+
+    /// <summary>Clicks the dialogue's OK while it shows, until done holds.</summary>
+    private static void ReadUntil(GamePlayer player, Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            if (Map(player).dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            player.Execute("wait 0.3");
+        }
+        Assert.True(done());
     }
 
     private static StrategyController Map(GamePlayer player)
@@ -197,6 +240,153 @@ public class StrategyPanelTests
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void UnitsAreRecruitedOnAHomePlanetAndDisbandedAway()
+    {
+        GamePlayer player = NewGame();
+        Fleet fleet = Informations.Instance.GetFaction(1).fleets[0];
+        ClickCell(player, new Point(6, 5));
+        player.Execute("click recruitButton");
+        player.Execute("wait 1");
+        Assert.Equal("scene Strategy state StrategyPlayerRecruitState", player.Execute("state"));
+        player.Execute("click fleetRecruitCtrl.recruitButtons[0]");
+        player.Execute("click fleetRecruitCtrl.actButton");
+        Assert.Contains("unitButtons4/buttonText: Battleship", player.Execute("show fleetRecruitCtrl"));
+        Assert.Equal(5, fleet.units.Count);
+        Assert.Equal(7600, Informations.Instance.GetFaction(1).gold);
+        player.Execute("press MouseRightButton");
+        player.Execute("wait 1");
+        Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
+
+        player = NewGame();
+        fleet = Informations.Instance.GetFaction(1).fleets[0];
+        ClickCell(player, new Point(6, 5));
+        ClickCell(player, new Point(9, 5));
+        player.Execute("wait 2");
+        Assert.Equal(new Point(9, 5), fleet.point);
+        player.Execute("click recruitButton");
+        player.Execute("wait 1");
+        Assert.Equal("scene Strategy state StrategyPlayerDisbandState", player.Execute("state"));
+        player.Execute("click disbandCtrl.unitButtons[3]");
+        player.Execute("click disbandCtrl.actButton");
+        Assert.Equal(3, fleet.units.Count);
+        Assert.Contains("countText: 3/10", player.Execute("show disbandCtrl"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void AUnitMovesToTheNextFleet()
+    {
+        GamePlayer player = NewGame(SecondFleet);
+        Faction faction = Informations.Instance.GetFaction(1);
+        ClickCell(player, new Point(6, 5));
+        player.Execute("click transferButton");
+        player.Execute("wait 1");
+        ClickCell(player, new Point(7, 5));
+        Assert.Equal("scene Strategy state StrategyTransferState", player.Execute("state"));
+        player.Execute("click transferCtrl.leftButtons[3]");
+        player.Execute("click transferCtrl.toRightButton");
+        Assert.Contains("rightButtons1/buttonText: Escort", player.Execute("show transferCtrl"));
+        player.Execute("click transferCtrl.actButton");
+        player.Execute("wait 1");
+        ReadUntil(player, () => Map(player).CurrentState is StrategyFleetMainState);
+        Assert.Equal(3, faction.fleets[0].units.Count);
+        Assert.Equal(2, faction.fleets[1].units.Count);
+        Assert.True(faction.fleets[0].actOver);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void PersonnelAppointsAMarshalAndGivesTheMapBack()
+    {
+        GamePlayer player = NewGame(SecondFleet);
+        Faction faction = Informations.Instance.GetFaction(1);
+        player.Execute("click upUICtrl.personnelButton");
+        player.Execute("wait 1");
+        Assert.Contains("personButtons1/buttonText: Elin", player.Execute("show personnelCtrl"));
+        player.Execute("click personnelCtrl.personButtons[1]");
+        player.Execute("click personnelCtrl.marshalButton");
+        Assert.Equal(5, faction.marshal);
+        Assert.Equal(0, faction.counsellor);
+        Assert.Contains("marshalText: Elin", player.Execute("show personnelCtrl"));
+        player.Execute("press MouseRightButton");
+        player.Execute("wait 1");
+        Assert.False(Map(player).personnelCtrl.gameObject.activeSelf);
+        player.Execute("click upUICtrl.policyButton");
+        player.Execute("wait 1");
+        Assert.Equal("scene Strategy state StrategyPolicyState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void ACommanderWhoTakesAPlanetLevelsUpWithTheChosenSkill()
+    {
+        GamePlayer player = NewGame(BeforePlanet3);
+        Commander commander = Informations.Instance.GetCommander(1);
+        player.Execute("click downUICtrl.fleetButtons[0]");
+        player.Execute("wait 1");
+        player.Execute("click captureButton");
+        player.Execute("wait 1");
+        player.Execute("click captureBombingButton");
+        ReadUntil(player, () => Shows(player, "coLvUpCtrl"));
+        Assert.Equal(1, Informations.Instance.GetPlanet(3).faction);
+        Assert.Equal(2, commander.star);
+        player.Execute("wait 0.5");
+        player.Execute("click coLvUpCtrl.skillButtons[1]");
+        player.Execute("wait 0.3");
+        string shown = player.Execute("show coLvUpCtrl");
+        player.Execute("click coLvUpCtrl.okButton");
+        ReadUntil(player, () => Map(player).CurrentState is StrategyMainState);
+        int skill = Array.Find(commander.skills, k => k != 0 && k != 2);
+        Assert.Contains("skillInfoText: " + LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(skill).info), shown);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void PrisonersOfAFallenFactionAreExecutedReleasedOrRecruited()
+    {
+        GamePlayer player = NewGame(info =>
+        {
+            BeforePlanet3(info);
+            // Planet 3 is the Iron Dominion's last planet; Fenn, Juno and Lira command its fleets.
+            Faction enemy = info.GetFaction(2);
+            enemy.planets.ForEach(p => info.GetPlanet(p).faction = 0);
+            enemy.planets.Clear();
+            enemy.planets.Add(3);
+            info.GetPlanet(3).faction = 2;
+            foreach (int co in new[] { 12, 10, 6 })
+            {
+                enemy.fleets.Insert(1, new Fleet(2, co, new Point(-1, -1)) { lost = 1 });
+            }
+        });
+        Faction faction = Informations.Instance.GetFaction(1);
+        player.Execute("click downUICtrl.fleetButtons[0]");
+        player.Execute("wait 1");
+        player.Execute("click captureButton");
+        player.Execute("wait 1");
+        player.Execute("click captureBombingButton");
+        string[] acts = { "executeButton", "releaseButton", "recruitButton" };
+        foreach (string act in acts)
+        {
+            ReadUntil(player, () => Shows(player, "prisonerCtrl") || Shows(player, "coLvUpCtrl"));
+            if (Shows(player, "coLvUpCtrl"))
+            {
+                player.Execute("wait 0.5");
+                player.Execute("click coLvUpCtrl.okButton");
+                ReadUntil(player, () => Shows(player, "prisonerCtrl"));
+            }
+            player.Execute("wait 0.5");
+            player.Execute("click prisonerCtrl." + act);
+            player.Execute("wait 0.5");
+        }
+        ReadUntil(player, () => Map(player).CurrentState is StrategyMainState);
+        Assert.Empty(faction.prisoners);
+        Assert.Equal(new[] { 1, 12 }, faction.fleets.ConvertAll(f => f.commander));
+        Assert.Contains(10, Informations.Instance.RougeList);
+        Assert.DoesNotContain(6, Informations.Instance.RougeList);
         Assert.Empty(Runtime.errors);
     }
 }
