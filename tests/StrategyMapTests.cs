@@ -44,6 +44,43 @@ public class StrategyMapTests
     }
 
     [Fact]
+    public void AGoalTakenAtTheCouncilIsTheMonthsStrategy()
+    {
+        GamePlayer player = new GamePlayer();
+        player.Start("StartGame");
+        player.Execute("click factionButtons[1]");
+        player.Wait(1);
+        StrategyController owner = (StrategyController)player.root;
+        string offers = "";
+        for (int i = 0; i < 100 && !offers.Contains("MissionName"); i++)
+        {
+            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            player.Wait(0.3f);
+            offers = player.Execute("show adviseCtrl");
+        }
+        // The military goal is on the left, the administrative one on the right; either may be missing.
+        string side = offers.Contains("leftMissionName") ? "left" : "right";
+        player.Wait(0.5f);
+        player.Execute("click adviseCtrl." + side + "Button");
+        for (int i = 0; i < 100 && !(owner.CurrentState is StrategyMissionShortUIState); i++)
+        {
+            player.Execute("click dialogueCtrl.okButton");
+            player.Wait(0.3f);
+        }
+        string name = LanguageCollect.Instance.GetMenuName(Informations.Instance.strategyMission.missionName);
+        Assert.Contains(side + "MissionName: " + name, offers);
+        player.Wait(0.5f);
+        Assert.Contains("strategyNameText: " + name, player.Execute("show missionCtrl"));
+        player.Execute("click missionCtrl.strategyOKButton");
+        player.Wait(1);
+        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
     public void TheMapShowsThePlayersPlanetsFleetsAndResources()
     {
         GamePlayer player = NewGame();

@@ -389,4 +389,30 @@ public class StrategyPanelTests
         Assert.DoesNotContain(6, Informations.Instance.RougeList);
         Assert.Empty(Runtime.errors);
     }
+
+    [Fact]
+    public void PeaceIsBoughtInTheDiplomacyPanel()
+    {
+        GamePlayer player = NewGame();
+        Faction faction = Informations.Instance.GetFaction(1);
+        player.Execute("click upUICtrl.diplomacyButton");
+        player.Execute("wait 1");
+        player.Execute("click diplomacyCtrl.flagButtons[2]");
+        player.Execute("wait 1");
+        Assert.Contains("factionName: Stellar Union", player.Execute("show diplomacyCtrl"));
+        // At war, option 0 proposes peace; Doran, close to Aster in mind, asks for gold.
+        player.Execute("click diplomacyCtrl.options[0]");
+        player.Execute("wait 1");
+        player.Execute("click diplomacyCtrl.actButton");
+        ReadUntil(player, () => !faction.enemies.Contains(4));
+        Assert.Equal(5000, faction.gold);
+        Assert.DoesNotContain(1, Informations.Instance.GetFaction(4).enemies);
+        // The panel comes back once the news is read.
+        ReadUntil(player, () => Map(player).diplomacyCtrl.gameObject.activeSelf);
+        player.Execute("wait 0.5");
+        player.Execute("press MouseRightButton");
+        player.Execute("wait 1");
+        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
+    }
 }
