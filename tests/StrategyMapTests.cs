@@ -162,7 +162,7 @@ public class StrategyMapTests
         Assert.Equal(2, Controller.month);
         Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
         Assert.False(me.fleets[0].actOver);
-        Assert.Contains("dateText: [1927] 1000 2", player.Execute("show upUICtrl"));
+        Assert.Contains("dateText: Year 1000, month 2", player.Execute("show upUICtrl"));
         Assert.Empty(Runtime.errors);
     }
 

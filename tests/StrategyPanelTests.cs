@@ -191,8 +191,8 @@ public class StrategyPanelTests
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyMissionShortUIState", player.Execute("state"));
         string shown = player.Execute("show missionCtrl");
-        Assert.Contains("strategyNameText: [2100]", shown);
-        Assert.Contains("strategyLimitText: [1927] 1001 1", shown);
+        Assert.Contains("strategyNameText: Fortify a planet", shown);
+        Assert.Contains("strategyLimitText: Year 1001, month 1", shown);
         player.Execute("click missionCtrl.strategyOKButton");
         player.Execute("wait 1");
         Assert.False(Map(player).missionCtrl.strategyUI.gameObject.activeSelf);
