@@ -23,6 +23,7 @@ public class GamePlayer
         { "FightUnit76.hitPoints", 1 },
         { "FightUnit117.hitPoints", 1 },
         { "StartGameController.factionButtons", Informations.factionNum },
+        { "DialogueController.selectOptionButtons", 6 },
         { "FleetRecruitController.recruitButtons", 2 * FleetRecruitController.pageSize },
         { "FleetRecruitController.unitButtons", FleetRecruitController.unitMax },
         { "FleetDisbandController.unitButtons", FleetRecruitController.unitMax },
@@ -40,6 +41,7 @@ public class GamePlayer
     /// <summary>How many blank sprites Resources.LoadAll gives for a path (1 when not listed).</summary>
     public static readonly Dictionary<string, int> loadAllCounts = new Dictionary<string, int>
     {
+        { "Map/mapFog", 16 },
         { "Map/faceSelectBlue", 4 },
         { "Map/faceSelectWhite", 4 },
         { "MapUnits/mapUnit001Color", 80 },
