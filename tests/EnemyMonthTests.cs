@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The computer factions' month and the auto battle, played through the console player.</summary>
+public class EnemyMonthTests
+{
+    /// <summary>
+    /// A new game as faction 1 with a seeded dice; setUp changes the new game's data before the
+    /// map is built. The council meeting is skipped; the game is left at the player's month.
+    /// </summary>
+    private static GamePlayer NewGame(int seed, Action setUp)
+    {
+        GamePlayer player = new GamePlayer();
+        player.Start("StartGame");
+        UnityEngine.Random.InitState(seed);
+        player.Execute("click factionButtons[1]");
+        Informations.Instance.skipMeeting = true;
+        setUp();
+        player.Wait(1);
+        Play(player, o => o.CurrentState is StrategyMainState);
+        return player;
+    }
+
+    /// <summary>
+    /// Reads every dialogue line and declines the council's goals until done holds; returns the
+    /// lines read.
+    /// </summary>
+    private static List<string> Play(GamePlayer player, Func<StrategyController, bool> done)
+    {
+        StrategyController owner = (StrategyController)player.root;
+        List<string> lines = new List<string>();
+        for (int i = 0; i < 300 && !done(owner); i++)
+        {
+            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                lines.Add(owner.dialogueCtrl.wordText.text);
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
+            {
+                player.Execute("click adviseCtrl.downButton");
+            }
+            player.Wait(0.3f);
+        }
+        Assert.True(done(owner), owner.CurrentState.GetType().Name);
+        return lines;
+    }
+
+    /// <summary>The player's fleet rests and the month ends.</summary>
+    private static void EndMonth(GamePlayer player)
+    {
+        Informations.Instance.GetFaction(1).fleets[0].actOver = true;
+        player.Execute("click downUICtrl.endMonthButton");
+    }
+
+    [Fact]
+    public void AComputerFactionsMonthRecruitsCapturesAndSettlesATrade()
+    {
+        Planet neutral = null;
+        GamePlayer player = NewGame(1, () =>
+        {
+            // Faction 3's fleet stands on weakly held neutral planet 41; faction 2 (a merchant
+            // side) has a trade of goods 7 due this month that went through the player's planet 2.
+            neutral = Informations.Instance.GetPlanet(41);
+            neutral.defence = 200;
+            Informations.Instance.GetFaction(3).fleets[0].point = neutral.point;
+            Informations.Instance.GetFaction(2).tradeLog = new int[] { 1, 7, 3, 1, 2 };
+        });
+        int gold = Informations.Instance.GetFaction(1).gold;
+        EndMonth(player);
+        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+
+        // The fleet's assault (240) takes the planet's defence to 0 and the planet.
+        Assert.Equal(3, neutral.faction);
+        Assert.Contains(41, Informations.Instance.GetFaction(3).planets);
+        Assert.Contains("[2151] Planet 41", lines);
+        // Faction 4's fleet, at home, recruited a fifth unit.
+        Assert.Equal(5, Informations.Instance.GetFaction(4).fleets[0].units.Count);
+        // Goods of 5000 at the best outcome come back as 12500; the player takes a tenth.
+        Assert.Contains("[3043] Sovereign Iron Dominion [3040] 12500 Planet 2 1250", lines);
+        Assert.Equal(1250, Informations.Instance.eventGold);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void AnEnemyAttackOffersFightAutoOrRetreatAndTheAutoBattleIsSettled()
+    {
+        Fleet mine = null, raider = null;
+        GamePlayer player = NewGame(1, () =>
+        {
+            // Faction 2's fleet, with no gold to recruit, lies next to the player's fleet.
+            mine = Informations.Instance.GetFaction(1).fleets[0];
+            raider = Informations.Instance.GetFaction(2).fleets[0];
+            raider.point = new Point(mine.point.x + 1, mine.point.y);
+            Informations.Instance.GetFaction(2).gold = 0;
+        });
+        StrategyController owner = (StrategyController)player.root;
+        EndMonth(player);
+        Play(player, o => o.dialogueCtrl.checkButton.gameObject.activeInHierarchy);
+        string offer = player.Execute("show dialogueCtrl");
+        Assert.Contains("wordText: [2250] Sovereign Iron Dominion Brann", offer);
+        Assert.Contains("okButton: [2268]", offer);
+        Assert.Contains("checkButton: [4073]", offer);
+        Assert.Contains("cancelButton: [4075]", offer);
+
+        // Auto battle, then confirm.
+        player.Execute("click dialogueCtrl.checkButton");
+        player.Wait(1);
+        Assert.Contains("wordText: [4074] Sovereign", player.Execute("show dialogueCtrl"));
+        player.Execute("click dialogueCtrl.okButton");
+        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+
+        // The defence won (4078 to the player, 2280 from the commander): the raider is off the
+        // map for three months with only its flagship, kept at 1 power.
+        Assert.Equal("[4078] Sovereign", lines[0]);
+        Assert.Contains("[2280] Aurora League", lines);
+        Assert.Equal(3, raider.lost);
+        Assert.Equal(new Point(-1, -1), raider.point);
+        Assert.Equal(1, raider.units.Single().power);
+        Assert.True(raider.units[0].flagShip);
+        Assert.Null(owner.GetStrategyPoint(new Point(mine.point.x + 1, mine.point.y)).fleet);
+        Assert.True(mine.units.Count < 4 && mine.units.Count > 0);
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Null(BattleController.attackFleet);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void AnAutoBattleOnAPlanetClearsTheFortsItDestroys()
+    {
+        StrategyController owner = (StrategyController)NewGame(3, () => { }).root;
+        // Two forts, in slots 0 and 2, hold planet 2 against a fleet and its aid.
+        Planet planet = Informations.Instance.GetPlanet(2);
+        planet.forts = new int[] { 10, 0, 10, 0, 0 };
+        Fleet attack = Informations.Instance.GetFaction(2).fleets[0];
+        Fleet aid = Informations.Instance.GetFaction(3).fleets[0];
+        int result = owner.autoCtrl.AutoBattle(attack, null, aid, null, planet);
+
+        Assert.Equal(0, result);
+        Assert.Equal(new int[5], planet.forts);
+        // The fleets keep the power they came out with.
+        Assert.True(attack.TotalPower + aid.TotalPower < 14000);
+        Assert.All(attack.units.Concat(aid.units), u => Assert.True(u.power > 0));
+    }
+
+    [Fact]
+    public void AutoBattleDamageAndHitFollowTheFoughtBattlesRules()
+    {
+        NewGame(1, () => { });
+        Fleet fleet = Informations.Instance.GetFaction(2).fleets[0];
+        TroopAuto battleship = new TroopAuto(fleet.units[0], Sides.None);
+        TroopAuto cruiser = new TroopAuto(fleet.units[1], Sides.None);
+        TroopAuto escort = new TroopAuto(fleet.units[2], Sides.None);
+        Weapon gun = cruiser.Weapons[0];
+
+        // 200 a shot; a side hit adds a fifth, a back hit three tenths, and the battleship's
+        // shield halves what is left.
+        Assert.Equal(200, cruiser.GetDamage(battleship, gun, null, false, false, 0));
+        Assert.Equal(240, cruiser.GetDamage(battleship, gun, null, false, false, 1));
+        Assert.Equal(260, cruiser.GetDamage(battleship, gun, null, false, false, 2));
+        Assert.Equal(130, cruiser.GetDamage(battleship, gun, battleship.Shield, false, false, 2));
+        // Low morale takes a further two tenths, as in the fought battle.
+        battleship.currentMorale = 50;
+        Assert.Equal(240, cruiser.GetDamage(battleship, gun, null, false, false, 0));
+
+        // A type 1 weapon always hits; the escort's lead in agility (30 to 5) takes half of it,
+        // 12, off the battleship's type 3 gun (70).
+        Assert.Equal(100, battleship.CheckHit(escort, gun, false));
+        Assert.Equal(58, battleship.CheckHit(escort, battleship.Weapons[1], false));
+        Assert.Equal(70, escort.CheckHit(battleship, battleship.Weapons[1], false));
+    }
+}
