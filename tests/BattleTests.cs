@@ -299,7 +299,7 @@ public class BattleTests
         player.Execute("click attackButton");
         player.Wait(1);
         ClickMap(player, there);
-        Assert.Contains("okButton: [1860]", player.Execute("show dialogueCtrl"));
+        Assert.Contains("okButton: Attack", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
         Read(player, () => Runtime.sceneName == "Battle" && ((BattleController)player.root).CurrentState is BattlePlayerTurnState);
         BattleController battle = (BattleController)player.root;

@@ -17,13 +17,6 @@ public class StrategyMapTests
         GamePlayer player = new GamePlayer();
         player.Start("StartGame");
         player.Execute("click factionButtons[1]");
-        // Until the unit, fleet and planet rules (issue 5) are in, the fleets go without units
-        // and the first month's council meeting, which weighs fleets and planets, is skipped.
-        foreach (Faction faction in Informations.Instance.factions)
-        {
-            faction.fleets.ForEach(f => f.units.Clear());
-        }
-        Informations.Instance.skipMeeting = true;
         player.Wait(1);
         PlayToMain(player);
         return player;
@@ -48,6 +41,43 @@ public class StrategyMapTests
             player.Wait(0.3f);
         }
         Assert.Equal("StrategyMainState", owner.CurrentState.GetType().Name);
+    }
+
+    [Fact]
+    public void AGoalTakenAtTheCouncilIsTheMonthsStrategy()
+    {
+        GamePlayer player = new GamePlayer();
+        player.Start("StartGame");
+        player.Execute("click factionButtons[1]");
+        player.Wait(1);
+        StrategyController owner = (StrategyController)player.root;
+        string offers = "";
+        for (int i = 0; i < 100 && !offers.Contains("MissionName"); i++)
+        {
+            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            player.Wait(0.3f);
+            offers = player.Execute("show adviseCtrl");
+        }
+        // The military goal is on the left, the administrative one on the right; either may be missing.
+        string side = offers.Contains("leftMissionName") ? "left" : "right";
+        player.Wait(0.5f);
+        player.Execute("click adviseCtrl." + side + "Button");
+        for (int i = 0; i < 100 && !(owner.CurrentState is StrategyMissionShortUIState); i++)
+        {
+            player.Execute("click dialogueCtrl.okButton");
+            player.Wait(0.3f);
+        }
+        string name = LanguageCollect.Instance.GetMenuName(Informations.Instance.strategyMission.missionName);
+        Assert.Contains(side + "MissionName: " + name, offers);
+        player.Wait(0.5f);
+        Assert.Contains("strategyNameText: " + name, player.Execute("show missionCtrl"));
+        player.Execute("click missionCtrl.strategyOKButton");
+        player.Wait(1);
+        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
+        Assert.Empty(Runtime.errors);
     }
 
     [Fact]
@@ -111,7 +141,7 @@ public class StrategyMapTests
         Assert.Equal(4f, Camera.main.orthographicSize);
     }
 
-    [Fact(Skip = "The computer factions' month and the monthly bookkeeping need the fleet and planet rules of issue 5")]
+    [Fact]
     public void EndMonthLetsTheOtherFactionsActAndStartsTheNextMonth()
     {
         GamePlayer player = NewGame();
@@ -132,7 +162,7 @@ public class StrategyMapTests
         Assert.Equal(2, Controller.month);
         Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
         Assert.False(me.fleets[0].actOver);
-        Assert.Contains("dateText: [1927] 1000 2", player.Execute("show upUICtrl"));
+        Assert.Contains("dateText: Year 1000, month 2", player.Execute("show upUICtrl"));
         Assert.Empty(Runtime.errors);
     }
 
