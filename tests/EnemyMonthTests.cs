@@ -172,4 +172,67 @@ public class EnemyMonthTests
         Assert.Equal(58, battleship.CheckHit(escort, battleship.Weapons[1], false));
         Assert.Equal(70, escort.CheckHit(battleship, battleship.Weapons[1], false));
     }
+
+    [Fact]
+    public void AnEnemyAttackFoughtOutIsSettledOnTheMap()
+    {
+        Fleet mine = null, raider = null;
+        GamePlayer player = NewGame(1, () =>
+        {
+            mine = Informations.Instance.GetFaction(1).fleets[0];
+            raider = Informations.Instance.GetFaction(2).fleets[0];
+            raider.point = new Point(mine.point.x + 1, mine.point.y);
+            Informations.Instance.GetFaction(2).gold = 0;
+            Informations.Instance.isfightView = false;
+        });
+        EndMonth(player);
+        Play(player, o => o.dialogueCtrl.checkButton.gameObject.activeInHierarchy);
+        // Fight: the raider strikes first and each of its attacks is answered with a counter.
+        player.Execute("click dialogueCtrl.okButton");
+        Func<BattleController> battle = () => player.root as BattleController;
+        for (int i = 0; i < 200 && !(battle()?.CurrentState is BattlePlayerTurnState); i++)
+        {
+            DialogueController talk = battle()?.dialogueCtrl ?? ((StrategyController)player.root).dialogueCtrl;
+            if (talk.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            else if (battle()?.fightCheckCtrl.gameObject.activeSelf == true)
+            {
+                player.Execute("click fightCheckCtrl.counterFightButton");
+            }
+            player.Wait(0.5f);
+        }
+        Assert.Same(mine, battle().playerFleet);
+        Assert.Same(raider, battle().enemyFleet);
+
+        // The raiders flee at the end of the player's turn: the defence wins.
+        foreach (Troop t in battle().enemyTroops)
+        {
+            t.isRetreat = true;
+        }
+        player.Execute("click turnEndButton");
+        for (int i = 0; i < 100 && battle().battleEndCtrl.resultText.text.Length == 0; i++)
+        {
+            if (battle().dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            player.Wait(0.5f);
+        }
+        player.Wait(2);
+        Assert.Contains("resultText: Victory", player.Execute("show battleEndCtrl"));
+        player.Execute("click battleEndCtrl.exitButton");
+        player.Wait(5);
+        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+
+        // Result 2: the raider is off the map for three months; the player's prestige rises.
+        Assert.Equal("[2270] Aurora League", lines[0]);
+        Assert.Contains("Our prestige rises by 10.", lines);
+        Assert.Equal(3, raider.lost);
+        Assert.Equal(new Point(-1, -1), raider.point);
+        Assert.Equal(110, Informations.Instance.GetFaction(1).prestige);
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Empty(Runtime.errors);
+    }
 }
