@@ -44,8 +44,10 @@ public class LanguageCollect
         }
     }
 
+    /// <summary>The text of id with args put in; callers may pass null for no arguments.</summary>
     public string GetMenuName(int id, params string[] args)
     {
+        args = args ?? new string[0];
         string text;
         if (!menuNames.TryGetValue(id, out text))
         {
