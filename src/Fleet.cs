@@ -55,22 +55,25 @@ public class Fleet
         this.faction = faction;
     }
 
+    /// <summary>
+    /// A new fleet of the commander, made of its flagship: the commander's flagship type, or the
+    /// faction's when the commander has none, as CreateFleets keeps it.
+    /// </summary>
     public Fleet(int faction, int commander, Point point)
     {
         this.faction = faction;
         this.commander = commander;
         this.point = point;
+        int flagShip = Informations.Instance.GetCommander(commander).flagShip;
+        units.Add(new Unit(flagShip > 0 ? flagShip : Informations.Instance.GetFaction(faction).flagShip, 0, this, true));
     }
 
     /// <summary>
     /// flag is false at every call site; what it selects is not shown by the callers, so it is
     /// not stored.
     /// </summary>
-    public Fleet(int faction, int commander, Point point, bool flag)
+    public Fleet(int faction, int commander, Point point, bool flag) : this(faction, commander, point)
     {
-        this.faction = faction;
-        this.commander = commander;
-        this.point = point;
     }
 
     /// <summary>

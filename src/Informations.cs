@@ -136,7 +136,9 @@ public class Informations
         }
         foreach (string[] row in Rows("Fleet"))
         {
-            Fleet fleet = new Fleet(int.Parse(row[0]), int.Parse(row[1]), (Point)Parse(typeof(Point), row[2]));
+            Fleet fleet = new Fleet(int.Parse(row[0]));
+            fleet.commander = int.Parse(row[1]);
+            fleet.point = (Point)Parse(typeof(Point), row[2]);
             string[] molds = row[3].Split('|');
             for (int i = 0; i < molds.Length; i++)
             {

@@ -24,11 +24,10 @@ public class StrategyPanelTests
         return player;
     }
 
-    /// <summary>Gives faction 1 a second fleet, Elin's escort, next to the first at (7, 5).</summary>
+    /// <summary>Gives faction 1 a second fleet, Elin's flagship, next to the first at (7, 5).</summary>
     private static void SecondFleet(Informations info)
     {
         Fleet fleet = new Fleet(1, 5, new Point(7, 5));
-        fleet.units.Add(new Unit(3, 0, fleet, true));
         info.GetFaction(1).fleets.Add(fleet);
         info.GetCommander(5).busying = true;
     }
