@@ -20,10 +20,8 @@ public class BattleTests
     /// </summary>
     private static GamePlayer StartBattle(out BattleController battle)
     {
-        GamePlayer player = new GamePlayer();
-        UnityEngine.Random.InitState(8);
-        Informations info = Informations.NewGame();
-        Controller.playFaction = 1;
+        GamePlayer player = Play.NewData(8);
+        Informations info = Informations.Instance;
         info.isfightView = false;
         Fleet mine = info.GetFaction(1).fleets[0];
         Fleet theirs = info.GetFaction(2).fleets[0];
@@ -37,39 +35,9 @@ public class BattleTests
         BattleController.noPlanetFleetType = 0;
         player.Start("Battle");
         BattleController b = (BattleController)player.root;
-        Read(player, () => b.CurrentState is BattlePlayerTurnState);
+        Play.Read(player, () => b.CurrentState is BattlePlayerTurnState, step: 0.5f);
         battle = b;
         return player;
-    }
-
-    /// <summary>
-    /// Reads every dialogue line, and declines the council's goals, until done (for at most 150 s).
-    /// </summary>
-    private static void Read(GamePlayer player, Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            StrategyController map = player.root as StrategyController;
-            DialogueController talk = map != null ? map.dialogueCtrl : ((BattleController)player.root).dialogueCtrl;
-            if (talk.okButton.gameObject.activeInHierarchy)
-            {
-                player.Execute("click dialogueCtrl.okButton");
-            }
-            else if (map != null && map.CurrentState is StrategyMissionShortCheckState && map.adviseCtrl.downButton.gameObject.activeInHierarchy)
-            {
-                player.Execute("click adviseCtrl.downButton");
-            }
-            player.Wait(0.5f);
-        }
-    }
-
-    /// <summary>Puts the mouse over a strategy map cell and clicks it.</summary>
-    private static void ClickMap(GamePlayer player, Point p)
-    {
-        Vector3 v = ((StrategyController)player.root).PointtoPos(p);
-        player.Execute(FormattableString.Invariant($"map {v.x} {v.y}"));
-        player.Execute("press MouseLeftButton");
-        player.Wait(1);
     }
 
     /// <summary>A left click on the map cell p.</summary>
@@ -247,7 +215,7 @@ public class BattleTests
         player.Wait(1);
 
         player.Execute("click leftUpCtrl.tacticsButton");
-        Read(player, () => battle.enemyTroops.All(t => t.EffectListContain(5)));
+        Play.Read(player, () => battle.enemyTroops.All(t => t.EffectListContain(5)), step: 0.5f);
         player.Wait(5);
         Assert.All(battle.enemyTroops, t => Assert.True(t.EffectListContain(5)));
         Assert.Equal(0, battle.playerTP);
@@ -282,11 +250,9 @@ public class BattleTests
     [Fact]
     public void AnAttackFromTheMapIsFoughtAndTheMapSettlesItsReport()
     {
-        GamePlayer player = new GamePlayer();
-        player.Start("StartGame");
-        player.Execute("click factionButtons[1]");
-        Read(player, () => ((StrategyController)player.root).CurrentState is StrategyMainState);
-        StrategyController map = (StrategyController)player.root;
+        GamePlayer player = Play.NewGame(scene: "StartGame");
+        Play.Read(player, () => Play.Map(player).CurrentState is StrategyMainState, step: 0.5f);
+        StrategyController map = Play.Map(player);
         Fleet mine = Informations.Instance.GetFaction(1).fleets[0];
         Fleet theirs = Informations.Instance.GetFaction(2).fleets[0];
         // Faction 2's fleet has come alongside.
@@ -295,13 +261,13 @@ public class BattleTests
         map.CreateFleets();
         Point there = theirs.point;
 
-        ClickMap(player, mine.point);
+        Play.ClickCell(player, mine.point);
         player.Execute("click attackButton");
         player.Wait(1);
-        ClickMap(player, there);
+        Play.ClickCell(player, there);
         Assert.Contains("okButton: Attack", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
-        Read(player, () => Runtime.sceneName == "Battle" && ((BattleController)player.root).CurrentState is BattlePlayerTurnState);
+        Play.Read(player, () => Runtime.sceneName == "Battle" && ((BattleController)player.root).CurrentState is BattlePlayerTurnState, step: 0.5f);
         BattleController battle = (BattleController)player.root;
         Assert.Same(mine, battle.playerFleet);
 
@@ -311,7 +277,7 @@ public class BattleTests
             t.isRetreat = true;
         }
         player.Execute("click turnEndButton");
-        Read(player, () => battle.battleEndCtrl.resultText.text.Length > 0);
+        Play.Read(player, () => battle.battleEndCtrl.resultText.text.Length > 0, step: 0.5f);
         player.Wait(1);
         Assert.Equal(0, Informations.Instance.battleReport.result);
         Assert.Contains("resultText: Victory", player.Execute("show battleEndCtrl"));

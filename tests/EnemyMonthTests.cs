@@ -7,71 +7,23 @@ using Xunit;
 /// <summary>The computer factions' month and the auto battle, played through the console player.</summary>
 public class EnemyMonthTests
 {
-    /// <summary>
-    /// A new game as faction 1 with a seeded dice; setUp changes the new game's data before the
-    /// map is built. The council meeting is skipped; the game is left at the player's month.
-    /// </summary>
-    private static GamePlayer NewGame(int seed, Action setUp)
-    {
-        GamePlayer player = new GamePlayer();
-        player.Start("StartGame");
-        UnityEngine.Random.InitState(seed);
-        player.Execute("click factionButtons[1]");
-        Informations.Instance.skipMeeting = true;
-        setUp();
-        player.Wait(1);
-        Play(player, o => o.CurrentState is StrategyMainState);
-        return player;
-    }
-
-    /// <summary>
-    /// Reads every dialogue line and declines the council's goals until done holds; returns the
-    /// lines read.
-    /// </summary>
-    private static List<string> Play(GamePlayer player, Func<StrategyController, bool> done)
-    {
-        StrategyController owner = (StrategyController)player.root;
-        List<string> lines = new List<string>();
-        for (int i = 0; i < 300 && !done(owner); i++)
-        {
-            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
-            {
-                lines.Add(owner.dialogueCtrl.wordText.text);
-                player.Execute("click dialogueCtrl.okButton");
-            }
-            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
-            {
-                player.Execute("click adviseCtrl.downButton");
-            }
-            player.Wait(0.3f);
-        }
-        Assert.True(done(owner), owner.CurrentState.GetType().Name);
-        return lines;
-    }
-
-    /// <summary>The player's fleet rests and the month ends.</summary>
-    private static void EndMonth(GamePlayer player)
-    {
-        Informations.Instance.GetFaction(1).fleets[0].actOver = true;
-        player.Execute("click downUICtrl.endMonthButton");
-    }
-
     [Fact]
     public void AComputerFactionsMonthRecruitsCapturesAndSettlesATrade()
     {
         Planet neutral = null;
-        GamePlayer player = NewGame(1, () =>
+        GamePlayer player = Play.NewMonth(scene: "StartGame", seed: 1, skipMeeting: true, setup: info =>
         {
             // Faction 3's fleet stands on weakly held neutral planet 41; faction 2 (a merchant
             // side) has a trade of goods 7 due this month that went through the player's planet 2.
-            neutral = Informations.Instance.GetPlanet(41);
+            neutral = info.GetPlanet(41);
             neutral.defence = 200;
-            Informations.Instance.GetFaction(3).fleets[0].point = neutral.point;
-            Informations.Instance.GetFaction(2).tradeLog = new int[] { 1, 7, 3, 1, 2 };
+            info.GetFaction(3).fleets[0].point = neutral.point;
+            info.GetFaction(2).tradeLog = new int[] { 1, 7, 3, 1, 2 };
         });
         int gold = Informations.Instance.GetFaction(1).gold;
-        EndMonth(player);
-        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+        Play.EndMonth(player);
+        List<string> lines = Play.PlayToMain(player);
+        Assert.Equal(2, Controller.month);
 
         // The fleet's assault (240) takes the planet's defence to 0 and the planet.
         Assert.Equal(3, neutral.faction);
@@ -89,17 +41,17 @@ public class EnemyMonthTests
     public void AnEnemyAttackOffersFightAutoOrRetreatAndTheAutoBattleIsSettled()
     {
         Fleet mine = null, raider = null;
-        GamePlayer player = NewGame(1, () =>
+        GamePlayer player = Play.NewMonth(scene: "StartGame", seed: 1, skipMeeting: true, setup: info =>
         {
             // Faction 2's fleet, with no gold to recruit, lies next to the player's fleet.
-            mine = Informations.Instance.GetFaction(1).fleets[0];
-            raider = Informations.Instance.GetFaction(2).fleets[0];
+            mine = info.GetFaction(1).fleets[0];
+            raider = info.GetFaction(2).fleets[0];
             raider.point = new Point(mine.point.x + 1, mine.point.y);
-            Informations.Instance.GetFaction(2).gold = 0;
+            info.GetFaction(2).gold = 0;
         });
-        StrategyController owner = (StrategyController)player.root;
-        EndMonth(player);
-        Play(player, o => o.dialogueCtrl.checkButton.gameObject.activeInHierarchy);
+        StrategyController owner = Play.Map(player);
+        Play.EndMonth(player);
+        Assert.True(Play.Read(player, () => Play.Map(player).dialogueCtrl.checkButton.gameObject.activeInHierarchy));
         string offer = player.Execute("show dialogueCtrl");
         Assert.Contains("wordText: [2250] Sovereign Iron Dominion Brann", offer);
         Assert.Contains("okButton: [2268]", offer);
@@ -111,7 +63,8 @@ public class EnemyMonthTests
         player.Wait(1);
         Assert.Contains("wordText: [4074] Sovereign", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
-        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+        List<string> lines = Play.PlayToMain(player);
+        Assert.Equal(2, Controller.month);
 
         // The defence won (4078 to the player, 2280 from the commander): the raider is off the
         // map for three months with only its flagship, kept at 1 power.
@@ -131,7 +84,7 @@ public class EnemyMonthTests
     [Fact]
     public void AnAutoBattleOnAPlanetClearsTheFortsItDestroys()
     {
-        StrategyController owner = (StrategyController)NewGame(3, () => { }).root;
+        StrategyController owner = Play.Map(Play.NewMonth(scene: "StartGame", seed: 3, skipMeeting: true));
         // Two forts, in slots 0 and 2, hold planet 2 against a fleet and its aid.
         Planet planet = Informations.Instance.GetPlanet(2);
         planet.forts = new int[] { 10, 0, 10, 0, 0 };
@@ -149,7 +102,7 @@ public class EnemyMonthTests
     [Fact]
     public void AutoBattleDamageAndHitFollowTheFoughtBattlesRules()
     {
-        NewGame(1, () => { });
+        Play.NewMonth(scene: "StartGame", seed: 1, skipMeeting: true);
         Fleet fleet = Informations.Instance.GetFaction(2).fleets[0];
         TroopAuto battleship = new TroopAuto(fleet.units[0], Sides.None);
         TroopAuto cruiser = new TroopAuto(fleet.units[1], Sides.None);
@@ -177,22 +130,22 @@ public class EnemyMonthTests
     public void AnEnemyAttackFoughtOutIsSettledOnTheMap()
     {
         Fleet mine = null, raider = null;
-        GamePlayer player = NewGame(1, () =>
+        GamePlayer player = Play.NewMonth(scene: "StartGame", seed: 1, skipMeeting: true, setup: info =>
         {
-            mine = Informations.Instance.GetFaction(1).fleets[0];
-            raider = Informations.Instance.GetFaction(2).fleets[0];
+            mine = info.GetFaction(1).fleets[0];
+            raider = info.GetFaction(2).fleets[0];
             raider.point = new Point(mine.point.x + 1, mine.point.y);
-            Informations.Instance.GetFaction(2).gold = 0;
-            Informations.Instance.isfightView = false;
+            info.GetFaction(2).gold = 0;
+            info.isfightView = false;
         });
-        EndMonth(player);
-        Play(player, o => o.dialogueCtrl.checkButton.gameObject.activeInHierarchy);
+        Play.EndMonth(player);
+        Assert.True(Play.Read(player, () => Play.Map(player).dialogueCtrl.checkButton.gameObject.activeInHierarchy));
         // Fight: the raider strikes first and each of its attacks is answered with a counter.
         player.Execute("click dialogueCtrl.okButton");
         Func<BattleController> battle = () => player.root as BattleController;
         for (int i = 0; i < 200 && !(battle()?.CurrentState is BattlePlayerTurnState); i++)
         {
-            DialogueController talk = battle()?.dialogueCtrl ?? ((StrategyController)player.root).dialogueCtrl;
+            DialogueController talk = battle()?.dialogueCtrl ?? Play.Map(player).dialogueCtrl;
             if (talk.okButton.gameObject.activeInHierarchy)
             {
                 player.Execute("click dialogueCtrl.okButton");
@@ -224,7 +177,8 @@ public class EnemyMonthTests
         Assert.Contains("resultText: Victory", player.Execute("show battleEndCtrl"));
         player.Execute("click battleEndCtrl.exitButton");
         player.Wait(5);
-        List<string> lines = Play(player, o => Controller.month == 2 && o.CurrentState is StrategyMainState);
+        List<string> lines = Play.PlayToMain(player);
+        Assert.Equal(2, Controller.month);
 
         // Result 2: the raider is off the map for three months; the player's prestige rises.
         Assert.Equal("[2270] Aurora League", lines[0]);

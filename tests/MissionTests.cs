@@ -5,9 +5,7 @@ public class MissionTests
 {
     private static Faction NewGame()
     {
-        new GamePlayer();
-        Informations.NewGame();
-        Controller.playFaction = 1;
+        Play.NewData();
         return Informations.Instance.GetFaction(1);
     }
 

@@ -6,15 +6,6 @@ using Xunit;
 /// <summary>A new game, its saves and the rules of Faction and Commander that rest on its data.</summary>
 public class NewGameTests
 {
-    private static GamePlayer NewGame(int faction, string data = null)
-    {
-        GamePlayer player = new GamePlayer(data);
-        player.Start();
-        player.Execute("wait 3");
-        player.Execute("click factionButtons[" + faction + "]");
-        return player;
-    }
-
     [Fact]
     public void TitleListsThePlayableFactionsAndStartsTheChosenOne()
     {
@@ -40,7 +31,7 @@ public class NewGameTests
     [Fact]
     public void ASavedGameLoadsBackWhereItWas()
     {
-        NewGame(1);
+        Play.NewGame();
         Controller.month = 7;
         Fleet fleet = Informations.Instance.GetFaction(1).fleets[0];
         fleet.point = new Point(30, 5);
@@ -66,12 +57,12 @@ public class NewGameTests
     public void CollectionsAreKeptAcrossRuns()
     {
         string data = Path.Combine(Path.GetTempPath(), "collections-" + System.Guid.NewGuid().ToString("N"));
-        NewGame(1, data);
+        Play.NewGame(data: data);
         Controller.unitCollections = new bool[Controller.unitCollections.Length];
         RecordController.GainUnitCollection(2);
 
         Controller.unitCollections = new bool[Controller.unitCollections.Length];
-        NewGame(1, data);
+        Play.NewGame(data: data);
         Assert.True(Controller.unitCollections[2]);
         Assert.False(Controller.unitCollections[1]);
     }

@@ -8,49 +8,12 @@ using Xunit;
 /// </summary>
 public class StrategyMapTests
 {
-    /// <summary>
-    /// A new game as faction 1, played through the council meeting (no goal taken) to the
-    /// player's month.
-    /// </summary>
-    private static GamePlayer NewGame()
-    {
-        GamePlayer player = new GamePlayer();
-        player.Start("StartGame");
-        player.Execute("click factionButtons[1]");
-        player.Wait(1);
-        PlayToMain(player);
-        return player;
-    }
-
-    /// <summary>
-    /// Reads every dialogue line and declines the council's goals until the player's month.
-    /// </summary>
-    private static void PlayToMain(GamePlayer player)
-    {
-        StrategyController owner = (StrategyController)player.root;
-        for (int i = 0; i < 200 && !(owner.CurrentState is StrategyMainState); i++)
-        {
-            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
-            {
-                player.Execute("click dialogueCtrl.okButton");
-            }
-            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
-            {
-                player.Execute("click adviseCtrl.downButton");
-            }
-            player.Wait(0.3f);
-        }
-        Assert.Equal("StrategyMainState", owner.CurrentState.GetType().Name);
-    }
-
     [Fact]
     public void AGoalTakenAtTheCouncilIsTheMonthsStrategy()
     {
-        GamePlayer player = new GamePlayer();
-        player.Start("StartGame");
-        player.Execute("click factionButtons[1]");
+        GamePlayer player = Play.NewGame(scene: "StartGame");
         player.Wait(1);
-        StrategyController owner = (StrategyController)player.root;
+        StrategyController owner = Play.Map(player);
         string offers = "";
         for (int i = 0; i < 100 && !offers.Contains("MissionName"); i++)
         {
@@ -83,7 +46,7 @@ public class StrategyMapTests
     [Fact]
     public void TheMapShowsThePlayersPlanetsFleetsAndResources()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
         string planets = player.Execute("show planetList");
         Assert.Equal(3, planets.Split("(Aurora League)").Length - 1);
         Assert.Contains("Planet 1 (Aurora League)", planets);
@@ -97,8 +60,8 @@ public class StrategyMapTests
     [Fact]
     public void AClickOnAFleetSelectsItAndOneOnAPlanetOpensItsManagement()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         // The player's fleet stands on its capital, planet 1 at cell (6, 5).
         player.Execute("map -26.75 -12.25");
         player.Execute("press MouseLeftButton");
@@ -108,8 +71,8 @@ public class StrategyMapTests
         Assert.Equal(0, owner.downUICtrl.selectPlayerFleet);
         Assert.Contains("fleetCommander: ", player.Execute("show downUICtrl"));
 
-        player = NewGame();
-        owner = (StrategyController)player.root;
+        player = Play.NewMonth(scene: "StartGame", tries: 200);
+        owner = Play.Map(player);
         // Planet 2 at cell (18, 5) has no fleet.
         player.Execute("map -20.75 -12.25");
         player.Execute("press MouseLeftButton");
@@ -120,8 +83,8 @@ public class StrategyMapTests
     [Fact]
     public void TheCameraPansAtTheScreenEdgeAndZoomsWithinItsBounds()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         Vector3 left = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height / 2f, 0));
         float y = Camera.main.transform.position.y;
         player.Execute(FormattableString.Invariant($"map {left.x} {left.y}"));
@@ -144,11 +107,10 @@ public class StrategyMapTests
     [Fact]
     public void EndMonthLetsTheOtherFactionsActAndStartsTheNextMonth()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         Faction me = Informations.Instance.GetFaction(1);
-        me.fleets[0].actOver = true;
-        player.Execute("click downUICtrl.endMonthButton");
+        Play.EndMonth(player);
         Assert.Equal("scene Strategy state StrategyEnemyMonthState", player.Execute("state"));
         // The banner names each acting faction, the first being faction 2.
         bool shown = false;
@@ -158,7 +120,7 @@ public class StrategyMapTests
             shown = player.Execute("show enemyMonthUI").Contains("factionName: Iron Dominion");
         }
         Assert.True(shown);
-        PlayToMain(player);
+        Play.PlayToMain(player, 200);
         Assert.Equal(2, Controller.month);
         Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
         Assert.False(me.fleets[0].actOver);
@@ -169,8 +131,8 @@ public class StrategyMapTests
     [Fact]
     public void TheFogLiftsWithinRadarRangeOfThePlayersPlanetsAndFleetsOnly()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         Transform fog = owner.fogBack;
         Func<int, int, bool> fogged = (x, y) => fog.GetChild(x * owner.yMax + y).gameObject.activeSelf;
         Assert.False(fogged(6, 5));
@@ -183,8 +145,8 @@ public class StrategyMapTests
     [Fact]
     public void ALaneMarksTheCellsBetweenItsPlanetsOnly()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         // Lane 1 runs from planet 1 (6, 5) to planet 2 (18, 5).
         Assert.Equal(0, owner.GetStrategyPoint(new Point(6, 5)).lane);
         Assert.Equal(1, owner.GetStrategyPoint(new Point(7, 5)).lane);
@@ -195,8 +157,8 @@ public class StrategyMapTests
     [Fact]
     public void ATalkWaitsForOkAndThePromptReturnsWithItsButtonsUp()
     {
-        GamePlayer player = NewGame();
-        StrategyController owner = (StrategyController)player.root;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", tries: 200);
+        StrategyController owner = Play.Map(player);
         DialogueController talk = owner.dialogueCtrl;
         Coroutine line = owner.StartCoroutine(talk.TalkShort(1, "Hello"));
         player.Wait(1);

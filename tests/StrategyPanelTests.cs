@@ -2,27 +2,16 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The strategy panels, opened from the map of a new game through the console player.</summary>
+/// <summary>
+/// The strategy panels, opened from the map of a new game through the console player: faction 1
+/// (planets 1 to 3, its one fleet at planet 1) on the player's month. The month's council is its
+/// own job; these skip it and start on the map.
+/// </summary>
 public class StrategyPanelTests
 {
     private const string map = "needs the strategy map (issue 6)";
 
     private const string rules = "needs the strategy map (issue 6) and the planet rules (issue 5)";
-
-    /// <summary>A new game as faction 1 (planets 1 to 3, its one fleet at planet 1), on the player's month.</summary>
-    /// <remarks>setup changes the new game's data before the map is built.</remarks>
-    private static GamePlayer NewGame(Action<Informations> setup = null)
-    {
-        GamePlayer player = new GamePlayer();
-        player.Start();
-        player.Execute("wait 3");
-        player.Execute("click factionButtons[1]");
-        // The month's council is its own job; these start on the map.
-        Informations.Instance.skipMeeting = true;
-        setup?.Invoke(Informations.Instance);
-        player.Execute("wait 2");
-        return player;
-    }
 
     /// <summary>Gives faction 1 a second fleet, Elin's flagship, next to the first at (7, 5).</summary>
     private static void SecondFleet(Informations info)
@@ -49,39 +38,11 @@ public class StrategyPanelTests
         return player.Execute("show " + path).Contains("nameText");
     }
 
-    /// <summary>Clicks the dialogue's OK while it shows, until done holds.</summary>
-    private static void ReadUntil(GamePlayer player, Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            if (Map(player).dialogueCtrl.okButton.gameObject.activeInHierarchy)
-            {
-                player.Execute("click dialogueCtrl.okButton");
-            }
-            player.Execute("wait 0.3");
-        }
-        Assert.True(done());
-    }
-
-    private static StrategyController Map(GamePlayer player)
-    {
-        return (StrategyController)player.root;
-    }
-
-    /// <summary>Clicks the map cell point.</summary>
-    private static void ClickCell(GamePlayer player, Point point)
-    {
-        Vector3 pos = Map(player).PointtoPos(point);
-        player.Execute("map " + pos.x + " " + pos.y);
-        player.Execute("press MouseLeftButton");
-        player.Execute("wait 1");
-    }
-
     [Fact]
     public void FleetInfoShowsTheCommanderAndGoesBackToTheFleet()
     {
-        GamePlayer player = NewGame();
-        ClickCell(player, new Point(6, 5));
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
+        Play.ClickCell(player, new Point(6, 5));
         player.Execute("click playerInfoButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyFleetInfoState", player.Execute("state"));
@@ -90,18 +51,18 @@ public class StrategyPanelTests
         Assert.Contains("coCtrl/militaryText: 61", shown);
 
         player.Execute("click fleetInfoCtrl.coCtrl.storyButton");
-        Assert.False(Map(player).fleetInfoCtrl.coCtrl.skillUI.activeSelf);
+        Assert.False(Play.Map(player).fleetInfoCtrl.coCtrl.skillUI.activeSelf);
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
-        Assert.False(Map(player).fleetInfoCtrl.gameObject.activeSelf);
+        Assert.False(Play.Map(player).fleetInfoCtrl.gameObject.activeSelf);
         Assert.Empty(Runtime.errors);
     }
 
     [Fact]
     public void APolicyIsResearchedFromThePolicyPanel()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Faction faction = Informations.Instance.GetFaction(1);
         player.Execute("click upUICtrl.policyButton");
         player.Execute("wait 1");
@@ -109,7 +70,7 @@ public class StrategyPanelTests
         // Order 5 needs a root policy first, so it can't be started.
         player.Execute("click policyCtrl.policyButtons[4]");
         player.Execute("wait 0.2");
-        Assert.False(Map(player).policyCtrl.actButton.interactable);
+        Assert.False(Play.Map(player).policyCtrl.actButton.interactable);
 
         player.Execute("click policyCtrl.policyButtons[1]");
         player.Execute("wait 0.2");
@@ -121,7 +82,7 @@ public class StrategyPanelTests
         // One policy is researched at a time.
         player.Execute("click policyCtrl.policyButtons[0]");
         player.Execute("wait 0.2");
-        Assert.False(Map(player).policyCtrl.actButton.interactable);
+        Assert.False(Play.Map(player).policyCtrl.actButton.interactable);
 
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");
@@ -132,10 +93,10 @@ public class StrategyPanelTests
     [Fact]
     public void AGameSavedToASlotLoadsBackFromThePanel()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         player.Execute("click upUICtrl.saveButton");
         player.Execute("wait 1");
-        Assert.False(Map(player).saveLoadCtrl.saveLoadButton.interactable);
+        Assert.False(Play.Map(player).saveLoadCtrl.saveLoadButton.interactable);
         player.Execute("click saveLoadCtrl.slots[2].selectButton");
         player.Execute("click saveLoadCtrl.saveLoadButton");
         player.Execute("wait 0.5");
@@ -151,7 +112,7 @@ public class StrategyPanelTests
         player.Execute("click saveLoadCtrl.downButton");
         player.Execute("wait 0.5");
         player.Execute("click saveLoadCtrl.slots[5].selectButton");
-        Assert.False(Map(player).saveLoadCtrl.saveLoadButton.interactable);
+        Assert.False(Play.Map(player).saveLoadCtrl.saveLoadButton.interactable);
         player.Execute("click saveLoadCtrl.upButton");
         player.Execute("wait 0.5");
         player.Execute("click saveLoadCtrl.slots[2].selectButton");
@@ -165,7 +126,7 @@ public class StrategyPanelTests
     [Fact]
     public void ExitLeadsToTheTitleAndTheClearPanelCloses()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         player.Execute("click upUICtrl.clearButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyGameClearState", player.Execute("state"));
@@ -184,7 +145,7 @@ public class StrategyPanelTests
     [Fact]
     public void TheStrategyAndHistoryPanelsShowTheGoals()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Informations.Instance.strategyMission = new Mission { missionName = 2100, target = 22, targetCount = 1, targetCount2 = 5, monthLimit = 13 };
         player.Execute("click missionCtrl.strategyButton");
         player.Execute("wait 1");
@@ -194,7 +155,7 @@ public class StrategyPanelTests
         Assert.Contains("strategyLimitText: Year 1001, month 1", shown);
         player.Execute("click missionCtrl.strategyOKButton");
         player.Execute("wait 1");
-        Assert.False(Map(player).missionCtrl.strategyUI.gameObject.activeSelf);
+        Assert.False(Play.Map(player).missionCtrl.strategyUI.gameObject.activeSelf);
 
         player.Execute("click missionCtrl.historyButton");
         player.Execute("wait 1");
@@ -209,21 +170,21 @@ public class StrategyPanelTests
     [Fact]
     public void APlanetsPanelAppointsAGovernor()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Planet planet = Informations.Instance.GetPlanet(2);
-        ClickCell(player, planet.point);
+        Play.ClickCell(player, planet.point);
         Assert.Equal("scene Strategy state StrategyPlanetManageState", player.Execute("state"));
         string shown = player.Execute("show planetMCtrl");
         Assert.Contains("nameText: Planet 2", shown);
         Assert.Contains("planetButtons1/buttonText: Planet 2", shown);
-        Assert.False(Map(player).planetMCtrl.displaceButton.gameObject.activeSelf);
+        Assert.False(Play.Map(player).planetMCtrl.displaceButton.gameObject.activeSelf);
 
         player.Execute("click planetMCtrl.governorButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyGovernorState", player.Execute("state"));
         // The leader's fleet is the one candidate: planet 1's governor is taken.
         Assert.Contains("govButtons0/buttonText: Aster", player.Execute("show selectGovCtrl"));
-        Assert.False(Map(player).selectGovCtrl.govButtons[1].gameObject.activeSelf);
+        Assert.False(Play.Map(player).selectGovCtrl.govButtons[1].gameObject.activeSelf);
         player.Execute("click selectGovCtrl.appointButton");
         player.Execute("wait 1");
         player.Execute("click dialogueCtrl.okButton");
@@ -245,9 +206,9 @@ public class StrategyPanelTests
     [Fact]
     public void UnitsAreRecruitedOnAHomePlanetAndDisbandedAway()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Fleet fleet = Informations.Instance.GetFaction(1).fleets[0];
-        ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(6, 5));
         player.Execute("click recruitButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyPlayerRecruitState", player.Execute("state"));
@@ -260,10 +221,10 @@ public class StrategyPanelTests
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
 
-        player = NewGame();
+        player = Play.NewMonth(skipMeeting: true, wait: 2);
         fleet = Informations.Instance.GetFaction(1).fleets[0];
-        ClickCell(player, new Point(6, 5));
-        ClickCell(player, new Point(9, 5));
+        Play.ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(9, 5));
         player.Execute("wait 2");
         Assert.Equal(new Point(9, 5), fleet.point);
         player.Execute("click recruitButton");
@@ -279,19 +240,19 @@ public class StrategyPanelTests
     [Fact]
     public void AUnitMovesToTheNextFleet()
     {
-        GamePlayer player = NewGame(SecondFleet);
+        GamePlayer player = Play.NewMonth(skipMeeting: true, setup: SecondFleet, wait: 2);
         Faction faction = Informations.Instance.GetFaction(1);
-        ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(6, 5));
         player.Execute("click transferButton");
         player.Execute("wait 1");
-        ClickCell(player, new Point(7, 5));
+        Play.ClickCell(player, new Point(7, 5));
         Assert.Equal("scene Strategy state StrategyTransferState", player.Execute("state"));
         player.Execute("click transferCtrl.leftButtons[3]");
         player.Execute("click transferCtrl.toRightButton");
         Assert.Contains("rightButtons1/buttonText: Escort", player.Execute("show transferCtrl"));
         player.Execute("click transferCtrl.actButton");
         player.Execute("wait 1");
-        ReadUntil(player, () => Map(player).CurrentState is StrategyFleetMainState);
+        Assert.True(Play.Read(player, () => Play.Map(player).CurrentState is StrategyFleetMainState, 100));
         Assert.Equal(3, faction.fleets[0].units.Count);
         Assert.Equal(2, faction.fleets[1].units.Count);
         Assert.True(faction.fleets[0].actOver);
@@ -301,7 +262,7 @@ public class StrategyPanelTests
     [Fact]
     public void PersonnelAppointsAMarshalAndGivesTheMapBack()
     {
-        GamePlayer player = NewGame(SecondFleet);
+        GamePlayer player = Play.NewMonth(skipMeeting: true, setup: SecondFleet, wait: 2);
         Faction faction = Informations.Instance.GetFaction(1);
         player.Execute("click upUICtrl.personnelButton");
         player.Execute("wait 1");
@@ -313,7 +274,7 @@ public class StrategyPanelTests
         Assert.Contains("marshalText: Elin", player.Execute("show personnelCtrl"));
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");
-        Assert.False(Map(player).personnelCtrl.gameObject.activeSelf);
+        Assert.False(Play.Map(player).personnelCtrl.gameObject.activeSelf);
         player.Execute("click upUICtrl.policyButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyPolicyState", player.Execute("state"));
@@ -323,14 +284,14 @@ public class StrategyPanelTests
     [Fact]
     public void ACommanderWhoTakesAPlanetLevelsUpWithTheChosenSkill()
     {
-        GamePlayer player = NewGame(BeforePlanet3);
+        GamePlayer player = Play.NewMonth(skipMeeting: true, setup: BeforePlanet3, wait: 2);
         Commander commander = Informations.Instance.GetCommander(1);
         player.Execute("click downUICtrl.fleetButtons[0]");
         player.Execute("wait 1");
         player.Execute("click captureButton");
         player.Execute("wait 1");
         player.Execute("click captureBombingButton");
-        ReadUntil(player, () => Shows(player, "coLvUpCtrl"));
+        Assert.True(Play.Read(player, () => Shows(player, "coLvUpCtrl"), 100));
         Assert.Equal(1, Informations.Instance.GetPlanet(3).faction);
         Assert.Equal(2, commander.star);
         player.Execute("wait 0.5");
@@ -338,7 +299,7 @@ public class StrategyPanelTests
         player.Execute("wait 0.3");
         string shown = player.Execute("show coLvUpCtrl");
         player.Execute("click coLvUpCtrl.okButton");
-        ReadUntil(player, () => Map(player).CurrentState is StrategyMainState);
+        Assert.True(Play.Read(player, () => Play.Map(player).CurrentState is StrategyMainState, 100));
         int skill = Array.Find(commander.skills, k => k != 0 && k != 2);
         Assert.Contains("skillInfoText: " + LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(skill).info), shown);
         Assert.Empty(Runtime.errors);
@@ -347,7 +308,7 @@ public class StrategyPanelTests
     [Fact]
     public void PrisonersOfAFallenFactionAreExecutedReleasedOrRecruited()
     {
-        GamePlayer player = NewGame(info =>
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2, setup: info =>
         {
             BeforePlanet3(info);
             // Planet 3 is the Iron Dominion's last planet; Fenn, Juno and Lira command its fleets.
@@ -370,18 +331,18 @@ public class StrategyPanelTests
         string[] acts = { "executeButton", "releaseButton", "recruitButton" };
         foreach (string act in acts)
         {
-            ReadUntil(player, () => Shows(player, "prisonerCtrl") || Shows(player, "coLvUpCtrl"));
+            Assert.True(Play.Read(player, () => Shows(player, "prisonerCtrl") || Shows(player, "coLvUpCtrl"), 100));
             if (Shows(player, "coLvUpCtrl"))
             {
                 player.Execute("wait 0.5");
                 player.Execute("click coLvUpCtrl.okButton");
-                ReadUntil(player, () => Shows(player, "prisonerCtrl"));
+                Assert.True(Play.Read(player, () => Shows(player, "prisonerCtrl"), 100));
             }
             player.Execute("wait 0.5");
             player.Execute("click prisonerCtrl." + act);
             player.Execute("wait 0.5");
         }
-        ReadUntil(player, () => Map(player).CurrentState is StrategyMainState);
+        Assert.True(Play.Read(player, () => Play.Map(player).CurrentState is StrategyMainState, 100));
         Assert.Empty(faction.prisoners);
         Assert.Equal(new[] { 1, 12 }, faction.fleets.ConvertAll(f => f.commander));
         Assert.Contains(10, Informations.Instance.RougeList);
@@ -392,7 +353,7 @@ public class StrategyPanelTests
     [Fact]
     public void PeaceIsBoughtInTheDiplomacyPanel()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Faction faction = Informations.Instance.GetFaction(1);
         player.Execute("click upUICtrl.diplomacyButton");
         player.Execute("wait 1");
@@ -403,11 +364,11 @@ public class StrategyPanelTests
         player.Execute("click diplomacyCtrl.options[0]");
         player.Execute("wait 1");
         player.Execute("click diplomacyCtrl.actButton");
-        ReadUntil(player, () => !faction.enemies.Contains(4));
+        Assert.True(Play.Read(player, () => !faction.enemies.Contains(4), 100));
         Assert.Equal(5000, faction.gold);
         Assert.DoesNotContain(1, Informations.Instance.GetFaction(4).enemies);
         // The panel comes back once the news is read.
-        ReadUntil(player, () => Map(player).diplomacyCtrl.gameObject.activeSelf);
+        Assert.True(Play.Read(player, () => Play.Map(player).diplomacyCtrl.gameObject.activeSelf, 100));
         player.Execute("wait 0.5");
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");

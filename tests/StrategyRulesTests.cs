@@ -1,71 +1,14 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The strategic rules of fleets, planets and units, played on the map of a new game through the
-/// console player.
+/// console player: faction 1 (planets 1, 2 and 11; its fleet of a battleship, a cruiser and two
+/// escorts at planet 1), with a seeded dice, played through the council meeting to the player's
+/// month.
 /// </summary>
 public class StrategyRulesTests
 {
-    /// <summary>
-    /// A new game as faction 1 (planets 1, 2 and 11; its fleet of a battleship, a cruiser and two
-    /// escorts at planet 1), played through the council meeting to the player's month.
-    /// </summary>
-    private static GamePlayer NewGame()
-    {
-        UnityEngine.Random.InitState(5);
-        GamePlayer player = new GamePlayer();
-        player.Start();
-        player.Execute("wait 3");
-        player.Execute("click factionButtons[1]");
-        player.Wait(1);
-        PlayToMain(player);
-        return player;
-    }
-
-    /// <summary>Reads every dialogue line and declines the council's goals until the player's month.</summary>
-    private static void PlayToMain(GamePlayer player)
-    {
-        StrategyController owner = Map(player);
-        for (int i = 0; i < 400 && !(owner.CurrentState is StrategyMainState); i++)
-        {
-            if (owner.dialogueCtrl.okButton.gameObject.activeInHierarchy)
-            {
-                player.Execute("click dialogueCtrl.okButton");
-            }
-            else if (owner.adviseCtrl.downButton.gameObject.activeInHierarchy && owner.CurrentState is StrategyMissionShortCheckState)
-            {
-                player.Execute("click adviseCtrl.downButton");
-            }
-            player.Wait(0.3f);
-        }
-        Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));
-    }
-
-    private static StrategyController Map(GamePlayer player)
-    {
-        return (StrategyController)player.root;
-    }
-
-    /// <summary>Pans the camera to the map cell point and clicks it.</summary>
-    private static void ClickCell(GamePlayer player, Point point)
-    {
-        Vector3 pos = Map(player).PointtoPos(point);
-        Map(player).SetCam(pos);
-        player.Execute(FormattableString.Invariant($"map {pos.x} {pos.y}"));
-        player.Execute("press MouseLeftButton");
-        player.Wait(1);
-    }
-
-    /// <summary>Puts the fleet on the map cell point, as if it had sailed there.</summary>
-    private static void Place(GamePlayer player, Fleet fleet, Point point)
-    {
-        Map(player).GetStrategyPoint(fleet.point).fleet = null;
-        fleet.point = point;
-        Map(player).GetStrategyPoint(point).fleet = fleet;
-    }
-
     private static Faction Player
     {
         get { return Informations.Instance.GetFaction(1); }
@@ -74,28 +17,28 @@ public class StrategyRulesTests
     [Fact]
     public void AFleetMovesAsFarAsItsSlowestShipAndThenItsMoveIsSpent()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Fleet fleet = Player.fleets[0];
-        ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(6, 5), pan: true);
         // The battleship's 5 move points carry the fleet 10 cells along its own lane at 0.5 a cell.
         Assert.Equal(5, fleet.Move);
-        Assert.True(Map(player).GetMoveRange(fleet).ContainsKey(new Point(16, 5)));
-        Assert.False(Map(player).GetMoveRange(fleet).ContainsKey(new Point(17, 5)));
+        Assert.True(Play.Map(player).GetMoveRange(fleet).ContainsKey(new Point(16, 5)));
+        Assert.False(Play.Map(player).GetMoveRange(fleet).ContainsKey(new Point(17, 5)));
 
-        ClickCell(player, new Point(16, 5));
+        Play.ClickCell(player, new Point(16, 5), pan: true);
         Assert.Equal(new Point(16, 5), fleet.point);
         Assert.Equal(new Point(6, 5), fleet.moveBackPoint);
-        Assert.Empty(Map(player).GetMoveRange(fleet));
+        Assert.Empty(Play.Map(player).GetMoveRange(fleet));
         Assert.Empty(Runtime.errors);
     }
 
     [Fact]
     public void TrainingCostsSupplyAndRaisesTheUnitsLevels()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Fleet fleet = Player.fleets[0];
         fleet.units[0].SetExp(150);
-        ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(6, 5), pan: true);
         player.Execute("click trainButton");
         player.Wait(1);
         // 100 supply a command point: battleship 3, cruiser 2, escorts 1 each.
@@ -116,9 +59,9 @@ public class StrategyRulesTests
     [Fact]
     public void RecruitingPaysTheBuildCostWithinTheTypesLimitAndTheGold()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Fleet fleet = Player.fleets[0];
-        ClickCell(player, new Point(6, 5));
+        Play.ClickCell(player, new Point(6, 5), pan: true);
         player.Execute("click recruitButton");
         player.Wait(1);
         Assert.Equal("scene Strategy state StrategyPlayerRecruitState", player.Execute("state"));
@@ -136,25 +79,25 @@ public class StrategyRulesTests
         Assert.True(fleet.actOver);
         // A fleet holds at most three battleships.
         player.Execute("click fleetRecruitCtrl.recruitButtons[0]");
-        Assert.False(Map(player).fleetRecruitCtrl.actButton.interactable);
+        Assert.False(Play.Map(player).fleetRecruitCtrl.actButton.interactable);
         // A cruiser costs 2000 gold.
         Player.gold = 1999;
         player.Execute("click fleetRecruitCtrl.recruitButtons[1]");
-        Assert.False(Map(player).fleetRecruitCtrl.actButton.interactable);
+        Assert.False(Play.Map(player).fleetRecruitCtrl.actButton.interactable);
         Assert.Empty(Runtime.errors);
     }
 
     [Fact]
     public void APlanetIsBombedOneMonthAndTakenByAssaultTheNext()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Fleet fleet = Player.fleets[0];
         Planet planet = Informations.Instance.GetPlanet(3);
-        Place(player, fleet, planet.point);
-        ClickCell(player, planet.point);
+        Play.Place(player, fleet, planet.point);
+        Play.ClickCell(player, planet.point, pan: true);
         player.Execute("click captureButton");
         player.Wait(1);
-        Assert.False(Map(player).captureNuclearBack.activeSelf);
+        Assert.False(Play.Map(player).captureNuclearBack.activeSelf);
         player.Execute("click captureBombingButton");
         player.Wait(1);
         Assert.Contains("[2197] Planet 3 280", player.Execute("show dialogueCtrl"));
@@ -170,8 +113,8 @@ public class StrategyRulesTests
         Assert.True(fleet.actOver);
 
         player.Execute("click downUICtrl.endMonthButton");
-        PlayToMain(player);
-        ClickCell(player, planet.point);
+        Play.PlayToMain(player, 400);
+        Play.ClickCell(player, planet.point, pan: true);
         player.Execute("click captureButton");
         player.Wait(1);
         player.Execute("click captureAssaultButton");
@@ -192,11 +135,11 @@ public class StrategyRulesTests
     [Fact]
     public void EndingTheMonthPaysThePlanetsTaxesAndTheFleetsUpkeep()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         int gold = Player.gold;
         int supply = Player.supply;
         player.Execute("click downUICtrl.endMonthButton");
-        PlayToMain(player);
+        Play.PlayToMain(player, 400);
         // Planet 1's governor (administer 85) grows its trade and industry by 8 and loyalty by 4;
         // the others lose 2 loyalty. Each pays value times loyalty over 200.
         Assert.Equal(308, Informations.Instance.GetPlanet(1).trade);
@@ -213,16 +156,16 @@ public class StrategyRulesTests
     [Fact]
     public void APlanetActSpendsGoldOnceAMonthAndItsGovernorAddsToIt()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Planet planet = Informations.Instance.GetPlanet(1);
         player.Execute("click upUICtrl.manageButton");
         player.Wait(1);
-        Assert.Same(planet, Map(player).planetMCtrl.planet);
+        Assert.Same(planet, Play.Map(player).planetMCtrl.planet);
         player.Execute("click planetMCtrl.tradeButton");
         // 50 and the governor's administer (85).
         Assert.Equal(435, planet.trade);
         Assert.Equal(9500, Player.gold);
-        Assert.False(Map(player).planetMCtrl.tradeButton.interactable);
+        Assert.False(Play.Map(player).planetMCtrl.tradeButton.interactable);
         player.Execute("click planetMCtrl.defenceButton");
         // 50 and the governor's military (65).
         Assert.Equal(415, planet.defence);
@@ -232,17 +175,17 @@ public class StrategyRulesTests
     [Fact]
     public void NuclearAndPlagueStrikesLeaveThePlanetDefencelessAtACostInPrestige()
     {
-        GamePlayer player = NewGame();
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         Fleet fleet = Player.fleets[0];
         Planet planet = Informations.Instance.GetPlanet(3);
         planet.forts[0] = 10;
-        Map(player).StartCoroutine(planet.Nuclear(fleet));
+        Play.Map(player).StartCoroutine(planet.Nuclear(fleet));
         player.Wait(0.1f);
         Assert.Equal(0, planet.defence + planet.trade + planet.industry + planet.loyalty + planet.FortCount());
         Assert.Equal(80, Player.prestige);
 
         planet = Informations.Instance.GetPlanet(4);
-        Map(player).StartCoroutine(planet.Plague(fleet));
+        Play.Map(player).StartCoroutine(planet.Plague(fleet));
         player.Wait(0.1f);
         Assert.Equal(0, planet.defence + planet.loyalty);
         Assert.Equal(150, planet.trade);
