@@ -71,8 +71,8 @@ public class GamePlayer
             if (args[i] == "--data") data = args[i + 1];
         }
         GamePlayer player = new GamePlayer(data);
+        player.stateChanged = state => Console.WriteLine("  (" + state + ")");
         player.Start();
-        Console.WriteLine(player.Execute("state"));
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -121,8 +121,8 @@ public class GamePlayer
     public void Start(string scene = "Leadin")
     {
         Runtime.LoadScene(scene);
-        Runtime.Frame();
-        Runtime.Frame();
+        Frame();
+        Frame();
     }
 
     private void BuildScene(string name)
@@ -137,11 +137,27 @@ public class GamePlayer
         root = entry.Value != null ? go.AddComponent(entry.Value) : go.transform;
     }
 
+    /// <summary>Called with the scene and state each time the scene's state machine changes state.</summary>
+    public Action<string> stateChanged;
+    private string lastState;
+
+    /// <summary>One frame, reporting a change of state.</summary>
+    public void Frame()
+    {
+        Runtime.Frame();
+        string state = State();
+        if (state != lastState)
+        {
+            lastState = state;
+            stateChanged?.Invoke(state);
+        }
+    }
+
     /// <summary>Runs game time, frame by frame.</summary>
     public void Wait(float seconds)
     {
         int frames = Math.Max(1, (int)Math.Round(seconds / Runtime.frameStep));
-        for (int i = 0; i < frames; i++) Runtime.Frame();
+        for (int i = 0; i < frames; i++) Frame();
     }
 
     /// <summary>Runs one typed command and returns what it prints.</summary>
@@ -179,14 +195,14 @@ public class GamePlayer
                 Rewired.Player p = Rewired.ReInput.players.GetPlayer(0);
                 if (w.Length > 2) p.axes[w[1]] = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
                 else p.buttonsDown.Add(w[1]);
-                Runtime.Frame();
+                Frame();
                 p.buttonsDown.Clear();
                 p.axes.Clear();
                 return "";
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
-                Runtime.Frame();
-                Runtime.Frame();
+                Frame();
+                Frame();
                 return "";
             case "map":
                 return Map(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
@@ -267,7 +283,7 @@ public class GamePlayer
         foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         Button button = go.GetComponent<Button>();
         if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
-        Runtime.Frame();
+        Frame();
         return "";
     }
 
@@ -278,7 +294,7 @@ public class GamePlayer
         Input.mousePosition = screen;
         MethodInfo set = root?.GetType().GetMethod("SetMousePosition");
         if (set != null) set.Invoke(root, new object[] { (Vector2)screen });
-        Runtime.Frame();
+        Frame();
         return "";
     }
 
