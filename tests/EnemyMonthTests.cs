@@ -82,6 +82,39 @@ public class EnemyMonthTests
     }
 
     [Fact]
+    public void AnEnemyThatBeatsAPlanetNoFleetHoldsIsSettled()
+    {
+        Planet planet = null;
+        Fleet raider = null;
+        GamePlayer player = Play.NewMonth(scene: "StartGame", seed: 1, skipMeeting: true, setup: info =>
+        {
+            // The player's fleet is away at planet 2; faction 2's, with no gold to recruit, lies
+            // next to planet 1 and its fort.
+            planet = info.GetPlanet(1);
+            info.GetFaction(1).fleets[0].point = info.GetPlanet(2).point;
+            raider = info.GetFaction(2).fleets[0];
+            raider.point = new Point(planet.point.x + 1, planet.point.y);
+            info.GetFaction(2).gold = 0;
+        });
+        Play.EndMonth(player);
+        Assert.True(Play.Read(player, () => Play.Map(player).dialogueCtrl.checkButton.gameObject.activeInHierarchy));
+        // Retreat: the planet is left to its own garrison.
+        player.Execute("click dialogueCtrl.cancelButton");
+        List<string> lines = Play.PlayToMain(player);
+        Assert.Equal(2, Controller.month);
+
+        // Result 0: the garrison falls, the fort is razed, the raider moves onto the planet and
+        // the player's prestige falls.
+        Assert.Contains(lines, l => l.Contains("Aurora Garrison"));
+        Assert.Contains("Our prestige falls by 10.", lines);
+        Assert.Equal(0, planet.FortCount());
+        Assert.Equal(planet.point, raider.point);
+        Assert.Equal(90, Informations.Instance.GetFaction(1).prestige);
+        Assert.Null(Informations.Instance.battleReport);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
     public void AnAutoBattleOnAPlanetClearsTheFortsItDestroys()
     {
         StrategyController owner = Play.Map(Play.NewMonth(scene: "StartGame", seed: 3, skipMeeting: true));
