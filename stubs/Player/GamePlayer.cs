@@ -22,6 +22,8 @@ public class GamePlayer
         { "TroopDataController.ablitys", 3 },
         { "FightUnit76.hitPoints", 1 },
         { "FightUnit117.hitPoints", 1 },
+        { "FightUnit117.weapon1Points", 4 },
+        { "FightUnit117.fieldPoints", 1 },
         { "StartGameController.factionButtons", Informations.factionNum },
         { "DialogueController.selectOptionButtons", 6 },
         { "FleetRecruitController.recruitButtons", 2 * FleetRecruitController.pageSize },
@@ -49,6 +51,7 @@ public class GamePlayer
         { "MapUnits/mapUnit003Color", 80 },
         { "MapUnits/mapUnit004Color", 80 },
         { "MapUnits/mapUnit010Color", 80 },
+        { "MapUnits/mapUnit117Color", 80 },
     };
 
     /// <summary>The scene table: each scene's root object and the component the scene would hold.</summary>
