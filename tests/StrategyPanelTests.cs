@@ -182,7 +182,7 @@ public class StrategyPanelTests
         player.Execute("click planetMCtrl.governorButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyGovernorState", player.Execute("state"));
-        // The leader's fleet is the one candidate: planet 1's governor is taken.
+        // The leader's fleet is the one candidate.
         Assert.Contains("govButtons0/buttonText: Aster", player.Execute("show selectGovCtrl"));
         Assert.False(Play.Map(player).selectGovCtrl.govButtons[1].gameObject.activeSelf);
         player.Execute("click selectGovCtrl.appointButton");

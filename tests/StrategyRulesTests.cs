@@ -135,17 +135,17 @@ public class StrategyRulesTests
     [Fact]
     public void EndingTheMonthPaysThePlanetsTaxesAndTheFleetsUpkeep()
     {
-        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400, setup: info => info.GetPlanet(1).governor = 1);
         int gold = Player.gold;
         int supply = Player.supply;
         player.Execute("click downUICtrl.endMonthButton");
         Play.PlayToMain(player, 400);
-        // Planet 1's governor (administer 85) grows its trade and industry by 8 and loyalty by 4;
-        // the others lose 2 loyalty. Each pays value times loyalty over 200.
-        Assert.Equal(308, Informations.Instance.GetPlanet(1).trade);
-        Assert.Equal(84, Informations.Instance.GetPlanet(1).loyalty);
+        // Planet 1's governor, Aster (administer 57), grows its trade and industry by 5 and
+        // loyalty by 2; the others lose 2 loyalty. Each pays value times loyalty over 200.
+        Assert.Equal(305, Informations.Instance.GetPlanet(1).trade);
+        Assert.Equal(82, Informations.Instance.GetPlanet(1).loyalty);
         Assert.Equal(78, Informations.Instance.GetPlanet(2).loyalty);
-        int tax = 308 * 84 / 200 + 2 * (300 * 78 / 200);
+        int tax = 305 * 82 / 200 + 2 * (300 * 78 / 200);
         int income = 2 * 20 + 200;
         Assert.Equal(gold + tax + income, Player.gold);
         // Upkeep: battleship 60, cruiser 40, escorts 20 each.
@@ -156,19 +156,19 @@ public class StrategyRulesTests
     [Fact]
     public void APlanetActSpendsGoldOnceAMonthAndItsGovernorAddsToIt()
     {
-        GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
+        GamePlayer player = Play.NewMonth(seed: 5, tries: 400, setup: info => info.GetPlanet(1).governor = 1);
         Planet planet = Informations.Instance.GetPlanet(1);
         player.Execute("click upUICtrl.manageButton");
         player.Wait(1);
         Assert.Same(planet, Play.Map(player).planetMCtrl.planet);
         player.Execute("click planetMCtrl.tradeButton");
-        // 50 and the governor's administer (85).
-        Assert.Equal(435, planet.trade);
+        // 50 and the governor's administer (Aster, 57).
+        Assert.Equal(407, planet.trade);
         Assert.Equal(9500, Player.gold);
         Assert.False(Play.Map(player).planetMCtrl.tradeButton.interactable);
         player.Execute("click planetMCtrl.defenceButton");
-        // 50 and the governor's military (65).
-        Assert.Equal(415, planet.defence);
+        // 50 and the governor's military (61).
+        Assert.Equal(411, planet.defence);
         Assert.Empty(Runtime.errors);
     }
 
