@@ -28,11 +28,11 @@ public class EnemyMonthTests
         // The fleet's assault (240) takes the planet's defence to 0 and the planet.
         Assert.Equal(3, neutral.faction);
         Assert.Contains(41, Informations.Instance.GetFaction(3).planets);
-        Assert.Contains("[2151] Planet 41", lines);
+        Assert.Contains("Planet 41 is ours!", lines);
         // Faction 4's fleet, at home, recruited a fifth unit.
         Assert.Equal(5, Informations.Instance.GetFaction(4).fleets[0].units.Count);
         // Goods of 5000 at the best outcome come back as 12500; the player takes a tenth.
-        Assert.Contains("[3043] Sovereign Iron Dominion [3040] 12500 Planet 2 1250", lines);
+        Assert.Contains("Sovereign, Iron Dominion's cargo of antimatter fetched a fortune: 12500 gold! It passed through Planet 2; our duty came to 1250 gold.", lines);
         Assert.Equal(1250, Informations.Instance.eventGold);
         Assert.Empty(Runtime.errors);
     }
@@ -53,23 +53,23 @@ public class EnemyMonthTests
         Play.EndMonth(player);
         Assert.True(Play.Read(player, () => Play.Map(player).dialogueCtrl.checkButton.gameObject.activeInHierarchy));
         string offer = player.Execute("show dialogueCtrl");
-        Assert.Contains("wordText: [2250] Sovereign Iron Dominion Brann", offer);
-        Assert.Contains("okButton: [2268]", offer);
-        Assert.Contains("checkButton: [4073]", offer);
-        Assert.Contains("cancelButton: [4075]", offer);
+        Assert.Contains("wordText: Sovereign, Brann of Iron Dominion is attacking us!", offer);
+        Assert.Contains("okButton: Fight", offer);
+        Assert.Contains("checkButton: Auto battle", offer);
+        Assert.Contains("cancelButton: Retreat", offer);
 
         // Auto battle, then confirm.
         player.Execute("click dialogueCtrl.checkButton");
         player.Wait(1);
-        Assert.Contains("wordText: [4074] Sovereign", player.Execute("show dialogueCtrl"));
+        Assert.Contains("wordText: Sovereign, shall we fight this battle on our own?", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
         List<string> lines = Play.PlayToMain(player);
         Assert.Equal(2, Controller.month);
 
         // The defence won (4078 to the player, 2280 from the commander): the raider is off the
         // map for three months with only its flagship, kept at 1 power.
-        Assert.Equal("[4078] Sovereign", lines[0]);
-        Assert.Contains("[2280] Aurora League", lines);
+        Assert.Equal("Sovereign, we won the battle!", lines[0]);
+        Assert.Contains("The attackers are crushed! Glory to Aurora League!", lines);
         Assert.Equal(3, raider.lost);
         Assert.Equal(new Point(-1, -1), raider.point);
         Assert.Equal(1, raider.units.Single().power);
@@ -181,7 +181,7 @@ public class EnemyMonthTests
         Assert.Equal(2, Controller.month);
 
         // Result 2: the raider is off the map for three months; the player's prestige rises.
-        Assert.Equal("[2270] Aurora League", lines[0]);
+        Assert.Equal("Aurora League has won the battle.", lines[0]);
         Assert.Contains("Our prestige rises by 10.", lines);
         Assert.Equal(3, raider.lost);
         Assert.Equal(new Point(-1, -1), raider.point);

@@ -71,7 +71,7 @@ public class NewGameTests
     public void MenuTextsFillTheirArgumentsAndShowMissingIdsAsPlaceholders()
     {
         Assert.Equal("Iron Dominion", LanguageCollect.Instance.GetMenuName(5002));
-        Assert.Equal("[4423] a b", LanguageCollect.Instance.GetMenuName(4423, "a", "b"));
+        Assert.Equal("[3215] a b", LanguageCollect.Instance.GetMenuName(3215, "a", "b"));
     }
 
     [Fact]

@@ -74,7 +74,7 @@ public class StrategyPanelTests
 
         player.Execute("click policyCtrl.policyButtons[1]");
         player.Execute("wait 0.2");
-        Assert.Contains("nameText: Policy 2", player.Execute("show policyCtrl"));
+        Assert.Contains("nameText: Martial Tradition", player.Execute("show policyCtrl"));
         player.Execute("click policyCtrl.actButton");
         player.Execute("wait 0.2");
         Assert.Equal(1, faction.policyStatus[1].learned);
@@ -160,7 +160,7 @@ public class StrategyPanelTests
         player.Execute("click missionCtrl.historyButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyMissionHistoryUIState", player.Execute("state"));
-        Assert.Contains("historyNameText: [1842]", player.Execute("show missionCtrl"));
+        Assert.Contains("historyNameText: None", player.Execute("show missionCtrl"));
         player.Execute("press MouseRightButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyMainState", player.Execute("state"));

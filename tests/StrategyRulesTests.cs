@@ -42,11 +42,11 @@ public class StrategyRulesTests
         player.Execute("click trainButton");
         player.Wait(1);
         // 100 supply a command point: battleship 3, cruiser 2, escorts 1 each.
-        Assert.Contains("[2829] Aster 700", player.Execute("show dialogueCtrl"));
+        Assert.Contains("Training Aster's fleet will cost 700 supply. Shall we begin?", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
         player.Wait(1);
         // Each unit learns twice its commander's military (61); at 200 the battleship reaches level 1.
-        Assert.Contains("[2830][2831] Battleship", player.Execute("show dialogueCtrl"));
+        Assert.Contains("Training is done.\nBattleship rose a level.", player.Execute("show dialogueCtrl"));
         Assert.Equal(9300, Player.supply);
         Assert.Equal(272, fleet.units[0].Exp);
         Assert.Equal(1, fleet.units[0].Level);
@@ -100,7 +100,7 @@ public class StrategyRulesTests
         Assert.False(Play.Map(player).captureNuclearBack.activeSelf);
         player.Execute("click captureBombingButton");
         player.Wait(1);
-        Assert.Contains("[2197] Planet 3 280", player.Execute("show dialogueCtrl"));
+        Assert.Contains("Bombing Planet 3! Bombing strength: 280.", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
         player.Wait(1);
         // Bombing takes 280 defence, half of it from trade and industry, and 10 loyalty; the
@@ -121,7 +121,7 @@ public class StrategyRulesTests
         player.Wait(1);
         player.Execute("click dialogueCtrl.okButton");
         player.Wait(1);
-        Assert.Contains("[2151] Planet 3", player.Execute("show dialogueCtrl"));
+        Assert.Contains("Planet 3 is ours!", player.Execute("show dialogueCtrl"));
         // Assault (120) takes the rest; the new owner's commander (administer 57) costs 22 loyalty.
         Assert.Equal(1, planet.faction);
         Assert.Contains(3, Player.planets);
