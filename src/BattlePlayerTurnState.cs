@@ -176,7 +176,9 @@ public class BattlePlayerTurnState : BattleState
 
     /// <summary>
     /// Uses the commander's tactic as the computer sides do: the points are spent, the banner and
-    /// the commander's line play, then the tactic works on the field.
+    /// the commander's line play, then the tactic works on the field, on the troops it works on for
+    /// the computer (BattleOtherTurnState.CheckTacticSkill, tactics 1 to 10), whenever the player
+    /// chooses.
     /// </summary>
     private IEnumerator ITactics()
     {
@@ -205,6 +207,7 @@ public class BattlePlayerTurnState : BattleState
         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(commanderId, LanguageCollect.Instance.GetMenuName(tactic.speaking), null, true));
 
         List<Troop> enemys = owner.GetEnemySide(owner.sideTurn[owner.currentSide]);
+        List<Troop> ours = owner.GetOurSide(owner.sideTurn[owner.currentSide]);
         switch (comd.tactics)
         {
             case 1:
@@ -219,6 +222,107 @@ public class BattlePlayerTurnState : BattleState
                     }
                 }
                 break;
+            case 2:
+                // Every own ship regains 30% of its power.
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    StartCoroutine(ours[i].ChangePow(0.3));
+                    yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                }
+                break;
+            case 3:
+            case 5:
+            case 7:
+                // Every own ship gets effect 34, 35 or 37 for a turn.
+                int effect = comd.tactics == 3 ? 34 : comd.tactics == 5 ? 35 : 37;
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    ours[i].AddEffect(new TroopEffect(effect, 1));
+                    yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                }
+                break;
+            case 4:
+                // Every own ship's energy is refilled.
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    StartCoroutine(ours[i].ChangeEn(1.0));
+                    yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                }
+                break;
+            case 6:
+                // Every own ship but those of unit type 5 gets twice its move.
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    if (ours[i].unit.Type != 5)
+                    {
+                        ours[i].currentMove = ours[i].MaxMove * 2;
+                    }
+                    yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                }
+                break;
+            case 8:
+                // Every own ship with a weapon of ability 1 gets effect 38 for a turn.
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    if ((ours[i].Weapons[0] != null && ours[i].Weapons[0].ability.id == 1) || (ours[i].Weapons[1] != null && ours[i].Weapons[1].ability.id == 1))
+                    {
+                        ours[i].AddEffect(new TroopEffect(38, 1));
+                        yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                    }
+                }
+                break;
+            case 9:
+            {
+                // The friendly ships in the 3x3 block missing the most power and energy regain
+                // half of each.
+                List<Troop> friends = owner.GetFriendSide(owner.sideTurn[owner.currentSide]);
+                int most = 0;
+                Point target = new Point(-1, -1);
+                foreach (Point p in owner.tiles.Keys)
+                {
+                    int missing = 0;
+                    foreach (Point checkP in owner.GetCircle(p, 1, true))
+                    {
+                        Troop troop = owner.GetTile(checkP).troop;
+                        if (troop != null && friends.Contains(troop))
+                        {
+                            missing += troop.MaxPower - troop.currentPower + troop.MaxEnergy - troop.currentEnergy;
+                        }
+                    }
+                    if (missing > most)
+                    {
+                        most = missing;
+                        target = p;
+                    }
+                }
+                if (owner.CheckPoint(target))
+                {
+                    foreach (Point checkP in owner.GetCircle(target, 1, true))
+                    {
+                        Troop troop = owner.GetTile(checkP).troop;
+                        if (troop != null && friends.Contains(troop))
+                        {
+                            StartCoroutine(troop.ChangePow(0.5));
+                            StartCoroutine(troop.ChangeEn(0.5));
+                            yield return StartCoroutine(ITacticText(troop, tactic.name));
+                        }
+                    }
+                }
+                break;
+            }
+            case 10:
+                // Every own ship regains 20% of its power; the machines lose their bad effects.
+                for (int i = ours.Count - 1; i >= 0; i--)
+                {
+                    yield return StartCoroutine(ITacticText(ours[i], tactic.name));
+                    SoundController.Instance.PlaySound("Effect/Map/supply");
+                    yield return StartCoroutine(ours[i].ChangePow(0.2));
+                    if (!ours[i].unit.Organism && ours[i].effectList.RemoveAll(e => e.effect.badEffect) > 0)
+                    {
+                        ours[i].CheckBadBuff();
+                    }
+                }
+                break;
         }
         owner.leftUpCtrl.ShowTP();
         CheckBattleEnd();
@@ -226,6 +330,18 @@ public class BattlePlayerTurnState : BattleState
         {
             ShowTacticsButton();
             inState = true;
+        }
+    }
+
+    /// <summary>
+    /// Shows the tactic's name over a troop on a discovered tile, the camera moving to it first.
+    /// </summary>
+    private IEnumerator ITacticText(Troop troop, int name)
+    {
+        if (owner.GetTile(troop.point).discover)
+        {
+            yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(troop.point)));
+            yield return StartCoroutine(troop.TextAnim(name));
         }
     }
 

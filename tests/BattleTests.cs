@@ -225,6 +225,29 @@ public class BattleTests
     }
 
     [Fact]
+    public void APlayableLeadersTacticRestoresTheShipsPower()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Assert.Equal(2, Informations.Instance.GetCommander(battle.playerFleet.commander).tactics);
+        Troop ship = battle.playerTroops.First(t => t.unit.Mold == 1);
+        ship.currentPower = ship.MaxPower / 2;
+        battle.playerTP = battle.playerTPMax;
+        player.Execute("click leftUpCtrl.commandButton");
+        player.Execute("click leftUpCtrl.missionButton");
+        player.Wait(1);
+        player.Execute("click missionCtrl.backButton");
+        player.Wait(1);
+
+        player.Execute("click leftUpCtrl.tacticsButton");
+        Play.Read(player, () => ship.currentPower > ship.MaxPower / 2, step: 0.5f);
+        player.Wait(5);
+        // 30% of its power comes back.
+        Assert.Equal(ship.MaxPower / 2 + (int)(ship.MaxPower * 0.3), ship.currentPower);
+        Assert.Equal(0, battle.playerTP);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
     public void TheEnemyActsInItsTurnAndTheTurnComesBack()
     {
         GamePlayer player = StartBattle(out BattleController battle);
