@@ -230,7 +230,7 @@ public class Fleet
 
     /// <summary>
     /// The faction pays GetTrainCost in supply and each unit below the top level gains twice the
-    /// commander's military in experience. Training uses up the fleet's action.
+    /// commander's military in experience.
     /// </summary>
     public void Train()
     {
@@ -243,7 +243,5 @@ public class Fleet
                 unit.AddExp(exp);
             }
         }
-        actOver = true;
-        moveBackPoint = new Point(-1, -1);
     }
 }

@@ -52,7 +52,8 @@ public class StrategyRulesTests
         Assert.Equal(1, fleet.units[0].Level);
         Assert.Equal(3300, fleet.units[0].PowerMax);
         Assert.Equal(0, fleet.units[1].Level);
-        Assert.True(fleet.actOver);
+        // The fleet is still free to act.
+        Assert.False(fleet.actOver);
         Assert.Empty(Runtime.errors);
     }
 
