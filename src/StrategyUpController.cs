@@ -60,16 +60,16 @@ public class StrategyUpController : MonoBehaviour
         Faction player = Informations.Instance.GetFaction(Controller.playFaction);
         dateText.text = LanguageCollect.Instance.ShowTime();
         factionText.text = LanguageCollect.Instance.GetMenuName(player.name);
-        prestigeText.text = player.prestige.ToString();
         ShowResource();
     }
 
     /// <summary>
-    /// Refreshes the player's gold and supply only.
+    /// Refreshes the player's prestige, gold and supply only.
     /// </summary>
     public void ShowResource()
     {
         Faction player = Informations.Instance.GetFaction(Controller.playFaction);
+        prestigeText.text = player.prestige.ToString();
         goldText.text = player.gold.ToString();
         supplyText.text = player.supply.ToString();
     }
