@@ -5,7 +5,8 @@ using System.Collections;
 /// The start of a new month, after every computer faction has acted: the date moves on, and the
 /// player's faction gets the monthly bookkeeping the computer factions do at the start of their
 /// turns (peace timers, taxes and growth, income, upkeep, research, returning fleets, act-over
-/// flags). Then the player's month begins, with its council meeting.
+/// flags). The month is saved to the automatic slot 0, then the player's month begins, with its
+/// council meeting.
 /// </summary>
 public class StrategyMonthInitState : StrategyState
 {
@@ -18,6 +19,7 @@ public class StrategyMonthInitState : StrategyState
         Informations.Instance.skipMeeting = false;
         MonthBookkeeping(Informations.Instance.GetFaction(Controller.playFaction));
         owner.CreateFleets();
+        RecordController.SaveGame(0);
         owner.ChangeState<StrategyMainState>();
     }
 

@@ -125,6 +125,10 @@ public class StrategyMapTests
         Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
         Assert.False(me.fleets[0].actOver);
         Assert.Contains("dateText: Year 1000, month 2", player.Execute("show upUICtrl"));
+        // The month is saved in the automatic slot, which the load panel offers.
+        player.Execute("click upUICtrl.loadButton");
+        player.Wait(1);
+        Assert.Contains("saveSolt0/dateText: Year 1000, month 2", player.Execute("show saveLoadCtrl"));
         Assert.Empty(Runtime.errors);
     }
 
