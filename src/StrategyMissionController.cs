@@ -31,13 +31,20 @@ public class StrategyMissionController : MonoBehaviour
     public RectTransform strategyUI;
 
     /// <summary>
-    /// The strategy goal: its name, deadline and progress since it was chosen.
+    /// The strategy goal: its name, deadline, progress (Mission.Progress of Mission.Goal), what it
+    /// asks, and its reward and penalty.
     /// </summary>
     public Text strategyNameText;
 
     public Text strategyLimitText;
 
     public Text strategyProgressText;
+
+    public Text strategyTargetText;
+
+    public Text strategySuccessText;
+
+    public Text strategyFailText;
 
     public RectTransform historyUI;
 
@@ -85,7 +92,10 @@ public class StrategyMissionController : MonoBehaviour
         Mission mission = Informations.Instance.strategyMission;
         strategyNameText.text = LanguageCollect.Instance.GetMenuName(mission != null ? mission.missionName : 1842);
         strategyLimitText.text = mission != null ? MonthText(mission.monthLimit) : "";
-        strategyProgressText.text = mission != null ? Informations.Instance.strategyMissionCurrentCount.ToString() : "";
+        strategyProgressText.text = mission != null ? mission.Progress() + "/" + mission.Goal() : "";
+        strategyTargetText.text = mission != null ? TargetText(mission) : "";
+        strategySuccessText.text = mission != null ? ResultText(mission.successType, mission.successCount) : "";
+        strategyFailText.text = mission != null ? ResultText(mission.failType, mission.failCount) : "";
         yield return StartCoroutine(UIIn(strategyUI));
     }
 
@@ -129,6 +139,57 @@ public class StrategyMissionController : MonoBehaviour
         ui.gameObject.SetActive(true);
         ui.AnchorTo(menuTransformCenter, 0.2f);
         yield return new WaitForSeconds(0.2f);
+    }
+
+    /// <summary>
+    /// What the goal asks, in the council's words for it (StrategyAdviseUIController.Show).
+    /// </summary>
+    private static string TargetText(Mission mission)
+    {
+        Informations info = Informations.Instance;
+        LanguageCollect language = LanguageCollect.Instance;
+        string count = mission.targetCount.ToString();
+        string count2 = mission.targetCount2.ToString();
+        switch (mission.target)
+        {
+            case 0:
+                return language.GetMenuName(1604);
+            case 1:
+                return language.GetMenuName(1605, language.GetMenuName(info.GetFaction(mission.targetCount).name));
+            case 2:
+                return language.GetMenuName(mission.targetCount > 1 ? 1607 : 1606, count);
+            case 3:
+                return language.GetMenuName(mission.targetCount2 > 1 ? 1609 : 1608, count2, language.GetMenuName(info.GetFaction(mission.targetCount).name));
+            case 4:
+                return language.GetMenuName(1610, language.GetMenuName(info.GetPlanet(mission.targetCount).name));
+            case 5:
+                return language.GetMenuName(1611, count);
+            case 11:
+                return language.GetMenuName(1617, count2, language.GetMenuName(info.GetUnitTypeData(mission.targetCount).name));
+            case 17:
+                return language.GetMenuName(1623, language.GetMenuName(info.GetPolicy(info.GetFaction(Controller.playFaction).policyId, mission.targetCount).name));
+        }
+        // 6 to 10 and 12 to 16 are counts; 18 to 22 a planet and its count.
+        return mission.target < 18 ? language.GetMenuName(1606 + mission.target, count) : language.GetMenuName(1924 + mission.target, language.GetMenuName(info.GetPlanet(mission.targetCount).name), count2);
+    }
+
+    /// <summary>
+    /// A reward or penalty of a type and amount, in the council's words for it
+    /// (StrategyAdviseUIController.Show): prestige, gold or supply (0 to 2), a gain or a loss by
+    /// the amount's sign; a tie with the faction the amount names (3 to 5); the player's fall (6);
+    /// none (-1).
+    /// </summary>
+    private static string ResultText(int type, int count)
+    {
+        if (type >= 0 && type <= 2)
+        {
+            return LanguageCollect.Instance.GetMenuName(2183 + type * 2 + (count > 0 ? 0 : 1), Mathf.Abs(count).ToString());
+        }
+        if (type >= 3 && type <= 5)
+        {
+            return LanguageCollect.Instance.GetMenuName(2186 + type, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(count).name));
+        }
+        return LanguageCollect.Instance.GetMenuName(type == 6 ? 2193 : 1842);
     }
 
     /// <summary>
