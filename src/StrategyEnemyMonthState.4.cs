@@ -482,6 +482,7 @@ public partial class StrategyEnemyMonthState : StrategyState
         if (BattleController.defenceFleet != null)
         {
             BattleController.noPlanetFleetType = 0;
+            BattleController.systemId = owner.GetSystem(BattleController.defenceFleet.point);
             defenceFa = BattleController.defenceFleet.faction;
             defenceCo = BattleController.defenceFleet.commander;
         }
