@@ -420,8 +420,6 @@ public partial class StrategyEnemyMonthState : StrategyState {
 					}
 					if(Informations.Instance.strategyMission != null)
 					{
-						// This branch compares strategyMission.target, while the attacker-win
-						// branch compares strategyMission.type against the same values.
 						if(Informations.Instance.strategyMission.target == 2)
 						{
 							// Counts the main attacking fleet, which on result 2 is always
