@@ -120,7 +120,8 @@ public class SelectGovernorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the candidates of page and selects the first; with none the appoint button is off.
+    /// Shows the candidates of page and selects the first; with none the appoint button is off and
+    /// no candidate's details are shown.
     /// </summary>
     private void ShowPage()
     {
@@ -136,6 +137,7 @@ public class SelectGovernorController : MonoBehaviour
         pageUp.interactable = page > 1;
         pageDown.interactable = page * govButtons.Count < candidates.Count;
         appointButton.interactable = first < candidates.Count;
+        coInfo.gameObject.SetActive(first < candidates.Count);
         if (first < candidates.Count)
         {
             SelectGov(0);
