@@ -102,6 +102,7 @@ public class GamePlayer
         Runtime.sceneBuilder = BuildScene;
         Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Application.persistentDataPath);
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
     }
 
     private static string FindResources()
@@ -135,6 +136,7 @@ public class GamePlayer
         }
         GameObject go = Runtime.Blank(entry.Key, null);
         root = entry.Value != null ? go.AddComponent(entry.Value) : go.transform;
+        SetMouse(Input.mousePosition);
     }
 
     /// <summary>Called with the scene and state each time the scene's state machine changes state.</summary>
@@ -191,6 +193,8 @@ public class GamePlayer
                 return "";
             case "click":
                 return Click(w[1]);
+            case "hold":
+                return Click(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
             case "press":
                 Rewired.Player p = Rewired.ReInput.players.GetPlayer(0);
                 if (w.Length > 2) p.axes[w[1]] = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
@@ -272,14 +276,15 @@ public class GamePlayer
         return null;
     }
 
-    /// <summary>Pointer down and up on the object, then its Button's onClick, as the event system would.</summary>
-    public string Click(string path)
+    /// <summary>Pointer down and up on the object (held for seconds of frames), then its Button's onClick, as the event system would.</summary>
+    public string Click(string path, float seconds = 0)
     {
         GameObject go = ObjectOf(Resolve(path));
         if (go == null) return "nothing to click at " + path;
         if (!go.activeInHierarchy) return path + " is not shown";
         PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        if (seconds > 0) Wait(seconds);
         foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         Button button = go.GetComponent<Button>();
         if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
@@ -290,12 +295,17 @@ public class GamePlayer
     /// <summary>Puts the mouse over a map point: the screen position the camera shows it at.</summary>
     public string Map(float x, float y)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+        SetMouse(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)));
+        Frame();
+        return "";
+    }
+
+    /// <summary>Puts the mouse at a screen position, telling the scene's root where it is.</summary>
+    private void SetMouse(Vector3 screen)
+    {
         Input.mousePosition = screen;
         MethodInfo set = root?.GetType().GetMethod("SetMousePosition");
         if (set != null) set.Invoke(root, new object[] { (Vector2)screen });
-        Frame();
-        return "";
     }
 
     /// <summary>The texts of the active UI under the object at path.</summary>
