@@ -34,9 +34,6 @@ public class BattleEndController : MonoBehaviour
         retreatButton.gameObject.SetActive(!win);
     }
 
-    /// <summary>
-    /// Shows the troops destroyed in the battle (coroutine).
-    /// </summary>
     public IEnumerator TroopDestroyCheckShow()
     {
         foreach (Troop t in bCtrl.playerTroops)

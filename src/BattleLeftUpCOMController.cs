@@ -38,9 +38,6 @@ public class BattleLeftUpCOMController : MonoBehaviour
         ShowTP();
     }
 
-    /// <summary>
-    /// Refreshes the tactics points display.
-    /// </summary>
     public void ShowTP()
     {
         switch (side)

@@ -29,9 +29,6 @@ public class BattleLeftUpController : MonoBehaviour
 
     public BattleController bCtrl;
 
-    /// <summary>
-    /// Refreshes the tactics points display.
-    /// </summary>
     public void ShowTP()
     {
         int tp = bCtrl.playerTP;
@@ -55,9 +52,6 @@ public class BattleLeftUpController : MonoBehaviour
         optionButton.gameObject.SetActive(show);
     }
 
-    /// <summary>
-    /// Turns the command menu off (coroutine).
-    /// </summary>
     public IEnumerator ICommandOff()
     {
         SelectButton select = commandButton.GetComponent<SelectButton>();

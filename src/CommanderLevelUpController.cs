@@ -56,9 +56,6 @@ public class CommanderLevelUpController : MonoBehaviour
         ShowSelectSkill();
     }
 
-    /// <summary>
-    /// Highlights skill button select.
-    /// </summary>
     public void ShowSelectSkill()
     {
         for (int i = 0; i < skillButtons.Length; i++)

@@ -15,33 +15,18 @@ using UnityEngine.UI;
 public class DialogueController : MonoBehaviour
 {
     /// <summary>
-    /// Room scene behind event talks, showing one faction's hall and its speakers.
+    /// Room scene behind event talks, showing one faction's hall and its speakers. Nothing is drawn
+    /// here, so it keeps nothing.
     /// </summary>
     [Serializable]
     public class EventShow
     {
-        public int faction;
-        public int leader;
-        public int counsellor;
-        public int chiefStaff;
-        public int guest;
-        /// <summary>
-        /// Commander speaking in the room; 0 before anyone speaks.
-        /// </summary>
-        public int speaker;
-
         /// <summary>
         /// Shows faction's hall with its leader, counsellor and chief of staff; guest is an extra
         /// commander present (0 for none).
         /// </summary>
         public void Show(int faction, int leader, int counsellor, int chiefStaff, int guest = 0)
         {
-            this.faction = faction;
-            this.leader = leader;
-            this.counsellor = counsellor;
-            this.chiefStaff = chiefStaff;
-            this.guest = guest;
-            speaker = 0;
         }
 
         /// <summary>
@@ -49,7 +34,6 @@ public class DialogueController : MonoBehaviour
         /// </summary>
         public void Speak(int commanderId)
         {
-            speaker = commanderId;
         }
     }
 

@@ -7,22 +7,13 @@ using UnityEngine;
 /// </summary>
 public class Fleet
 {
-    /// <summary>
-    /// Id of the owning faction.
-    /// </summary>
     public int faction;
-    /// <summary>
-    /// Id of the commanding officer.
-    /// </summary>
     public int commander;
     /// <summary>
     /// Cell on the strategy map; (-1, -1) when the fleet is not deployed.
     /// </summary>
     public Point point = new Point(-1, -1);
     public List<Unit> units = new List<Unit>();
-    /// <summary>
-    /// The map object showing this fleet.
-    /// </summary>
     public MapFleetController controller;
     /// <summary>
     /// 0 when the fleet is on the map; non-zero when it is lost or not deployed (set to 3 when
@@ -37,9 +28,6 @@ public class Fleet
     /// Cell the fleet moved from this month, so the move can be undone; (-1, -1) when none.
     /// </summary>
     public Point moveBackPoint = new Point(-1, -1);
-    /// <summary>
-    /// Cell where the fleet was destroyed.
-    /// </summary>
     public Point deadPoint = new Point(-1, -1);
     /// <summary>
     /// Supply shortage counter: raised each unfed month, lowered each fed month.
@@ -203,9 +191,6 @@ public class Fleet
         units.Add(new Unit(unitType, 0, this, false));
     }
 
-    /// <summary>
-    /// Removes the unit at the given index.
-    /// </summary>
     public void DiscardUnit(int index)
     {
         units.RemoveAt(index);

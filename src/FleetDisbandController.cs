@@ -15,9 +15,6 @@ public class FleetDisbandController : MonoBehaviour
 
     public Button actButton;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Text countText;

@@ -66,9 +66,6 @@ public class FleetInfoController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public CommanderInfo coCtrl;

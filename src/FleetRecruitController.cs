@@ -32,9 +32,6 @@ public class FleetRecruitController : MonoBehaviour
 
     public Button actButton;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Button pageUp;

@@ -15,16 +15,6 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
     /// </summary>
     public string text;
 
-    /// <summary>
-    /// Unit of a unit tip, and the weapon or ability number.
-    /// </summary>
-    public Unit unit;
-    public int index;
-
-    /// <summary>
-    /// Style and id of an id tip.
-    /// </summary>
-    public int style;
     public int id;
 
     /// <summary>
@@ -47,8 +37,6 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
     public void SetData(TipType type, Unit unit, int index = 0)
     {
         this.type = type;
-        this.unit = unit;
-        this.index = index;
     }
 
     /// <summary>
@@ -57,7 +45,6 @@ public class HoverTipController : MonoBehaviour, IPointerEnterHandler, IPointerE
     public void SetData(TipType type, int style, int id)
     {
         this.type = type;
-        this.style = style;
         this.id = id;
     }
 

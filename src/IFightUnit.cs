@@ -22,7 +22,4 @@ public interface IFightUnit
 
     /// <summary>Binds the unit to the troop it shows (and recolours it to the troop's faction).</summary>
     void SetTroop(Troop t);
-
-    /// <summary>How many soldiers this unit counts as.</summary>
-    int SoldierNum();
 }

@@ -42,9 +42,6 @@ public class Informations
     /// Commander ids (minus one) whose capture unlocks their collection entry.
     /// </summary>
     public static readonly int[] commandnerArrays = new int[] { };
-    /// <summary>
-    /// Commander ids of the assassins.
-    /// </summary>
     public static readonly int[] assassinArrays = new int[] { };
     /// <summary>
     /// The colour-swap texture of each faction colour style.
@@ -251,9 +248,6 @@ public class Informations
         return lanes.Find(l => l.id == id);
     }
 
-    /// <summary>
-    /// The policy of that order in a policy tree.
-    /// </summary>
     public Policy GetPolicy(int policyId, int order)
     {
         return policies.Find(p => p.policyId == policyId && p.order == order);

@@ -8,12 +8,6 @@ public class Lane
 {
     public int id;
 
-    /// <summary>
-    /// Id of the planet at one end.
-    /// </summary>
     public int planet1;
-    /// <summary>
-    /// Id of the planet at the other end.
-    /// </summary>
     public int planet2;
 }

@@ -25,11 +25,6 @@ public class MapFleetController : MonoBehaviour
     public GameObject actOverMark;
 
     /// <summary>
-    /// Shown while the fleet sleeps.
-    /// </summary>
-    public GameObject sleepMark;
-
-    /// <summary>
     /// Redraws the marker from fleet's current state.
     /// </summary>
     public void Show()
@@ -37,7 +32,6 @@ public class MapFleetController : MonoBehaviour
         Faction faction = Informations.Instance.GetFaction(fleet.faction);
         shipSprite.sprite = Resources.Load<Sprite>("Strategy/Fleet/fleet" + faction.colorStyle);
         nameText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(fleet.commander).name);
-        sleepMark.SetActive(fleet.isSleep);
         CheckActOver();
     }
 

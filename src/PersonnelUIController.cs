@@ -17,9 +17,6 @@ public class PersonnelUIController : MonoBehaviour
     /// </summary>
     public List<Button> personButtons;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Button banishButton;

@@ -53,9 +53,6 @@ public class Planet
     /// Ids of the lanes that start or end here.
     /// </summary>
     public List<int> lanes;
-    /// <summary>
-    /// The map object showing this planet.
-    /// </summary>
     public MapPlanetController controller;
     public bool tradeActOver;
     public bool industryActOver;

@@ -24,9 +24,6 @@ public class PlanetManageController : MonoBehaviour
 
     public Button pageDown;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     /// <summary>
@@ -73,9 +70,6 @@ public class PlanetManageController : MonoBehaviour
     /// </summary>
     public Text fortsText;
 
-    /// <summary>
-    /// The planet shown.
-    /// </summary>
     public Planet planet;
 
     /// <summary>

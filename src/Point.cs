@@ -57,11 +57,6 @@ public struct Point : IEquatable<Point>
         return Mathf.Abs(x - other.x) + Mathf.Abs(y - other.y);
     }
 
-    public static Point operator +(Point a, Point b)
-    {
-        return new Point(a.x + b.x, a.y + b.y);
-    }
-
     public static Point operator -(Point a, Point b)
     {
         return new Point(a.x - b.x, a.y - b.y);

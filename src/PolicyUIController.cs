@@ -19,9 +19,6 @@ public class PolicyUIController : MonoBehaviour
     /// </summary>
     public Button actButton;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Text nameText;
@@ -32,11 +29,6 @@ public class PolicyUIController : MonoBehaviour
     public Text monthText;
 
     public Text goldText;
-
-    /// <summary>
-    /// Order (1-based) of the selected policy.
-    /// </summary>
-    public int order;
 
     /// <summary>
     /// Refreshes every policy's state for the player's faction.
@@ -60,7 +52,6 @@ public class PolicyUIController : MonoBehaviour
     /// </summary>
     public void SelectOrder(int order)
     {
-        this.order = order;
         Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
         for (int i = 0; i < Informations.policyNum; i++)
         {

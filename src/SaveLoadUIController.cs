@@ -76,9 +76,6 @@ public class SaveLoadUIController : MonoBehaviour
     /// </summary>
     public Button saveLoadButton;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Button upButton;

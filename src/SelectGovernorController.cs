@@ -25,9 +25,6 @@ public class SelectGovernorController : MonoBehaviour
     /// </summary>
     public int order;
 
-    /// <summary>
-    /// Carries a RightUIButton.
-    /// </summary>
     public Button backButton;
 
     public Button appointButton;

@@ -15,9 +15,6 @@ public class SelectOption : BaseButton
 
     public Sprite disableImage;
 
-    /// <summary>
-    /// Label of the option.
-    /// </summary>
     public Text buttonText;
 
     private bool selected;

@@ -2,14 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Plays sound effects and background music by resource path. The engine stand-in has no audio, so
-/// it only remembers what was asked for.
+/// it plays nothing.
 /// </summary>
 public class SoundController : MonoBehaviour
 {
     private static SoundController instance;
-
-    public string lastSound;
-    public string backgroundMusic;
 
     public static SoundController Instance
     {
@@ -27,11 +24,9 @@ public class SoundController : MonoBehaviour
 
     public void PlaySound(string path)
     {
-        lastSound = path;
     }
 
     public void PlayBackgroundMusic(string path)
     {
-        backgroundMusic = path;
     }
 }

@@ -15,11 +15,6 @@ public class State : MonoBehaviour
         RemoveListeners();
     }
 
-    protected virtual void OnDestroy()
-    {
-        RemoveListeners();
-    }
-
     protected virtual void AddListeners()
     {
     }

@@ -9,16 +9,10 @@ public class SwapColor : MonoBehaviour
     public SpriteRenderer spriteRenderer;
 
     /// <summary>
-    /// Faction whose colours are shown.
-    /// </summary>
-    public int faction;
-
-    /// <summary>
     /// Gives the sprite the swap material of the faction's colour style.
     /// </summary>
     public void Show(int faction)
     {
-        this.faction = faction;
         spriteRenderer.material = Resources.Load<Material>("Materials/SwapColor/swapColor" + Informations.Instance.GetFaction(faction).colorStyle);
     }
 }

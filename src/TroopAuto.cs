@@ -103,7 +103,6 @@ public class TroopAuto
         }
     }
 
-    /// <summary>Faction id the unit fights for.</summary>
     public int Faction
     {
         get { return unit.Faction; }

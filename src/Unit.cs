@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public class Unit
 {
-    /// <summary>Highest level a unit reaches.</summary>
     public const int levelMax = 5;
 
     /// <summary>

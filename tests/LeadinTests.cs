@@ -5,7 +5,7 @@ using Xunit;
 public class LeadinTests
 {
     [Fact]
-    public void LogoShowsPlaysItsSoundAndLoadsTheTitle()
+    public void LogoShowsAndLoadsTheTitle()
     {
         GamePlayer player = new GamePlayer();
         player.Start();
@@ -15,7 +15,6 @@ public class LeadinTests
         Assert.False(leadin.publishLogo.activeSelf);
 
         player.Execute("wait 1.1");
-        Assert.Equal("Effect/UI/companySound", SoundController.Instance.lastSound);
         Assert.Equal("Leadin", Runtime.sceneName);
 
         player.Execute("wait 1.5");
