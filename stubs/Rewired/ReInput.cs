@@ -28,8 +28,6 @@ namespace Rewired
 
         public bool GetButtonDown(string actionName) { return buttonsDown.Contains(actionName); }
 
-        public bool GetButton(string actionName) { return buttonsDown.Contains(actionName); }
-
         public float GetAxis(string actionName) { return axes.TryGetValue(actionName, out float v) ? v : 0f; }
     }
 }

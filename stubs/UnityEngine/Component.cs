@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: life cycle and coroutines run by Runtime.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -12,19 +11,11 @@ namespace UnityEngine
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
     }
@@ -43,13 +34,5 @@ namespace UnityEngine
 
         /// <summary>Runs the routine at once up to its first yield, then each frame as Unity does.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
-        public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { Runtime.StopAllCoroutines(this); }
-
-        public static void print(object message) { Console.Error.WriteLine(message); }
     }
 }

@@ -9,17 +9,15 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float timeScale = 1f;
         public static float time { get { return (float)Runtime.now; } }
     }
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        UpArrow, DownArrow, RightArrow, LeftArrow, PageUp, PageDown, Home, End
+        Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A, D, E, Q, S, W,
+        Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        PageUp, PageDown
     }
 
     /// <summary>Keys pressed by the console player: down in one frame, up in the next.</summary>
@@ -54,8 +52,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
     }
 
     public static class Screen
@@ -67,14 +63,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath = ".";
-        public static void Quit() { }
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
     /// <summary>An orthographic camera: screen pixels map to world units by orthographicSize.</summary>
@@ -159,7 +147,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
     }
@@ -170,11 +157,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture { }
 
-    public class AudioClip : Object { }
-
     public class Material : Object
     {
-        public Color color;
         public void SetColor(string name, Color value) { }
         public void SetFloat(string name, float value) { }
         public void SetTexture(string name, Texture value) { }
@@ -183,15 +167,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Coroutine waitFor;
@@ -200,7 +178,7 @@ namespace UnityEngine
         internal int yieldFrame = -1;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }

@@ -9,30 +9,19 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool keepOnLoad;
-        internal bool isAsset;
 
         /// <summary>An object the stand-in made for an unwritten scene or prefab: it makes what is asked of it.</summary>
         public bool placeholder;
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name) : this(name, Runtime.creatingAssets) { }
-
-        internal GameObject(string name, bool asset)
+        public GameObject(string name)
         {
             this.name = name;
-            isAsset = asset;
             transform = new RectTransform();
             transform.gameObject = this;
             components.Add(transform);
-            if (!asset) Runtime.objects.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
+            Runtime.objects.Add(this);
         }
 
         public GameObject gameObject { get { return this; } }
@@ -41,10 +30,8 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return active && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-
-        public string tag { get; set; } = "Untagged";
 
         public void SetActive(bool value)
         {

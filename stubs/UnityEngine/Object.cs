@@ -42,12 +42,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Runtime.Instantiate(original, null); }
 
-        public static Object Instantiate(Object original, Transform parent) { return Runtime.Instantiate(original, parent); }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Instantiate(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Runtime.Instantiate(original, parent); }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in new List<GameObject>(Runtime.objects))

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float frameStep = 0.05f;
         public static int frame;
         public static double now;
-        internal static bool creatingAssets;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -75,7 +74,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            Time.deltaTime = frameStep * Time.timeScale;
+            Time.deltaTime = frameStep;
             now += Time.deltaTime;
             Input.BeginFrame();
             List<MonoBehaviour> list = new List<MonoBehaviour>(behaviours);
@@ -173,7 +172,7 @@ namespace UnityEngine
 
         public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, routine = routine };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -183,14 +182,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines)
-            {
-                if (co.owner == owner && co.routine == routine) co.done = true;
-            }
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -272,7 +263,7 @@ namespace UnityEngine
         /// <summary>A blank placeholder object, child of parent.</summary>
         public static GameObject Blank(string name, Transform parent)
         {
-            GameObject go = new GameObject(name, parent != null ? parent.gameObject.isAsset : creatingAssets) { placeholder = true };
+            GameObject go = new GameObject(name) { placeholder = true };
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
         }
@@ -364,7 +355,7 @@ namespace UnityEngine
 
         private static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> copies)
         {
-            GameObject go = new GameObject(source.name, false) { placeholder = source.placeholder, active = source.active, tag = source.tag };
+            GameObject go = new GameObject(source.name) { placeholder = source.placeholder, active = source.active };
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;

@@ -25,8 +25,6 @@ namespace UnityEngine
             set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
 
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-
         public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -67,12 +65,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
-
-        public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Add(this); } }
-
-        public void SetAsFirstSibling() { if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Insert(0, this); } }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
     }

@@ -14,19 +14,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
-    /// <summary>Plays no picture; remembers the state asked for.</summary>
+    /// <summary>Plays no picture.</summary>
     public class Animator : Behaviour
     {
-        public string state;
-        public float speed = 1f;
-        public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-        public void SetTrigger(string name) { state = name; }
-        public void SetBool(string name, bool value) { }
+        public void Play(string stateName) { }
     }
 
     public class Canvas : Behaviour
@@ -46,7 +39,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -74,8 +66,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
         private readonly System.Collections.Generic.List<UnityAction> calls = new System.Collections.Generic.List<UnityAction>();
@@ -100,15 +90,11 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left, Right }
         public InputButton button;
-        public Vector2 position;
         public PointerEventData(EventSystem eventSystem) { }
     }
 
@@ -134,16 +120,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         /// <summary>At the end of the frame the old scene's objects go and the named scene is built.</summary>
         public static void LoadScene(string sceneName) { Runtime.LoadScene(sceneName); }
-
-        public static Scene GetActiveScene() { return new Scene { name = Runtime.sceneName }; }
     }
 }
