@@ -8,13 +8,6 @@ using Xunit;
 public class BattleTests
 {
     /// <summary>
-    /// The battle needs the unit rules (Unit, Weapon: issue 5), the dialogue, hover tips, battle
-    /// fog and fade (DialogueController, HoverTipController, Fog, FadeOut: issue 6) and
-    /// PrisonerController.Show; these tests run once those are merged.
-    /// </summary>
-    private const string Blocked = "needs Unit/Weapon (issue 5), DialogueController, HoverTipController, Fog, FadeOut (issue 6), PrisonerController.Show";
-
-    /// <summary>
     /// A new game as faction 1, whose fleet attacks faction 2's fleet two cells east of it in open
     /// space; the battle scene is loaded as the strategy map would, with the fight view off.
     /// </summary>
@@ -56,7 +49,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheBattleLoadsItsMapAndDeploysBothSides()
+    public void TheBattleDeploysBothSidesAndATroopMovesAndTurnsToAFacing()
     {
         GamePlayer player = StartBattle(out BattleController battle);
         Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
@@ -68,13 +61,7 @@ public class BattleTests
         Assert.All(battle.playerTroops, t => Assert.True(t.point.x <= 2 && t.dir == Directions.East));
         Assert.All(battle.enemyTroops, t => Assert.True(t.point.x >= 6 && t.point.x <= 7 && t.dir == Directions.West));
         Assert.All(battle.playerTroops, t => Assert.Same(t, battle.GetTile(t.point).troop));
-        Assert.Empty(Runtime.errors);
-    }
 
-    [Fact]
-    public void ATroopMovesAndTurnsToAFacing()
-    {
-        GamePlayer player = StartBattle(out BattleController battle);
         Troop troop = battle.playerTroops[0];
         Point start = troop.point;
         ClickCell(player, start);

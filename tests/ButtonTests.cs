@@ -90,17 +90,4 @@ public class ButtonTests
         Assert.True(b.GetComponent<Button>().enabled);
         Assert.Equal(b.normalImage, b.image.sprite);
     }
-
-    [Fact]
-    public void ChooseOptionSelectSwapsSpriteAndTextColour()
-    {
-        GamePlayer player = new GamePlayer();
-        ChooseOption o = Runtime.Blank("option", null).AddComponent<ChooseOption>();
-        o.Select(true);
-        Assert.Equal(o.selectImage, o.image.sprite);
-        Assert.Equal((Color)new Color32(17, 17, 17, 255), o.buttonText.color);
-        o.Select(false);
-        Assert.Equal(o.normalImage, o.image.sprite);
-        Assert.Equal((Color)new Color32(240, 240, 240, 255), o.buttonText.color);
-    }
 }

@@ -9,10 +9,6 @@ using Xunit;
 /// </summary>
 public class StrategyPanelTests
 {
-    private const string map = "needs the strategy map (issue 6)";
-
-    private const string rules = "needs the strategy map (issue 6) and the planet rules (issue 5)";
-
     /// <summary>Gives faction 1 a second fleet, Elin's flagship, next to the first at (7, 5).</summary>
     private static void SecondFleet(Informations info)
     {
@@ -43,6 +39,9 @@ public class StrategyPanelTests
     {
         GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Play.ClickCell(player, new Point(6, 5));
+        Assert.Equal(new Point(6, 5), Play.Map(player).selectPoint);
+        Assert.Equal(0, Play.Map(player).downUICtrl.selectPlayerFleet);
+        Assert.Contains("fleetCommander: ", player.Execute("show downUICtrl"));
         player.Execute("click playerInfoButton");
         player.Execute("wait 1");
         Assert.Equal("scene Strategy state StrategyFleetInfoState", player.Execute("state"));
@@ -174,6 +173,7 @@ public class StrategyPanelTests
         Planet planet = Informations.Instance.GetPlanet(2);
         Play.ClickCell(player, planet.point);
         Assert.Equal("scene Strategy state StrategyPlanetManageState", player.Execute("state"));
+        Assert.Equal(new Point(18, 5), Play.Map(player).selectPoint);
         string shown = player.Execute("show planetMCtrl");
         Assert.Contains("nameText: Planet 2", shown);
         Assert.Contains("planetButtons1/buttonText: Planet 2", shown);
@@ -204,25 +204,10 @@ public class StrategyPanelTests
     }
 
     [Fact]
-    public void UnitsAreRecruitedOnAHomePlanetAndDisbandedAway()
+    public void UnitsAreDisbandedAwayFromAHomePlanet()
     {
         GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2);
         Fleet fleet = Informations.Instance.GetFaction(1).fleets[0];
-        Play.ClickCell(player, new Point(6, 5));
-        player.Execute("click recruitButton");
-        player.Execute("wait 1");
-        Assert.Equal("scene Strategy state StrategyPlayerRecruitState", player.Execute("state"));
-        player.Execute("click fleetRecruitCtrl.recruitButtons[0]");
-        player.Execute("click fleetRecruitCtrl.actButton");
-        Assert.Contains("unitButtons4/buttonText: Battleship", player.Execute("show fleetRecruitCtrl"));
-        Assert.Equal(5, fleet.units.Count);
-        Assert.Equal(7600, Informations.Instance.GetFaction(1).gold);
-        player.Execute("press MouseRightButton");
-        player.Execute("wait 1");
-        Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
-
-        player = Play.NewMonth(skipMeeting: true, wait: 2);
-        fleet = Informations.Instance.GetFaction(1).fleets[0];
         Play.ClickCell(player, new Point(6, 5));
         Play.ClickCell(player, new Point(9, 5));
         player.Execute("wait 2");
@@ -282,31 +267,7 @@ public class StrategyPanelTests
     }
 
     [Fact]
-    public void ACommanderWhoTakesAPlanetLevelsUpWithTheChosenSkill()
-    {
-        GamePlayer player = Play.NewMonth(skipMeeting: true, setup: BeforePlanet3, wait: 2);
-        Commander commander = Informations.Instance.GetCommander(1);
-        player.Execute("click downUICtrl.fleetButtons[0]");
-        player.Execute("wait 1");
-        player.Execute("click captureButton");
-        player.Execute("wait 1");
-        player.Execute("click captureBombingButton");
-        Assert.True(Play.Read(player, () => Shows(player, "coLvUpCtrl"), 100));
-        Assert.Equal(1, Informations.Instance.GetPlanet(3).faction);
-        Assert.Equal(2, commander.star);
-        player.Execute("wait 0.5");
-        player.Execute("click coLvUpCtrl.skillButtons[1]");
-        player.Execute("wait 0.3");
-        string shown = player.Execute("show coLvUpCtrl");
-        player.Execute("click coLvUpCtrl.okButton");
-        Assert.True(Play.Read(player, () => Play.Map(player).CurrentState is StrategyMainState, 100));
-        int skill = Array.Find(commander.skills, k => k != 0 && k != 2);
-        Assert.Contains("skillInfoText: " + LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(skill).info), shown);
-        Assert.Empty(Runtime.errors);
-    }
-
-    [Fact]
-    public void PrisonersOfAFallenFactionAreExecutedReleasedOrRecruited()
+    public void TakingAPlanetLevelsTheCommanderUpAndThePrisonersAreExecutedReleasedOrRecruited()
     {
         GamePlayer player = Play.NewMonth(skipMeeting: true, wait: 2, setup: info =>
         {
@@ -323,18 +284,25 @@ public class StrategyPanelTests
             }
         });
         Faction faction = Informations.Instance.GetFaction(1);
+        Commander commander = Informations.Instance.GetCommander(1);
         player.Execute("click downUICtrl.fleetButtons[0]");
         player.Execute("wait 1");
         player.Execute("click captureButton");
         player.Execute("wait 1");
         player.Execute("click captureBombingButton");
+        string shown = null;
         string[] acts = { "executeButton", "releaseButton", "recruitButton" };
         foreach (string act in acts)
         {
             Assert.True(Play.Read(player, () => Shows(player, "prisonerCtrl") || Shows(player, "coLvUpCtrl"), 100));
             if (Shows(player, "coLvUpCtrl"))
             {
+                Assert.Equal(1, Informations.Instance.GetPlanet(3).faction);
+                Assert.Equal(2, commander.star);
                 player.Execute("wait 0.5");
+                player.Execute("click coLvUpCtrl.skillButtons[1]");
+                player.Execute("wait 0.3");
+                shown = player.Execute("show coLvUpCtrl");
                 player.Execute("click coLvUpCtrl.okButton");
                 Assert.True(Play.Read(player, () => Shows(player, "prisonerCtrl"), 100));
             }
@@ -347,6 +315,8 @@ public class StrategyPanelTests
         Assert.Equal(new[] { 1, 12 }, faction.fleets.ConvertAll(f => f.commander));
         Assert.Contains(10, Informations.Instance.RougeList);
         Assert.DoesNotContain(6, Informations.Instance.RougeList);
+        int skill = Array.Find(commander.skills, k => k != 0 && k != 2);
+        Assert.Contains("skillInfoText: " + LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommanderSkill(skill).info), shown);
         Assert.Empty(Runtime.errors);
     }
 

@@ -72,6 +72,7 @@ public class StrategyRulesTests
             player.Execute("click fleetRecruitCtrl.actButton");
             player.Wait(0.2f);
         }
+        Assert.Contains("unitButtons4/buttonText: Battleship", player.Execute("show fleetRecruitCtrl"));
         Assert.Equal(6, fleet.units.Count);
         Assert.Equal(5200, Player.gold);
         Assert.Equal(8400, Player.supply);
@@ -84,6 +85,9 @@ public class StrategyRulesTests
         Player.gold = 1999;
         player.Execute("click fleetRecruitCtrl.recruitButtons[1]");
         Assert.False(Play.Map(player).fleetRecruitCtrl.actButton.interactable);
+        player.Execute("press MouseRightButton");
+        player.Wait(1);
+        Assert.Equal("scene Strategy state StrategyFleetMainState", player.Execute("state"));
         Assert.Empty(Runtime.errors);
     }
 
@@ -133,13 +137,26 @@ public class StrategyRulesTests
     }
 
     [Fact]
-    public void EndingTheMonthPaysThePlanetsTaxesAndTheFleetsUpkeep()
+    public void EndingTheMonthLetsTheOtherFactionsActPaysTaxesAndUpkeepAndStartsTheNextMonth()
     {
         GamePlayer player = Play.NewMonth(seed: 5, tries: 400);
         int gold = Player.gold;
         int supply = Player.supply;
-        player.Execute("click downUICtrl.endMonthButton");
+        Play.EndMonth(player);
+        Assert.Equal("scene Strategy state StrategyEnemyMonthState", player.Execute("state"));
+        // The banner names each acting faction, the first being faction 2.
+        bool shown = false;
+        for (int i = 0; i < 20 && !shown; i++)
+        {
+            player.Wait(0.05f);
+            shown = player.Execute("show enemyMonthUI").Contains("factionName: Iron Dominion");
+        }
+        Assert.True(shown);
         Play.PlayToMain(player, 400);
+        Assert.Equal(2, Controller.month);
+        Assert.True(Informations.Instance.actingFaction >= Informations.factionNum);
+        Assert.False(Player.fleets[0].actOver);
+        Assert.Contains("dateText: Year 1000, month 2", player.Execute("show upUICtrl"));
         // Planet 1's governor (administer 85) grows its trade and industry by 8 and loyalty by 4;
         // the others lose 2 loyalty. Each pays value times loyalty over 200.
         Assert.Equal(308, Informations.Instance.GetPlanet(1).trade);
