@@ -188,11 +188,9 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
-    [Fact]
-    public void TheCommandersTacticStrikesEveryEnemy()
+    /// <summary>Fills the tactic points and presses the tactics button.</summary>
+    private static void UseTactic(GamePlayer player, BattleController battle)
     {
-        GamePlayer player = StartBattle(out BattleController battle);
-        Informations.Instance.GetCommander(battle.playerFleet.commander).tactics = 1;
         battle.playerTP = battle.playerTPMax;
         // The menu looks again at the points when the turn comes back to it.
         player.Execute("click leftUpCtrl.commandButton");
@@ -200,8 +198,15 @@ public class BattleTests
         player.Wait(1);
         player.Execute("click missionCtrl.backButton");
         player.Wait(1);
-
         player.Execute("click leftUpCtrl.tacticsButton");
+    }
+
+    [Fact]
+    public void TheCommandersTacticStrikesEveryEnemy()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        Informations.Instance.GetCommander(battle.playerFleet.commander).tactics = 1;
+        UseTactic(player, battle);
         Play.Read(player, () => battle.enemyTroops.All(t => t.EffectListContain(5)), step: 0.5f);
         player.Wait(5);
         Assert.All(battle.enemyTroops, t => Assert.True(t.EffectListContain(5)));
@@ -218,14 +223,7 @@ public class BattleTests
         Assert.Equal(2, Informations.Instance.GetCommander(battle.playerFleet.commander).tactics);
         Troop ship = battle.playerTroops.First(t => t.unit.Mold == 1);
         ship.currentPower = ship.MaxPower / 2;
-        battle.playerTP = battle.playerTPMax;
-        player.Execute("click leftUpCtrl.commandButton");
-        player.Execute("click leftUpCtrl.missionButton");
-        player.Wait(1);
-        player.Execute("click missionCtrl.backButton");
-        player.Wait(1);
-
-        player.Execute("click leftUpCtrl.tacticsButton");
+        UseTactic(player, battle);
         Play.Read(player, () => ship.currentPower > ship.MaxPower / 2, step: 0.5f);
         player.Wait(5);
         // 30% of its power comes back.
