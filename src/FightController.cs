@@ -152,7 +152,7 @@ public class FightController : MonoBehaviour
         IFightUnit hit = kind == 2 ? leftUnit : rightUnit;
         if (view)
         {
-            yield return StartCoroutine(shooter.Attack(System.Array.IndexOf(attacker.Weapons, weapon)));
+            yield return StartCoroutine(shooter.Attack(System.Array.FindIndex(attacker.Weapons, w => w != null && w.ability == weapon.ability)));
         }
         int hitCount = 0;
         for (int i = 0; i < weapon.count; i++)
@@ -189,6 +189,7 @@ public class FightController : MonoBehaviour
         if (view)
         {
             yield return StartCoroutine(hit.EnemyHit(attacker, weapon.ability, !Alive(target), shield, dodge && hitCount == 0));
+            yield return StartCoroutine(shooter.Stand());
             bCtrl.fightUICtrl.ShowPower(kind == 2 ? target : attacker, kind == 2 ? attacker : target);
         }
     }

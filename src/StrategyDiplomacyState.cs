@@ -1465,7 +1465,7 @@ public class StrategyDiplomacyState : StrategyState
         Faction player = Informations.Instance.GetFaction(Controller.playFaction);
         Faction faction = Informations.Instance.GetFaction(owner.diplomacyCtrl.target);
         string speak = LanguageCollect.Instance.GetMenuName(2040, LanguageCollect.Instance.GetMenuName(player.leaderTitle));
-        string speak2 = LanguageCollect.Instance.GetMenuName(2058, LanguageCollect.Instance.GetMenuName(faction.name), LanguageCollect.Instance.GetMenuName(faction.name), "30", "10");
+        string speak2 = LanguageCollect.Instance.GetMenuName(2058, LanguageCollect.Instance.GetMenuName(faction.name), LanguageCollect.Instance.GetMenuName(faction.name), "30", "20");
         // Break-up always succeeds; there is no check step.
         player.BreakUp(faction.id);
         owner.FactionFleetOut(Controller.playFaction);
