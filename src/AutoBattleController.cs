@@ -425,7 +425,7 @@ public class AutoBattleController : MonoBehaviour {
 									// on the 70% of rolls that miss. On a hit it kills a random
 									// live enemy outright, and that enemy's own ticks and
 									// regeneration are skipped.
-									if (Random.Range (0, 100) < 30) 
+									if (Random.Range (0, 100) < 30 && defenceAlive.Count > 0) 
 									{
 										int f = defenceAlive [Random.Range (0, defenceAlive.Count)];
 										TroopAuto troop2 = GetTroopAuto (f);
@@ -452,7 +452,7 @@ public class AutoBattleController : MonoBehaviour {
 											predatorList.Add (ar);
 										}
 									}
-									if (predatorList.Count > 0) 
+									if (predatorList.Count > 0 && defenceAlive.Count > 0) 
 									{
 										int a = predatorList [Random.Range (0, predatorList.Count)];
 										int b = defenceAlive [Random.Range (0, defenceAlive.Count)];
@@ -489,7 +489,7 @@ public class AutoBattleController : MonoBehaviour {
 												temptList.Add (ar);
 											}
 										}
-										if (temptList.Count > 0) 
+										if (temptList.Count > 0 && defenceAlive.Count > 0) 
 										{
 											int a = temptList [Random.Range (0, temptList.Count)];
 											int b = defenceAlive [Random.Range (0, defenceAlive.Count)];
@@ -648,10 +648,9 @@ public class AutoBattleController : MonoBehaviour {
 															weaponList.Add (1);
 														}
 
-														// Defaults to slot 0 when only one weapon qualifies.
-														// This is wrong if the only ready weapon is slot 1,
-														// because weaponType then points at slot 0.
-														int weaponType = 0;
+														// Uses the only qualifying slot, or picks one of the
+														// two at random when both qualify.
+														int weaponType = weaponList [0];
 														if (weaponList.Count == 2) {
 															weaponType = weaponList [Random.Range (0, 2)];
 														}
@@ -922,7 +921,7 @@ public class AutoBattleController : MonoBehaviour {
 								{
 									int a = zeroList [Random.Range (0, zeroList.Count)];
 									TroopAuto troop = GetTroopAuto (a);
-									if (Random.Range (0, 100) < 30) 
+									if (Random.Range (0, 100) < 30 && attackAlive.Count > 0) 
 									{
 										int f = attackAlive [Random.Range (0, attackAlive.Count)];
 										TroopAuto troop2 = GetTroopAuto (f);
@@ -949,7 +948,7 @@ public class AutoBattleController : MonoBehaviour {
 											predatorList.Add (ar);
 										}
 									}
-									if (predatorList.Count > 0) 
+									if (predatorList.Count > 0 && attackAlive.Count > 0) 
 									{
 										int a = predatorList [Random.Range (0, predatorList.Count)];
 										int b = attackAlive [Random.Range (0, attackAlive.Count)];
@@ -982,7 +981,7 @@ public class AutoBattleController : MonoBehaviour {
 												temptList.Add (ar);
 											}
 										}
-										if (temptList.Count > 0) 
+										if (temptList.Count > 0 && attackAlive.Count > 0) 
 										{
 											int a = temptList [Random.Range (0, temptList.Count)];
 											int b = attackAlive [Random.Range (0, attackAlive.Count)];
@@ -1116,7 +1115,7 @@ public class AutoBattleController : MonoBehaviour {
 															weaponList.Add (1);
 														}
 
-														int weaponType = 0;
+														int weaponType = weaponList [0];
 														if (weaponList.Count == 2) {
 															weaponType = weaponList [Random.Range (0, 2)];
 														}
