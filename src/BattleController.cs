@@ -1326,14 +1326,14 @@ public class BattleController : StateMachine
 
 	public void MoveCamera()
 	{
-		if (mousePosition.x <= cameraBorder || Input.GetKeyDown(KeyCode.A))
+		if (mousePosition.x <= cameraBorder || Input.GetKey(KeyCode.A))
 		{
 			float xTemp = Camera.main.transform.position.x;
 			xTemp -= (cameraMoveSpeed * Time.deltaTime);
 			xTemp = Mathf.Clamp(xTemp, cameraPosMinX, cameraPosMaxX);
 			Camera.main.transform.position = new Vector3(xTemp, Camera.main.transform.position.y, Camera.main.transform.position.z);
 		}
-		if (mousePosition.x >= Screen.width - cameraBorder || Input.GetKeyDown(KeyCode.D))
+		if (mousePosition.x >= Screen.width - cameraBorder || Input.GetKey(KeyCode.D))
 		{
 			float xTemp = Camera.main.transform.position.x;
 			xTemp += (cameraMoveSpeed * Time.deltaTime);
@@ -1341,7 +1341,7 @@ public class BattleController : StateMachine
 			Camera.main.transform.position = new Vector3(xTemp, Camera.main.transform.position.y, Camera.main.transform.position.z);
 		}
 
-		if (mousePosition.y <= cameraBorder || Input.GetKeyDown(KeyCode.S))
+		if (mousePosition.y <= cameraBorder || Input.GetKey(KeyCode.S))
 		{
 			float yTemp = Camera.main.transform.position.y;
 			yTemp -= (cameraMoveSpeed * Time.deltaTime);
@@ -1349,7 +1349,7 @@ public class BattleController : StateMachine
 			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, yTemp, Camera.main.transform.position.z);
 		}
 
-		if (mousePosition.y >= Screen.height - cameraBorder || Input.GetKeyDown(KeyCode.W))
+		if (mousePosition.y >= Screen.height - cameraBorder || Input.GetKey(KeyCode.W))
 		{
 			float yTemp = Camera.main.transform.position.y;
 			yTemp += (cameraMoveSpeed * Time.deltaTime);

@@ -207,7 +207,14 @@ public class GamePlayer
                 p.axes.Clear();
                 return "";
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+                KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+                if (w.Length > 2)
+                {
+                    Input.HoldKey(key);
+                    Wait(float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture));
+                    Input.ReleaseKey(key);
+                }
+                else Input.PressKey(key);
                 Frame();
                 Frame();
                 return "";

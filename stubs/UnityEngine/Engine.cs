@@ -20,17 +20,22 @@ namespace UnityEngine
         PageUp, PageDown
     }
 
-    /// <summary>Keys pressed by the console player: down in one frame, up in the next.</summary>
+    /// <summary>Keys pressed by the console player: down in one frame, up in the next, or held until released.</summary>
     public static class Input
     {
         private static readonly List<KeyCode> queued = new List<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> releasing = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition;
 
         public static void PressKey(KeyCode key) { queued.Add(key); }
+
+        public static void HoldKey(KeyCode key) { queued.Add(key); held.Add(key); }
+
+        public static void ReleaseKey(KeyCode key) { held.Remove(key); releasing.Add(key); }
 
         internal static void BeginFrame()
         {
@@ -43,11 +48,14 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            down.ExceptWith(held);
             releasing.UnionWith(down);
             down.Clear();
         }
 
-        internal static void Clear() { queued.Clear(); down.Clear(); up.Clear(); releasing.Clear(); }
+        internal static void Clear() { queued.Clear(); down.Clear(); up.Clear(); releasing.Clear(); held.Clear(); }
+
+        public static bool GetKey(KeyCode key) { return down.Contains(key) || held.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
