@@ -305,7 +305,7 @@ public class BattlePlayerTroopControlState : BattleState
             // A click inside the move range starts a move only for an own, unspent and
             // not-yet-moved troop. Any other click either reselects a visible troop or leaves this
             // state.
-            if (currentTroop != null && !currentTroop.actionOver && currentTroop.moveBackUp == null && moveTargetPoints != null && moveTargetPoints.ContainsKey(point)) {
+            if (currentTroop != null && currentTroop.Side == owner.sideTurn [owner.currentSide] && !currentTroop.actionOver && currentTroop.moveBackUp == null && moveTargetPoints != null && moveTargetPoints.ContainsKey(point)) {
 				if (!owner.tileInfoCtrl.gameObject.activeSelf) {
 					owner.tileInfoCtrl.GetComponent<RectTransform>().anchoredPosition = owner.downmenuTransformRight;
 					owner.tileInfoCtrl.gameObject.SetActive(true);

@@ -68,6 +68,15 @@ public class BattleTests
         Assert.Equal("scene Battle state BattlePlayerTroopControlState", player.Execute("state"));
 
         Point target = battle.GetMoveTargetArea(troop).Keys.First(p => p.Distance(start) == 2);
+        // A click on a seen enemy shows its range; the own troop's range then moves no one.
+        Troop enemy = battle.enemyTroops[0];
+        Point enemyAt = enemy.point;
+        battle.GetTile(enemyAt).discover = true;
+        ClickCell(player, enemyAt);
+        Assert.Equal("scene Battle state BattlePlayerTroopControlState", player.Execute("state"));
+        ClickCell(player, target);
+        Assert.Equal(enemyAt, enemy.point);
+        ClickCell(player, start);
         ClickCell(player, target);
         Assert.Equal(target, troop.point);
         Assert.Null(battle.GetTile(start).troop);
