@@ -602,6 +602,7 @@ public class StrategyAdviseUIController : MonoBehaviour
 		if (num == 0)
 		{
 			num = 12;
+			menuId--;
 		}
 		string menuName = LanguageCollect.Instance.GetMenuName(1927, menuId.ToString(), num.ToString());
 		return LanguageCollect.Instance.GetMenuName(1938, menuName);

@@ -198,6 +198,6 @@ public class StrategyMissionController : MonoBehaviour
     private static string MonthText(int month)
     {
         int m = month % 12 == 0 ? 12 : month % 12;
-        return LanguageCollect.Instance.GetMenuName(1927, (month / 12 + Informations.beginYear).ToString(), m.ToString());
+        return LanguageCollect.Instance.GetMenuName(1927, ((month - 1) / 12 + Informations.beginYear).ToString(), m.ToString());
     }
 }

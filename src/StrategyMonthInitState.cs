@@ -15,7 +15,7 @@ public class StrategyMonthInitState : StrategyState
         base.Enter();
         owner.isCamControll = false;
         Controller.month++;
-        Controller.Year = Informations.beginYear + Controller.month / 12;
+        Controller.Year = Informations.beginYear + (Controller.month - 1) / 12;
         Informations.Instance.skipMeeting = false;
         MonthBookkeeping(Informations.Instance.GetFaction(Controller.playFaction));
         owner.CreateFleets();
