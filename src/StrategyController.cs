@@ -736,9 +736,9 @@ public partial class StrategyController : StateMachine
         if (control)
         {
             // Edge panning works when the cursor is within cameraBorder pixels of a screen edge.
-            // The keys use GetKeyDown, so one key press moves the camera for only a single frame.
-            // For example, at speed 10 and deltaTime 0.016, the camera moves 0.16 units.
-            if (mousePosition.x <= cameraBorder || Input.GetKeyDown(KeyCode.A))
+            // The keys use GetKey, so the camera keeps moving each frame while a key is held.
+            // For example, at speed 10 and deltaTime 0.016, the camera moves 0.16 units per frame.
+            if (mousePosition.x <= cameraBorder || Input.GetKey(KeyCode.A))
             {
                 float x = Camera.main.transform.position.x;
                 x -= cameraMoveSpeed * Time.deltaTime;
@@ -747,21 +747,21 @@ public partial class StrategyController : StateMachine
                 x = Mathf.Clamp(x, cameraPosMinX, cameraPosMaxX);
                 Camera.main.transform.position = new Vector3(x, Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
-            if (mousePosition.x >= Screen.width - cameraBorder || Input.GetKeyDown(KeyCode.D))
+            if (mousePosition.x >= Screen.width - cameraBorder || Input.GetKey(KeyCode.D))
             {
                 float x = Camera.main.transform.position.x;
                 x += cameraMoveSpeed * Time.deltaTime;
                 x = Mathf.Clamp(x, cameraPosMinX, cameraPosMaxX);
                 Camera.main.transform.position = new Vector3(x, Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
-            if (mousePosition.y <= cameraBorder || Input.GetKeyDown(KeyCode.S))
+            if (mousePosition.y <= cameraBorder || Input.GetKey(KeyCode.S))
             {
                 float y = Camera.main.transform.position.y;
                 y -= cameraMoveSpeed * Time.deltaTime;
                 y = Mathf.Clamp(y, cameraPosMinY, cameraPosMaxY);
                 Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, y, Camera.main.transform.position.z);
             }
-            if (mousePosition.y >= Screen.height - cameraBorder || Input.GetKeyDown(KeyCode.W))
+            if (mousePosition.y >= Screen.height - cameraBorder || Input.GetKey(KeyCode.W))
             {
                 float y = Camera.main.transform.position.y;
                 y += cameraMoveSpeed * Time.deltaTime;

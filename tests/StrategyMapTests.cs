@@ -64,6 +64,12 @@ public class StrategyMapTests
         player.Execute("press MouseWheel -1");
         player.Execute("press MouseWheel -1");
         Assert.Equal(4f, Camera.main.orthographicSize);
+
+        // A held key pans on every frame, not only on the one it goes down in.
+        float x = Camera.main.transform.position.x;
+        player.Execute(FormattableString.Invariant($"map {x} {Camera.main.transform.position.y}"));
+        player.Execute("key D 1");
+        Assert.True(Camera.main.transform.position.x > x + 5);
     }
 
     [Fact]
