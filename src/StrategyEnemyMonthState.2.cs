@@ -631,6 +631,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				break;
 			}
 			Planet target = candidates[UnityEngine.Random.Range(0, candidates.Count)];
+			bool built = false;
 			for (int slot = 0; slot < 5; slot++)
 			{
 				if (target.forts[slot] == 0)
@@ -642,12 +643,17 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							faction.gold -= faction.GetFortCost(fortId, target.id);
 							target.forts[slot] = fortId;
+							built = true;
 							break;
 						}
 					}
 				}
 			}
 			target.controller.Show();
+			if (!built)
+			{
+				break;
+			}
 		}
 		yield return 0;
 		yield break;
