@@ -913,12 +913,14 @@ public partial class StrategyEnemyMonthState : StrategyState {
             }
            
             // If the player declined, or no player fleet was involved, the helpers are chosen
-            // again without any player fleets. order and maxDefenceAid carry over from the first
-            // pass, so only a stronger non-player fleet replaces the nulled choice.
+            // again without any player fleets. order and maxDefenceAid restart from 0, so the
+            // strongest non-player fleet on each side is picked.
             if(playerHelp == false)
             {
                 BattleController.attackAidFleet = null;
                 BattleController.defenceAidFleet = null;
+                order = 0;
+                maxDefenceAid = 0;
                 for (int i = neighbours.Count - 1; i >= 0; i--)
                 {
                     if (owner.GetStrategyPoint(neighbours[i]).fleet != null && owner.GetStrategyPoint(neighbours[i]).fleet.faction != Controller.playFaction)
