@@ -266,9 +266,10 @@ public partial class StrategyEnemyMonthState : StrategyState
         else
         {
             BattleController.systemId = BattleController.planetId;
-            // Any planet battle with no defending fleet leaves here as type 3, whichever side was
-            // joined.
-            BattleController.noPlanetFleetType = 3;
+            // A planet battle with no defending fleet leaves here as type 3 when the defence was
+            // joined; attacking aid keeps the type 1 set above.
+            if (!isAttack)
+                BattleController.noPlanetFleetType = 3;
             battlePoint = Informations.Instance.GetPlanet(BattleController.planetId).point;
         }
 
