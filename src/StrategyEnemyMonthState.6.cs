@@ -726,7 +726,6 @@ public partial class StrategyEnemyMonthState : StrategyState
 				{
 					minDistance = targetFleet.point.Distance(ownFleet.point);
 					assassinFleet = ownFleet;
-					break;
 				}
 			}
 			List<int> payerIds = payers[targetFactionId];
@@ -1215,6 +1214,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			cost = Mathf.Clamp(cost, 4000, 10000);
 			string unitName = LanguageCollect.Instance.GetMenuName(unitTypeData.name);
 			currentFaction.gold -= cost;
+			currentFaction.AddBuildableUnits(unitTypeId);
 			if (targetId == Controller.playFaction)
 			{
 				SoundController.Instance.PlaySound("Effect/UI/trick");
