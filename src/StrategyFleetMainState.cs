@@ -899,6 +899,7 @@ public class StrategyFleetMainState : StrategyState
     IEnumerator GoBattle()
     {
         diplomacyCheck = false;
+        battleCheck = false;
         inState = false;
         RemoveTalkListeners();
         SoundController.Instance.PlaySound("Effect/UI/buttonH");
@@ -959,6 +960,7 @@ public class StrategyFleetMainState : StrategyState
     IEnumerator GoBattleWithAid()
     {
         diplomacyCheck = false;
+        battleCheck = false;
         inState = false;
         RemoveTalkListeners();
         SoundController.Instance.PlaySound("Effect/UI/buttonH");

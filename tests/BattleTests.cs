@@ -284,6 +284,8 @@ public class BattleTests
         Play.ClickCell(player, there);
         Assert.Contains("okButton: Attack", player.Execute("show dialogueCtrl"));
         player.Execute("click dialogueCtrl.okButton");
+        // A right click while the commander speaks does not call the attack off.
+        player.Execute("press MouseRightButton");
         Play.Read(player, () => Runtime.sceneName == "Battle" && ((BattleController)player.root).CurrentState is BattlePlayerTurnState, step: 0.5f);
         BattleController battle = (BattleController)player.root;
         Assert.Same(mine, battle.playerFleet);
