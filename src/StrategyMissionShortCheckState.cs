@@ -1073,7 +1073,7 @@ public class StrategyMissionShortCheckState : StrategyState
                     // fleets.
                     List<int> unitPool = new List<int>();
                     int canUse = player.buildableUnits.Count;
-                    for(int j = canUse - 1; j >= canUse - 3; j--)
+                    for(int j = canUse - 1; j >= canUse - 3 && j >= 0; j--)
                     {
                         int count = 0;
                         int ifHave = 0;
@@ -1579,7 +1579,7 @@ public class StrategyMissionShortCheckState : StrategyState
             bool flag1 = false;
             // Walks the last three buildable molds, newest first, and stops at the first mold that
             // is short.
-            for (int j = canUse - 1; j >= canUse - 3; j--)
+            for (int j = canUse - 1; j >= canUse - 3 && j >= 0; j--)
             {
                 int count = 0;
                 int ifHave = 0;
