@@ -4210,7 +4210,10 @@ public class Troop : MonoBehaviour
 			//* 如果有死后复活BUFF
 			if(EffectListContain(61))
 			{
-				yield return StartCoroutine(attack.CheckLevelUp(newExp));
+				if(!attack.isDestory && !attack.isRetreat)
+				{
+					yield return StartCoroutine(attack.CheckLevelUp(newExp));
+				}
 
 				currentPower = 1;
 				yield return StartCoroutine(TextAnim(Informations.Instance.GetUnitEffect(61).name));
@@ -4235,15 +4238,29 @@ public class Troop : MonoBehaviour
 			}
 			else
 			{
-				attack.killTroops.Add(this);
-				newExp += attack.unit.GetKillExp(this);
-				yield return StartCoroutine(attack.CheckLevelUp(newExp));
+				if(this != attack)
+				{
+					attack.killTroops.Add(this);
+
+					if(!attack.isDestory && !attack.isRetreat)
+					{
+						newExp += attack.unit.GetKillExp(this);
+					}
+				}
+
+				if(!attack.isDestory && !attack.isRetreat)
+				{
+					yield return StartCoroutine(attack.CheckLevelUp(newExp));
+				}
 				yield return StartCoroutine(DeadShow());
 			}
 		}
 		else if(deadRead == 2)//* fear
 		{
-			yield return StartCoroutine(attack.CheckLevelUp(newExp));
+			if(!attack.isDestory && !attack.isRetreat)
+			{
+				yield return StartCoroutine(attack.CheckLevelUp(newExp));
+			}
 			
 			//* NG
 			if(unit.AblityIds.Contains(20))
@@ -4259,7 +4276,10 @@ public class Troop : MonoBehaviour
 		}
 		else
 		{
-			yield return StartCoroutine(attack.CheckLevelUp(newExp));
+			if(!attack.isDestory && !attack.isRetreat)
+			{
+				yield return StartCoroutine(attack.CheckLevelUp(newExp));
+			}
 
 			yield return StartCoroutine(CheckHitEffect(weapon, this));
 		}
