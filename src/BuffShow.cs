@@ -11,12 +11,12 @@ public class BuffShow : MonoBehaviour
     public Text effectTime;
 
     /// <summary>
-    /// Shows the effect; flag shows it as a new one, without the turns left.
+    /// Shows the effect; isNew shows it as a new one, without the turns left.
     /// </summary>
-    public void Show(TroopEffect troopEffect, bool flag)
+    public void Show(TroopEffect troopEffect, bool isNew)
     {
         effectName.text = LanguageCollect.Instance.GetMenuName(troopEffect.effect.name);
-        effectTime.text = flag ? "" : troopEffect.time.ToString();
+        effectTime.text = isNew ? "" : troopEffect.time.ToString();
         effectName.color = troopEffect.effect.badEffect ? Color.red : Color.white;
     }
 }

@@ -301,9 +301,9 @@ public class DialogueController : MonoBehaviour
         okButton.onClick.RemoveListener(onRead);
     }
 
-    private void ShowButton(Button button, int text)
+    private void ShowButton(Button button, int menuId)
     {
-        button.GetComponentInChildren<Text>().text = LanguageCollect.Instance.GetMenuName(text);
+        button.GetComponentInChildren<Text>().text = LanguageCollect.Instance.GetMenuName(menuId);
         button.gameObject.SetActive(true);
     }
 
