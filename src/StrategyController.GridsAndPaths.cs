@@ -25,14 +25,14 @@ public partial class StrategyController : StateMachine
         // Radius 1 without the centre gives at most the four orthogonal neighbours; cells off the
         // map are already dropped.
         List<Point> circle = GetCircle(selectPoint, 1, hasCenter: false);
-        for (int num = circle.Count - 1; num >= 0; num--)
+        for (int i = circle.Count - 1; i >= 0; i--)
         {
-            GameObject gameObject = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/fleetTarget/fleetTargetEnemy"));
-            gameObject.transform.SetParent(targetGridBack, worldPositionStays: false);
-            gameObject.GetComponent<Transform>().localPosition = PointtoPos(circle[num]);
-            if (GetStrategyPoint(circle[num]).fleet != null)
+            GameObject marker = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/fleetTarget/fleetTargetEnemy"));
+            marker.transform.SetParent(targetGridBack, worldPositionStays: false);
+            marker.GetComponent<Transform>().localPosition = PointtoPos(circle[i]);
+            if (GetStrategyPoint(circle[i]).fleet != null)
             {
-                CreateFleetTag(GetStrategyPoint(circle[num]).fleet);
+                CreateFleetTag(GetStrategyPoint(circle[i]).fleet);
             }
         }
         CreateSelectGrid();
@@ -53,14 +53,14 @@ public partial class StrategyController : StateMachine
             Destroy(fleetGridBack.GetChild(j).gameObject);
         }
         List<Point> circle = GetCircle(selectPoint, 1, hasCenter: false);
-        for (int num = circle.Count - 1; num >= 0; num--)
+        for (int i = circle.Count - 1; i >= 0; i--)
         {
-            GameObject gameObject = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/fleetTarget/fleetTagetAlly"));
-            gameObject.transform.SetParent(targetGridBack, worldPositionStays: false);
-            gameObject.GetComponent<Transform>().localPosition = PointtoPos(circle[num]);
-            if (GetStrategyPoint(circle[num]).fleet != null)
+            GameObject marker = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/fleetTarget/fleetTagetAlly"));
+            marker.transform.SetParent(targetGridBack, worldPositionStays: false);
+            marker.GetComponent<Transform>().localPosition = PointtoPos(circle[i]);
+            if (GetStrategyPoint(circle[i]).fleet != null)
             {
-                CreateFleetTag(GetStrategyPoint(circle[num]).fleet);
+                CreateFleetTag(GetStrategyPoint(circle[i]).fleet);
             }
         }
         CreateSelectGrid();
@@ -71,21 +71,21 @@ public partial class StrategyController : StateMachine
     /// </summary>
     public void ClearGrid()
     {
-        for (int num = moveGridBack.childCount - 1; num >= 0; num--)
+        for (int i = moveGridBack.childCount - 1; i >= 0; i--)
         {
-            Destroy(moveGridBack.GetChild(num).gameObject);
+            Destroy(moveGridBack.GetChild(i).gameObject);
         }
-        for (int num2 = fleetGridBack.childCount - 1; num2 >= 0; num2--)
+        for (int i = fleetGridBack.childCount - 1; i >= 0; i--)
         {
-            Destroy(fleetGridBack.GetChild(num2).gameObject);
+            Destroy(fleetGridBack.GetChild(i).gameObject);
         }
-        for (int num3 = targetGridBack.childCount - 1; num3 >= 0; num3--)
+        for (int i = targetGridBack.childCount - 1; i >= 0; i--)
         {
-            Destroy(targetGridBack.GetChild(num3).gameObject);
+            Destroy(targetGridBack.GetChild(i).gameObject);
         }
-        for (int num4 = selectGridBack.childCount - 1; num4 >= 0; num4--)
+        for (int i = selectGridBack.childCount - 1; i >= 0; i--)
         {
-            Destroy(selectGridBack.GetChild(num4).gameObject);
+            Destroy(selectGridBack.GetChild(i).gameObject);
         }
     }
 
@@ -95,7 +95,7 @@ public partial class StrategyController : StateMachine
     /// </summary>
     public List<Point> GetCircle(Point origin,int radius, bool hasCenter = false)
     {
-        List<Point> list = new List<Point>();
+        List<Point> points = new List<Point>();
         for (int i = -radius; i <= radius; i++)
         {
             // The column span shrinks as |i| grows, so |i| + |j| never exceeds radius.
@@ -104,7 +104,7 @@ public partial class StrategyController : StateMachine
                 Point point = new Point(origin.x + i, origin.y + j);
                 if (CheckPoint(point))
                 {
-                    list.Add(point);
+                    points.Add(point);
                 }
             }
         }
@@ -112,13 +112,13 @@ public partial class StrategyController : StateMachine
         // added and nothing changes.
         if (!hasCenter)
         {
-            list.Remove(origin);
+            points.Remove(origin);
         }
-        return list;
+        return points;
     }
 
     /// <summary>
-    /// Flood fill of reachable cells. result is the frontier and dictionary holds settled cells;
+    /// Flood fill of reachable cells. frontier holds the open cells and settled the settled ones;
     /// each entry keeps the move left and the cell it was reached from, which IMovePath walks back.
     /// Example: Move 3 over cells of cost 1 reaches distance 3 with 0 left; over cells of cost 0.5
     /// it reaches distance 6.
@@ -134,56 +134,55 @@ public partial class StrategyController : StateMachine
                 return new Dictionary<Point, MoveRange>();
             }
         }
-        Dictionary<Point, MoveRange> result = new Dictionary<Point, MoveRange>();
-        Dictionary<Point, MoveRange> dictionary = new Dictionary<Point, MoveRange>();
+        Dictionary<Point, MoveRange> frontier = new Dictionary<Point, MoveRange>();
+        Dictionary<Point, MoveRange> settled = new Dictionary<Point, MoveRange>();
         // The start cell gets the off-map previous (-1, -1), which ends every path chain.
-        MoveRange value = new MoveRange(new Point(-1, -1), fleet.Move);
-        result.Add(fleet.point, value);
-        while (result.Count > 0)
+        frontier.Add(fleet.point, new MoveRange(new Point(-1, -1), fleet.Move));
+        while (frontier.Count > 0)
         {
-            // Snapshot of the frontier, since result is changed while this pass runs.
-            List<Point> list = new List<Point>(result.Keys);
-            for (int num = list.Count - 1; num >= 0; num--)
+            // Snapshot of the frontier, since frontier is changed while this pass runs.
+            List<Point> snapshot = new List<Point>(frontier.Keys);
+            for (int k = snapshot.Count - 1; k >= 0; k--)
             {
-                Point[] array = new Point[4]
+                Point[] neighbours = new Point[4]
                 {
-                    list[num].Up,
-                    list[num].Down,
-                    list[num].Left,
-                    list[num].Right
+                    snapshot[k].Up,
+                    snapshot[k].Down,
+                    snapshot[k].Left,
+                    snapshot[k].Right
                 };
                 for (int i = 0; i < 4; i++)
                 {
                     // Settled cells are never reopened, so the value a cell has when it leaves the
                     // frontier is final.
-                    if (!dictionary.ContainsKey(array[i]))
+                    if (!settled.ContainsKey(neighbours[i]))
                     {
-                        double num2 = result[list[num]].moveLeft - PointMoveCost(fleet, array[i]);
+                        double moveLeft = frontier[snapshot[k]].moveLeft - PointMoveCost(fleet, neighbours[i]);
                         // Zero left still counts as reachable; a cost of 100 blocks the cell for
                         // any Move below 100.
-                        if (num2 >= 0.0)
+                        if (moveLeft >= 0.0)
                         {
-                            if (result.ContainsKey(array[i]))
+                            if (frontier.ContainsKey(neighbours[i]))
                             {
                                 // A second route into a frontier cell wins only with strictly more
                                 // move left.
-                                if (num2 > result[array[i]].moveLeft)
+                                if (moveLeft > frontier[neighbours[i]].moveLeft)
                                 {
-                                    result[array[i]] = new MoveRange(list[num], num2);
+                                    frontier[neighbours[i]] = new MoveRange(snapshot[k], moveLeft);
                                 }
                             }
                             else
                             {
-                                result.Add(array[i], new MoveRange(list[num], num2));
+                                frontier.Add(neighbours[i], new MoveRange(snapshot[k], moveLeft));
                             }
                         }
                     }
                 }
-                dictionary.Add(list[num], result[list[num]]);
-                result.Remove(list[num]);
+                settled.Add(snapshot[k], frontier[snapshot[k]]);
+                frontier.Remove(snapshot[k]);
             }
         }
-        return dictionary;
+        return settled;
     }
 
     /// <summary>
@@ -192,18 +191,18 @@ public partial class StrategyController : StateMachine
     /// </summary>
     public List<Point> GetMovePoints(Fleet fleet, bool target)
     {
-        List<Point> list = new List<Point>(GetMoveRange(fleet).Keys);
-        if (list.Count > 0 & target)
+        List<Point> points = new List<Point>(GetMoveRange(fleet).Keys);
+        if (points.Count > 0 & target)
         {
-            for (int num = list.Count - 1; num >= 0; num--)
+            for (int i = points.Count - 1; i >= 0; i--)
             {
-                if (GetStrategyPoint(list[num]).fleet != null)
+                if (GetStrategyPoint(points[i]).fleet != null)
                 {
-                    list.Remove(list[num]);
+                    points.Remove(points[i]);
                 }
             }
         }
-        return list;
+        return points;
     }
 
     /// <summary>
@@ -245,11 +244,11 @@ public partial class StrategyController : StateMachine
         }
         if (strategyPoint.lane > 0)
         {
-            Planet planet2 = Informations.Instance.GetPlanet(Informations.Instance.GetLane(strategyPoint.lane).planet1);
-            Planet planet3 = Informations.Instance.GetPlanet(Informations.Instance.GetLane(strategyPoint.lane).planet2);
+            Planet lanePlanet1 = Informations.Instance.GetPlanet(Informations.Instance.GetLane(strategyPoint.lane).planet1);
+            Planet lanePlanet2 = Informations.Instance.GetPlanet(Informations.Instance.GetLane(strategyPoint.lane).planet2);
             // Both lane ends must belong to the fleet's faction or a friend and both must return
             // -1 from CheckSeige; failing any one of the four tests leaves the cell at 1.
-            if ((fleet.faction == planet2.faction || faction.CheckFriend(planet2.faction)) && (fleet.faction == planet3.faction || faction.CheckFriend(planet3.faction)) && CheckSeige(planet2) == -1 && CheckSeige(planet3) == -1)
+            if ((fleet.faction == lanePlanet1.faction || faction.CheckFriend(lanePlanet1.faction)) && (fleet.faction == lanePlanet2.faction || faction.CheckFriend(lanePlanet2.faction)) && CheckSeige(lanePlanet1) == -1 && CheckSeige(lanePlanet2) == -1)
             {
                 return 0.5;
             }
@@ -291,7 +290,7 @@ public partial class StrategyController : StateMachine
             }
             for (int i = 0; i < path.Count; i++)
             {
-                Vector3 vector4 = PointtoPos(path[i]);
+                Vector3 cellPos = PointtoPos(path[i]);
                 float duration = 0.02f;
                 // Player fleets take 0.05 s per cell and others 0.02 s, so a 4-cell path lasts 0.2
                 // s against 0.08 s.
@@ -299,7 +298,7 @@ public partial class StrategyController : StateMachine
                 {
                     duration = 0.05f;
                 }
-                fleet.controller.transform.MoveToLocal(vector4, duration);
+                fleet.controller.transform.MoveToLocal(cellPos, duration);
                 yield return new WaitForSeconds(duration);
             }
             // The camera pans before fleet.point and the destination cell are updated.
@@ -329,17 +328,17 @@ public partial class StrategyController : StateMachine
     {
         if (fleet.point != target)
         {
-            int num = fleet.point.Distance(target);
+            int distance = fleet.point.Distance(target);
             // Five frames per unit of grid distance, each waiting 0.01 s. A distance of 3 gives 15
             // steps of one fifteenth of the world distance each, reaching target on the last step.
-            int num2 = 5 * num;
-            Vector3 vector = PointtoPos(fleet.point);
-            Vector3 vector2 = PointtoPos(target);
-            Point point = fleet.point;
-            float num3 = Vector3.Distance(vector, vector2) / (float)num2;
-            for (int i = 0; i < num2; i++)
+            int steps = 5 * distance;
+            Vector3 startPos = PointtoPos(fleet.point);
+            Vector3 targetPos = PointtoPos(target);
+            Point start = fleet.point;
+            float stepLength = Vector3.Distance(startPos, targetPos) / (float)steps;
+            for (int i = 0; i < steps; i++)
             {
-                fleet.controller.transform.localPosition = Vector3.MoveTowards(fleet.controller.transform.localPosition, vector2, num3);
+                fleet.controller.transform.localPosition = Vector3.MoveTowards(fleet.controller.transform.localPosition, targetPos, stepLength);
                 yield return new WaitForSeconds(0.01f);
             }
             if (fleet.faction == Controller.playFaction)
@@ -348,7 +347,7 @@ public partial class StrategyController : StateMachine
             }
             // Unlike IMovePath, the old cell stays occupied until the glide and camera pan finish,
             // and no grid layer is cleared.
-            StrategyPoint strategyPoint = GetStrategyPoint(point);
+            StrategyPoint strategyPoint = GetStrategyPoint(start);
             strategyPoint.fleet = null;
             if (strategyPoint.planet != null)
             {
@@ -394,9 +393,9 @@ public partial class StrategyController : StateMachine
             winner.ModifyPrestige(-50);
             defeat.active = 2;
             // Iterates backwards; the list is cleared as a whole afterwards.
-            for (int num = defeat.fleets.Count - 1; num >= 0; num--)
+            for (int i = defeat.fleets.Count - 1; i >= 0; i--)
             {
-                Fleet fleet = defeat.fleets[num];
+                Fleet fleet = defeat.fleets[i];
                 fleet.status = 0;
                 fleet.lost = 3;
                 // deadPoint keeps the last cell before point is set to (-1, -1).
@@ -502,14 +501,14 @@ public partial class StrategyController : StateMachine
             }
             dialogueCtrl.mask.SetActive(true);
             yield return StartCoroutine(dialogueCtrl.TalkShort(defeat.leader, menuName, null));
-            string name = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(defeat.leader).name);
-            string menuName2 = LanguageCollect.Instance.GetMenuName(2736, LanguageCollect.Instance.GetMenuName(defeat.name), LanguageCollect.Instance.GetMenuName(winner.name), LanguageCollect.Instance.GetMenuName(winner.name), name);
-            yield return StartCoroutine(dialogueCtrl.EventShort(menuName2, null));
+            string leaderName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(defeat.leader).name);
+            string fallText = LanguageCollect.Instance.GetMenuName(2736, LanguageCollect.Instance.GetMenuName(defeat.name), LanguageCollect.Instance.GetMenuName(winner.name), LanguageCollect.Instance.GetMenuName(winner.name), leaderName);
+            yield return StartCoroutine(dialogueCtrl.EventShort(fallText, null));
             // The counsellor line about the new design plays only when the player is the winner.
             if (otherUnit > 0 && winFaction == Controller.playFaction)
             {
-                string menuName3 = LanguageCollect.Instance.GetMenuName(2201, LanguageCollect.Instance.GetMenuName(winner.leaderTitle), LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(otherUnit).name));
-                yield return StartCoroutine(dialogueCtrl.TalkShort(winner.GetCounsellor(), menuName3, null));
+                string unitText = LanguageCollect.Instance.GetMenuName(2201, LanguageCollect.Instance.GetMenuName(winner.leaderTitle), LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(otherUnit).name));
+                yield return StartCoroutine(dialogueCtrl.TalkShort(winner.GetCounsellor(), unitText, null));
             }
             dialogueCtrl.mask.SetActive(false);
         }
@@ -522,9 +521,9 @@ public partial class StrategyController : StateMachine
                 strategyDownUI.gameObject.SetActive(value: false);
             }
             defeat.active = 2;
-            for (int num2 = defeat.fleets.Count - 1; num2 >= 0; num2--)
+            for (int i = defeat.fleets.Count - 1; i >= 0; i--)
             {
-                Fleet fleet2 = defeat.fleets[num2];
+                Fleet fleet2 = defeat.fleets[i];
                 fleet2.status = 0;
                 fleet2.lost = 3;
                 fleet2.deadPoint = fleet2.point;
@@ -561,12 +560,12 @@ public partial class StrategyController : StateMachine
             {
                 yield return StartCoroutine(dialogueCtrl.Dialogue(defeat.battleFallDialogue, null));
             }
-            string menuName4 = LanguageCollect.Instance.GetMenuName(2200, LanguageCollect.Instance.GetMenuName(winner.name), LanguageCollect.Instance.GetMenuName(defeat.name), LanguageCollect.Instance.GetMenuName(defeat.name));
-            yield return StartCoroutine(dialogueCtrl.EventShort(menuName4, null));
+            string fallText = LanguageCollect.Instance.GetMenuName(2200, LanguageCollect.Instance.GetMenuName(winner.name), LanguageCollect.Instance.GetMenuName(defeat.name), LanguageCollect.Instance.GetMenuName(defeat.name));
+            yield return StartCoroutine(dialogueCtrl.EventShort(fallText, null));
             if (otherUnit2 > 0 && winFaction == Controller.playFaction)
             {
-                string menuName5 = LanguageCollect.Instance.GetMenuName(2201, LanguageCollect.Instance.GetMenuName(winner.leaderTitle), LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(otherUnit2).name));
-                yield return StartCoroutine(dialogueCtrl.TalkShort(winner.GetCounsellor(), menuName5, null));
+                string unitText = LanguageCollect.Instance.GetMenuName(2201, LanguageCollect.Instance.GetMenuName(winner.leaderTitle), LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(otherUnit2).name));
+                yield return StartCoroutine(dialogueCtrl.TalkShort(winner.GetCounsellor(), unitText, null));
             }
             dialogueCtrl.mask.SetActive(false);
         }
@@ -598,77 +597,77 @@ public partial class StrategyController : StateMachine
     private int GetOtherUnit(Faction winner, Faction defeat)
     {
         int result = 0;
-        int[] array = new int[2];
-        int num = 0;
-        int num2 = 0;
-        List<int> list = new List<int>();
-        list.AddRange(winner.buildableForts);
-        list.AddRange(winner.buildableUnits);
+        int[] picks = new int[2];
+        int bestValue = 0;
+        int secondValue = 0;
+        List<int> known = new List<int>();
+        known.AddRange(winner.buildableForts);
+        known.AddRange(winner.buildableUnits);
         for (int i = 0; i < Informations.policyNum; i++)
         {
             int technology = i + 1;
             Policy policy = Informations.Instance.GetPolicy(winner.policyId, technology);
-            if (policy.unitPaper > 0 && !list.Contains(policy.unitPaper))
+            if (policy.unitPaper > 0 && !known.Contains(policy.unitPaper))
             {
-                list.Add(policy.unitPaper);
+                known.Add(policy.unitPaper);
             }
         }
-        // array[0] and num hold the best id and value, array[1] and num2 the runner-up; a new best
+        // picks[0]/bestValue hold the best id and value, picks[1]/secondValue the runner-up; a new best
         // pushes the old best down. Designs with value 0 or less are never picked. Example: values
         // 30, 50, 40 give best 50 and runner-up 40.
-        for (int num3 = defeat.buildableForts.Count - 1; num3 >= 0; num3--)
+        for (int i = defeat.buildableForts.Count - 1; i >= 0; i--)
         {
-            int num4 = defeat.buildableForts[num3];
-            if (!list.Contains(num4))
+            int fortId = defeat.buildableForts[i];
+            if (!known.Contains(fortId))
             {
-                if (Informations.Instance.GetUnitTypeData(num4).value > num)
+                if (Informations.Instance.GetUnitTypeData(fortId).value > bestValue)
                 {
-                    array[1] = array[0];
-                    num2 = num;
-                    array[0] = num4;
-                    num = Informations.Instance.GetUnitTypeData(num4).value;
+                    picks[1] = picks[0];
+                    secondValue = bestValue;
+                    picks[0] = fortId;
+                    bestValue = Informations.Instance.GetUnitTypeData(fortId).value;
                 }
-                else if (Informations.Instance.GetUnitTypeData(num4).value > num2)
+                else if (Informations.Instance.GetUnitTypeData(fortId).value > secondValue)
                 {
-                    array[1] = num4;
-                    num2 = Informations.Instance.GetUnitTypeData(num4).value;
+                    picks[1] = fortId;
+                    secondValue = Informations.Instance.GetUnitTypeData(fortId).value;
                 }
             }
         }
-        for (int num5 = defeat.buildableUnits.Count - 1; num5 >= 0; num5--)
+        for (int i = defeat.buildableUnits.Count - 1; i >= 0; i--)
         {
-            int num6 = defeat.buildableUnits[num5];
-            if (!list.Contains(num6))
+            int unitId = defeat.buildableUnits[i];
+            if (!known.Contains(unitId))
             {
-                if (Informations.Instance.GetUnitTypeData(num6).value > num)
+                if (Informations.Instance.GetUnitTypeData(unitId).value > bestValue)
                 {
-                    array[1] = array[0];
-                    num2 = num;
-                    array[0] = num6;
-                    num = Informations.Instance.GetUnitTypeData(num6).value;
+                    picks[1] = picks[0];
+                    secondValue = bestValue;
+                    picks[0] = unitId;
+                    bestValue = Informations.Instance.GetUnitTypeData(unitId).value;
                 }
-                else if (Informations.Instance.GetUnitTypeData(num6).value > num2)
+                else if (Informations.Instance.GetUnitTypeData(unitId).value > secondValue)
                 {
-                    array[1] = num6;
-                    num2 = Informations.Instance.GetUnitTypeData(num6).value;
+                    picks[1] = unitId;
+                    secondValue = Informations.Instance.GetUnitTypeData(unitId).value;
                 }
             }
         }
         // With two candidates each is returned half the time; int Random.Range(0, 100) yields 0 to
         // 99.
-        if (array[0] > 0 && array[1] > 0)
+        if (picks[0] > 0 && picks[1] > 0)
         {
             if (Random.Range(0, 100) < 50)
             {
-                result = array[0];
+                result = picks[0];
                 return result;
             }
-            result = array[1];
+            result = picks[1];
             return result;
         }
-        if (array[0] > 0)
+        if (picks[0] > 0)
         {
-            result = array[0];
+            result = picks[0];
             return result;
         }
         return result;
