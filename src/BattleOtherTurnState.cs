@@ -261,7 +261,7 @@ public class BattleOtherTurnState : BattleState
             //0代表不使用技能，1代表武器，2代表技能
             if (ai.actType == 0)
             {
-                bool can = false;
+                bool canDive = false;
 
 
                 bool canFocus = false;
@@ -273,13 +273,13 @@ public class BattleOtherTurnState : BattleState
                 // carry 15 do not.
                 if (ai.troop.unit.AblityIds.Contains(1) && !ai.troop.EffectListContain(15))
                 {
-                    can = true;
+                    canDive = true;
 
                     foreach (Point p in owner.GetCircle(ai.troop.point, 1, false))
                     {
                         if (owner.GetTile(p).troop != null && ai.troop.CheckEnemy(owner.GetTile(p).troop) && !owner.GetTile(p).troop.EffectListContain(15))
                         {
-                            can = false;
+                            canDive = false;
                             break;
                         }
                     }
@@ -294,7 +294,7 @@ public class BattleOtherTurnState : BattleState
 
 
                 // Dive takes priority over Focus; Rest is the last fallback.
-                if (can)
+                if (canDive)
                 {
                     yield return StartCoroutine(ai.troop.Dive());
                 }
@@ -546,7 +546,7 @@ public class BattleOtherTurnState : BattleState
         {
 
             List<Point> reverse = new List<Point>();
-            Point target = troop.point;
+            Point start = troop.point;
             Point now = point;
 
             // An unreachable destination is replaced by the nearest tile that is in the cost map,
@@ -557,7 +557,7 @@ public class BattleOtherTurnState : BattleState
             }
             // Walks previousPoint links back toward the start. The loop also stops one step early,
             // so the start tile is never added.
-            while (now != target && dic[now].previousPoint != target)
+            while (now != start && dic[now].previousPoint != start)
             {
                 reverse.Add(now);
                 now = dic[now].previousPoint;
@@ -1143,10 +1143,10 @@ public class BattleOtherTurnState : BattleState
 
         if (dic.Count > 0)
         {
-            Point target = troop.point;
+            Point start = troop.point;
             Point now = point;
 
-            while (dic[now].previousPoint != target)
+            while (dic[now].previousPoint != start)
             {
                 path.Add(now);
                 now = dic[now].previousPoint;
@@ -2285,10 +2285,10 @@ public class BattleOtherTurnState : BattleState
     }
 
     /// <summary>
-    /// Attacker fires first. A surviving defender then returns fire with weapon slot num, turning
+    /// Attacker fires first. A surviving defender then returns fire from counterSlot, turning
     /// to face the attacker.
     /// </summary>
-    IEnumerator AttackCounter(int num)
+    IEnumerator AttackCounter(int counterSlot)
     {
         int hit = 0;
         for (int i = 0; i < attackWeapon.count; i++)
@@ -2322,22 +2322,22 @@ public class BattleOtherTurnState : BattleState
 
             yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(attackTroop.point)));
 
-            int hit2 = 0;
-            for (int i = 0; i < defenceTroop.Weapons[num].count; i++)
+            int counterHits = 0;
+            for (int i = 0; i < defenceTroop.Weapons[counterSlot].count; i++)
             {
-                if (UnityEngine.Random.Range(0, 100) < defenceTroop.CheckHit(attackTroop, defenceTroop.Weapons[num], false, false))
+                if (UnityEngine.Random.Range(0, 100) < defenceTroop.CheckHit(attackTroop, defenceTroop.Weapons[counterSlot], false, false))
                 {
-                    hit2++;
+                    counterHits++;
                 }
             }
 
-            if (hit2 == 0)
+            if (counterHits == 0)
             {
-                yield return StartCoroutine(defenceTroop.CountMiss(attackTroop, defenceTroop.Weapons[num]));
+                yield return StartCoroutine(defenceTroop.CountMiss(attackTroop, defenceTroop.Weapons[counterSlot]));
             }
             else
             {
-                yield return StartCoroutine(defenceTroop.AttackNormal(attackTroop, defenceTroop.Weapons[num], true, hit2));
+                yield return StartCoroutine(defenceTroop.AttackNormal(attackTroop, defenceTroop.Weapons[counterSlot], true, counterHits));
             }
         }
 
@@ -2436,14 +2436,14 @@ public class BattleOtherTurnState : BattleState
     {
 
         int beginEn = troop.currentEnergy;
-        int ID = 0;
+        int slot = 0;
         // Slot 1 is used only if it holds id 2; otherwise slot 0 is assumed.
         if (troop.Weapons[1] != null && troop.Weapons[1].ability.id == 2)
         {
-            ID = 1;
+            slot = 1;
         }
 
-        List<Point> points = owner.GetWeaponRange(troop, troop.Weapons[ID].ability, false);
+        List<Point> points = owner.GetWeaponRange(troop, troop.Weapons[slot].ability, false);
         List<Troop> targetTroops = new List<Troop>();
 
         foreach (Point p in points)
@@ -2457,12 +2457,12 @@ public class BattleOtherTurnState : BattleState
 
         // Energy is paid before the animation, and EnergyAnim shows the change from the saved
         // start value.
-        troop.currentEnergy -= troop.Weapons[ID].Energy;
+        troop.currentEnergy -= troop.Weapons[slot].Energy;
 
         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(troop.point)));
 
 
-        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[ID].ability.name));
+        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[slot].ability.name));
 
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/MapEffect/starKillerEffect"));
         go.transform.SetParent(owner.effectRoof, false);
@@ -2485,7 +2485,7 @@ public class BattleOtherTurnState : BattleState
                 break;
         }
 
-        if (troop.Weapons[ID].ability.effectRange == 5)
+        if (troop.Weapons[slot].ability.effectRange == 5)
         {
             go.GetComponent<Animator>().Play("long");
         }
@@ -2557,13 +2557,13 @@ public class BattleOtherTurnState : BattleState
     public IEnumerator SelfDestruct(Troop troop)
     {
         int beginEn = troop.currentEnergy;
-        int ID = 0;
+        int slot = 0;
         if (troop.Weapons[1] != null && troop.Weapons[1].ability.id == 5)
         {
-            ID = 1;
+            slot = 1;
         }
 
-        List<Point> points = owner.GetCircle(troop.point, troop.Weapons[ID].ability.effectRange, true);
+        List<Point> points = owner.GetCircle(troop.point, troop.Weapons[slot].ability.effectRange, true);
         List<Troop> targetTroops = new List<Troop>();
 
         foreach (Point p in points)
@@ -2577,20 +2577,20 @@ public class BattleOtherTurnState : BattleState
             }
         }
 
-        troop.currentEnergy -= troop.Weapons[ID].Energy;
+        troop.currentEnergy -= troop.Weapons[slot].Energy;
 
         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(troop.point)));
 
-        yield return StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[ID].ability.name));
+        yield return StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[slot].ability.name));
 
-        Point TP = troop.point;
+        Point blastPoint = troop.point;
 
         yield return StartCoroutine(troop.DeadShow());
 
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/MapEffect/nuclearBomb"));
         go.transform.SetParent(owner.effectRoof, false);
-        go.transform.localPosition = BattleController.PointToPostion(TP);
-        if (troop.Weapons[ID].ability.effectRange == 3)
+        go.transform.localPosition = BattleController.PointToPostion(blastPoint);
+        if (troop.Weapons[slot].ability.effectRange == 3)
         {
             go.GetComponent<Animator>().Play("big");
         }
@@ -2631,13 +2631,13 @@ public class BattleOtherTurnState : BattleState
     IEnumerator NuclearBomb(Troop troop, Point target)
     {
         int beginEn = troop.currentEnergy;
-        int ID = 0;
+        int slot = 0;
         if (troop.Weapons[1] != null && troop.Weapons[1].ability.id == 3)
         {
-            ID = 1;
+            slot = 1;
         }
 
-        List<Point> points = owner.GetCircle(target, troop.Weapons[ID].ability.effectRange, true);
+        List<Point> points = owner.GetCircle(target, troop.Weapons[slot].ability.effectRange, true);
         List<Troop> targetTroops = new List<Troop>();
 
         foreach (Point p in points)
@@ -2649,11 +2649,11 @@ public class BattleOtherTurnState : BattleState
             }
         }
 
-        troop.currentEnergy -= troop.Weapons[ID].Energy;
+        troop.currentEnergy -= troop.Weapons[slot].Energy;
 
         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(troop.point)));
 
-        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[ID].ability.name));
+        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[slot].ability.name));
 
 
         yield return StartCoroutine(NuclearFlyAnim(troop, target));
@@ -2735,14 +2735,14 @@ public class BattleOtherTurnState : BattleState
         }
 
 
-        int ID = 0;
+        int slot = 0;
         // Reads Weapons[1] without a null check, so the firer must have a second weapon here.
         if (troop.Weapons[1].ability.id == 3)
         {
-            ID = 1;
+            slot = 1;
         }
 
-        if (troop.Weapons[ID].ability.effectRange == 3)
+        if (troop.Weapons[slot].ability.effectRange == 3)
         {
             go.GetComponent<Animator>().Play("big");
         }
@@ -2762,13 +2762,13 @@ public class BattleOtherTurnState : BattleState
     public IEnumerator BlackHole(Troop troop, Point target)
     {
         int beginEn = troop.currentEnergy;
-        int ID = 0;
+        int slot = 0;
         if (troop.Weapons[1] != null && troop.Weapons[1].ability.id == 4)
         {
-            ID = 1;
+            slot = 1;
         }
 
-        List<Point> points = owner.GetCircle(target, troop.Weapons[ID].ability.effectRange, true);
+        List<Point> points = owner.GetCircle(target, troop.Weapons[slot].ability.effectRange, true);
         List<Troop> targetTroops = new List<Troop>();
 
         foreach (Point p in points)
@@ -2780,8 +2780,8 @@ public class BattleOtherTurnState : BattleState
             }
         }
 
-        troop.currentEnergy -= troop.Weapons[ID].Energy;
-        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[ID].ability.name));
+        troop.currentEnergy -= troop.Weapons[slot].Energy;
+        StartCoroutine(troop.EnergyAnim(beginEn, troop.currentEnergy, troop.Weapons[slot].ability.name));
 
         yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(troop.point)));
 
@@ -2795,7 +2795,7 @@ public class BattleOtherTurnState : BattleState
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Battle/MapEffect/blackHole"));
         go.transform.SetParent(owner.effectRoof, false);
         go.transform.localPosition = BattleController.PointToPostion(target);
-        if (troop.Weapons[ID].ability.effectRange == 3)
+        if (troop.Weapons[slot].ability.effectRange == 3)
         {
             go.GetComponent<Animator>().Play("big");
         }
@@ -3530,17 +3530,17 @@ public class BattleOtherTurnState : BattleState
                 case 8:
                     for (int i = ours.Count - 1; i >= 0; i--)
                     {
-                        int ID = -1;
+                        int slot = -1;
                         if (ours[i].Weapons[0] != null && ours[i].Weapons[0].ability.id == 1)
                         {
-                            ID = 0;
+                            slot = 0;
                         }
                         else if (ours[i].Weapons[1] != null && ours[i].Weapons[1].ability.id == 1)
                         {
-                            ID = 1;
+                            slot = 1;
                         }
 
-                        if (ID != -1)
+                        if (slot != -1)
                         {
                             count++;
                             if (!ours[i].actionOver)
@@ -3556,17 +3556,17 @@ public class BattleOtherTurnState : BattleState
 
                         for (int i = ours.Count - 1; i >= 0; i--)
                         {
-                            int ID = -1;
+                            int slot = -1;
                             if (ours[i].Weapons[0] != null && ours[i].Weapons[0].ability.id == 1)
                             {
-                                ID = 0;
+                                slot = 0;
                             }
                             else if (ours[i].Weapons[1] != null && ours[i].Weapons[1].ability.id == 1)
                             {
-                                ID = 1;
+                                slot = 1;
                             }
 
-                            if (ID != -1)
+                            if (slot != -1)
                             {
                                 ours[i].AddEffect(new TroopEffect(38, 1));
 
@@ -4551,7 +4551,7 @@ public class BattleOtherTurnState : BattleState
                         for (int i = ours.Count - 1; i >= 0; i--)
                         {
                             StartCoroutine(ours[i].ChangePow(0.15));
-                            int num = ours[i].currentMorale;
+                            int preMorale = ours[i].currentMorale;
                             // Morale is raised by 30, kept within 0..MaxMorale.
                             ours[i].currentMorale = Mathf.Clamp(ours[i].currentMorale + 30, 0, ours[i].MaxMorale);
 
@@ -4561,7 +4561,7 @@ public class BattleOtherTurnState : BattleState
                                     || !ours[i].EffectListContain(15))
                                 {
                                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(ours[i].point)));
-                                    yield return StartCoroutine(ours[i].MoraleAnim(num, ours[i].currentMorale, tactic.name));
+                                    yield return StartCoroutine(ours[i].MoraleAnim(preMorale, ours[i].currentMorale, tactic.name));
                                 }
                             }
                         }
@@ -4703,7 +4703,7 @@ public class BattleOtherTurnState : BattleState
 
                         for (int i = ours.Count - 1; i >= 0; i--)
                         {
-                            int num = ours[i].currentMorale;
+                            int preMorale = ours[i].currentMorale;
                             ours[i].currentMorale = ours[i].MaxMorale;
 
                             if (owner.GetTile(ours[i].point).discover)
@@ -4712,7 +4712,7 @@ public class BattleOtherTurnState : BattleState
                                     || !ours[i].EffectListContain(15))
                                 {
                                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(ours[i].point)));
-                                    yield return StartCoroutine(ours[i].MoraleAnim(num, ours[i].currentMorale, tactic.name));
+                                    yield return StartCoroutine(ours[i].MoraleAnim(preMorale, ours[i].currentMorale, tactic.name));
                                 }
                             }
                         }
@@ -4776,7 +4776,7 @@ public class BattleOtherTurnState : BattleState
                         {
                             if (ours[i].unit.Type == 3)
                             {
-                                int num = ours[i].currentPower;
+                                int prePower = ours[i].currentPower;
                                 ours[i].currentPower = ours[i].MaxPower;
 
                                 if (owner.GetTile(ours[i].point).discover)
@@ -4789,7 +4789,7 @@ public class BattleOtherTurnState : BattleState
                                         {
                                             SoundController.Instance.PlaySound("Effect/Map/stealth");
                                         }
-                                        yield return StartCoroutine(ours[i].PowerAnim(num, ours[i].currentPower, tactic.name));
+                                        yield return StartCoroutine(ours[i].PowerAnim(prePower, ours[i].currentPower, tactic.name));
                                     }
                                 }
 
@@ -5674,7 +5674,7 @@ public class BattleOtherTurnState : BattleState
                         for (int i = ours.Count - 1; i >= 0; i--)
                         {
                             StartCoroutine(ours[i].ChangePow(0.1));
-                            int num = ours[i].currentMorale;
+                            int preMorale = ours[i].currentMorale;
                             ours[i].currentMorale = Mathf.Clamp(ours[i].currentMorale + 50, 0, ours[i].MaxMorale);
 
                             if (owner.GetTile(ours[i].point).discover)
@@ -5683,7 +5683,7 @@ public class BattleOtherTurnState : BattleState
                                     || !ours[i].EffectListContain(15))
                                 {
                                     yield return StartCoroutine(owner.MoveCam(BattleController.PointToPostion(ours[i].point)));
-                                    yield return StartCoroutine(ours[i].MoraleAnim(num, ours[i].currentMorale, tactic.name));
+                                    yield return StartCoroutine(ours[i].MoraleAnim(preMorale, ours[i].currentMorale, tactic.name));
                                 }
                             }
                         }
