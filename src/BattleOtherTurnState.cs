@@ -3289,11 +3289,11 @@ public class BattleOtherTurnState : BattleState
             List<Troop> ours = owner.GetOurSide(owner.sideTurn[owner.currentSide]);
             List<Troop> enemys = owner.GetEnemySide(owner.sideTurn[owner.currentSide]);
             List<Troop> friends = owner.GetFriendSide(owner.sideTurn[owner.currentSide]);
-            // count is the troops that qualify for the tactic and n1 or n2 the ones meeting its
+            // count is the troops that qualify for the tactic and metCount or otherCount the ones meeting its
             // condition. Typical trigger: at least 70% still ready, e.g. 7 of 10.
             int count = 0;
-            int n1 = 0;
-            int n2 = 0;
+            int metCount = 0;
+            int otherCount = 0;
             Point target = new Point(-1, -1);
             switch (comd.tactics)
             {
@@ -3327,15 +3327,15 @@ public class BattleOtherTurnState : BattleState
                         // below 20%. Of 10 troops, 3 hurt troops or 1 nearly dead one is enough.
                         if ((float)ours[i].MaxPower * 0.7 >= ours[i].currentPower)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if ((float)ours[i].MaxPower * 0.2 >= ours[i].currentPower)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
-                    if ((n1 > 0 && (float)count * 0.3 <= n1) || n2 > 0)
+                    if ((metCount > 0 && (float)count * 0.3 <= metCount) || otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3364,10 +3364,10 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3396,14 +3396,14 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if ((float)ours[i].MaxEnergy * 0.7 >= ours[i].currentEnergy)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if ((float)ours[i].MaxEnergy * 0.2 >= ours[i].currentEnergy)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
-                    if ((n1 > 0 && ((float)count * 0.5 <= n1)) || n2 > 0)
+                    if ((metCount > 0 && ((float)count * 0.5 <= metCount)) || otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3431,11 +3431,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
                     // Every troop of the side must still be ready.
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3463,11 +3463,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3500,11 +3500,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3545,12 +3545,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3587,7 +3587,7 @@ public class BattleOtherTurnState : BattleState
 
                     break;
                 case 9:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -3604,14 +3604,14 @@ public class BattleOtherTurnState : BattleState
                         }
                         // Picks the 3×3 block with the most missing power plus energy among
                         // friends. It fires only above 500.
-                        if (checkCount > n2)
+                        if (checkCount > otherCount)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
-                    if (n2 > 500 && owner.CheckPoint(target))
+                    if (otherCount > 500 && owner.CheckPoint(target))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3648,7 +3648,7 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if ((float)ours[i].MaxPower * 0.8 >= ours[i].currentPower)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if (!ours[i].unit.Organism)
                         {
@@ -3656,13 +3656,13 @@ public class BattleOtherTurnState : BattleState
                             {
                                 if (ours[i].effectList[m].effect.badEffect)
                                 {
-                                    n2++;
+                                    otherCount++;
                                 }
                             }
                         }
                     }
 
-                    if ((n1 > 0 && ((float)count * 0.3 <= n1)) || n2 > 0)
+                    if ((metCount > 0 && ((float)count * 0.3 <= metCount)) || otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3715,16 +3715,16 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if (ours[i].MaxPower * 0.1 >= ours[i].currentPower)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
                     // Only when every troop has acted and none is at or below 10% power, since
                     // each pays 10% power to reactivate.
-                    if (n1 > 0 && count == n1 && n2 == 0)
+                    if (metCount > 0 && count == metCount && otherCount == 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3757,12 +3757,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3796,12 +3796,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3857,12 +3857,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3897,12 +3897,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3929,7 +3929,7 @@ public class BattleOtherTurnState : BattleState
                     break;
 
                 case 17:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -3949,14 +3949,14 @@ public class BattleOtherTurnState : BattleState
                         }
                         // Block score must stay below the enemy count, so a block holding the
                         // whole enemy force is never chosen.
-                        if (checkCount > n2 && checkCount < enemys.Count)
+                        if (checkCount > otherCount && checkCount < enemys.Count)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
-                    if (n2 > 0 && owner.CheckPoint(target))
+                    if (otherCount > 0 && owner.CheckPoint(target))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -3991,10 +3991,10 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4024,12 +4024,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4065,10 +4065,10 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4091,7 +4091,7 @@ public class BattleOtherTurnState : BattleState
                     }
                     break;
                 case 21:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     for (int i = enemys.Count - 1; i >= 0; i--)
@@ -4109,9 +4109,9 @@ public class BattleOtherTurnState : BattleState
                                 checkCount += enemys[i].Weapons[1].ability.damage * enemys[i].Weapons[1].count;
                             }
 
-                            if (checkCount > n2)
+                            if (checkCount > otherCount)
                             {
-                                n2 = checkCount;
+                                otherCount = checkCount;
                                 target = enemys[i].point;
                             }
                         }
@@ -4119,7 +4119,7 @@ public class BattleOtherTurnState : BattleState
 
                     // Converts the strongest non-flagship, non-organic visible enemy for 3 turns.
                     // Strength is power plus damage × shots of each weapon.
-                    if (n2 > 0 && owner.CheckPoint(target) && owner.GetTile(target).troop != null)
+                    if (otherCount > 0 && owner.CheckPoint(target) && owner.GetTile(target).troop != null)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4148,10 +4148,10 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4181,12 +4181,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4217,17 +4217,17 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if (ours[i].MaxEnergy * 0.3 > ours[i].currentEnergy)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
                     // Only when every troop has acted and all have at least 30% energy, since each
                     // pays 20% energy to act again.
-                    if (n1 > 0 && count == n1 && n2 == 0)
+                    if (metCount > 0 && count == metCount && otherCount == 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4258,12 +4258,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4298,12 +4298,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4339,12 +4339,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4379,12 +4379,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4418,12 +4418,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4450,7 +4450,7 @@ public class BattleOtherTurnState : BattleState
 
                     break;
                 case 30:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     for (int i = friends.Count - 1; i >= 0; i--)
@@ -4463,14 +4463,14 @@ public class BattleOtherTurnState : BattleState
                             checkCount += 200;
                         }
 
-                        if (checkCount > n2)
+                        if (checkCount > otherCount)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = friends[i].point;
                         }
                     }
 
-                    if (n2 > 0 && owner.CheckPoint(target) && owner.GetTile(target).troop != null)
+                    if (otherCount > 0 && owner.CheckPoint(target) && owner.GetTile(target).troop != null)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4498,12 +4498,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4536,15 +4536,15 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if ((float)ours[i].MaxPower * 0.85 >= ours[i].currentPower)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if (ours[i].currentMorale <= 30)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
-                    if ((n1 > 0 && ((float)count * 0.3 <= n1)) || n2 > 0)
+                    if ((metCount > 0 && ((float)count * 0.3 <= metCount)) || otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4577,12 +4577,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4618,12 +4618,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4656,11 +4656,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4689,15 +4689,15 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (ours[i].currentMorale <= 50)
                         {
-                            n1++;
+                            metCount++;
                         }
                         if (ours[i].currentMorale <= 20)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
-                    if ((n1 > 0 && ((float)count * 0.3 <= n1)) || n2 > 0)
+                    if ((metCount > 0 && ((float)count * 0.3 <= metCount)) || otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4728,12 +4728,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4764,11 +4764,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].EffectListContain(15))
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4824,16 +4824,16 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
 
                         if (ours[i].MaxPower * 0.1 >= ours[i].currentPower)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
-                    if (n1 > 0 && count == n1 && n2 == 0)
+                    if (metCount > 0 && count == metCount && otherCount == 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -4926,7 +4926,7 @@ public class BattleOtherTurnState : BattleState
                     break;
                 case 42:
 
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -4964,16 +4964,16 @@ public class BattleOtherTurnState : BattleState
                             }
                         }
 
-                        if (checkCount > n2 && checkCount < enemys.Count)
+                        if (checkCount > otherCount && checkCount < enemys.Count)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
 
 
-                    if (n2 > 0 && owner.CheckPoint(target))
+                    if (otherCount > 0 && owner.CheckPoint(target))
                     {
                         // Free tiles for relocation: list A allows reefs (for ability 4 holders),
                         // list B does not. Picks are removed so two troops never land on the same
@@ -5052,12 +5052,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5113,12 +5113,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5146,7 +5146,7 @@ public class BattleOtherTurnState : BattleState
 
                     break;
                 case 46:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -5160,16 +5160,16 @@ public class BattleOtherTurnState : BattleState
                                 checkCount++;
                             }
                         }
-                        if (checkCount > n2 && checkCount < enemys.Count)
+                        if (checkCount > otherCount && checkCount < enemys.Count)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
 
 
-                    if (n2 > 0 && owner.CheckPoint(target))
+                    if (otherCount > 0 && owner.CheckPoint(target))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5199,24 +5199,24 @@ public class BattleOtherTurnState : BattleState
                     }
                     break;
                 case 47:
-                    n2 = 0;
+                    otherCount = 0;
                     foreach (Troop t in ours)
                     {
                         foreach (Point p in owner.GetCircle(t.point, 1, true))
                         {
                             if (owner.GetTile(p).troop != null && !owner.GetTile(p).troop.unit.Organism && enemys.Contains(owner.GetTile(p).troop))
                             {
-                                n2++;
+                                otherCount++;
 
                                 if (owner.GetTile(p).troop.Weapons[0] != null || owner.GetTile(p).troop.Weapons[1] != null)
                                 {
-                                    n2++;
+                                    otherCount++;
                                 }
                             }
                         }
-                        // Triggers once the running count reaches 2. n2 is not reset per troop, so
+                        // Triggers once the running count reaches 2. otherCount is not reset per troop, so
                         // neighbours of different troops add up.
-                        if (n2 >= 2)
+                        if (otherCount >= 2)
                         {
                             break;
                         }
@@ -5224,7 +5224,7 @@ public class BattleOtherTurnState : BattleState
 
 
 
-                    if (n2 >= 2)
+                    if (otherCount >= 2)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5288,16 +5288,16 @@ public class BattleOtherTurnState : BattleState
                     }
                     break;
                 case 48:
-                    n1 = 0;
+                    metCount = 0;
                     for (int i = enemys.Count - 1; i >= 0; i--)
                     {
                         if (enemys[i].EffectListContain(15))
                         {
-                            n1++;
+                            metCount++;
                             break;
                         }
                     }
-                    if (n1 > 0)
+                    if (metCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5322,11 +5322,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5349,16 +5349,16 @@ public class BattleOtherTurnState : BattleState
                     }
                     break;
                 case 50:
-                    n1 = 0;
+                    metCount = 0;
                     for (int i = ours.Count - 1; i >= 0; i--)
                     {
                         if (ours[i].unit.flagShip && !ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0)
+                    if (metCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
                         for (int i = ours.Count - 1; i >= 0; i--)
@@ -5392,12 +5392,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (!ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5445,7 +5445,7 @@ public class BattleOtherTurnState : BattleState
                     yield return new WaitForSeconds(0.3f);
                     break;
                 case 53:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -5463,14 +5463,14 @@ public class BattleOtherTurnState : BattleState
                                 }
                             }
                         }
-                        if (checkCount > n2 && checkCount < enemys.Count)
+                        if (checkCount > otherCount && checkCount < enemys.Count)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
-                    if (n2 > 0 && owner.CheckPoint(target))
+                    if (otherCount > 0 && owner.CheckPoint(target))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5522,7 +5522,7 @@ public class BattleOtherTurnState : BattleState
 
                     break;
                 case 54:
-                    n2 = 0;
+                    otherCount = 0;
                     target = new Point(-1, -1);
 
                     foreach (Point p in owner.tiles.Keys)
@@ -5545,16 +5545,16 @@ public class BattleOtherTurnState : BattleState
                                 }
                             }
                         }
-                        if (checkCount > n2)
+                        if (checkCount > otherCount)
                         {
-                            n2 = checkCount;
+                            otherCount = checkCount;
                             target = p;
                         }
                     }
 
                     // Needs a block scoring at least 3 from friends: +1 each, +1 if ready, +1 if
                     // flagship.
-                    if (n2 > 2 && owner.CheckPoint(target))
+                    if (otherCount > 2 && owner.CheckPoint(target))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5594,12 +5594,12 @@ public class BattleOtherTurnState : BattleState
                             count++;
                             if (ours[i].actionOver)
                             {
-                                n1++;
+                                metCount++;
                             }
                         }
                     }
 
-                    if (n1 > 0 && count == n1)
+                    if (metCount > 0 && count == metCount)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5631,11 +5631,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver && ours[i].currentMorale > 30)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5663,11 +5663,11 @@ public class BattleOtherTurnState : BattleState
                     {
                         if (ours[i].currentMorale <= 50)
                         {
-                            n2++;
+                            otherCount++;
                         }
                     }
 
-                    if (n2 > 0)
+                    if (otherCount > 0)
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5697,11 +5697,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
@@ -5747,11 +5747,11 @@ public class BattleOtherTurnState : BattleState
                         count++;
                         if (!ours[i].actionOver)
                         {
-                            n1++;
+                            metCount++;
                         }
                     }
 
-                    if (n1 > 0 && ((float)count * 0.7 <= n1))
+                    if (metCount > 0 && ((float)count * 0.7 <= metCount))
                     {
                         yield return StartCoroutine(ITacticNameShow(commanderId));
 
