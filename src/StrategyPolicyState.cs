@@ -30,7 +30,7 @@ public class StrategyPolicyState : StrategyState
     {
         this.owner.policyCtrl.backButton.onClick.RemoveAllListeners();
         // The policy panel is assumed to hold at least 30 buttons; fewer would throw here.
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < Informations.policyNum; i++)
         {
             this.owner.policyCtrl.policyButtons[i].onClick.RemoveAllListeners();
         }
@@ -65,7 +65,7 @@ public class StrategyPolicyState : StrategyState
         this.owner.policyCtrl.SelectOrder(1);
         RectTransformAnimationExtensions.AnchorTo(this.owner.policyCtrl.GetComponent<RectTransform>(), this.owner.bigMenuTransformCenter, 0.2f);
         yield return new WaitForSeconds(0.2f);
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < Informations.policyNum; i++)
         {
             // Policy orders are 1-based: button 0 maps to order 1.
             int order = i + 1;
@@ -147,12 +147,12 @@ public class StrategyPolicyState : StrategyState
             this.owner.policyCtrl.SelectOrder(order);
             // Adds another listener per policy button without clearing first, so each start stacks
             // one more per button.
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < Informations.policyNum; i++)
             {
-                int order2 = i + 1;
+                int buttonOrder = i + 1;
                 this.owner.policyCtrl.policyButtons[i].onClick.AddListener(delegate ()
                 {
-                    base.StartCoroutine(this.ISelectButton(order2));
+                    base.StartCoroutine(this.ISelectButton(buttonOrder));
                 });
             }
             yield return new WaitForSeconds(0.1f);
