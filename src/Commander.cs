@@ -59,12 +59,12 @@ public class Commander
 		double ratio = 1;
 
 		//领袖：神圣饲养族 神圣主义政策
-		if(Faction == 6 && Informations.Instance.GetFaction(6).policyStatus[10].learned == 2)
+		if(FactionId == 6 && Informations.Instance.GetFaction(6).policyStatus[10].learned == 2)
 		{
 			ratio += 0.15;
 		}
 		//领袖：元物质使徒团 启示政策
-		if(Faction == 15 && Informations.Instance.GetFaction(15).policyStatus[4].learned == 2)
+		if(FactionId == 15 && Informations.Instance.GetFaction(15).policyStatus[4].learned == 2)
 		{
 			ratio += 0.2;
 		}
@@ -74,7 +74,7 @@ public class Commander
 			ratio += 0.2;
 		}
 		//行星设施：指挥中心
-		foreach (var pid in Informations.Instance.GetFaction(Faction).planets)
+		foreach (var pid in Informations.Instance.GetFaction(FactionId).planets)
 		{
 			if (Informations.Instance.GetPlanet(pid).feature == 24)
 			{
@@ -90,7 +90,7 @@ public class Commander
 	/// Returns the highest faction index whose fleets include this commander, or 0 when none does;
 	/// index 0 is never checked.
 	/// </summary>
-	int Faction
+	int FactionId
 	{
 		get
 		{
@@ -128,7 +128,7 @@ public class Commander
 			{
 				if (i == 44)
 				{
-					if (Faction == 8 || Faction == 12)
+					if (FactionId == 8 || FactionId == 12)
 					{
 						extRand.Add(i);
 						rand.Add(i);
@@ -136,7 +136,7 @@ public class Commander
 				}
 				else if (i == 45)
 				{
-					if (Faction == 9 || Faction == 12)
+					if (FactionId == 9 || FactionId == 12)
 					{
 						extRand.Add(i);
 						rand.Add(i);
@@ -226,14 +226,14 @@ public class Commander
 				{
 					if (i == 44)
 					{
-						if (Faction == 8 || Faction == 12)
+						if (FactionId == 8 || FactionId == 12)
 						{
 							rand.Add(i);
 						}
 					}
 					else if (i == 45)
 					{
-						if (Faction == 9 || Faction == 12)
+						if (FactionId == 9 || FactionId == 12)
 						{
 							rand.Add(i);
 						}
