@@ -85,16 +85,16 @@ public class StrategyAdviseUIController : MonoBehaviour
 			// Walks the children backwards so that indices stay valid while the loop runs. Destroy
 			// only takes effect at the end of the frame, so the old flag still counts as a child
 			// until then.
-			for (int num = leftFlag.childCount - 1; num >= 0; num--)
+			for (int i = leftFlag.childCount - 1; i >= 0; i--)
 			{
-				UnityEngine.Object.Destroy(leftFlag.GetChild(num).gameObject);
+				UnityEngine.Object.Destroy(leftFlag.GetChild(i).gameObject);
 			}
 			Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
 			// The flag always shows the player's faction, not a faction taken from the mission.
 			// The prefab path depends on colorStyle, so each style needs a matching resource.
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + faction.colorStyle));
-			gameObject.transform.SetParent(leftFlag, worldPositionStays: false);
-			gameObject.gameObject.AddComponent<HoverTipController>().SetData(TipType.Faction, 1, Controller.playFaction);
+			GameObject flagIcon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + faction.colorStyle));
+			flagIcon.transform.SetParent(leftFlag, worldPositionStays: false);
+			flagIcon.gameObject.AddComponent<HoverTipController>().SetData(TipType.Faction, 1, Controller.playFaction);
 			leftMissionName.text = LanguageCollect.Instance.GetMenuName(left.missionName);
 			leftTimeLimit.text = GetMissionTime(left.monthLimit);
 			leftProgress.text = LanguageCollect.Instance.GetMenuName(2159);
@@ -108,8 +108,8 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 1:
 			{
-				string menuName3 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1605, menuName3);
+				string factionName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1605, factionName);
 				break;
 			}
 			case 2:
@@ -126,21 +126,21 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 3:
 			{
-				string menuName2 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(left.targetCount).name);
+				string factionName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(left.targetCount).name);
 				if (left.targetCount2 > 1)
 				{
-					leftDetail.text = LanguageCollect.Instance.GetMenuName(1609, left.targetCount2.ToString(), menuName2);
+					leftDetail.text = LanguageCollect.Instance.GetMenuName(1609, left.targetCount2.ToString(), factionName);
 				}
 				else
 				{
-					leftDetail.text = LanguageCollect.Instance.GetMenuName(1608, left.targetCount2.ToString(), menuName2);
+					leftDetail.text = LanguageCollect.Instance.GetMenuName(1608, left.targetCount2.ToString(), factionName);
 				}
 				break;
 			}
 			case 4:
 			{
-				string menuName5 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1610, menuName5);
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1610, planetName);
 				break;
 			}
 			case 5:
@@ -166,8 +166,8 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 11:
 			{
-				string menuName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1617, left.targetCount2.ToString(), menuName);
+				string unitTypeName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1617, left.targetCount2.ToString(), unitTypeName);
 				break;
 			}
 			case 12:
@@ -189,40 +189,40 @@ public class StrategyAdviseUIController : MonoBehaviour
 			{
 				// The policy is looked up through the player faction's policyId, not through the
 				// mission.
-				string menuName4 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPolicy(faction.policyId, left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1623, menuName4);
+				string policyName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPolicy(faction.policyId, left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1623, policyName);
 				break;
 			}
 			case 18:
 			{
-				string menuName6 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
 				// Targets 18 to 22 use an offset from 1924. Example: 18 gives 1942 and 22 gives
 				// 1946. Each takes a planet name plus a second count.
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, menuName6, left.targetCount2.ToString());
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, planetName, left.targetCount2.ToString());
 				break;
 			}
 			case 19:
 			{
-				string menuName7 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, menuName7, left.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, planetName, left.targetCount2.ToString());
 				break;
 			}
 			case 20:
 			{
-				string menuName8 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, menuName8, left.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, planetName, left.targetCount2.ToString());
 				break;
 			}
 			case 21:
 			{
-				string menuName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, menuName, left.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, planetName, left.targetCount2.ToString());
 				break;
 			}
 			case 22:
 			{
-				string menuName9 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
-				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, menuName9, left.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(left.targetCount).name);
+				leftDetail.text = LanguageCollect.Instance.GetMenuName(1924 + left.target, planetName, left.targetCount2.ToString());
 				break;
 			}
 			}
@@ -330,14 +330,14 @@ public class StrategyAdviseUIController : MonoBehaviour
 			rightUI.anchoredPosition = menuTransformRight;
 			rightUI.gameObject.SetActive(value: true);
 			rightButton.onClick.RemoveAllListeners();
-			for (int num2 = rightFlag.childCount - 1; num2 >= 0; num2--)
+			for (int i = rightFlag.childCount - 1; i >= 0; i--)
 			{
-				UnityEngine.Object.Destroy(rightFlag.GetChild(num2).gameObject);
+				UnityEngine.Object.Destroy(rightFlag.GetChild(i).gameObject);
 			}
 			Faction faction2 = Informations.Instance.GetFaction(Controller.playFaction);
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + faction2.colorStyle));
-			gameObject2.transform.SetParent(rightFlag, worldPositionStays: false);
-			gameObject2.gameObject.AddComponent<HoverTipController>().SetData(TipType.Faction, 1, Controller.playFaction);
+			GameObject flagIcon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + faction2.colorStyle));
+			flagIcon.transform.SetParent(rightFlag, worldPositionStays: false);
+			flagIcon.gameObject.AddComponent<HoverTipController>().SetData(TipType.Faction, 1, Controller.playFaction);
 			rightMissionName.text = LanguageCollect.Instance.GetMenuName(right.missionName);
 			rightTimeLimit.text = GetMissionTime(right.monthLimit);
 			rightProgress.text = LanguageCollect.Instance.GetMenuName(2159);
@@ -348,8 +348,8 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 1:
 			{
-				string menuName3 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1605, menuName3);
+				string factionName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1605, factionName);
 				break;
 			}
 			case 2:
@@ -364,21 +364,21 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 3:
 			{
-				string menuName2 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(right.targetCount).name);
+				string factionName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetFaction(right.targetCount).name);
 				if (right.targetCount2 > 1)
 				{
-					rightDetail.text = LanguageCollect.Instance.GetMenuName(1609, right.targetCount2.ToString(), menuName2);
+					rightDetail.text = LanguageCollect.Instance.GetMenuName(1609, right.targetCount2.ToString(), factionName);
 				}
 				else
 				{
-					rightDetail.text = LanguageCollect.Instance.GetMenuName(1608, right.targetCount2.ToString(), menuName2);
+					rightDetail.text = LanguageCollect.Instance.GetMenuName(1608, right.targetCount2.ToString(), factionName);
 				}
 				break;
 			}
 			case 4:
 			{
-				string menuName5 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1610, menuName5);
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1610, planetName);
 				break;
 			}
 			case 5:
@@ -401,8 +401,8 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 11:
 			{
-				string menuName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1617, right.targetCount2.ToString(), menuName);
+				string unitTypeName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1617, right.targetCount2.ToString(), unitTypeName);
 				break;
 			}
 			case 12:
@@ -422,38 +422,38 @@ public class StrategyAdviseUIController : MonoBehaviour
 				break;
 			case 17:
 			{
-				string menuName4 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPolicy(faction2.policyId, right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1623, menuName4);
+				string policyName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPolicy(faction2.policyId, right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1623, policyName);
 				break;
 			}
 			case 18:
 			{
-				string menuName6 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, menuName6, right.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, planetName, right.targetCount2.ToString());
 				break;
 			}
 			case 19:
 			{
-				string menuName7 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, menuName7, right.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, planetName, right.targetCount2.ToString());
 				break;
 			}
 			case 20:
 			{
-				string menuName8 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, menuName8, right.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, planetName, right.targetCount2.ToString());
 				break;
 			}
 			case 21:
 			{
-				string menuName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, menuName, right.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, planetName, right.targetCount2.ToString());
 				break;
 			}
 			case 22:
 			{
-				string menuName9 = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
-				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, menuName9, right.targetCount2.ToString());
+				string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(right.targetCount).name);
+				rightDetail.text = LanguageCollect.Instance.GetMenuName(1924 + right.target, planetName, right.targetCount2.ToString());
 				break;
 			}
 			}
@@ -597,14 +597,14 @@ public class StrategyAdviseUIController : MonoBehaviour
 		// Converts a month count since the start into a year and a month. Example: 25 gives year
 		// beginYear + 2 and month 1. A remainder of 0 is shown as month 12, so months always print
 		// as 1 to 12.
-		int menuId = missionMonth / 12 + Informations.beginYear;
-		int num = missionMonth % 12;
-		if (num == 0)
+		int year = missionMonth / 12 + Informations.beginYear;
+		int month = missionMonth % 12;
+		if (month == 0)
 		{
-			num = 12;
-			menuId--;
+			month = 12;
+			year--;
 		}
-		string menuName = LanguageCollect.Instance.GetMenuName(1927, menuId.ToString(), num.ToString());
-		return LanguageCollect.Instance.GetMenuName(1938, menuName);
+		string date = LanguageCollect.Instance.GetMenuName(1927, year.ToString(), month.ToString());
+		return LanguageCollect.Instance.GetMenuName(1938, date);
 	}
 }
