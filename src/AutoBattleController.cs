@@ -249,31 +249,31 @@ public class AutoBattleController : MonoBehaviour {
 				if (attackActing.Count > 0)
 				{
 					//"近身连战技"不需要能量 但每佣兵只有一次
-					List<int> list = new List<int> ();
+					List<int> healList = new List<int> ();
 					bool action = false;
-					foreach (int i1 in attackActing) 
+					foreach (int id in attackActing) 
 					{
-						if (GetTroopAuto (i1).unit.AblityIds.Contains (22)) 
+						if (GetTroopAuto (id).unit.AblityIds.Contains (22)) 
 						{
-							list.Add (i1);
+							healList.Add (id);
 						}
 					}
-					if (list.Count > 0) 
+					if (healList.Count > 0) 
 					{
 						// A random candidate is chosen, but only organic units can be healed. When
 						// nothing is damaged, the healer does not act and the chain falls through
 						// to the next action.
-						int a = list [Random.Range (0, list.Count)];
-						TroopAuto troop = GetTroopAuto (a);
+						int actorId = healList [Random.Range (0, healList.Count)];
+						TroopAuto troop = GetTroopAuto (actorId);
 						// Heal amount is 30% of the healer's max plus 50, capped at the target's
 						// missing power. For example, a MaxPower of 400 gives 170, but a target
 						// missing 90 receives only 90.
-						int r = (int)(troop.MaxPower * 0.3) + 50;
+						int heal = (int)(troop.MaxPower * 0.3) + 50;
 						int maxLoss = 0;
 						TroopAuto target = null;
-						foreach (int asd in attackAlive)
+						foreach (int allyId in attackAlive)
 						{
-							TroopAuto troop2 = GetTroopAuto (asd);
+							TroopAuto troop2 = GetTroopAuto (allyId);
 							if (troop2.unit.Organism) 
 							{
 								// Picks the most damaged organic unit. The check is strictly
@@ -289,35 +289,35 @@ public class AutoBattleController : MonoBehaviour {
 
 						if (target != null) 
 						{
-							r = Mathf.Clamp (r, 0, target.MaxPower - target.currentPower);
-							target.currentPower += r;
+							heal = Mathf.Clamp (heal, 0, target.MaxPower - target.currentPower);
+							target.currentPower += heal;
 							action = true;
-							troop.unit.AddExp (troop.unit.GetHealExp (r));
-							attackActing.Remove (a);
+							troop.unit.AddExp (troop.unit.GetHealExp (heal));
+							attackActing.Remove (actorId);
 						}
 					}
 
 					if (!action) 
 					{
-						List<int> list2 = new List<int> ();
+						List<int> supplyList = new List<int> ();
 						foreach (int ar in attackActing) 
 						{
 							TroopAuto troop = GetTroopAuto (ar);
 							if (troop.unit.Type == 4 && troop.currentEnergy >= Informations.Instance.GetUnitAbility (24).energy) 
 							{
-								list2.Add (ar);
+								supplyList.Add (ar);
 							}
 						}
-						if (list2.Count > 0) 
+						if (supplyList.Count > 0) 
 						{
-							int a = list2 [Random.Range (0, list2.Count)];
-							TroopAuto troop = GetTroopAuto (a);
+							int actorId = supplyList [Random.Range (0, supplyList.Count)];
+							TroopAuto troop = GetTroopAuto (actorId);
 							TroopAuto target = null;
 							// Ends with the last qualifying non-organic unit below 70% energy, not
 							// the emptiest one.
-							foreach (int asd in attackAlive)
+							foreach (int allyId in attackAlive)
 							{
-								TroopAuto troop2 = GetTroopAuto (asd);
+								TroopAuto troop2 = GetTroopAuto (allyId);
 								if (!troop2.unit.Organism && troop2.MaxEnergy*0.7 > troop2.currentEnergy) 
 								{
 									target = troop2;
@@ -337,31 +337,31 @@ public class AutoBattleController : MonoBehaviour {
 								target.currentEnergy += trans;
 								action = true;
 								troop.unit.AddExp (troop.unit.GetSupplyExp (trans));
-								attackActing.Remove (a);
+								attackActing.Remove (actorId);
 							} 
 							else 
 							{
 								// With no ally to refuel, the same unit puts effect 64 on a random
 								// enemy that does not already have it. Effect 64 lasts one round,
 								// and this path does pay the ability cost.
-								List<TroopAuto> list3 = new List<TroopAuto> ();
+								List<TroopAuto> lockTargets = new List<TroopAuto> ();
 								foreach (int item in defenceAlive) 
 								{
 									TroopAuto troop2 = GetTroopAuto (item);
 									//白刃不持续跑
 									if (!troop2.EffectListContain (64)) 
 									{
-										list3.Add (troop2);
+										lockTargets.Add (troop2);
 									}
 								}
-								if (list3.Count > 0) 
+								if (lockTargets.Count > 0) 
 								{
-									target = list3 [Random.Range (0, list3.Count)];
+									target = lockTargets [Random.Range (0, lockTargets.Count)];
 									target.AddEffect (new TroopEffect (64, 1));
 									troop.currentEnergy -= Informations.Instance.GetUnitAbility (24).energy;
 									troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (24).energy));
 									action = true;
-									attackActing.Remove (a);
+									attackActing.Remove (actorId);
 								}
 							}
 						}
@@ -379,29 +379,29 @@ public class AutoBattleController : MonoBehaviour {
 							}
 							if (silenceList.Count > 0) 
 							{
-								int a = silenceList [Random.Range (0, silenceList.Count)];
-								TroopAuto troop = GetTroopAuto (a);
-								List<int> list3 = new List<int> ();
-								foreach (int i3 in defenceAlive) 
+								int actorId = silenceList [Random.Range (0, silenceList.Count)];
+								TroopAuto troop = GetTroopAuto (actorId);
+								List<int> silenceTargets = new List<int> ();
+								foreach (int enemyId in defenceAlive) 
 								{
-									TroopAuto troop2 = GetTroopAuto (i3);
+									TroopAuto troop2 = GetTroopAuto (enemyId);
 									if (!troop2.unit.Organism) 
 									{
-										list3.Add (i3);
+										silenceTargets.Add (enemyId);
 									}
 								}
-								if (list3.Count > 0) 
+								if (silenceTargets.Count > 0) 
 								{
-									int f = list3[Random.Range (0, list3.Count)];
-									TroopAuto troop2 = GetTroopAuto (f);
+									int targetId = silenceTargets[Random.Range (0, silenceTargets.Count)];
+									TroopAuto troop2 = GetTroopAuto (targetId);
 									// Silencing removes the enemy from acting only for this round.
 									// It stays alive and acts again after the next refill. Only
 									// non-organic enemies qualify.
-									defenceActing.Remove (f);
+									defenceActing.Remove (targetId);
 									troop.currentEnergy -= Informations.Instance.GetUnitAbility (19).energy;
 									troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (19).energy));
 									action = true;
-									attackActing.Remove (a);
+									attackActing.Remove (actorId);
 								}
 							}
 
@@ -419,25 +419,25 @@ public class AutoBattleController : MonoBehaviour {
 								}
 								if (zeroList.Count > 0) 
 								{
-									int a = zeroList [Random.Range (0, zeroList.Count)];
-									TroopAuto troop = GetTroopAuto (a);
+									int actorId = zeroList [Random.Range (0, zeroList.Count)];
+									TroopAuto troop = GetTroopAuto (actorId);
 									// Ability 16 costs no energy and always uses up the turn, even
 									// on the 70% of rolls that miss. On a hit it kills a random
 									// live enemy outright, and that enemy's own ticks and
 									// regeneration are skipped.
 									if (Random.Range (0, 100) < 30 && defenceAlive.Count > 0) 
 									{
-										int f = defenceAlive [Random.Range (0, defenceAlive.Count)];
-										TroopAuto troop2 = GetTroopAuto (f);
+										int targetId = defenceAlive [Random.Range (0, defenceAlive.Count)];
+										TroopAuto troop2 = GetTroopAuto (targetId);
 										troop2.currentPower = 0;
 										troop.killTroops.Add (troop2);
-										defenceActing.Remove (f);
-										defenceAlive.Remove (f);
+										defenceActing.Remove (targetId);
+										defenceAlive.Remove (targetId);
 										troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 									}
 
 									action = true;
-									attackActing.Remove (a);
+									attackActing.Remove (actorId);
 								}
 
 								//捕食者
@@ -454,27 +454,27 @@ public class AutoBattleController : MonoBehaviour {
 									}
 									if (predatorList.Count > 0 && defenceAlive.Count > 0) 
 									{
-										int a = predatorList [Random.Range (0, predatorList.Count)];
-										int b = defenceAlive [Random.Range (0, defenceAlive.Count)];
-										TroopAuto troop = GetTroopAuto (a);
-										TroopAuto troop2 = GetTroopAuto (b);
+										int actorId = predatorList [Random.Range (0, predatorList.Count)];
+										int targetId = defenceAlive [Random.Range (0, defenceAlive.Count)];
+										TroopAuto troop = GetTroopAuto (actorId);
+										TroopAuto troop2 = GetTroopAuto (targetId);
 										// The rate is read before energy is spent, and the roll is
 										// compared against it as a percentage: 0 never succeeds
 										// and 100 or more always succeeds. Energy and action
 										// experience are spent even on failure.
-										int ra = troop.GetAssassinRate (troop2);
+										int rate = troop.GetAssassinRate (troop2);
 										troop.currentEnergy -= Informations.Instance.GetUnitAbility (12).energy;
 										troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (12).energy));
-										if (Random.Range (0, 100) < ra) 
+										if (Random.Range (0, 100) < rate) 
 										{
 											troop2.currentPower = 0;
-											defenceAlive.Remove (b);
+											defenceAlive.Remove (targetId);
 											troop.killTroops.Add (troop2);
-											defenceActing.Remove (b);
+											defenceActing.Remove (targetId);
 											troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 										}
 										action = true;
-										attackActing.Remove (a);
+										attackActing.Remove (actorId);
 									}
 
 									//原体劫持
@@ -491,36 +491,36 @@ public class AutoBattleController : MonoBehaviour {
 										}
 										if (temptList.Count > 0 && defenceAlive.Count > 0) 
 										{
-											int a = temptList [Random.Range (0, temptList.Count)];
-											int b = defenceAlive [Random.Range (0, defenceAlive.Count)];
-											TroopAuto troop = GetTroopAuto (a);
-											TroopAuto troop2 = GetTroopAuto (b);
-											int ra = troop.GetTemptRate (troop2);
+											int actorId = temptList [Random.Range (0, temptList.Count)];
+											int targetId = defenceAlive [Random.Range (0, defenceAlive.Count)];
+											TroopAuto troop = GetTroopAuto (actorId);
+											TroopAuto troop2 = GetTroopAuto (targetId);
+											int rate = troop.GetTemptRate (troop2);
 											troop.currentEnergy -= Informations.Instance.GetUnitAbility (14).energy;
 											troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (14).energy));
-											if (Random.Range (0, 100) < ra) 
+											if (Random.Range (0, 100) < rate) 
 											{
 												// A captured enemy id enters this side's acting list
 												// and gets one move for this side. It stays in
 												// defenceAlive, is looked up through its own band,
 												// and is not added to attackAlive, so the capture
 												// lasts only for the current round.
-												attackActing.Add (b);
-												if (defenceActing.Contains (b)) 
+												attackActing.Add (targetId);
+												if (defenceActing.Contains (targetId)) 
 												{
-													defenceActing.Remove (b);
+													defenceActing.Remove (targetId);
 												}
 												troop.unit.AddExp (troop.unit.GetTemptExp(troop2));
 											}
 											action = true;
-											attackActing.Remove (a);
+											attackActing.Remove (actorId);
 										}
 
 										//武器伤害
 										{
 											if (!action) 
 											{
-												List<int> list1 = new List<int> ();
+												List<int> areaList = new List<int> ();
 												foreach (int item in attackActing) {
 													TroopAuto troop = GetTroopAuto (item);
 
@@ -528,13 +528,13 @@ public class AutoBattleController : MonoBehaviour {
 													// this area path. The energy check gates the choice,
 													// but no energy is deducted for firing.
 													if (troop.Weapons [0] != null && troop.Weapons [0].ability.id >= 2 && troop.Weapons [0].ability.id < 6 && troop.currentEnergy >= troop.Weapons [0].Energy) {
-														list1.Add (item);
+														areaList.Add (item);
 													}
 												}
-												if (list1.Count > 0) {
+												if (areaList.Count > 0) {
 													action = true;
-													int k = list1 [Random.Range (0, list1.Count)];
-													TroopAuto troop = GetTroopAuto (k);
+													int actorId = areaList [Random.Range (0, areaList.Count)];
+													TroopAuto troop = GetTroopAuto (actorId);
 													// rangeType 4 uses a flat range, rangeType 1 uses
 													// 2^effectRange + 1, and any other type uses
 													// 2^effectRange. For example, effectRange 2 gives 4,
@@ -560,8 +560,8 @@ public class AutoBattleController : MonoBehaviour {
 														// Targets are drawn without replacement from a copy,
 														// so no unit is hit twice by one shot. Removal from
 														// defenceAlive does not disturb the copy.
-														int i1 = targets [Random.Range (0, targets.Count)];
-														TroopAuto troop2 = GetTroopAuto (i1);
+														int targetId = targets [Random.Range (0, targets.Count)];
+														TroopAuto troop2 = GetTroopAuto (targetId);
 														int attackValue = troop.Weapons [0].ability.damage;
 														// Flat damage is scaled by a random factor from 0.8
 														// to 1.2 and then truncated. For example, 500 lands
@@ -591,15 +591,15 @@ public class AutoBattleController : MonoBehaviour {
 
 														if (troop2.currentPower == 0) 
 														{
-															defenceAlive.Remove (i1);
-															defenceActing.Remove (i1);
+															defenceAlive.Remove (targetId);
+															defenceActing.Remove (targetId);
 															troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 															troop.killTroops.Add (troop2);
 														} 
 														else if (troop2.currentMorale == 0 && !troop2.unit.AblityIds.Contains(20))//严整无视士气
 														{
-															defenceAlive.Remove (i1);
-															defenceActing.Remove (i1);
+															defenceAlive.Remove (targetId);
+															defenceActing.Remove (targetId);
 														}
 														else
 														{
@@ -608,17 +608,17 @@ public class AutoBattleController : MonoBehaviour {
 																troop2.AddEffect (new TroopEffect (1, 3));
 															}
 														}
-														targets.Remove (i1);
+														targets.Remove (targetId);
 													}
 													// Weapon id 5 destroys its own carrier after firing,
 													// and the attack reports the carrier's power as 0.
 													if (troop.Weapons [0].ability.id == 5) 
 													{
 														troop.currentPower = 0;
-														attackAlive.Remove (k);
-														attackActing.Remove (k);
+														attackAlive.Remove (actorId);
+														attackActing.Remove (actorId);
 													} else {
-														attackActing.Remove (k);
+														attackActing.Remove (actorId);
 													}
 												}
 
@@ -635,8 +635,8 @@ public class AutoBattleController : MonoBehaviour {
 														}
 													}
 													if (rangedList.Count > 0) {
-														int k = rangedList [Random.Range (0, rangedList.Count)];
-														TroopAuto troop = GetTroopAuto (k);
+														int actorId = rangedList [Random.Range (0, rangedList.Count)];
+														TroopAuto troop = GetTroopAuto (actorId);
 														//能源不足不攻击
 
 														//远程武器
@@ -658,26 +658,26 @@ public class AutoBattleController : MonoBehaviour {
 
 
 														if (defenceAlive.Count > 0) {
-															int i1 = defenceAlive [Random.Range (0, defenceAlive.Count)];
-															TroopAuto troop2 = GetTroopAuto (i1);
+															int targetId = defenceAlive [Random.Range (0, defenceAlive.Count)];
+															TroopAuto troop2 = GetTroopAuto (targetId);
 															UnitWeapon shield = null;
 															// Only a target that still has a move can raise a
 															// shield. Doing so uses up that move, and the shield
 															// energy plus the attacker's weapon energy are both
 															// spent. Shield 22 answers damage type 3, shield 23
 															// answers type 4, and shield 21 answers anything.
-															if (defenceActing.Contains (i1)) {
+															if (defenceActing.Contains (targetId)) {
 																if (troop.Weapons [weaponType].ability.damageType == 3 && troop2.Shield != null && troop2.Shield.id == 22 && troop2.currentEnergy >= troop2.Shield.energy || troop.Weapons [weaponType].ability.damageType == 4 && troop2.Shield != null && troop2.Shield.id == 23 && troop2.currentEnergy >= troop2.Shield.energy) {
 																	troop2.currentEnergy -= troop2.Shield.energy;
 																	troop.currentEnergy -= troop.Weapons [weaponType].ability.energy;
 																	shield = troop2.Shield;
-																	defenceActing.Remove (i1);
-																} else if (defenceActing.Contains(i1) && troop2.Shield != null && troop2.Shield.id == 21 && troop2.currentEnergy >= troop2.Shield.energy)
+																	defenceActing.Remove (targetId);
+																} else if (defenceActing.Contains(targetId) && troop2.Shield != null && troop2.Shield.id == 21 && troop2.currentEnergy >= troop2.Shield.energy)
 																{
 																	troop2.currentEnergy -= troop2.Shield.energy;
 																	troop.currentEnergy -= troop.Weapons [weaponType].ability.energy;
 																	shield = troop2.Shield;
-																	defenceActing.Remove (i1);
+																	defenceActing.Remove (targetId);
 																}
 															}
 
@@ -726,20 +726,20 @@ public class AutoBattleController : MonoBehaviour {
 																troop2.currentMorale = 0;
 															}
 															if (troop2.currentPower == 0) {
-																defenceAlive.Remove (i1);
-																if (defenceActing.Contains (i1)) {
-																	defenceActing.Remove (i1);
+																defenceAlive.Remove (targetId);
+																if (defenceActing.Contains (targetId)) {
+																	defenceActing.Remove (targetId);
 																}
 																troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 																troop.killTroops.Add (troop2);
 															} else if (troop2.currentMorale == 0 && !troop2.unit.AblityIds.Contains(20))
 															{
-																defenceAlive.Remove (i1);
-																if (defenceActing.Contains (i1)) {
-																	defenceActing.Remove (i1);
+																defenceAlive.Remove (targetId);
+																if (defenceActing.Contains (targetId)) {
+																	defenceActing.Remove (targetId);
 																}
 															}
-															attackActing.Remove (k);
+															attackActing.Remove (actorId);
 
 															action = true;
 														}
@@ -770,25 +770,25 @@ public class AutoBattleController : MonoBehaviour {
 				if (defenceActing.Count > 0)
 				{
 					//"近身连战技"不需要能量 但每佣兵只有一次
-					List<int> list = new List<int> ();
+					List<int> healList = new List<int> ();
 					bool action = false;
-					foreach (int i1 in defenceActing) 
+					foreach (int id in defenceActing) 
 					{
-						if (GetTroopAuto (i1).unit.AblityIds.Contains (22)) 
+						if (GetTroopAuto (id).unit.AblityIds.Contains (22)) 
 						{
-							list.Add (i1);
+							healList.Add (id);
 						}
 					}
-					if (list.Count > 0) 
+					if (healList.Count > 0) 
 					{
-						int a = list [Random.Range (0, list.Count)];
-						TroopAuto troop = GetTroopAuto (a);
-						int r = (int)(troop.MaxPower * 0.3) + 50;
+						int actorId = healList [Random.Range (0, healList.Count)];
+						TroopAuto troop = GetTroopAuto (actorId);
+						int heal = (int)(troop.MaxPower * 0.3) + 50;
 						int maxLoss = 0;
 						TroopAuto target = null;
-						foreach (int asd in defenceAlive)
+						foreach (int allyId in defenceAlive)
 						{
-							TroopAuto troop2 = GetTroopAuto (asd);
+							TroopAuto troop2 = GetTroopAuto (allyId);
 							if (troop2.unit.Organism) 
 							{
 								if (troop2.MaxPower - troop2.currentPower > maxLoss) 
@@ -801,33 +801,33 @@ public class AutoBattleController : MonoBehaviour {
 
 						if (target != null) 
 						{
-							r = Mathf.Clamp (r, 0, target.MaxPower - target.currentPower);
-							target.currentPower += r;
+							heal = Mathf.Clamp (heal, 0, target.MaxPower - target.currentPower);
+							target.currentPower += heal;
 							action = true;
-							troop.unit.AddExp (troop.unit.GetHealExp (r));
-							defenceActing.Remove (a);
+							troop.unit.AddExp (troop.unit.GetHealExp (heal));
+							defenceActing.Remove (actorId);
 						}
 					}
 
 					if (!action) 
 					{
-						List<int> list2 = new List<int> ();
+						List<int> supplyList = new List<int> ();
 						foreach (int ar in defenceActing) 
 						{
 							TroopAuto troop = GetTroopAuto (ar);
 							if (troop.unit.Type == 4 && troop.currentEnergy >= Informations.Instance.GetUnitAbility (24).energy) 
 							{
-								list2.Add (ar);
+								supplyList.Add (ar);
 							}
 						}
-						if (list2.Count > 0) 
+						if (supplyList.Count > 0) 
 						{
-							int a = list2 [Random.Range (0, list2.Count)];
-							TroopAuto troop = GetTroopAuto (a);
+							int actorId = supplyList [Random.Range (0, supplyList.Count)];
+							TroopAuto troop = GetTroopAuto (actorId);
 							TroopAuto target = null;
-							foreach (int asd in defenceAlive)
+							foreach (int allyId in defenceAlive)
 							{
-								TroopAuto troop2 = GetTroopAuto (asd);
+								TroopAuto troop2 = GetTroopAuto (allyId);
 								if (!troop2.unit.Organism && troop2.MaxEnergy*0.7 > troop2.currentEnergy) 
 								{
 									target = troop2;
@@ -844,28 +844,28 @@ public class AutoBattleController : MonoBehaviour {
 								target.currentEnergy += trans;
 								action = true;
 								troop.unit.AddExp (troop.unit.GetSupplyExp (trans));
-								defenceActing.Remove (a);
+								defenceActing.Remove (actorId);
 							} 
 							else 
 							{
-								List<TroopAuto> list3 = new List<TroopAuto> ();
+								List<TroopAuto> lockTargets = new List<TroopAuto> ();
 								foreach (int item in attackAlive) 
 								{
 									TroopAuto troop2 = GetTroopAuto (item);
 									//白刃不持续跑
 									if (!troop2.EffectListContain (64)) 
 									{
-										list3.Add (troop2);
+										lockTargets.Add (troop2);
 									}
 								}
-								if (list3.Count > 0) 
+								if (lockTargets.Count > 0) 
 								{
-									target = list3 [Random.Range (0, list3.Count)];
+									target = lockTargets [Random.Range (0, lockTargets.Count)];
 									target.AddEffect (new TroopEffect (64, 1));
 									troop.currentEnergy -= Informations.Instance.GetUnitAbility (24).energy;
 									troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (24).energy));
 									action = true;
-									defenceActing.Remove (a);
+									defenceActing.Remove (actorId);
 								}
 							}
 						}
@@ -883,26 +883,26 @@ public class AutoBattleController : MonoBehaviour {
 							}
 							if (silenceList.Count > 0) 
 							{
-								int a = silenceList [Random.Range (0, silenceList.Count)];
-								TroopAuto troop = GetTroopAuto (a);
-								List<int> list3 = new List<int> ();
-								foreach (int i3 in attackAlive) 
+								int actorId = silenceList [Random.Range (0, silenceList.Count)];
+								TroopAuto troop = GetTroopAuto (actorId);
+								List<int> silenceTargets = new List<int> ();
+								foreach (int enemyId in attackAlive) 
 								{
-									TroopAuto troop2 = GetTroopAuto (i3);
+									TroopAuto troop2 = GetTroopAuto (enemyId);
 									if (!troop2.unit.Organism) 
 									{
-										list3.Add (i3);
+										silenceTargets.Add (enemyId);
 									}
 								}
-								if (list3.Count > 0) 
+								if (silenceTargets.Count > 0) 
 								{
-									int f = list3[Random.Range (0, list3.Count)];
-									TroopAuto troop2 = GetTroopAuto (f);
-									attackActing.Remove (f);
+									int targetId = silenceTargets[Random.Range (0, silenceTargets.Count)];
+									TroopAuto troop2 = GetTroopAuto (targetId);
+									attackActing.Remove (targetId);
 									troop.currentEnergy -= Informations.Instance.GetUnitAbility (19).energy;
 									troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (19).energy));
 									action = true;
-									defenceActing.Remove (a);
+									defenceActing.Remove (actorId);
 								}
 							}
 
@@ -919,21 +919,21 @@ public class AutoBattleController : MonoBehaviour {
 								}
 								if (zeroList.Count > 0) 
 								{
-									int a = zeroList [Random.Range (0, zeroList.Count)];
-									TroopAuto troop = GetTroopAuto (a);
+									int actorId = zeroList [Random.Range (0, zeroList.Count)];
+									TroopAuto troop = GetTroopAuto (actorId);
 									if (Random.Range (0, 100) < 30 && attackAlive.Count > 0) 
 									{
-										int f = attackAlive [Random.Range (0, attackAlive.Count)];
-										TroopAuto troop2 = GetTroopAuto (f);
+										int targetId = attackAlive [Random.Range (0, attackAlive.Count)];
+										TroopAuto troop2 = GetTroopAuto (targetId);
 										troop2.currentPower = 0;
 										troop.killTroops.Add (troop2);
-										attackActing.Remove (f);
-										attackAlive.Remove (f);
+										attackActing.Remove (targetId);
+										attackAlive.Remove (targetId);
 										troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 									}
 
 									action = true;
-									defenceActing.Remove (a);
+									defenceActing.Remove (actorId);
 								}
 
 								//捕食者
@@ -950,24 +950,24 @@ public class AutoBattleController : MonoBehaviour {
 									}
 									if (predatorList.Count > 0 && attackAlive.Count > 0) 
 									{
-										int a = predatorList [Random.Range (0, predatorList.Count)];
-										int b = attackAlive [Random.Range (0, attackAlive.Count)];
-										TroopAuto troop = GetTroopAuto (a);
-										TroopAuto troop2 = GetTroopAuto (b);
-										int ra = troop.GetAssassinRate (troop2);
+										int actorId = predatorList [Random.Range (0, predatorList.Count)];
+										int targetId = attackAlive [Random.Range (0, attackAlive.Count)];
+										TroopAuto troop = GetTroopAuto (actorId);
+										TroopAuto troop2 = GetTroopAuto (targetId);
+										int rate = troop.GetAssassinRate (troop2);
 										troop.currentEnergy -= Informations.Instance.GetUnitAbility (12).energy;
 										troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (12).energy));
-										if (Random.Range (0, 100) < ra) 
+										if (Random.Range (0, 100) < rate) 
 										{
 											troop2.currentPower = 0;
-											attackAlive.Remove (b);
+											attackAlive.Remove (targetId);
 											troop.killTroops.Add (troop2);
-											attackActing.Remove (b);
+											attackActing.Remove (targetId);
 											troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 										}
 
 										action = true;
-										defenceActing.Remove (a);
+										defenceActing.Remove (actorId);
 									}
 
 									if (!action) 
@@ -983,44 +983,44 @@ public class AutoBattleController : MonoBehaviour {
 										}
 										if (temptList.Count > 0 && attackAlive.Count > 0) 
 										{
-											int a = temptList [Random.Range (0, temptList.Count)];
-											int b = attackAlive [Random.Range (0, attackAlive.Count)];
-											TroopAuto troop = GetTroopAuto (a);
-											TroopAuto troop2 = GetTroopAuto (b);
-											int ra = troop.GetTemptRate (troop2);
+											int actorId = temptList [Random.Range (0, temptList.Count)];
+											int targetId = attackAlive [Random.Range (0, attackAlive.Count)];
+											TroopAuto troop = GetTroopAuto (actorId);
+											TroopAuto troop2 = GetTroopAuto (targetId);
+											int rate = troop.GetTemptRate (troop2);
 											troop.currentEnergy -= Informations.Instance.GetUnitAbility (14).energy;
 											troop.unit.AddExp (troop.unit.GetActionExp (Informations.Instance.GetUnitAbility (14).energy));
-											if (Random.Range (0, 100) < ra) 
+											if (Random.Range (0, 100) < rate) 
 											{
-												defenceActing.Add (b);
-												if (attackActing.Contains (b)) 
+												defenceActing.Add (targetId);
+												if (attackActing.Contains (targetId)) 
 												{
-													attackActing.Remove (b);
+													attackActing.Remove (targetId);
 												}
 												troop.unit.AddExp (troop.unit.GetTemptExp(troop2));
 											}
 											action = true;
-											defenceActing.Remove (a);
+											defenceActing.Remove (actorId);
 										}
 
 										//武器伤害
 										{
 											if (!action) 
 											{
-												List<int> list1 = new List<int> ();
+												List<int> areaList = new List<int> ();
 												foreach (int item in defenceActing) {
 													TroopAuto troop = GetTroopAuto (item);
 
 													if (troop.Weapons [0] != null && troop.Weapons [0].ability.id >= 2 && troop.Weapons [0].ability.id < 6 && troop.currentEnergy >= troop.Weapons [0].Energy) {
-														list1.Add (item);
+														areaList.Add (item);
 													}
 												}
-												if (list1.Count > 0) {
+												if (areaList.Count > 0) {
 													action = true;
 
-													int k = list1 [Random.Range (0, list1.Count)];
+													int actorId = areaList [Random.Range (0, areaList.Count)];
 
-													TroopAuto troop = GetTroopAuto (k);
+													TroopAuto troop = GetTroopAuto (actorId);
 
 													int range = 1;
 													if (troop.Weapons [0].ability.rangeType == 4) {
@@ -1036,8 +1036,8 @@ public class AutoBattleController : MonoBehaviour {
 														targets.Add (dev);
 													}
 													for (var q = 0; q < count; q++) {
-														int i1 = targets [Random.Range (0, targets.Count)];
-														TroopAuto troop2 = GetTroopAuto (i1);
+														int targetId = targets [Random.Range (0, targets.Count)];
+														TroopAuto troop2 = GetTroopAuto (targetId);
 														int attackValue = troop.Weapons [0].ability.damage;
 
 														attackValue = (int)(attackValue * Random.Range (0.8f, 1.2f));
@@ -1065,15 +1065,15 @@ public class AutoBattleController : MonoBehaviour {
 
 														if (troop2.currentPower == 0) 
 														{
-															attackAlive.Remove (i1);
-															attackActing.Remove (i1);
+															attackAlive.Remove (targetId);
+															attackActing.Remove (targetId);
 															troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 															troop.killTroops.Add (troop2);
 														} 
 														else if (troop2.currentMorale == 0 && !troop2.unit.AblityIds.Contains(20)) 
 														{
-															attackAlive.Remove (i1);
-															attackActing.Remove (i1);
+															attackAlive.Remove (targetId);
+															attackActing.Remove (targetId);
 														}
 														else
 														{
@@ -1081,15 +1081,15 @@ public class AutoBattleController : MonoBehaviour {
 																troop2.AddEffect (new TroopEffect (1, 3));
 															}
 														}
-														targets.Remove (i1);
+														targets.Remove (targetId);
 													}
 													if (troop.Weapons [0].ability.id == 5) 
 													{
 														troop.currentPower = 0;
-														defenceAlive.Remove (k);
-														defenceActing.Remove (k);
+														defenceAlive.Remove (actorId);
+														defenceActing.Remove (actorId);
 													} else {
-														defenceActing.Remove (k);
+														defenceActing.Remove (actorId);
 													}
 												}
 
@@ -1102,8 +1102,8 @@ public class AutoBattleController : MonoBehaviour {
 														}
 													}
 													if (rangedList.Count > 0) {
-														int k = rangedList [Random.Range (0, rangedList.Count)];
-														TroopAuto troop = GetTroopAuto (k);
+														int actorId = rangedList [Random.Range (0, rangedList.Count)];
+														TroopAuto troop = GetTroopAuto (actorId);
 														//能源不足不攻击
 
 														//远程武器
@@ -1123,20 +1123,20 @@ public class AutoBattleController : MonoBehaviour {
 
 
 														if (attackAlive.Count > 0) {
-															int i1 = attackAlive [Random.Range (0, attackAlive.Count)];
-															TroopAuto troop2 = GetTroopAuto (i1);
+															int targetId = attackAlive [Random.Range (0, attackAlive.Count)];
+															TroopAuto troop2 = GetTroopAuto (targetId);
 															UnitWeapon shield = null;
-															if (attackActing.Contains (i1)) {
+															if (attackActing.Contains (targetId)) {
 																if (troop.Weapons [weaponType].ability.damageType == 3 && troop2.Shield != null && troop2.Shield.id == 22 && troop2.currentEnergy >= troop2.Shield.energy || troop.Weapons [weaponType].ability.damageType == 4 && troop2.Shield != null && troop2.Shield.id == 23 && troop2.currentEnergy >= troop2.Shield.energy) {
 																	troop2.currentEnergy -= troop2.Shield.energy;
 																	troop.currentEnergy -= troop.Weapons [weaponType].ability.energy;
 																	shield = troop2.Shield;
-																	attackActing.Remove (i1);
-																} else if (attackActing.Contains (i1) && troop2.Shield != null && troop2.Shield.id == 21 && troop2.currentEnergy >= troop2.Shield.energy) {
+																	attackActing.Remove (targetId);
+																} else if (attackActing.Contains (targetId) && troop2.Shield != null && troop2.Shield.id == 21 && troop2.currentEnergy >= troop2.Shield.energy) {
 																	troop2.currentEnergy -= troop2.Shield.energy;
 																	troop.currentEnergy -= troop.Weapons [weaponType].ability.energy;
 																	shield = troop2.Shield;
-																	attackActing.Remove (i1);
+																	attackActing.Remove (targetId);
 																}
 															}
 
@@ -1178,20 +1178,20 @@ public class AutoBattleController : MonoBehaviour {
 																troop2.currentMorale = 0;
 															}
 															if (troop2.currentPower == 0) {
-																attackAlive.Remove (i1);
-																if (attackActing.Contains (i1)) {
-																	attackActing.Remove (i1);
+																attackAlive.Remove (targetId);
+																if (attackActing.Contains (targetId)) {
+																	attackActing.Remove (targetId);
 																}
 																troop.unit.AddExp (troop.unit.GetKillExp(troop2));
 																troop.killTroops.Add (troop2);
 															} else if (troop2.currentMorale == 0 && !troop2.unit.AblityIds.Contains(20))
 															{
-																attackAlive.Remove (i1);
-																if (attackActing.Contains (i1)) {
-																	attackActing.Remove (i1);
+																attackAlive.Remove (targetId);
+																if (attackActing.Contains (targetId)) {
+																	attackActing.Remove (targetId);
 																}
 															}
-															defenceActing.Remove (k);
+															defenceActing.Remove (actorId);
 
 
 															action = true;
