@@ -15,8 +15,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 		Faction player = Informations.Instance.GetFaction(Controller.playFaction);
 		if (order > 0)
 		{
-			string name = "";
-			string moneyName = "";
+			string reply = "";
+			string relationText = "";
 			Fleet selectFleet = this.aidFleets[order - 1];
 			Faction aidFaction = Informations.Instance.GetFaction(selectFleet.faction);
 			int aidDistance = 0;
@@ -40,17 +40,17 @@ public partial class StrategyEnemyMonthState : StrategyState
 				// the text can say how many steps away the aid is.
 				if (aidDistance == 0)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2251, null);
+					reply = LanguageCollect.Instance.GetMenuName(2251, null);
 				}
 				else if (aidDistance == 1)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2518, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(2518, aidDistance.ToString(), null);
 				}
 				else
 				{
-					name = LanguageCollect.Instance.GetMenuName(2519, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(2519, aidDistance.ToString(), null);
 				}
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
 				// Only the branches that set defenceAidFleet bring aid into the battle. The
 				// friend-of-attacker branch leaves it as it was, and the refusal branch clears it
 				// to null.
@@ -58,26 +58,26 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			else if (aidFaction.CheckFriend(BattleController.attackFleet.faction))
 			{
-				name = LanguageCollect.Instance.GetMenuName(2245, null);
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
+				reply = LanguageCollect.Instance.GetMenuName(2245, null);
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
 			}
 			else if (player.suzerain == selectFleet.faction)
 			{
 				if (aidDistance == 0)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2246, null);
+					reply = LanguageCollect.Instance.GetMenuName(2246, null);
 				}
 				else if (aidDistance == 1)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2520, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(2520, aidDistance.ToString(), null);
 				}
 				else
 				{
-					name = LanguageCollect.Instance.GetMenuName(2521, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(2521, aidDistance.ToString(), null);
 				}
-				moneyName = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(moneyName, null, true));
+				relationText = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(relationText, null, true));
 				BattleController.defenceAidFleet = selectFleet;
 				player.ModifyRelation(selectFleet.faction, 5);
 			}
@@ -85,14 +85,14 @@ public partial class StrategyEnemyMonthState : StrategyState
 			{
 				if (aidDistance == 0)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2247, new string[]
+					reply = LanguageCollect.Instance.GetMenuName(2247, new string[]
 					{
 						LanguageCollect.Instance.GetMenuName(player.leaderTitle, null)
 					});
 				}
 				else if (aidDistance == 1)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2522, new string[]
+					reply = LanguageCollect.Instance.GetMenuName(2522, new string[]
 					{
 						LanguageCollect.Instance.GetMenuName(player.leaderTitle, null),
 						aidDistance.ToString()
@@ -100,15 +100,15 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				else
 				{
-					name = LanguageCollect.Instance.GetMenuName(2523, new string[]
+					reply = LanguageCollect.Instance.GetMenuName(2523, new string[]
 					{
 						LanguageCollect.Instance.GetMenuName(player.leaderTitle, null),
 						aidDistance.ToString()
 					});
 				}
-				moneyName = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(moneyName, null, true));
+				relationText = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(relationText, null, true));
 				BattleController.defenceAidFleet = selectFleet;
 				player.ModifyRelation(selectFleet.faction, 5);
 			}
@@ -116,31 +116,31 @@ public partial class StrategyEnemyMonthState : StrategyState
 			{
 				if (aidDistance == 0)
 				{
-					name = LanguageCollect.Instance.GetMenuName(2248, null);
+					reply = LanguageCollect.Instance.GetMenuName(2248, null);
 				}
 				else if (aidDistance == 1)
 				{
-					name = LanguageCollect.Instance.GetMenuName(1726, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(1726, aidDistance.ToString(), null);
 				}
 				else
 				{
-					name = LanguageCollect.Instance.GetMenuName(1727, aidDistance.ToString(), null);
+					reply = LanguageCollect.Instance.GetMenuName(1727, aidDistance.ToString(), null);
 				}
-				moneyName = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(moneyName, null, true));
+				relationText = LanguageCollect.Instance.GetMenuName(2051, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(relationText, null, true));
 				BattleController.defenceAidFleet = selectFleet;
 				player.ModifyRelation(selectFleet.faction, 5);
 			}
 			else
 			{
-				name = LanguageCollect.Instance.GetMenuName(2249, new string[]
+				reply = LanguageCollect.Instance.GetMenuName(2249, new string[]
 				{
 					LanguageCollect.Instance.GetMenuName(player.leaderTitle, null)
 				});
-				moneyName = LanguageCollect.Instance.GetMenuName(2079, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, name, null, true));
-				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(moneyName, null, true));
+				relationText = LanguageCollect.Instance.GetMenuName(2079, LanguageCollect.Instance.GetMenuName(aidFaction.name, null), "5");
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(selectFleet.commander, reply, null, true));
+				yield return base.StartCoroutine(this.owner.dialogueCtrl.EventShort(relationText, null, true));
 				BattleController.defenceAidFleet = null;
 				player.ModifyRelation(selectFleet.faction, -5);
 			}
@@ -171,41 +171,41 @@ public partial class StrategyEnemyMonthState : StrategyState
 		if (BattleController.planetId > 0)
 		{
 			int[] planetWarCount = Informations.Instance.planetWarCount;
-			int num = BattleController.planetId;
-			int num2 = planetWarCount[num - 1];
-			planetWarCount[num - 1] = num2 + 1;
+			int planetId = BattleController.planetId;
+			int warCount = planetWarCount[planetId - 1];
+			planetWarCount[planetId - 1] = warCount + 1;
 		}
 		else
 		{
 			int[] spaceWarCount = Informations.Instance.spaceWarCount;
 			int systemId = BattleController.systemId;
-			int num2 = spaceWarCount[systemId - 1];
-			spaceWarCount[systemId - 1] = num2 + 1;
+			int warCount = spaceWarCount[systemId - 1];
+			spaceWarCount[systemId - 1] = warCount + 1;
 		}
 		// The result codes handled here and in AutoBattleCheckBattleReport are: 0 means the
 		// attacker won, 1 means neither side was destroyed, and 2 means the attacker was
 		// destroyed.
 		int battleResult = this.owner.autoCtrl.AutoBattle(BattleController.attackFleet, BattleController.defenceFleet, BattleController.attackAidFleet, BattleController.defenceAidFleet, planet);
-		string ruleRule = LanguageCollect.Instance.GetMenuName(player.leaderTitle, null);
+		string leaderTitle = LanguageCollect.Instance.GetMenuName(player.leaderTitle, null);
 		if (battleResult == 0)
 		{
 			yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(defenceCo, LanguageCollect.Instance.GetMenuName(4081, new string[]
 			{
-				ruleRule
+				leaderTitle
 			}), null, true));
 		}
 		else if (battleResult == 2)
 		{
 			yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(defenceCo, LanguageCollect.Instance.GetMenuName(4078, new string[]
 			{
-				ruleRule
+				leaderTitle
 			}), null, true));
 		}
 		else if (battleResult == 1)
 		{
 			yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(defenceCo, LanguageCollect.Instance.GetMenuName(4080, new string[]
 			{
-				ruleRule
+				leaderTitle
 			}), null, true));
 		}
 		// The report is built from the BattleController statics before AutoBattleCheckBattleReport
@@ -434,26 +434,22 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							if (report.defenceFleet != null)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 							if (report.defenceAidFleet != null)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 						}
 						if (Informations.Instance.strategyMission.target == 3)
 						{
 							if (report.defenceFleet != null && report.defenceFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 							if (report.defenceAidFleet != null && report.defenceAidFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 						}
 					}
@@ -661,25 +657,21 @@ public partial class StrategyEnemyMonthState : StrategyState
 					{
 						if (Informations.Instance.strategyMission.target == 2)
 						{
-							int num = Informations.Instance.strategyMissionCurrentCount;
-							Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+							Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							if (report.attackAidFleet != null)
 							{
-								num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 						}
 						if (Informations.Instance.strategyMission.target == 3)
 						{
 							if (report.attackFleet != null && report.attackFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 							if (report.attackAidFleet != null && report.attackAidFleet.faction == Informations.Instance.strategyMission.targetCount)
 							{
-								int num = Informations.Instance.strategyMissionCurrentCount;
-								Informations.Instance.strategyMissionCurrentCount = checked(num + 1);
+								Informations.Instance.strategyMissionCurrentCount = checked(Informations.Instance.strategyMissionCurrentCount + 1);
 							}
 						}
 					}
@@ -758,19 +750,19 @@ public partial class StrategyEnemyMonthState : StrategyState
 		{
 			for (int i = 1; i <= Informations.planetNum; i++)
 			{
-				Planet planet2 = Informations.Instance.GetPlanet(i);
+				Planet planet = Informations.Instance.GetPlanet(i);
 				float order = 999f;
-				if (planet2.faction == fleet.faction)
+				if (planet.faction == fleet.faction)
 				{
-					order = fleet.point.Distance(planet2.point);
+					order = fleet.point.Distance(planet.point);
 				}
-				else if (faction.Enemies.Contains(planet2.faction) || planet2.faction == 0)
+				else if (faction.Enemies.Contains(planet.faction) || planet.faction == 0)
 				{
-					order = fleet.point.Distance(planet2.point) + 20;
+					order = fleet.point.Distance(planet.point) + 20;
 				}
-				if (this.owner.GetStrategyPoint(planet2.point).fleet != null)
+				if (this.owner.GetStrategyPoint(planet.point).fleet != null)
 				{
-					Fleet targetFleet = this.owner.GetStrategyPoint(planet2.point).fleet;
+					Fleet targetFleet = this.owner.GetStrategyPoint(planet.point).fleet;
 					if (fleet.faction == targetFleet.faction || faction.CheckFriend(targetFleet.faction))
 					{
 						order += 20f;
@@ -783,7 +775,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				if (order < bestOrder)
 				{
 					bestOrder = order;
-					target = planet2.point;
+					target = planet.point;
 				}
 			}
 			return target;
@@ -810,22 +802,22 @@ public partial class StrategyEnemyMonthState : StrategyState
 			for (int i = 1; i <= Informations.planetNum; i++)
 			{
 				int order = 999;
-				Planet planet2 = Informations.Instance.GetPlanet(i);
-				if (fleet.faction == planet2.faction)
+				Planet planet = Informations.Instance.GetPlanet(i);
+				if (fleet.faction == planet.faction)
 				{
-					order = fleet.point.Distance(planet2.point);
+					order = fleet.point.Distance(planet.point);
 				}
-				else if (faction.CheckFriend(planet2.faction))
+				else if (faction.CheckFriend(planet.faction))
 				{
-					order = fleet.point.Distance(planet2.point) + 10;
+					order = fleet.point.Distance(planet.point) + 10;
 				}
-				else if (faction.Enemies.Contains(planet2.faction) || planet2.faction == 0)
+				else if (faction.Enemies.Contains(planet.faction) || planet.faction == 0)
 				{
-					order = fleet.point.Distance(planet2.point) + 20;
+					order = fleet.point.Distance(planet.point) + 20;
 				}
-				if (this.owner.GetStrategyPoint(planet2.point).fleet != null)
+				if (this.owner.GetStrategyPoint(planet.point).fleet != null)
 				{
-					Fleet targetFleet = this.owner.GetStrategyPoint(planet2.point).fleet;
+					Fleet targetFleet = this.owner.GetStrategyPoint(planet.point).fleet;
 					if (fleet.faction == targetFleet.faction || faction.CheckFriend(targetFleet.faction))
 					{
 						order += 20;
@@ -838,7 +830,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				if ((float)order < bestOrder)
 				{
 					bestOrder = (float)order;
-					target = planet2.point;
+					target = planet.point;
 				}
 			}
 			return target;
