@@ -1027,18 +1027,18 @@ public class StrategyDiplomacyState : StrategyState
         Faction faction = Informations.Instance.GetFaction(owner.diplomacyCtrl.target);
         int result = player.CheckAnnex(faction.id);
         // Localised names are fetched once and reused by every branch.
-        string speak1 = LanguageCollect.Instance.GetMenuName(player.leaderTitle);
-        string speak2 = LanguageCollect.Instance.GetMenuName(faction.name);
-        string speak3 = LanguageCollect.Instance.GetMenuName(player.name);
+        string playerTitle = LanguageCollect.Instance.GetMenuName(player.leaderTitle);
+        string factionName = LanguageCollect.Instance.GetMenuName(faction.name);
+        string playerName = LanguageCollect.Instance.GetMenuName(player.name);
         player.diplomacyOver[faction.id] =true;
         switch (result)
         {
             case 0:
                 {
-                    string speak = LanguageCollect.Instance.GetMenuName(2028, speak1, speak2, speak3);
-                    string speak12 = LanguageCollect.Instance.GetMenuName(2061, speak2, "50");
+                    string speak = LanguageCollect.Instance.GetMenuName(2028, playerTitle, factionName, playerName);
+                    string speak2 = LanguageCollect.Instance.GetMenuName(2061, factionName, "50");
                     yield return StartCoroutine(owner.dialogueCtrl.TalkShort(faction.leader, speak, null, false));
-                    yield return StartCoroutine(owner.dialogueCtrl.EventShort(speak12, null, false));
+                    yield return StartCoroutine(owner.dialogueCtrl.EventShort(speak2, null, false));
                     // The fall result and the prisoner handling finish before the map is rebuilt.
                     // IAnnexResult reopens the panel itself, so this branch passes no callbacks.
                     yield return StartCoroutine(IAnnexResult(faction.id));
@@ -1050,12 +1050,12 @@ public class StrategyDiplomacyState : StrategyState
                 break;
             case 1:
                 {
-                    string speak = LanguageCollect.Instance.GetMenuName(2029, speak1, speak3);
-                    string speak2s = LanguageCollect.Instance.GetMenuName(2068, speak2, speak2, "10");
+                    string speak = LanguageCollect.Instance.GetMenuName(2029, playerTitle, playerName);
+                    string speak2 = LanguageCollect.Instance.GetMenuName(2068, factionName, factionName, "10");
                     // Either refusal costs 10 relation, matching the "10" in the message.
                     player.ModifyRelation(faction.id, -10);
                     yield return StartCoroutine(owner.dialogueCtrl.TalkShort(faction.leader, speak, delegate {
-                        StartCoroutine(owner.dialogueCtrl.EventShort(speak2s, delegate {
+                        StartCoroutine(owner.dialogueCtrl.EventShort(speak2, delegate {
                             StartCoroutine(UIIn());
                         }, false));
                     }, false));
@@ -1063,11 +1063,11 @@ public class StrategyDiplomacyState : StrategyState
                 break;
             case 2:
                 {
-                    string speak = LanguageCollect.Instance.GetMenuName(2030, speak1, speak3);
-                    string speak2s = LanguageCollect.Instance.GetMenuName(2068, speak2, speak2, "10");
+                    string speak = LanguageCollect.Instance.GetMenuName(2030, playerTitle, playerName);
+                    string speak2 = LanguageCollect.Instance.GetMenuName(2068, factionName, factionName, "10");
                     player.ModifyRelation(faction.id, -10);
                     yield return StartCoroutine(owner.dialogueCtrl.TalkShort(faction.leader, speak, delegate {
-                        StartCoroutine(owner.dialogueCtrl.EventShort(speak2s, delegate {
+                        StartCoroutine(owner.dialogueCtrl.EventShort(speak2, delegate {
                             StartCoroutine(UIIn());
                         }, false));
                     }, false));
@@ -1595,8 +1595,8 @@ public class StrategyDiplomacyState : StrategyState
                 // The demanded planet is the target's nearest planet to the player. Its id is
                 // passed as count to IMakePeaceAccept.
                 int planetId = faction.GetNearestTargetPlanet(Controller.playFaction);
-                string speak4temp = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(planetId).name);
-                string speak4 = LanguageCollect.Instance.GetMenuName(2900, LanguageCollect.Instance.GetMenuName(player.name), speak4temp);
+                string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(planetId).name);
+                string speak4 = LanguageCollect.Instance.GetMenuName(2900, LanguageCollect.Instance.GetMenuName(player.name), planetName);
                 yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(faction.leader, speak4, 1829, 1830));
                 owner.dialogueCtrl.okButton.onClick.AddListener(delegate
                 {
@@ -2116,20 +2116,19 @@ public class StrategyDiplomacyState : StrategyState
             }
             else
             {
-                bool check1 = false;
+                bool alreadyPicked = false;
                 // If the index is already picked the click removes it; otherwise it is added
                 // below. The list never holds the same index twice.
                 for (int i = offerPlanetsList.Count - 1; i >= 0; i--)
                 {
                     if (offerPlanetsList[i] == order)
                     {
-                        int removeI = i;
                         owner.diplomacyCtrl.choosePlanetButtons[order].GetComponent<ChooseOption>().Select(false);
-                        offerPlanetsList.RemoveAt(removeI);
-                        check1 = true;
+                        offerPlanetsList.RemoveAt(i);
+                        alreadyPicked = true;
                     }
                 }
-                if (!check1)
+                if (!alreadyPicked)
                 {
                     owner.diplomacyCtrl.choosePlanetButtons[order].GetComponent<ChooseOption>().Select(true);
                     offerPlanetsList.Add(order);
@@ -2193,7 +2192,7 @@ public class StrategyDiplomacyState : StrategyState
         Faction faction = Informations.Instance.GetFaction(owner.diplomacyCtrl.target);
         player.diplomacyOver[faction.id] = true;
         string faName = LanguageCollect.Instance.GetMenuName(faction.name);
-        string playerTitle = LanguageCollect.Instance.GetMenuName(player.name);
+        string playerName = LanguageCollect.Instance.GetMenuName(player.name);
         string speak = "";
         int count = 20;
         if (offerPlanetsList.Count == 1)
@@ -2210,7 +2209,7 @@ public class StrategyDiplomacyState : StrategyState
             }
             speak = LanguageCollect.Instance.GetMenuName(4737, faName, offerPlanetsList.Count.ToString(), faName, count.ToString());
         }
-        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4678, playerTitle), null, false));
+        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4678, playerName), null, false));
         yield return StartCoroutine(owner.dialogueCtrl.EventShort(speak, delegate {
             StartCoroutine(UIIn());
         }, false));
