@@ -21,10 +21,10 @@ public class StrategySaveState : StrategyState
         // entries; slot 0 is the separate saveSolt0.
         for (int i = 1; i <= Informations.saveSoltNum; i++)
         {
-            int num = i;
-            this.owner.saveLoadCtrl.slots[num].selectButton.onClick.AddListener(delegate ()
+            int slot = i;
+            this.owner.saveLoadCtrl.slots[slot].selectButton.onClick.AddListener(delegate ()
             {
-                this.SelectSlot(num);
+                this.SelectSlot(slot);
             });
         }
         base.StartCoroutine(this.MoveCenter());
@@ -118,13 +118,13 @@ public class StrategySaveState : StrategyState
     /// </summary>
     private IEnumerator ISaveGame()
     {
-        int num = this.owner.saveLoadCtrl.selectOrder;
-        if (num > 0 && num <= Informations.saveSoltNum && this.instate)
+        int slot = this.owner.saveLoadCtrl.selectOrder;
+        if (slot > 0 && slot <= Informations.saveSoltNum && this.instate)
         {
             this.instate = false;
             SoundController.Instance.PlaySound("Effect/UI/buttonH");
-            RecordController.SaveGame(num);
-            this.owner.saveLoadCtrl.slots[num].Show(num);
+            RecordController.SaveGame(slot);
+            this.owner.saveLoadCtrl.slots[slot].Show(slot);
             yield return new WaitForSeconds(0.2f);
             this.instate = true;
         }
@@ -134,12 +134,12 @@ public class StrategySaveState : StrategyState
     /// <summary>
     /// Plays the sound and selects only when the slot differs from the current one.
     /// </summary>
-    private void SelectSlot(int num)
+    private void SelectSlot(int slot)
     {
-        if (this.owner.saveLoadCtrl.selectOrder != num)
+        if (this.owner.saveLoadCtrl.selectOrder != slot)
         {
             SoundController.Instance.PlaySound("Effect/UI/buttonL");
-            this.owner.saveLoadCtrl.SelectSlot(num, true);
+            this.owner.saveLoadCtrl.SelectSlot(slot, true);
         }
     }
 
