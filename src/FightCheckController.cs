@@ -70,14 +70,14 @@ public class FightCheckController : MonoBehaviour
     }
 
     /// <summary>
-    /// The defender can answer with weapon num as the AI does: a single-target weapon it has the
+    /// The defender can answer with weapon weaponIndex as the AI does: a single-target weapon it has the
     /// energy for, not blocked by an effect, not hit from the back, and reaching the attacker.
     /// </summary>
-    public static bool CanCounter(BattleController bCtrl, Troop attacker, Troop defender, int num)
+    public static bool CanCounter(BattleController bCtrl, Troop attacker, Troop defender, int weaponIndex)
     {
-        Weapon w = defender.Weapons[num];
+        Weapon w = defender.Weapons[weaponIndex];
         return w != null && w.ability.target == 1 && defender.currentEnergy >= w.Energy
-            && !defender.EffectListContain(3) && !defender.EffectListContain(5) && !defender.EffectListContain(num == 0 ? 6 : 7) && !defender.EffectListContain(12)
+            && !defender.EffectListContain(3) && !defender.EffectListContain(5) && !defender.EffectListContain(weaponIndex == 0 ? 6 : 7) && !defender.EffectListContain(12)
             && (FacingsExtensions.GetFacing(attacker, defender) != Facings.Back || defender.unit.AblityIds.Contains(18))
             && bCtrl.GetWeaponRange(defender, w.ability, true).Contains(attacker.point);
     }
