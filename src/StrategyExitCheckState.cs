@@ -48,11 +48,11 @@ public class StrategyExitCheckState : StrategyState
 	private IEnumerator MoveCenter()
 	{
 		Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
-		int face = faction.GetCounsellor();
-		string text = LanguageCollect.Instance.GetMenuName(1954, LanguageCollect.Instance.GetMenuName(faction.leaderTitle));
+		int counsellor = faction.GetCounsellor();
+		string speak = LanguageCollect.Instance.GetMenuName(1954, LanguageCollect.Instance.GetMenuName(faction.leaderTitle));
 		// Listeners are attached only after the dialogue has finished opening, so neither choice
 		// can fire while it is still appearing.
-		yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(face, text, 1846, 1830));
+		yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, speak, 1846, 1830));
 		owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 		{
 			StartCoroutine(IExitButton());
