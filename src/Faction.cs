@@ -170,17 +170,17 @@ public class Faction
     /// <returns>返回是否为盟友关系</returns>
     public bool CheckFriend(int target)
     {
-        bool flag = false;
+        bool isFriend = false;
         // The target > 0 guard stops a faction with no suzerain (-1 or 0) from matching an invalid
         // id.
         if (allies.Contains(target) || vassals.Contains(target) || (target > 0 && suzerain == target))
         {
-            flag = true;
+            isFriend = true;
         }
         // Recursion climbs the suzerain chain. A cycle of suzerains would never terminate.
         if (suzerain > 0 && Informations.Instance.GetFaction(suzerain).CheckFriend(target))
         {
-            flag = true;
+            isFriend = true;
         }
         if (allies.Count > 0)
         {
@@ -188,11 +188,11 @@ public class Faction
             {
                 if (Informations.Instance.GetFaction(allies[i]).vassals.Contains(target))
                 {
-                    flag = true;
+                    isFriend = true;
                 }
             }
         }
-        return flag;
+        return isFriend;
     }
 
     /// <summary>
@@ -243,11 +243,11 @@ public class Faction
         int greatestValue = 0;
         for (int i = 0; i < planets.Count; i++)
         {
-            Planet planet2 = Informations.Instance.GetPlanet(planets[i]);
-            int num = planet2.tradeMax + planet2.industryMax + planet2.defenceMax;
-            if (greatestValue < num)
+            Planet planet = Informations.Instance.GetPlanet(planets[i]);
+            int planetValue = planet.tradeMax + planet.industryMax + planet.defenceMax;
+            if (greatestValue < planetValue)
             {
-                greatestValue = num;
+                greatestValue = planetValue;
                 id = planets[i];
             }
         }
@@ -269,16 +269,16 @@ public class Faction
             return counsellor;
         }
         int result = 1;
-        int num = 1;
+        int bestAdminister = 1;
         for (int i = fleets.Count - 1; i >= 0; i--)
         {
-            int num2 = fleets[i].commander;
-            if (num2 != leader)
+            int commanderId = fleets[i].commander;
+            if (commanderId != leader)
             {
-                if (Informations.Instance.GetCommander(num2).administer > num)
+                if (Informations.Instance.GetCommander(commanderId).administer > bestAdminister)
                 {
-                    result = num2;
-                    num = Informations.Instance.GetCommander(num2).administer;
+                    result = commanderId;
+                    bestAdminister = Informations.Instance.GetCommander(commanderId).administer;
                 }
             }
         }
@@ -303,16 +303,16 @@ public class Faction
         // appointed one.
         int counsellor = GetCounsellor();
         int result = 1;
-        int num = 1;
+        int bestMilitary = 1;
         for (int i = fleets.Count - 1; i >= 0; i--)
         {
-            int num2 = fleets[i].commander;
-            if (num2 != leader
-                && num2 != counsellor
-                && Informations.Instance.GetCommander(num2).military > num)
+            int commanderId = fleets[i].commander;
+            if (commanderId != leader
+                && commanderId != counsellor
+                && Informations.Instance.GetCommander(commanderId).military > bestMilitary)
             {
-                result = num2;
-                num = Informations.Instance.GetCommander(num2).military;
+                result = commanderId;
+                bestMilitary = Informations.Instance.GetCommander(commanderId).military;
             }
         }
         return result;
@@ -327,32 +327,32 @@ public class Faction
     public int GetFortCost(int fortId, int planetId)
     {
         int result = Informations.Instance.GetUnitTypeData(fortId).buildGold;
-        double num = 1;
+        double costRate = 1;
         if (id == 2 && policyStatus[4].learned == 2)
         {
-            num -= 0.2;
+            costRate -= 0.2;
         }
         if (id == 6 && policyStatus[5].learned == 2)
         {
-            num -= 0.2;
+            costRate -= 0.2;
         }
         if (id == 8 && policyStatus[12].learned == 2)
         {
-            num -= 0.2;
+            costRate -= 0.2;
         }
         if (id == 9 && policyStatus[0].learned == 2)
         {
-            num -= 0.15;
+            costRate -= 0.15;
         }
         if (id == 14 && policyStatus[18].learned == 2)
         {
-            num -= 0.2;
+            costRate -= 0.2;
         }
         if (Informations.Instance.GetPlanet(planetId).feature == 25)
         {
-            num -= 0.3;
+            costRate -= 0.3;
         }
-        result = (int)((double)result * num);
+        result = (int)((double)result * costRate);
         return result;
     }
 
@@ -436,9 +436,9 @@ public class Faction
         {
             --result;
         }
-        foreach (int num in planets)
+        foreach (int planetId in planets)
         {
-            if (Informations.Instance.GetPlanet(num).feature == (byte)20)
+            if (Informations.Instance.GetPlanet(planetId).feature == 20)
             {
                 --result;
             }
@@ -453,42 +453,42 @@ public class Faction
     /// <returns></returns>
     public int GetPolicyNeedGold(int order)
     {
-        int num = Informations.Instance.GetPolicy(policyId, order).cost;
-        double num2 = 1.0;
+        int cost = Informations.Instance.GetPolicy(policyId, order).cost;
+        double costRate = 1.0;
         if (id == 1 && policyStatus[18].learned == 2)
         {
-            num2 -= 0.3;
+            costRate -= 0.3;
         }
         if (id == 9 && policyStatus[11].learned == 2)
         {
-            num2 -= 0.2;
+            costRate -= 0.2;
         }
         if (id == 14 && policyStatus[12].learned == 2)
         {
-            num2 -= 0.3;
+            costRate -= 0.3;
         }
         foreach (Fleet fleet in fleets)
         {
             if (Informations.Instance.GetCommander(fleet.commander).talent == 5)
             {
-                num2 -= 0.1;
+                costRate -= 0.1;
             }
         }
         foreach (int p in planets)
         {
-            if (Informations.Instance.GetPlanet(p).feature == (byte)22)
+            if (Informations.Instance.GetPlanet(p).feature == 22)
             {
-                num2 -= 0.05;
+                costRate -= 0.05;
             }
         }
-        num = (int)((double)num * num2);
+        cost = (int)((double)cost * costRate);
         if (id != Controller.playFaction)
         {
             // The reduction applies only to non-player factions. Integer division drops the
             // remainder.
-            num /= 10;
+            cost /= 10;
         }
-        return num;
+        return cost;
     }
 
     /// <summary>
@@ -497,15 +497,15 @@ public class Faction
     /// <param name="order"></param>
     public void StartPolicy(int order)
     {
-        int num = GetPolicyNeedGold(order);
-        gold -= num;
+        int cost = GetPolicyNeedGold(order);
+        gold -= cost;
         policyStatus[order - 1].learned = 1;
         policyStatus[order - 1].learningTime = GetPolicyNeedMonth(order);
 
         // policyGold tracks the player's spending only, so AI factions never change it.
         if (id == Controller.playFaction)
         {
-            Informations.Instance.policyGold -= num;
+            Informations.Instance.policyGold -= cost;
         }
     }
 
@@ -515,15 +515,15 @@ public class Faction
     /// <returns></returns>
     public int TotalPower()
     {
-        int num = 0;
+        int total = 0;
         for (int i = fleets.Count - 1; i >= 0; i--)
         {
             if (fleets[i].lost == 0)
             {
-                num += fleets[i].TotalPower;
+                total += fleets[i].TotalPower;
             }
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -532,15 +532,15 @@ public class Faction
     /// <returns></returns>
     public int TotalAlliancePower()
     {
-        int num = TotalPower();
+        int total = TotalPower();
         if (vassals.Count > 0)
         {
             foreach (int key in vassals)
             {
-                num += Informations.Instance.GetFaction(key).TotalPower();
+                total += Informations.Instance.GetFaction(key).TotalPower();
             }
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -587,15 +587,15 @@ public class Faction
     /// <returns></returns>
     public int GetOfferGold()
     {
-        int num = 0;
+        int offer = 0;
         if (gold >= 1000)
         {
             // gold * 0.001 * 100 is gold / 10. The clamp's 500 floor only matters at exactly
             // 1000-4999 gold.
-            num = (int)((double)gold * 0.001 * 100.0);
-            num = Mathf.Clamp(num, 500, 5000);
+            offer = (int)((double)gold * 0.001 * 100.0);
+            offer = Mathf.Clamp(offer, 500, 5000);
         }
-        return num;
+        return offer;
     }
 
     /// <summary>
@@ -604,13 +604,13 @@ public class Faction
     /// <returns></returns>
     public int GetOfferSupply()
     {
-        int num = 0;
+        int offer = 0;
         if (supply >= 1000)
         {
-            num = (int)((double)supply * 0.001 * 100.0);
-            num = Mathf.Clamp(num, 500, 5000);
+            offer = (int)((double)supply * 0.001 * 100.0);
+            offer = Mathf.Clamp(offer, 500, 5000);
         }
-        return num;
+        return offer;
     }
 
     /// <summary>
@@ -637,23 +637,23 @@ public class Faction
 
         // The 15 cap is reached at a 5500 gift, but GetOfferGold never exceeds 5000, so the base
         // tops out at 14.
-        int num = 5 + (offerGold - 500) / 500;
-        num = Mathf.Clamp(num, 0, 15);
-        double num2 = 1;
+        int relationGain = 5 + (offerGold - 500) / 500;
+        relationGain = Mathf.Clamp(relationGain, 0, 15);
+        double multiplier = 1;
         if (id == 1 && policyStatus[4].learned == 2)
         {
-            ++num2;
+            ++multiplier;
         }
         foreach (Fleet fleet in fleets)
         {
             if (Informations.Instance.GetCommander(fleet.commander).talent == 21)
             {
-                ++num2;
+                ++multiplier;
             }
         }
-        num = (int)((double)num * num2);
-        ModifyRelation(factionId, num);
-        return num;
+        relationGain = (int)((double)relationGain * multiplier);
+        ModifyRelation(factionId, relationGain);
+        return relationGain;
     }
 
     /// <summary>
@@ -677,23 +677,23 @@ public class Faction
         }
 
 
-        int num = 5 + (offerSupply - 500) / 500;
-        num = Mathf.Clamp(num, 0, 15);
-        double num2 = 1;
+        int relationGain = 5 + (offerSupply - 500) / 500;
+        relationGain = Mathf.Clamp(relationGain, 0, 15);
+        double multiplier = 1;
         if (id == 1 && policyStatus[4].learned == 2)
         {
-            ++num2;
+            ++multiplier;
         }
         foreach (Fleet fleet in fleets)
         {
             if (Informations.Instance.GetCommander(fleet.commander).talent == 21)
             {
-                ++num2;
+                ++multiplier;
             }
         }
-        num = (int)((double)num * num2);
-        ModifyRelation(factionId, num);
-        return num;
+        relationGain = (int)((double)relationGain * multiplier);
+        ModifyRelation(factionId, relationGain);
+        return relationGain;
     }
 
     /// <summary>
@@ -703,7 +703,7 @@ public class Faction
     /// <returns></returns>
     public int CheckAskGold(int factionId)
     {
-        int num = 0;
+        int result = 0;
         Faction faction = Informations.Instance.GetFaction(factionId);
 
         int addition = 0;
@@ -716,30 +716,30 @@ public class Faction
         {
             if (allies.Contains(factionId) && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 120)
             {
-                num = 0;
+                result = 0;
             }
             else if (suzerain == factionId && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 100)
             {
-                num = 0;
+                result = 0;
             }
             else if (vassals.Contains(factionId) && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 80)
             {
-                num = 0;
+                result = 0;
             }
             else if ((double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 150)
             {
-                num = 0;
+                result = 0;
             }
             else
             {
-                num = 2;
+                result = 2;
             }
         }
         else
         {
-            num = 1;
+            result = 1;
         }
-        return num;
+        return result;
     }
 
     /// <summary>
@@ -763,8 +763,7 @@ public class Faction
             Informations.Instance.diplomacyGold -= offerGold;
         }
 
-        int num = -10;
-        ModifyRelation(factionId, num);
+        ModifyRelation(factionId, -10);
         return offerGold;
     }
 
@@ -775,7 +774,7 @@ public class Faction
     /// <returns></returns>
     public int CheckAskSupply(int factionId)
     {
-        int num = 0;
+        int result = 0;
         Faction faction = Informations.Instance.GetFaction(factionId);
 
         int addition = 0;
@@ -788,30 +787,30 @@ public class Faction
         {
             if (allies.Contains(factionId) && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 120)
             {
-                num = 0;
+                result = 0;
             }
             else if (suzerain == factionId && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 100)
             {
-                num = 0;
+                result = 0;
             }
             else if (vassals.Contains(factionId) && (double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 80)
             {
-                num = 0;
+                result = 0;
             }
             else if ((double)prestige * 0.1 + (double)relationTable[factionId] + addition >= 150)
             {
-                num = 0;
+                result = 0;
             }
             else
             {
-                num = 2;
+                result = 2;
             }
         }
         else
         {
-            num = 1;
+            result = 1;
         }
-        return num;
+        return result;
     }
 
     /// <summary>
@@ -835,8 +834,7 @@ public class Faction
             Informations.Instance.diplomacySupply -= offerSupply;
         }
 
-        int num = -10;
-        ModifyRelation(factionId, num);
+        ModifyRelation(factionId, -10);
         return offerSupply;
     }
 
@@ -1206,18 +1204,18 @@ public class Faction
                 {
                     // Pays half the treasury, clamped to 3000-10000. Below 6000 gold the 3000
                     // floor can push gold negative.
-                    int num = Mathf.Clamp((int)((double)gold * 0.5), 3000, 10000);
-                    gold -= num;
-                    asker.gold += num;
+                    int payment = Mathf.Clamp((int)((double)gold * 0.5), 3000, 10000);
+                    gold -= payment;
+                    asker.gold += payment;
 
                     if (id == Controller.playFaction)
                     {
-                        Informations.Instance.diplomacyGold -= num;
+                        Informations.Instance.diplomacyGold -= payment;
 
                     }
                     if (factionId == Controller.playFaction)
                     {
-                        Informations.Instance.diplomacyGold += num;
+                        Informations.Instance.diplomacyGold += payment;
                     }
 
                     break;
@@ -1225,18 +1223,18 @@ public class Faction
 
             case 2:
                 {
-                    int num = Mathf.Clamp((int)((double)supply * 0.5), 3000, 10000);
-                    supply -= num;
-                    asker.supply += num;
+                    int payment = Mathf.Clamp((int)((double)supply * 0.5), 3000, 10000);
+                    supply -= payment;
+                    asker.supply += payment;
 
                     if (id == Controller.playFaction)
                     {
-                        Informations.Instance.diplomacySupply -= num;
+                        Informations.Instance.diplomacySupply -= payment;
 
                     }
                     if (factionId == Controller.playFaction)
                     {
-                        Informations.Instance.diplomacySupply += num;
+                        Informations.Instance.diplomacySupply += payment;
                     }
 
                     break;
@@ -1504,12 +1502,12 @@ public class Faction
     {
         if (win)
         {
-            int num = Informations.winPrestige;
+            int prestigeGain = Informations.winPrestige;
             if (id == 4 && policyStatus[5].learned == 2)
             {
-                num *= 2;
+                prestigeGain *= 2;
             }
-            ModifyPrestige(num);
+            ModifyPrestige(prestigeGain);
         }
         else
         {
@@ -1578,7 +1576,7 @@ public class Faction
                 }
                 else
                 {
-                    bool flag = false;
+                    bool inserted = false;
                     for (int j = 0; j < result.Count; j++)
                     {
                         // A new element goes before the first entry it sorts strictly below, so
@@ -1588,11 +1586,11 @@ public class Faction
                                && unitTypeData.id < result[j]))
                         {
                             result.Insert(j, unitTypeData.id);
-                            flag = true;
+                            inserted = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!inserted)
                     {
                         result.Add(unitTypeData.id);
                     }
@@ -1615,7 +1613,7 @@ public class Faction
                 }
                 else
                 {
-                    bool flag = false;
+                    bool inserted = false;
                     for (int j = 0; j < result.Count; j++)
                     {
                         if (unitTypeData.value < Informations.Instance.GetUnitTypeData(result[j]).value
@@ -1623,11 +1621,11 @@ public class Faction
                                && unitTypeData.id < result[j]))
                         {
                             result.Insert(j, unitTypeData.id);
-                            flag = true;
+                            inserted = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!inserted)
                     {
                         result.Add(unitTypeData.id);
                     }
@@ -1655,12 +1653,12 @@ public class Faction
     /// <returns></returns>
     public int TotalTrade()
     {
-        int num = 0;
-        foreach (int num2 in planets)
+        int total = 0;
+        foreach (int planetId in planets)
         {
-            num += Informations.Instance.GetPlanet(num2).trade;
+            total += Informations.Instance.GetPlanet(planetId).trade;
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -1669,12 +1667,12 @@ public class Faction
     /// <returns></returns>
     public int TotalTradeMax()
     {
-        int num = 0;
-        foreach (int num2 in planets)
+        int total = 0;
+        foreach (int planetId in planets)
         {
-            num += Informations.Instance.GetPlanet(num2).tradeMax;
+            total += Informations.Instance.GetPlanet(planetId).tradeMax;
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -1683,12 +1681,12 @@ public class Faction
     /// <returns></returns>
     public int TotalIndustry()
     {
-        int num = 0;
-        foreach (int num2 in planets)
+        int total = 0;
+        foreach (int planetId in planets)
         {
-            num += Informations.Instance.GetPlanet(num2).industry;
+            total += Informations.Instance.GetPlanet(planetId).industry;
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -1697,12 +1695,12 @@ public class Faction
     /// <returns></returns>
     public int TotalIndustryMax()
     {
-        int num = 0;
-        foreach (int num2 in planets)
+        int total = 0;
+        foreach (int planetId in planets)
         {
-            num += Informations.Instance.GetPlanet(num2).industryMax;
+            total += Informations.Instance.GetPlanet(planetId).industryMax;
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -1711,12 +1709,12 @@ public class Faction
     /// <returns></returns>
     public int TotalFort()
     {
-        int num = 0;
-        foreach (int num2 in planets)
+        int total = 0;
+        foreach (int planetId in planets)
         {
-            num += Informations.Instance.GetPlanet(num2).FortCount();
+            total += Informations.Instance.GetPlanet(planetId).FortCount();
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -1724,35 +1722,35 @@ public class Faction
     /// </summary>
     public void CheckPrestige(bool AI)
     {
-        int num = 0;
+        int prestigeGain = 0;
         if (id == 5 && policyStatus[19].learned == 2)
         {
-            ++num;
+            ++prestigeGain;
         }
         foreach (Fleet fleet in fleets)
         {
             Commander commander = Informations.Instance.GetCommander(fleet.commander);
             if (commander.talent == 1)
             {
-                ++num;
+                ++prestigeGain;
             }
             else if (commander.talent == 61)
             {
-                ++num;
+                ++prestigeGain;
             }
         }
-        foreach (int num2 in planets)
+        foreach (int planetId in planets)
         {
-            if (Informations.Instance.GetPlanet(num2).feature == (byte)13)
+            if (Informations.Instance.GetPlanet(planetId).feature == 13)
             {
-                ++num;
+                ++prestigeGain;
             }
         }
         if (AI)
         {
-            num += UnityEngine.Random.Range(0, 5);
+            prestigeGain += UnityEngine.Random.Range(0, 5);
         }
-        prestige = Mathf.Clamp(prestige + num, 0, 999);
+        prestige = Mathf.Clamp(prestige + prestigeGain, 0, 999);
     }
 
     /// <summary>
@@ -1803,16 +1801,16 @@ public class Faction
         StrategyController controller = GameObject.Find("StrategyController").GetComponent<StrategyController>();
         if (planets.Count > 0)
         {
-            int num = 0;
+            int greatestGap = 0;
             for (int i = 0; i < planets.Count; i++)
             {
                 Planet planet = Informations.Instance.GetPlanet(planets[i]);
                 if (planet.feature > 0
                     && controller.CheckSeige(planet) == -1
                     && !planet.tradeActOver
-                    && planet.tradeMax - planet.trade > num)
+                    && planet.tradeMax - planet.trade > greatestGap)
                 {
-                    num = planet.tradeMax - planet.trade;
+                    greatestGap = planet.tradeMax - planet.trade;
                     result = planet;
                 }
             }
@@ -1830,16 +1828,16 @@ public class Faction
         StrategyController controller = GameObject.Find("StrategyController").GetComponent<StrategyController>();
         if (planets.Count > 0)
         {
-            int num = 0;
+            int greatestGap = 0;
             for (int i = 0; i < planets.Count; i++)
             {
                 Planet planet = Informations.Instance.GetPlanet(planets[i]);
                 if (planet.feature > 0
                     && controller.CheckSeige(planet) == -1
                     && !planet.industryActOver
-                    && planet.industryMax - planet.industry > num)
+                    && planet.industryMax - planet.industry > greatestGap)
                 {
-                    num = planet.industryMax - planet.industry;
+                    greatestGap = planet.industryMax - planet.industry;
                     result = planet;
                 }
             }
@@ -1857,7 +1855,7 @@ public class Faction
         StrategyController controller = GameObject.Find("StrategyController").GetComponent<StrategyController>();
         if (planets.Count > 0)
         {
-            int num = 999;
+            int lowestDefence = 999;
             for (int i = 0; i < planets.Count; i++)
             {
                 Planet planet = Informations.Instance.GetPlanet(planets[i]);
@@ -1865,9 +1863,9 @@ public class Faction
                     && controller.CheckSeige(planet) == -1
                     && !planet.defenceActOver
                     && planet.defence < planet.defenceMax
-                    && planet.defence < num)
+                    && planet.defence < lowestDefence)
                 {
-                    num = planet.defence;
+                    lowestDefence = planet.defence;
                     result = planet;
                 }
             }
@@ -1885,7 +1883,7 @@ public class Faction
         StrategyController controller = GameObject.Find("StrategyController").GetComponent<StrategyController>();
         if (planets.Count > 0)
         {
-            int num = 999;
+            int lowestLoyalty = 999;
             for (int i = 0; i < planets.Count; i++)
             {
                 Planet planet = Informations.Instance.GetPlanet(planets[i]);
@@ -1893,9 +1891,9 @@ public class Faction
                     && controller.CheckSeige(planet) == -1
                     && !planet.discontentActOver
                     && planet.loyalty < 100
-                    && planet.loyalty < num)
+                    && planet.loyalty < lowestLoyalty)
                 {
-                    num = planet.loyalty;
+                    lowestLoyalty = planet.loyalty;
                     result = planet;
                 }
             }
@@ -1925,14 +1923,14 @@ public class Faction
     /// <returns></returns>
     public int GetAdminsterestNoBusy()
     {
-        int num = 0;
+        int bestAdminister = 0;
         int result = 0;
         foreach (Fleet fleet in fleets)
         {
             Commander commander = Informations.Instance.GetCommander(fleet.commander);
-            if (fleet.lost == 0 && !commander.busying && commander.administer > num)
+            if (fleet.lost == 0 && !commander.busying && commander.administer > bestAdminister)
             {
-                num = commander.administer;
+                bestAdminister = commander.administer;
                 result = fleet.commander;
             }
         }
@@ -1944,14 +1942,14 @@ public class Faction
     /// </summary>
     public void FillGovernor()
     {
-        List<Planet> list = new List<Planet>();
-        List<int> list2 = new List<int>();
+        List<Planet> ungovernedPlanets = new List<Planet>();
+        List<int> freeCommanders = new List<int>();
         foreach (Fleet fleet in fleets)
         {
             Commander commander = Informations.Instance.GetCommander(fleet.commander);
             if (fleet.lost == 0 && !commander.busying)
             {
-                list2.Add(fleet.commander);
+                freeCommanders.Add(fleet.commander);
             }
         }
         foreach (int key in planets)
@@ -1959,18 +1957,18 @@ public class Faction
             Planet planet = Informations.Instance.GetPlanet(key);
             if (planet.governor == 0)
             {
-                list.Add(planet);
+                ungovernedPlanets.Add(planet);
             }
-            else if (list2.Contains(planet.governor))
+            else if (freeCommanders.Contains(planet.governor))
             {
-                list2.Remove(planet.governor);
+                freeCommanders.Remove(planet.governor);
             }
         }
-        while (list2.Count > 0 && list.Count > 0)
+        while (freeCommanders.Count > 0 && ungovernedPlanets.Count > 0)
         {
-            list[list.Count - 1].governor = list2[list2.Count - 1];
-            list.RemoveAt(list.Count - 1);
-            list2.RemoveAt(list2.Count - 1);
+            ungovernedPlanets[ungovernedPlanets.Count - 1].governor = freeCommanders[freeCommanders.Count - 1];
+            ungovernedPlanets.RemoveAt(ungovernedPlanets.Count - 1);
+            freeCommanders.RemoveAt(freeCommanders.Count - 1);
         }
     }
 
@@ -2023,26 +2021,25 @@ public class Faction
         // 0% with 3 or more.
         if (factionSide == 4 && suzerain <= 0)
         {
-            List<int> list = new List<int>();
+            List<int> neutralFactions = new List<int>();
             for (int i = 1; i < Informations.factionNum; i++)
             {
                 Faction faction = Informations.Instance.GetFaction(i);
                 if (faction.active == 1 && id != i && !Enemies.Contains(i) && !CheckFriend(i) && faction.suzerain <= 0)
                 {
-                    int item = i;
-                    list.Add(item);
+                    neutralFactions.Add(i);
                 }
             }
-            if (list.Count > 0)
+            if (neutralFactions.Count > 0)
             {
-                bool flag = false;
-                for (int i = list.Count - 1; i >= 0; i--)
+                bool foundRichTarget = false;
+                for (int i = neutralFactions.Count - 1; i >= 0; i--)
                 {
-                    if (flag)
+                    if (foundRichTarget)
                     {
                         break;
                     }
-                    Faction faction = Informations.Instance.GetFaction(list[i]);
+                    Faction faction = Informations.Instance.GetFaction(neutralFactions[i]);
                     if (faction.enemies.Count > 0)
                     {
                         for (int j = faction.enemies.Count - 1; j >= 0; j--)
@@ -2050,22 +2047,22 @@ public class Faction
                             Faction faction2 = Informations.Instance.GetFaction(faction.enemies[j]);
                             if (faction2.active == 1 && faction2.id != id && !Enemies.Contains(faction2.id) && faction2.id != Controller.playFaction && faction2.suzerain <= 0 && (faction2.gold > 10000 || faction2.supply > 12000))
                             {
-                                flag = true;
+                                foundRichTarget = true;
                                 break;
                             }
                         }
                     }
                 }
-                int num = 10;
+                int chance = 10;
                 if (Enemies.Count > 0)
                 {
-                    num = 5;
+                    chance = 5;
                     if (Enemies.Count > 2)
                     {
-                        num = 0;
+                        chance = 0;
                     }
                 }
-                if (flag && UnityEngine.Random.Range(0, 100) < num)
+                if (foundRichTarget && UnityEngine.Random.Range(0, 100) < chance)
                 {
                     return 1;
                 }
@@ -2075,27 +2072,27 @@ public class Faction
         // whose enemy is rich. 10%.
         if (id == 12)
         {
-            bool flag2 = false;
+            bool fleetNearby = false;
             for (int i = 1; i < Informations.factionNum; i++)
             {
                 Faction faction3 = Informations.Instance.GetFaction(i);
                 if (faction3.active == 1 && faction3.id != id && faction3.Enemies.Count > 0)
                 {
-                    bool flag3 = false;
+                    bool hasRichEnemy = false;
                     for (int k = faction3.Enemies.Count - 1; k >= 0; k--)
                     {
                         Faction faction4 = Informations.Instance.GetFaction(faction3.Enemies[k]);
                         if (faction4.id != id && !Enemies.Contains(faction4.id) && faction4.id != Controller.playFaction && (faction4.gold > 5000 || faction4.supply > 7000))
                         {
-                            flag3 = true;
+                            hasRichEnemy = true;
                             break;
                         }
                     }
-                    if (flag3)
+                    if (hasRichEnemy)
                     {
                         foreach (Fleet fleet in faction3.fleets)
                         {
-                            if (flag2)
+                            if (fleetNearby)
                             {
                                 break;
                             }
@@ -2105,20 +2102,20 @@ public class Faction
                                 {
                                     if (fleet2.commander != leader && fleet2.lost == 0 && fleet.point.Distance(fleet2.point) <= 8)
                                     {
-                                        flag2 = true;
+                                        fleetNearby = true;
                                         break;
                                     }
                                 }
                             }
                         }
                     }
-                    if (flag2)
+                    if (fleetNearby)
                     {
                         break;
                     }
                 }
             }
-            if (flag2 && UnityEngine.Random.Range(0, 100) < 10)
+            if (fleetNearby && UnityEngine.Random.Range(0, 100) < 10)
             {
                 return 2;
             }
@@ -2126,7 +2123,7 @@ public class Faction
         // Event 3: side 3 has a non-leader fleet within 8 of a planet of a rich enemy. 15%.
         if (factionSide == 3 && Enemies.Count > 0)
         {
-            bool flag4 = false;
+            bool fleetNearby = false;
             for (int i = Enemies.Count - 1; i >= 0; i--)
             {
                 Faction faction5 = Informations.Instance.GetFaction(Enemies[i]);
@@ -2139,22 +2136,22 @@ public class Faction
                         {
                             if (fleet3.commander != leader && fleet3.lost == 0 && fleet3.point.Distance(planet.point) <= 8)
                             {
-                                flag4 = true;
+                                fleetNearby = true;
                                 break;
                             }
                         }
-                        if (flag4)
+                        if (fleetNearby)
                         {
                             break;
                         }
                     }
                 }
-                if (flag4)
+                if (fleetNearby)
                 {
                     break;
                 }
             }
-            if (flag4 && UnityEngine.Random.Range(0, 100) < 15)
+            if (fleetNearby && UnityEngine.Random.Range(0, 100) < 15)
             {
                 return 3;
             }
@@ -2163,11 +2160,11 @@ public class Faction
         {
             return 4;
         }
-        // Event 5: side 6 when some enemy can build a unit or fort that is in neither list2 nor
+        // Event 5: side 6 when some enemy can build a unit or fort that is in neither commonUnits nor
         // anything this faction can build or get through a policy blueprint. 7%.
         if (factionSide == 6 && Enemies.Count > 0 && gold > 10000)
         {
-            List<int> list2 = new List<int>(new int[]
+            List<int> commonUnits = new List<int>(new int[]
             {
                 1,
                 2,
@@ -2203,51 +2200,51 @@ public class Faction
                 90,
                 95
             });
-            bool flag5 = false;
-            List<int> list3 = new List<int>();
-            list3.AddRange(buildableForts);
-            list3.AddRange(buildableUnits);
-            for (int num2 = 0; num2 < Informations.policyNum; num2++)
+            bool foundNewUnit = false;
+            List<int> ownUnits = new List<int>();
+            ownUnits.AddRange(buildableForts);
+            ownUnits.AddRange(buildableUnits);
+            for (int i = 0; i < Informations.policyNum; i++)
             {
-                int order = num2 + 1;
+                int order = i + 1;
                 Policy policy = Informations.Instance.GetPolicy(policyId, order);
                 if (policy.unitPaper > 0)
                 {
-                    if (!list3.Contains(policy.unitPaper))
+                    if (!ownUnits.Contains(policy.unitPaper))
                     {
-                        list3.Add(policy.unitPaper);
+                        ownUnits.Add(policy.unitPaper);
                     }
                 }
             }
             foreach (int key in Enemies)
             {
                 Faction faction6 = Informations.Instance.GetFaction(key);
-                foreach (int num3 in faction6.buildableUnits)
+                foreach (int unitId in faction6.buildableUnits)
                 {
-                    if (!list2.Contains(num3) && !list3.Contains(num3))
+                    if (!commonUnits.Contains(unitId) && !ownUnits.Contains(unitId))
                     {
-                        flag5 = true;
+                        foundNewUnit = true;
                         break;
                     }
                 }
-                if (flag5)
+                if (foundNewUnit)
                 {
                     break;
                 }
-                foreach (int num3 in faction6.buildableForts)
+                foreach (int unitId in faction6.buildableForts)
                 {
-                    if (!list2.Contains(num3) && !list3.Contains(num3))
+                    if (!commonUnits.Contains(unitId) && !ownUnits.Contains(unitId))
                     {
-                        flag5 = true;
+                        foundNewUnit = true;
                         break;
                     }
                 }
-                if (flag5)
+                if (foundNewUnit)
                 {
                     break;
                 }
             }
-            if (flag5 && UnityEngine.Random.Range(0, 100) < 7)
+            if (foundNewUnit && UnityEngine.Random.Range(0, 100) < 7)
             {
                 return 5;
             }
@@ -2261,8 +2258,8 @@ public class Faction
         // one planet. 12%.
         if (id == 13 && supply > 3000 && Enemies.Count > 0 && supply > 3000)
         {
-            bool flag6 = false;
-            List<Planet> list4 = new List<Planet>();
+            bool fleetNearby = false;
+            List<Planet> targetPlanets = new List<Planet>();
             foreach (int key2 in Enemies)
             {
                 Faction faction7 = Informations.Instance.GetFaction(key2);
@@ -2270,30 +2267,30 @@ public class Faction
                 {
                     foreach (int p in faction7.planets)
                     {
-                        Planet item2 = Informations.Instance.GetPlanet(p);
-                        if (item2.loyalty < 90 || faction7.planets.Count > 1)
+                        Planet planet = Informations.Instance.GetPlanet(p);
+                        if (planet.loyalty < 90 || faction7.planets.Count > 1)
                         {
-                            list4.Add(item2);
+                            targetPlanets.Add(planet);
                         }
                     }
                 }
             }
-            foreach (Planet planet2 in list4)
+            foreach (Planet planet2 in targetPlanets)
             {
                 foreach (Fleet fleet4 in fleets)
                 {
                     if (fleet4.commander != leader && fleet4.lost == 0 && fleet4.point.Distance(planet2.point) <= 8)
                     {
-                        flag6 = true;
+                        fleetNearby = true;
                         break;
                     }
                 }
-                if (flag6)
+                if (fleetNearby)
                 {
                     break;
                 }
             }
-            if (flag6 && UnityEngine.Random.Range(0, 100) < 12)
+            if (fleetNearby && UnityEngine.Random.Range(0, 100) < 12)
             {
                 return 7;
             }
@@ -2303,17 +2300,17 @@ public class Faction
         // has allies, 10 if any vassal or ally holds more than one planet.
         if (id == 1 && Enemies.Count == 0)
         {
-            List<int> list = new List<int>();
-            bool flag = false;
+            List<int> events = new List<int>();
+            bool partnerHasPlanets = false;
 
             if (vassals.Count > 0)
             {
-                list.Add(8);
+                events.Add(8);
                 foreach (int key3 in vassals)
                 {
                     if (Informations.Instance.GetFaction(key3).planets.Count > 1)
                     {
-                        flag = true;
+                        partnerHasPlanets = true;
                         break;
                     }
                 }
@@ -2321,28 +2318,28 @@ public class Faction
 
             if (allies.Count > 0)
             {
-                list.Add(9);
-                if (!flag)
+                events.Add(9);
+                if (!partnerHasPlanets)
                 {
                     foreach (int key3 in allies)
                     {
                         if (Informations.Instance.GetFaction(key3).planets.Count > 1)
                         {
-                            flag = true;
+                            partnerHasPlanets = true;
                             break;
                         }
                     }
                 }
             }
 
-            if (flag)
+            if (partnerHasPlanets)
             {
-                list.Add(10);
+                events.Add(10);
             }
 
-            if (list.Count > 0 && UnityEngine.Random.Range(0, 100) < 20)
+            if (events.Count > 0 && UnityEngine.Random.Range(0, 100) < 20)
             {
-                return list[UnityEngine.Random.Range(0, list.Count)];
+                return events[UnityEngine.Random.Range(0, events.Count)];
             }
         }
 
@@ -2350,42 +2347,42 @@ public class Faction
         // 8 of a live enemy fleet. 7%.
         if (Enemies.Count > 0)
         {
-            bool flag7 = false;
-            List<int> list5 = new List<int>(Informations.assassinArrays);
-            List<Fleet> list6 = new List<Fleet>();
+            bool fleetNearby = false;
+            List<int> assassins = new List<int>(Informations.assassinArrays);
+            List<Fleet> enemyFleets = new List<Fleet>();
             foreach (int key4 in Enemies)
             {
                 Faction faction8 = Informations.Instance.GetFaction(key4);
                 if (faction8.active == 1)
                 {
-                    foreach (Fleet item3 in faction8.fleets)
+                    foreach (Fleet enemyFleet in faction8.fleets)
                     {
-                        if (item3.lost == 0)
+                        if (enemyFleet.lost == 0)
                         {
-                            list6.Add(item3);
+                            enemyFleets.Add(enemyFleet);
                         }
                     }
                 }
             }
             foreach (Fleet fleet5 in fleets)
             {
-                if (fleet5.commander != leader && fleet5.lost == 0 && list5.Contains(fleet5.commander))
+                if (fleet5.commander != leader && fleet5.lost == 0 && assassins.Contains(fleet5.commander))
                 {
-                    foreach (Fleet fleet6 in list6)
+                    foreach (Fleet fleet6 in enemyFleets)
                     {
                         if (fleet5.point.Distance(fleet6.point) <= 8)
                         {
-                            flag7 = true;
+                            fleetNearby = true;
                             break;
                         }
                     }
                 }
-                if (flag7)
+                if (fleetNearby)
                 {
                     break;
                 }
             }
-            if (flag7 && UnityEngine.Random.Range(0, 100) < 7)
+            if (fleetNearby && UnityEngine.Random.Range(0, 100) < 7)
             {
                 return 11;
             }
@@ -2399,15 +2396,15 @@ public class Faction
     /// <returns></returns>
     public int TotalUpkeep()
     {
-        int num = 0;
+        int total = 0;
         foreach (Fleet fleet in fleets)
         {
             if (fleet.lost == 0)
             {
-                num += fleet.TotalUpKeep;
+                total += fleet.TotalUpKeep;
             }
         }
-        return num;
+        return total;
     }
 
     /// <summary>
@@ -2434,25 +2431,24 @@ public class Faction
     public void SortPlanets()
     {
 
-        int num = planets.Count;
+        int planetCount = planets.Count;
         List<int> result = new List<int>();
         result.Add(planets[0]);
-        if (num > 1)
+        if (planetCount > 1)
         {
-            for (int i = 1; i < num; i++)
+            for (int i = 1; i < planetCount; i++)
             {
-                int num2 = i;
-                bool flag = false;
-                for (int j = 0; j < num2; j++)
+                bool inserted = false;
+                for (int j = 0; j < i; j++)
                 {
                     if (NeedDevelopPlanet(planets[i]) >= NeedDevelopPlanet(result[j]))
                     {
-                        flag = true;
+                        inserted = true;
                         result.Insert(j, planets[i]);
                         break;
                     }
                 }
-                if (!flag)
+                if (!inserted)
                 {
                     result.Add(planets[i]);
                 }
@@ -2488,16 +2484,16 @@ public class Faction
     public Fleet GetActFleet()
     {
         Fleet result = null;
-        int num = 0;
+        int bestMilitary = 0;
         foreach (Fleet fleet in fleets)
         {
             if (fleet.lost == 0 && !fleet.actOver)
             {
                 Commander commander = Informations.Instance.GetCommander(fleet.commander);
                 int military = commander.military;
-                if (military > num)
+                if (military > bestMilitary)
                 {
-                    num = military;
+                    bestMilitary = military;
                     result = fleet;
                 }
             }
