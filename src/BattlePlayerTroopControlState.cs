@@ -458,46 +458,46 @@ public class BattlePlayerTroopControlState : BattleState
 			yield return StartCoroutine (tile.troop.RemoveDive ());
 			if ((tile.troop.Weapons [0] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (6) && tile.troop.Weapons [0].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [0].Energy)
 			    || (tile.troop.Weapons [1] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (7) && tile.troop.Weapons [1].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [1].Energy)) {
-				int num = 0;
+				int weaponIndex = 0;
 				if (tile.troop.Weapons [0] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (6) && tile.troop.Weapons [0].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [0].Energy) {
-					num = 0;
+					weaponIndex = 0;
 				} else {
-					num = 1;
+					weaponIndex = 1;
 				}
 				owner.enemySelect.localPosition = BattleController.PointToPostion (point);
 				owner.enemySelect.gameObject.SetActive (true);
 				if (Informations.Instance.isfightView) {
 					owner.UIMask.SetActive (true);
 					owner.tileInfoCtrl.gameObject.SetActive (false);
-					yield return StartCoroutine (owner.fightCtrl.AIAmbushPlayer (tile.troop, currentTroop, num));
+					yield return StartCoroutine (owner.fightCtrl.AIAmbushPlayer (tile.troop, currentTroop, weaponIndex));
 				} else {
 					int hitNum = 0;
-					for (int weaponCount = 0; weaponCount < tile.troop.Weapons [num].count; weaponCount++) {
-						if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [num])) {
+					for (int weaponCount = 0; weaponCount < tile.troop.Weapons [weaponIndex].count; weaponCount++) {
+						if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [weaponIndex])) {
 							hitNum++;
 						}
 					}
 					if (hitNum == 0) {
-						yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [num]));
+						yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [weaponIndex]));
 					} else {
-						yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [num], hitNum));
+						yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [weaponIndex], hitNum));
 					}
 					
 					if (!tile.troop.isDestory && !tile.troop.isRetreat
 					    && !currentTroop.isDestory && !currentTroop.isRetreat
-					    && tile.troop.currentEnergy >= tile.troop.Weapons [num].Energy) {
-						if ((tile.troop.EffectListContain (48) && tile.troop.Weapons [num].ability.damageType == 4) 
-						    || (tile.troop.EffectListContain (49) && tile.troop.Weapons [num].ability.damageType == 1)) {
+					    && tile.troop.currentEnergy >= tile.troop.Weapons [weaponIndex].Energy) {
+						if ((tile.troop.EffectListContain (48) && tile.troop.Weapons [weaponIndex].ability.damageType == 4) 
+						    || (tile.troop.EffectListContain (49) && tile.troop.Weapons [weaponIndex].ability.damageType == 1)) {
 							hitNum = 0;
-							for (int weaponCount = 0; weaponCount < tile.troop.Weapons [num].count; weaponCount++) {
-								if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [num])) {
+							for (int weaponCount = 0; weaponCount < tile.troop.Weapons [weaponIndex].count; weaponCount++) {
+								if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [weaponIndex])) {
 									hitNum++;
 								}
 							}
 							if (hitNum == 0) {
-								yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [num]));
+								yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [weaponIndex]));
 							} else {
-								yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [num], hitNum));
+								yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [weaponIndex], hitNum));
 							}
 						}
 					}
@@ -563,11 +563,11 @@ public class BattlePlayerTroopControlState : BattleState
 			// elimination. If neither qualifies, text 2758 plays instead of an attack.
 			if ((tile.troop.Weapons [0] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (6) && tile.troop.Weapons [0].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [0].Energy)
 			    || (tile.troop.Weapons [1] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (7) && tile.troop.Weapons [1].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [1].Energy)) {
-				int num = 0;
+				int weaponIndex = 0;
 				if (tile.troop.Weapons [0] != null && !tile.troop.EffectListContain (3) && !tile.troop.EffectListContain (5) && !tile.troop.EffectListContain (12) && !tile.troop.EffectListContain (6) && tile.troop.Weapons [0].ability.target == 1 && tile.troop.currentEnergy >= tile.troop.Weapons [0].Energy) {
-					num = 0;
+					weaponIndex = 0;
 				} else {
-					num = 1;
+					weaponIndex = 1;
 				}
 				owner.enemySelect.localPosition = BattleController.PointToPostion (point);
 				owner.enemySelect.gameObject.SetActive (true);
@@ -576,21 +576,21 @@ public class BattlePlayerTroopControlState : BattleState
 				if (Informations.Instance.isfightView) {
 					owner.UIMask.SetActive (true);
 					owner.tileInfoCtrl.gameObject.SetActive (false);
-					yield return StartCoroutine (owner.fightCtrl.AIAmbushPlayer (tile.troop, currentTroop, num));
+					yield return StartCoroutine (owner.fightCtrl.AIAmbushPlayer (tile.troop, currentTroop, weaponIndex));
 				} else {
 					int hitNum = 0;
 					// Each of the weapon's count shots rolls separately: a shot hits when
 					// Random.Range(0,100), which gives 0..99, is below CheckHit. With a hit chance
 					// of 70 and count 3, hitNum ranges from 0 to 3.
-					for (int weaponCount = 0; weaponCount < tile.troop.Weapons [num].count; weaponCount++) {
-						if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [num])) {
+					for (int weaponCount = 0; weaponCount < tile.troop.Weapons [weaponIndex].count; weaponCount++) {
+						if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [weaponIndex])) {
 							hitNum++;
 						}
 					}
 					if (hitNum == 0) {
-						yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [num]));
+						yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [weaponIndex]));
 					} else {
-						yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [num], hitNum));
+						yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [weaponIndex], hitNum));
 					}
 
 					// A second volley fires only if both sides are still in the field, the
@@ -598,19 +598,19 @@ public class BattlePlayerTroopControlState : BattleState
 					// weapon's damage type (4 or 1).
 					if (!tile.troop.isDestory && !tile.troop.isRetreat
 					    && !currentTroop.isDestory && !currentTroop.isRetreat
-					    && tile.troop.currentEnergy >= tile.troop.Weapons [num].Energy) {
-						if ((tile.troop.EffectListContain (48) && tile.troop.Weapons [num].ability.damageType == 4)
-						    || (tile.troop.EffectListContain (49) && tile.troop.Weapons [num].ability.damageType == 1)) {
+					    && tile.troop.currentEnergy >= tile.troop.Weapons [weaponIndex].Energy) {
+						if ((tile.troop.EffectListContain (48) && tile.troop.Weapons [weaponIndex].ability.damageType == 4)
+						    || (tile.troop.EffectListContain (49) && tile.troop.Weapons [weaponIndex].ability.damageType == 1)) {
 							hitNum = 0;
-							for (int weaponCount = 0; weaponCount < tile.troop.Weapons [num].count; weaponCount++) {
-								if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [num])) {
+							for (int weaponCount = 0; weaponCount < tile.troop.Weapons [weaponIndex].count; weaponCount++) {
+								if (Random.Range (0, 100) < tile.troop.CheckHit (currentTroop, tile.troop.Weapons [weaponIndex])) {
 									hitNum++;
 								}
 							}
 							if (hitNum == 0) {
-								yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [num]));
+								yield return StartCoroutine (tile.troop.AttackMiss (currentTroop, tile.troop.Weapons [weaponIndex]));
 							} else {
-								yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [num], hitNum));
+								yield return StartCoroutine (tile.troop.Ambush (currentTroop, tile.troop.Weapons [weaponIndex], hitNum));
 							}
 						}
 					}
@@ -674,71 +674,71 @@ public class BattlePlayerTroopControlState : BattleState
 			});
 			owner.troopActCtrl.buttons [0].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4553));
 		} else {
-			int num;
+			int buttonIndex;
 			if (isWeapon) {
-				num = 0;
+				buttonIndex = 0;
 				if (currentTroop.Weapons [0] != null) {
 					if (currentTroop.EffectListContain (3) || currentTroop.EffectListContain (5) || currentTroop.EffectListContain (6) || currentTroop.EffectListContain (12)
 						|| (currentTroop.EffectListContain (11) && currentTroop.Weapons [0].ability.target == 1)
 						|| (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons [0].Energy)) {
-						owner.troopActCtrl.buttons [num].GetComponent<TalkUIButton> ().Enable (false);
+						owner.troopActCtrl.buttons [buttonIndex].GetComponent<TalkUIButton> ().Enable (false);
 					}
-					owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+					owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 						StartCoroutine (IOnWeapon (0));
 					});
-					owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitWeapon, currentTroop.unit, 0);
-					num++;
+					owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitWeapon, currentTroop.unit, 0);
+					buttonIndex++;
 				}
 				if (currentTroop.Weapons [1] != null) {
 					if (currentTroop.EffectListContain (3) || currentTroop.EffectListContain (5) || currentTroop.EffectListContain (7) || currentTroop.EffectListContain (12)
 						|| (currentTroop.EffectListContain (11) && currentTroop.Weapons [1].ability.target == 1)
 						|| (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Weapons [1].Energy)) {
-						owner.troopActCtrl.buttons [num].GetComponent<TalkUIButton> ().Enable (false);
+						owner.troopActCtrl.buttons [buttonIndex].GetComponent<TalkUIButton> ().Enable (false);
 					}
-					owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitWeapon, currentTroop.unit, 1);
-					owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+					owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitWeapon, currentTroop.unit, 1);
+					owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 						StartCoroutine (IOnWeapon (1));
 					});
-					num++;
+					buttonIndex++;
 				}
 				// The back entry is always last in weapon mode, which is why right-click in Update
 				// clicks buttons[Count - 1].
-				owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+				owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 					StartCoroutine (IOnAttackBack ());
 				});
-				owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4572));
-				num++;
+				owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4572));
+				buttonIndex++;
 			} 
             else {
 				// When a move backup exists, slot 0 is the undo entry; the right-click handler in
 				// Update clicks buttons[0] on that assumption.
-				num = 0;
+				buttonIndex = 0;
                 if (currentTroop.moveBackUp != null)
                 {
-                    owner.troopActCtrl.buttons[num].onClick.AddListener(() => {
+                    owner.troopActCtrl.buttons[buttonIndex].onClick.AddListener(() => {
                         StartCoroutine(IOnMoveCancel());
                     });
-                    owner.troopActCtrl.buttons[num].gameObject.AddComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4555));
-                    num++;
+                    owner.troopActCtrl.buttons[buttonIndex].gameObject.AddComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4555));
+                    buttonIndex++;
                 }
 				if (currentTroop.Weapons [0] != null || currentTroop.Weapons [1] != null) {
 					if (currentTroop.EffectListContain (3) || currentTroop.EffectListContain (5)
 					    || currentTroop.EffectListContain (12)) {
-						owner.troopActCtrl.buttons [num].GetComponent<TalkUIButton> ().Enable (false);
+						owner.troopActCtrl.buttons [buttonIndex].GetComponent<TalkUIButton> ().Enable (false);
 					}
-					owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+					owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 						StartCoroutine (IOnAttack ());
 					});
-					owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4551));
-					num++;
+					owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4551));
+					buttonIndex++;
 				} 
                 if (currentTroop.EffectListContain (15)) // 潜伏
                 {
-					owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+					owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 						StartCoroutine (IOnAppearButton ());
 					});
-					owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4552));
-					num++;
+					owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4552));
+					buttonIndex++;
 				}
                 for (int a = 0; a < currentTroop.Ablitys.Count; a++) {
 					if (currentTroop.Ablitys [a].isAct) {
@@ -746,32 +746,32 @@ public class BattlePlayerTroopControlState : BattleState
 							if (currentTroop.EffectListContain (3) || currentTroop.EffectListContain (5)
 							    || currentTroop.EffectListContain (12)
 							    || (!currentTroop.unit.Organism && currentTroop.currentEnergy < currentTroop.Ablitys [a].energy)) {
-								owner.troopActCtrl.buttons [num].GetComponent<TalkUIButton> ().Enable (false);
+								owner.troopActCtrl.buttons [buttonIndex].GetComponent<TalkUIButton> ().Enable (false);
 							}
 							// Ability 16 is disabled once the unit has moved this turn, which is
 							// when moveBackUp is set.
 							if (currentTroop.Ablitys [a].id == 16 && currentTroop.moveBackUp != null) {
-								owner.troopActCtrl.buttons [num].GetComponent<TalkUIButton> ().Enable (false);
+								owner.troopActCtrl.buttons [buttonIndex].GetComponent<TalkUIButton> ().Enable (false);
 							}
 							int index = a;
-							owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitAblity, currentTroop.unit, index);
-							owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+							owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.UnitAblity, currentTroop.unit, index);
+							owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 								StartCoroutine (IOnAbility (index));
 							});
-							num ++;
+							buttonIndex ++;
 						}
 					}
 				}
-				owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+				owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 					StartCoroutine (IOnDataButton ());
 				});
-				owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4553));
-				num++;
-				owner.troopActCtrl.buttons [num].onClick.AddListener (() => {
+				owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4553));
+				buttonIndex++;
+				owner.troopActCtrl.buttons [buttonIndex].onClick.AddListener (() => {
 					StartCoroutine (IOnWait ());
 				});
-				owner.troopActCtrl.buttons [num].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4554));
-				num++;
+				owner.troopActCtrl.buttons [buttonIndex].gameObject.AddComponent<HoverTipController> ().SetData (TipType.Help, LanguageCollect.Instance.GetMenuName (4554));
+				buttonIndex++;
 			}
 		}
 	}
@@ -839,7 +839,7 @@ public class BattlePlayerTroopControlState : BattleState
 		}
 	}
 
-	IEnumerator IOnWeapon (int num)
+	IEnumerator IOnWeapon (int weaponIndex)
 	{
 		if (isWeapon) {
 			inState = false;
@@ -848,21 +848,21 @@ public class BattlePlayerTroopControlState : BattleState
 			yield return new WaitForSeconds (.1f);
 			owner.actTroop = currentTroop;
 			owner.actAbility = null;
-			owner.actWeapon = currentTroop.Weapons [num];
+			owner.actWeapon = currentTroop.Weapons [weaponIndex];
 			yield return StartCoroutine (UIOut ());
 
 			owner.ChangeState<BattlePlayerTroopActionState> ();
 		}
 	}
 
-	IEnumerator IOnAbility (int num)
+	IEnumerator IOnAbility (int abilityIndex)
 	{
 		inState = false;
 
 		SoundController.Instance.PlaySound ("Effect/UI/buttonL");
 		yield return new WaitForSeconds (.1f);
 
-		UnitAbility ability = currentTroop.Ablitys [num];
+		UnitAbility ability = currentTroop.Ablitys [abilityIndex];
 
 		yield return StartCoroutine (UIOut ());
 
@@ -972,21 +972,21 @@ public class BattlePlayerTroopControlState : BattleState
 
         inState = false;
         yield return StartCoroutine(UIOut());
-        int num = 0;
+        int speaker = 0;
         // The speaker is the commander of the acting fleet, and otherwise the faction counsellor.
         if (owner.sideTurn[owner.currentSide] == Sides.Player && owner.playerFleet != null)
         {
-            num = owner.playerFleet.commander;
+            speaker = owner.playerFleet.commander;
         }
         else if (owner.sideTurn[owner.currentSide] == Sides.PlayerAid && owner.playerAidFleet != null)
         {
-            num = owner.playerAidFleet.commander;
+            speaker = owner.playerAidFleet.commander;
         }
         else
         {
-            num = Informations.Instance.GetFaction(Controller.playFaction).GetCounsellor();
+            speaker = Informations.Instance.GetFaction(Controller.playFaction).GetCounsellor();
         }
-        yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(num, LanguageCollect.Instance.GetMenuName(4608), 2363, 1830));
+        yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(speaker, LanguageCollect.Instance.GetMenuName(4608), 2363, 1830));
 
         // Listeners are added once the dialogue is open. The shown code does not remove them here,
         // so they rely on the dialogue controller to clear them.
