@@ -2279,22 +2279,22 @@ public class StrategyFleetMainState : StrategyState
                     selectFleetTime = 0.3f;
                     owner.downUICtrl.selectPlayerFleet = id;
                     int l = player.fleets.Count;
-                    bool flag = false;
-                    // flag tells the head buttons that the current fleet still has an undoable
+                    bool hasUndoableMove = false;
+                    // hasUndoableMove tells the head buttons that the current fleet still has an undoable
                     // move.
                     if (owner.CheckPoint(currentFleet.moveBackPoint) && !currentFleet.actOver)
                     {
-                        flag = true;
+                        hasUndoableMove = true;
                     }
                     for (int i = 0; i < l; i++)
                     {
                         if (i == owner.downUICtrl.selectPlayerFleet)
                         {
-                            owner.downUICtrl.fleetButtons[i].GetComponent<FleetHeadButton>().Select(true, flag);
+                            owner.downUICtrl.fleetButtons[i].GetComponent<FleetHeadButton>().Select(true, hasUndoableMove);
                         }
                         else
                         {
-                            owner.downUICtrl.fleetButtons[i].GetComponent<FleetHeadButton>().Select(false, flag);
+                            owner.downUICtrl.fleetButtons[i].GetComponent<FleetHeadButton>().Select(false, hasUndoableMove);
                         }
                     }
                     // A fleet with an invalid point (for example (-1, -1) after recruitment) fails
