@@ -59,13 +59,13 @@ public class DiplomacyController : MonoBehaviour {
 	/// </summary>
 	public bool CheckTarget(int id)
 	{
-		bool flag;
-		flag = true;
+		bool canTarget;
+		canTarget = true;
 		if (id == Controller.playFaction)
-			flag = false;
+			canTarget = false;
 		else if (Informations.Instance.GetFaction(id).active != 1)
-			flag = false;
-		return flag;
+			canTarget = false;
+		return canTarget;
 	}
 	private void ShowMap ()
 	{
