@@ -2605,12 +2605,12 @@ public class StrategyFleetMainState : StrategyState
                 molds.Add(LanguageCollect.Instance.GetMenuName(Informations.Instance.GetUnitTypeData(mold).name));
             }
         }
-        var t = LanguageCollect.Instance.GetMenuName(2830);
+        var message = LanguageCollect.Instance.GetMenuName(2830);
         for (int j = 0; j < molds.Count; j++)
         {
-            t += LanguageCollect.Instance.GetMenuName(2831, molds[j]);
+            message += LanguageCollect.Instance.GetMenuName(2831, molds[j]);
         }
-        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(co, t));
+        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(co, message));
         // The confirm button may have been disabled by the training prompt, so it is re-enabled
         // for later dialogues.
         owner.dialogueCtrl.okButton.GetComponent<TalkUIButton>().Enable(true);
