@@ -68,7 +68,7 @@ public class Faction
             {
                 // Each deeper row starts its scan four orders later (5, 9, 13, 17, 21). All scans
                 // end at 30, so the policy table must hold at least 30 entries.
-                for (int j = 5; j <= 30; j++)
+                for (int j = 5; j <= Informations.policyNum; j++)
                 {
                     int index2 = j - 1;
 
@@ -80,7 +80,7 @@ public class Faction
                     {
                         if (policyStatus[index2].learned == 2)
                         {
-                            for (int k = 9; k <= 30; k++)
+                            for (int k = 9; k <= Informations.policyNum; k++)
                             {
                                 int index3 = k - 1;
 
@@ -90,7 +90,7 @@ public class Faction
                                 {
                                     if (policyStatus[index3].learned == 2)
                                     {
-                                        for (int l = 13; l <= 30; l++)
+                                        for (int l = 13; l <= Informations.policyNum; l++)
                                         {
                                             int index4 = l - 1;
 
@@ -100,7 +100,7 @@ public class Faction
                                             {
                                                 if (policyStatus[index4].learned == 2)
                                                 {
-                                                    for (int m = 17; m <= 30; m++)
+                                                    for (int m = 17; m <= Informations.policyNum; m++)
                                                     {
                                                         int index5 = m - 1;
 
@@ -110,7 +110,7 @@ public class Faction
                                                         {
                                                             if (policyStatus[index5].learned == 2)
                                                             {
-                                                                for (int n = 21; n <= 30; n++)
+                                                                for (int n = 21; n <= Informations.policyNum; n++)
                                                                 {
                                                                     int index6 = n - 1;
 
