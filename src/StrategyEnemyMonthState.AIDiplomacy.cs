@@ -113,11 +113,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 							}
 							if (UnityEngine.Random.Range(0, 100) < probability)
 							{
-								// Names are swapped here: relationAdd holds the supply amount and
-								// offerGold holds the relation gain. The dialogue keys below are
-								// fed in that order, so any rename must keep the argument order.
-								int relationAdd = faction.GetOfferSupply();
-								int offerGold = faction.OfferSupplyModifyRelation(targetFaction.id);
+								int offerSupply = faction.GetOfferSupply();
+								int relationAdd = faction.OfferSupplyModifyRelation(targetFaction.id);
 								if (targetFaction.id == Controller.playFaction)
 								{
 									owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -128,9 +125,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3857, targetLeaderTitle, factionName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3858)));
-									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3859, targetName, targetLeaderTitle, relationAdd.ToString(), targetName)));
+									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3859, targetName, targetLeaderTitle, offerSupply.ToString(), targetName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3860, factionName)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3861, factionName, relationAdd.ToString(), offerGold.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3861, factionName, offerSupply.ToString(), relationAdd.ToString())));
 									owner.upUICtrl.ShowResource();
 
 									owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformUp, 0.2f);
@@ -226,7 +223,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							if (targetFaction.id == Controller.playFaction)
 							{
-								int offerGold = targetFaction.GetOfferSupply();
+								int offerSupply = targetFaction.GetOfferSupply();
 								owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
 								owner.dialogueCtrl.eventShowUI.gameObject.SetActive(true);
 								owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, counsellor);
@@ -235,7 +232,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3896, targetLeaderTitle, factionName)));
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3897)));
-								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3898, factionName, targetLeaderTitle, targetName, offerGold.ToString())));
+								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3898, factionName, targetLeaderTitle, targetName, offerSupply.ToString())));
 								owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 								{
 									answer = 1;
@@ -257,7 +254,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 								{
 									int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3899)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3900, factionName, offerGold.ToString(), relationAdd.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3900, factionName, offerSupply.ToString(), relationAdd.ToString())));
 									owner.upUICtrl.ShowResource();
 								}
 								else
@@ -292,9 +289,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 							// one, so it is never stripped bare by this path.
 							if (targetFaction.planets.Count > 1 && UnityEngine.Random.Range(0, 100) < 3)
 							{
-								// offerGold holds a planet id here, not an amount.
-								int offerGold = faction.GetNearestTargetPlanet(targetFaction.id);
-								Planet offerPlanet = Informations.Instance.GetPlanet(offerGold);
+								int offerPlanetId = faction.GetNearestTargetPlanet(targetFaction.id);
+								Planet offerPlanet = Informations.Instance.GetPlanet(offerPlanetId);
 								string planetName = LanguageCollect.Instance.GetMenuName(offerPlanet.name);
 								if (targetFaction.id == Controller.playFaction)
 								{
@@ -327,7 +323,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 									{
 										// Ceding a planet is sweetened by +20 relation. Refusal
 										// costs -10.
-										targetFaction.GiveUpPlanet(offerGold, factionId);
+										targetFaction.GiveUpPlanet(offerPlanetId, factionId);
 										targetFaction.ModifyRelation(factionId, 20);
 										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3944, planetName)));
 										yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3945, factionName, planetName, "20")));
@@ -352,9 +348,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 								}
 								else
 								{
-									if (faction.CheckAskPlanet(offerGold, targetFaction.id) == 0)
+									if (faction.CheckAskPlanet(offerPlanetId, targetFaction.id) == 0)
 									{
-										targetFaction.GiveUpPlanet(offerGold, factionId);
+										targetFaction.GiveUpPlanet(offerPlanetId, factionId);
 										targetFaction.ModifyRelation(factionId, 20);
 										yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(3948, playerTitle, factionName, targetName, planetName)));
 										owner.FactionFleetOut(targetFaction.id);
@@ -371,8 +367,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 							}
 							else if (UnityEngine.Random.Range(0, 100) < 2)
 							{
-								int offerGold = targetFaction.planets[UnityEngine.Random.Range(0, targetFaction.planets.Count)];
-								Planet offerPlanet = Informations.Instance.GetPlanet(offerGold);
+								int offerPlanetId = targetFaction.planets[UnityEngine.Random.Range(0, targetFaction.planets.Count)];
+								Planet offerPlanet = Informations.Instance.GetPlanet(offerPlanetId);
 								string planetName = LanguageCollect.Instance.GetMenuName(offerPlanet.name);
 								if (targetFaction.id == Controller.playFaction)
 								{
@@ -502,8 +498,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 						}
 						if (UnityEngine.Random.Range(0, 100) < probability)
 						{
-							int relationAdd = faction.GetOfferSupply();
-							int offerGold = faction.OfferSupplyModifyRelation(targetFaction.id);
+							int offerSupply = faction.GetOfferSupply();
+							int relationAdd = faction.OfferSupplyModifyRelation(targetFaction.id);
 							if (targetFaction.id == Controller.playFaction)
 							{
 								owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -514,9 +510,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4035, targetLeaderTitle, factionName, leaderName)));
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4036)));
-								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4037, targetName, relationAdd.ToString(), factionName)));
+								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4037, targetName, offerSupply.ToString(), factionName)));
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4038, factionName)));
-								yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4039, factionName, relationAdd.ToString(), offerGold.ToString())));
+								yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4039, factionName, offerSupply.ToString(), relationAdd.ToString())));
 								owner.upUICtrl.ShowResource();
 
 								owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformUp, 0.2f);
@@ -602,7 +598,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 					{
 						if (targetFaction.id == Controller.playFaction)
 						{
-							int offerGold = targetFaction.GetOfferSupply();
+							int offerSupply = targetFaction.GetOfferSupply();
 							owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
 							owner.dialogueCtrl.eventShowUI.gameObject.SetActive(true);
 							owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, faction.leader);
@@ -613,7 +609,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							// the amount shown from GetOfferSupply.
 							yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4041, targetLeaderTitle, factionName, leaderName)));
 							yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4042)));
-							yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(faction.leader, LanguageCollect.Instance.GetMenuName(4043, factionName, targetLeaderTitle, offerGold.ToString())));
+							yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(faction.leader, LanguageCollect.Instance.GetMenuName(4043, factionName, targetLeaderTitle, offerSupply.ToString())));
 							owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 							{
 								answer = 1;
@@ -635,7 +631,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							{
 								int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4044)));
-								yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4045, factionName, offerGold.ToString(), relationAdd.ToString())));
+								yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4045, factionName, offerSupply.ToString(), relationAdd.ToString())));
 								owner.upUICtrl.ShowResource();
 							}
 							else
@@ -670,24 +666,22 @@ public partial class StrategyEnemyMonthState : StrategyState
 						List<int> canWar = new List<int>();
 						for (int j = 0; j < Informations.factionNum; j++)
 						{
-							Faction tempFaction = Informations.Instance.GetFaction(j);
+							Faction candidate = Informations.Instance.GetFaction(j);
 							// Candidates are active, unsubjugated factions that are not this
 							// vassal's own suzerain, not the suzerain's ally or enemy, and not
 							// under a peace timer with it. Note j starts at 0 here.
-							if (tempFaction.active == 1 && tempFaction.suzerain <= 0 && tempFaction.id != faction.suzerain &&
-							    !targetFaction.allies.Contains(tempFaction.id) && !targetFaction.enemies.Contains(tempFaction.id) &&
-							    targetFaction.peaceTime[tempFaction.id] <= 0)
+							if (candidate.active == 1 && candidate.suzerain <= 0 && candidate.id != faction.suzerain &&
+							    !targetFaction.allies.Contains(candidate.id) && !targetFaction.enemies.Contains(candidate.id) &&
+							    targetFaction.peaceTime[candidate.id] <= 0)
 							{
-								canWar.Add(tempFaction.id);
+								canWar.Add(candidate.id);
 							}
 						}
 						if (canWar.Count > 0 && UnityEngine.Random.Range(0, 100) < 3)
 						{
-							// offerGold holds a faction id, and planetName holds that faction's
-							// name.
-							int offerGold = canWar[UnityEngine.Random.Range(0, canWar.Count)];
-							Faction offerFaction = Informations.Instance.GetFaction(offerGold);
-							string planetName = LanguageCollect.Instance.GetMenuName(offerFaction.name);
+							int offerFactionId = canWar[UnityEngine.Random.Range(0, canWar.Count)];
+							Faction offerFaction = Informations.Instance.GetFaction(offerFactionId);
+							string offerFactionName = LanguageCollect.Instance.GetMenuName(offerFaction.name);
 							if (targetFaction.id == Controller.playFaction)
 							{
 								owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -698,8 +692,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4711, targetLeaderTitle, factionName, leaderName)));
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4712)));
-								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4713, targetLeaderTitle, planetName, targetName, planetName)));
-								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(targetChiefStaff, LanguageCollect.Instance.GetMenuName(4714, targetLeaderTitle, factionName, planetName)));
+								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(faction.leader, LanguageCollect.Instance.GetMenuName(4713, targetLeaderTitle, offerFactionName, targetName, offerFactionName)));
+								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(targetChiefStaff, LanguageCollect.Instance.GetMenuName(4714, targetLeaderTitle, factionName, offerFactionName)));
 								owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 								{
 									answer = 1;
@@ -718,14 +712,14 @@ public partial class StrategyEnemyMonthState : StrategyState
 								SoundController.Instance.PlaySound("Effect/UI/buttonH");
 								if (answer > 0)
 								{
-									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4715, factionName, planetName)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4716, planetName, factionName, "20", planetName, "50")));
+									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4715, factionName, offerFactionName)));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4716, offerFactionName, factionName, "20", offerFactionName, "50")));
 									// Agreeing raises the vassal's regard for the suzerain by 20.
 									// The text cites 50, presumably the relation penalty from
 									// DeclareWar.
 									faction.ModifyRelation(targetFaction.id, 20);
-									targetFaction.DeclareWar(offerGold);
-									owner.FactionFleetOut(offerGold);
+									targetFaction.DeclareWar(offerFactionId);
+									owner.FactionFleetOut(offerFactionId);
 									owner.FactionFleetOut(targetFaction.id);
 									owner.CreateFleets();
 									owner.CreatePlanets();
@@ -744,13 +738,13 @@ public partial class StrategyEnemyMonthState : StrategyState
 							}
 							else
 							{
-								if (faction.CheckProposalForWar(targetFaction.id, offerGold) == 0)
+								if (faction.CheckProposalForWar(targetFaction.id, offerFactionId) == 0)
 								{
 									// The counsellor's wording depends on whether the war is aimed
 									// at the player.
-									if (Controller.playFaction != offerGold)
+									if (Controller.playFaction != offerFactionId)
 									{
-										yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4719, playerTitle, targetName, factionName, planetName)));
+										yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4719, playerTitle, targetName, factionName, offerFactionName)));
 									}
 									else
 									{
@@ -758,17 +752,17 @@ public partial class StrategyEnemyMonthState : StrategyState
 										yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4722, targetName, targetName, "50")));
 									}
 									faction.ModifyRelation(targetFaction.id, 20);
-									targetFaction.DeclareWar(offerGold);
-									owner.FactionFleetOut(offerGold);
+									targetFaction.DeclareWar(offerFactionId);
+									owner.FactionFleetOut(offerFactionId);
 									owner.FactionFleetOut(targetFaction.id);
 									owner.CreateFleets();
 									owner.CreatePlanets();
 								}
 								else
 								{
-									if (Controller.playFaction != offerGold)
+									if (Controller.playFaction != offerFactionId)
 									{
-										yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4720, playerTitle, factionName, targetName, planetName)));
+										yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4720, playerTitle, factionName, targetName, offerFactionName)));
 									}
 									else
 									{
@@ -931,8 +925,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 							}
 							if (UnityEngine.Random.Range(0, 100) < probability)
 							{
-								int relationAdd = faction.GetOfferSupply();
-								int offerGold = faction.OfferSupplyModifyRelation(targetFaction.id);
+								int offerSupply = faction.GetOfferSupply();
+								int relationAdd = faction.OfferSupplyModifyRelation(targetFaction.id);
 								if (targetFaction.id == Controller.playFaction)
 								{
 									owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -943,9 +937,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3869, targetLeaderTitle, factionName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3870)));
-									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3871, targetName, relationAdd.ToString(), targetName)));
+									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3871, targetName, offerSupply.ToString(), targetName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3872, factionName)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3873, factionName, relationAdd.ToString(), offerGold.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3873, factionName, offerSupply.ToString(), relationAdd.ToString())));
 									owner.upUICtrl.ShowResource();
 
 									owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformUp, 0.2f);
@@ -1028,7 +1022,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 						{
 							if (targetFaction.id == Controller.playFaction)
 							{
-								int offerGold = targetFaction.GetOfferSupply();
+								int offerSupply = targetFaction.GetOfferSupply();
 								owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
 								owner.dialogueCtrl.eventShowUI.gameObject.SetActive(true);
 								owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, counsellor);
@@ -1037,7 +1031,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3914, targetLeaderTitle, factionName)));
 								yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3915)));
-								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3916, factionName, targetLeaderTitle, targetName, offerGold.ToString())));
+								yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3916, factionName, targetLeaderTitle, targetName, offerSupply.ToString())));
 								owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 								{
 									answer = 1;
@@ -1059,7 +1053,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 								{
 									int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3917)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3918, factionName, offerGold.ToString(), relationAdd.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3918, factionName, offerSupply.ToString(), relationAdd.ToString())));
 									owner.upUICtrl.ShowResource();
 								}
 								else
@@ -1325,9 +1319,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 								}
 								if (canWar.Count > 0 && UnityEngine.Random.Range(0, 100) < 5)
 								{
-									int offerGold = canWar[UnityEngine.Random.Range(0, canWar.Count)];
-									Faction offerFaction = Informations.Instance.GetFaction(offerGold);
-									string planetName = LanguageCollect.Instance.GetMenuName(offerFaction.name);
+									int offerFactionId = canWar[UnityEngine.Random.Range(0, canWar.Count)];
+									Faction offerFaction = Informations.Instance.GetFaction(offerFactionId);
+									string offerFactionName = LanguageCollect.Instance.GetMenuName(offerFaction.name);
 									if (targetFaction.id == Controller.playFaction)
 									{
 										owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -1338,8 +1332,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(4680, targetLeaderTitle, factionName)));
 										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4681)));
-										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(chiefStaff, LanguageCollect.Instance.GetMenuName(4682, targetLeaderTitle, planetName, targetName, planetName)));
-										yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(targetChiefStaff, LanguageCollect.Instance.GetMenuName(4683, targetLeaderTitle, factionName, planetName)));
+										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(chiefStaff, LanguageCollect.Instance.GetMenuName(4682, targetLeaderTitle, offerFactionName, targetName, offerFactionName)));
+										yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(targetChiefStaff, LanguageCollect.Instance.GetMenuName(4683, targetLeaderTitle, factionName, offerFactionName)));
 										owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 										{
 											answer = 1;
@@ -1358,13 +1352,13 @@ public partial class StrategyEnemyMonthState : StrategyState
 										SoundController.Instance.PlaySound("Effect/UI/buttonH");
 										if (answer > 0)
 										{
-											yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4684, planetName)));
-											yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4685, planetName, factionName, "30", planetName, "50")));
+											yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(4684, offerFactionName)));
+											yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4685, offerFactionName, factionName, "30", offerFactionName, "50")));
 											// Joining earns +30 relation. This is more than the
 											// +20 a suzerain gets from its vassal.
 											faction.ModifyRelation(targetFaction.id, 30);
-											targetFaction.DeclareWar(offerGold);
-											owner.FactionFleetOut(offerGold);
+											targetFaction.DeclareWar(offerFactionId);
+											owner.FactionFleetOut(offerFactionId);
 											owner.FactionFleetOut(targetFaction.id);
 											owner.CreateFleets();
 											owner.CreatePlanets();
@@ -1383,11 +1377,11 @@ public partial class StrategyEnemyMonthState : StrategyState
 									}
 									else
 									{
-										if (faction.CheckAskForWar(targetFaction.id, offerGold) == 0)
+										if (faction.CheckAskForWar(targetFaction.id, offerFactionId) == 0)
 										{
-											if (Controller.playFaction != offerGold)
+											if (Controller.playFaction != offerFactionId)
 											{
-												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4688, playerTitle, targetName, factionName, planetName)));
+												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4688, playerTitle, targetName, factionName, offerFactionName)));
 											}
 											else
 											{
@@ -1395,17 +1389,17 @@ public partial class StrategyEnemyMonthState : StrategyState
 												yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(4691, targetName, targetName, "50")));
 											}
 											faction.ModifyRelation(targetFaction.id, 30);
-											targetFaction.DeclareWar(offerGold);
-											owner.FactionFleetOut(offerGold);
+											targetFaction.DeclareWar(offerFactionId);
+											owner.FactionFleetOut(offerFactionId);
 											owner.FactionFleetOut(targetFaction.id);
 											owner.CreateFleets();
 											owner.CreatePlanets();
 										}
 										else
 										{
-											if (Controller.playFaction != offerGold)
+											if (Controller.playFaction != offerFactionId)
 											{
-												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4689, playerTitle, factionName, targetName, planetName)));
+												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(4689, playerTitle, factionName, targetName, offerFactionName)));
 											}
 											else
 											{
@@ -1429,7 +1423,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 								// AICheckMakePeace picks the terms: 1 gold, 2 supply, 3 a planet,
 								// 4 submission. Any other value shows nothing and only closes the
 								// panel.
-								int needGold = faction.AICheckMakePeace();
+								int peaceTerm = faction.AICheckMakePeace();
 								if (targetFaction.id == Controller.playFaction)
 								{
 									owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -1442,15 +1436,15 @@ public partial class StrategyEnemyMonthState : StrategyState
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3951)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(leader.id, LanguageCollect.Instance.GetMenuName(3952, targetLeaderTitle, targetName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3953, leaderTitle)));
-									switch (needGold)
+									switch (peaceTerm)
 									{
 										case 1:
 											// Payment is half of current gold clamped to
 											// 3000..10000. For example, 4000 gold gives 2000,
 											// raised to 3000, and 30000 gold gives 15000, capped
 											// at 10000.
-											int relationAdd = Mathf.Clamp((int)(faction.gold * 0.5), 3000, 10000);
-											yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(leader.id, LanguageCollect.Instance.GetMenuName(3954, targetName, relationAdd.ToString(), targetName)));
+											int needGold = Mathf.Clamp((int)(faction.gold * 0.5), 3000, 10000);
+											yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(leader.id, LanguageCollect.Instance.GetMenuName(3954, targetName, needGold.ToString(), targetName)));
 											owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 											{
 												answer = 1;
@@ -1471,7 +1465,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 											if (answer > 0)
 											{
 												yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3955, leaderTitle)));
-												yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3956, factionName, relationAdd.ToString())));
+												yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3956, factionName, needGold.ToString())));
 												// The second argument repeats the term type so
 												// MakePeace applies the matching payment.
 												faction.MakePeace(targetFaction.id, 1);
@@ -1527,8 +1521,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 										case 3:
 											// Here the planet is the player's nearest one to this
 											// faction, named so the player knows which is offered.
-											int offerGold = targetFaction.GetNearestTargetPlanet(factionId);
-											string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(offerGold).name);
+											int offerPlanetId = targetFaction.GetNearestTargetPlanet(factionId);
+											string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(offerPlanetId).name);
 
 											yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(leader.id, LanguageCollect.Instance.GetMenuName(3964, targetName, planetName, targetName)));
 											owner.dialogueCtrl.okButton.onClick.AddListener(delegate
@@ -1609,20 +1603,20 @@ public partial class StrategyEnemyMonthState : StrategyState
 								}
 								else
 								{
-									switch (needGold)
+									switch (peaceTerm)
 									{
 										case 1:
 											// AI peace is made only if CheckMakePeace agrees on
 											// the same term type that AICheckMakePeace chose.
-											if (faction.CheckMakePeace(targetFaction.id) == needGold)
+											if (faction.CheckMakePeace(targetFaction.id) == peaceTerm)
 											{
-												int relationAdd = Mathf.Clamp((int)(faction.gold * 0.5), 3000, 10000);
+												int needGold = Mathf.Clamp((int)(faction.gold * 0.5), 3000, 10000);
 												faction.MakePeace(targetFaction.id, 1);
 												owner.FactionFleetOut(factionId);
 												owner.FactionFleetOut(targetFaction.id);
 												owner.CreateFleets();
 												owner.CreatePlanets();
-												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(3974, playerTitle, factionName, targetName, relationAdd.ToString())));
+												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(3974, playerTitle, factionName, targetName, needGold.ToString())));
 											}
 											else
 											{
@@ -1630,15 +1624,15 @@ public partial class StrategyEnemyMonthState : StrategyState
 											}
 											break;
 										case 2:
-											if (faction.CheckMakePeace(targetFaction.id) == needGold)
+											if (faction.CheckMakePeace(targetFaction.id) == peaceTerm)
 											{
-												int relationAdd = Mathf.Clamp((int)(faction.supply * 0.5), 3000, 10000);
+												int needSupply = Mathf.Clamp((int)(faction.supply * 0.5), 3000, 10000);
 												faction.MakePeace(targetFaction.id, 2);
 												owner.FactionFleetOut(factionId);
 												owner.FactionFleetOut(targetFaction.id);
 												owner.CreateFleets();
 												owner.CreatePlanets();
-												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(3975, playerTitle, factionName, targetName, relationAdd.ToString())));
+												yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), LanguageCollect.Instance.GetMenuName(3975, playerTitle, factionName, targetName, needSupply.ToString())));
 											}
 											else
 											{
@@ -1646,10 +1640,10 @@ public partial class StrategyEnemyMonthState : StrategyState
 											}
 											break;
 										case 3:
-											if (faction.CheckMakePeace(targetFaction.id) == needGold)
+											if (faction.CheckMakePeace(targetFaction.id) == peaceTerm)
 											{
-												int offerGold = targetFaction.GetNearestTargetPlanet(factionId);
-												string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(offerGold).name);
+												int offerPlanetId = targetFaction.GetNearestTargetPlanet(factionId);
+												string planetName = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetPlanet(offerPlanetId).name);
 												faction.MakePeace(targetFaction.id, 3);
 												owner.FactionFleetOut(factionId);
 												owner.FactionFleetOut(targetFaction.id);
@@ -1703,11 +1697,11 @@ public partial class StrategyEnemyMonthState : StrategyState
 							// Neutral target: look for any shared enemy. This enables the gifts
 							// below, which exist only between co-belligerents.
 							bool isFoundCommonTarget = false;
-							foreach (int lastEnemyId in faction.enemies)
+							foreach (int ownEnemyId in faction.enemies)
 							{
 								foreach (int enemyId in targetFaction.enemies)
 								{
-									if (lastEnemyId == enemyId)
+									if (ownEnemyId == enemyId)
 									{
 										isFoundCommonTarget = true;
 										break;
@@ -1751,8 +1745,8 @@ public partial class StrategyEnemyMonthState : StrategyState
 							}
 							else if (isFoundCommonTarget && faction.supply > 20000 && targetFaction.supply < 3000 && UnityEngine.Random.Range(0, 100) < 5)
 							{
-								int relationAdd = faction.GetOfferSupply();
-								int offerGold = faction.OfferSupplyModifyRelation(targetFaction.id);
+								int offerSupply = faction.GetOfferSupply();
+								int relationAdd = faction.OfferSupplyModifyRelation(targetFaction.id);
 								if (targetFaction.id == Controller.playFaction)
 								{
 									owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
@@ -1763,9 +1757,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3881, targetLeaderTitle, factionName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3882)));
-									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3883, targetName, relationAdd.ToString(), targetName)));
+									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(counsellor, LanguageCollect.Instance.GetMenuName(3883, targetName, offerSupply.ToString(), targetName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3884, factionName)));
-									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3885, factionName, relationAdd.ToString(), offerGold.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3885, factionName, offerSupply.ToString(), relationAdd.ToString())));
 									owner.upUICtrl.ShowResource();
 
 									owner.dialogueCtrl.eventShowUI.AnchorTo(owner.dialogueCtrl.menuTransformUp, 0.2f);
@@ -1847,7 +1841,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 							{
 								if (targetFaction.id == Controller.playFaction)
 								{
-									int offerGold = targetFaction.GetOfferSupply();
+									int offerSupply = targetFaction.GetOfferSupply();
 									owner.dialogueCtrl.eventShowUI.anchoredPosition = owner.dialogueCtrl.menuTransformUp;
 									owner.dialogueCtrl.eventShowUI.gameObject.SetActive(true);
 									owner.dialogueCtrl.eventShow.Show(Controller.playFaction, targetFaction.leader, targetChiefStaff, targetCounsellor, counsellor);
@@ -1856,7 +1850,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetCounsellor, LanguageCollect.Instance.GetMenuName(3932, targetLeaderTitle, factionName)));
 									yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3933)));
-									yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3934, factionName, targetLeaderTitle, targetName, offerGold.ToString())));
+									yield return StartCoroutine(owner.dialogueCtrl.TalkTwoButton(counsellor, LanguageCollect.Instance.GetMenuName(3934, factionName, targetLeaderTitle, targetName, offerSupply.ToString())));
 									owner.dialogueCtrl.okButton.onClick.AddListener(delegate
 									{
 										answer = 1;
@@ -1878,7 +1872,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 									{
 										int relationAdd = targetFaction.OfferSupplyModifyRelation(factionId);
 										yield return StartCoroutine(owner.dialogueCtrl.RoomTalkShort(targetFaction.leader, LanguageCollect.Instance.GetMenuName(3935)));
-										yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3936, factionName, offerGold.ToString(), relationAdd.ToString())));
+										yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3936, factionName, offerSupply.ToString(), relationAdd.ToString())));
 										owner.upUICtrl.ShowResource();
 									}
 									else
