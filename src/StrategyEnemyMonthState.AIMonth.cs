@@ -172,7 +172,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			}
 			// Research is a fixed 30 slots. learned is 1 while a policy is being researched and 2
 			// once it is done. Policy ids are one-based, hence m + 1.
-			for (int m = 0; m < 30; m++)
+			for (int m = 0; m < Informations.policyNum; m++)
 			{
 				if (faction.policyStatus[m].learned == 1)
 				{
@@ -380,7 +380,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 		// did not spend.
 		if (faction.TotalPower() > 20000)
 		{
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < Informations.policyNum; i++)
 			{
 				if (faction.policyStatus[i].learned == 1)
 				{
@@ -508,7 +508,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 		{
 			yield break;
 		}
-		for (int i = 0; i < 30; i++)
+		for (int i = 0; i < Informations.policyNum; i++)
 		{
 			if (faction.policyStatus[i].learned == 1)
 			{
@@ -536,7 +536,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 			}
 		}
-		for (int i = 0; i < 30; i++)
+		for (int i = 0; i < Informations.policyNum; i++)
 		{
 			if (faction.policyStatus[i].learned == 1)
 			{
@@ -668,12 +668,12 @@ public partial class StrategyEnemyMonthState : StrategyState
 		// units and a healthy faction supply. The same limits apply in IAIRecruit.
 		if (commander.military - fleet.TotalCost >= 3 && fleet.units.Count < 10 && this.CheckSupply(fleet.faction))
 		{
-			List<Unit> list = new List<Unit>(fleet.units);
-			for (int i = list.Count - 1; i >= 0; i--)
+			List<Unit> escorts = new List<Unit>(fleet.units);
+			for (int i = escorts.Count - 1; i >= 0; i--)
 			{
-				if (list[i].flagShip)
+				if (escorts[i].flagShip)
 				{
-					list.RemoveAt(i);
+					escorts.RemoveAt(i);
 				}
 			}
 			List<int> missingTypes = new List<int>();
@@ -684,11 +684,11 @@ public partial class StrategyEnemyMonthState : StrategyState
 			{
 				int type = commander.favourUnits[j];
 				bool missing = true;
-				for (int k = list.Count - 1; k >= 0; k--)
+				for (int k = escorts.Count - 1; k >= 0; k--)
 				{
-					if (list[k].Type == type)
+					if (escorts[k].Type == type)
 					{
-						list.RemoveAt(k);
+						escorts.RemoveAt(k);
 						missing = false;
 						break;
 					}
@@ -759,9 +759,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 					}
 				}
 				List<int> noFavourUnits = new List<int>();
-				for (int i2 = 0; i2 < 9; i2++)
+				for (int favourIndex = 0; favourIndex < 9; favourIndex++)
 				{
-					int type = commander.favourUnits[i2];
+					int type = commander.favourUnits[favourIndex];
 					bool isNoFavour = true;
 					for (int j = units.Count - 1; j >= 0; j--)
 					{
@@ -779,27 +779,27 @@ public partial class StrategyEnemyMonthState : StrategyState
 				}
 				if (noFavourUnits.Count > 0)
 				{
-					for (int i3 = 0; i3 < noFavourUnits.Count; i3++)
+					for (int typeIndex = 0; typeIndex < noFavourUnits.Count; typeIndex++)
 					{
 						int bestValue = 0;
 						int bestBuild = 0;
-						for (int i4 = 0; i4 < faction.buildableUnits.Count; i4++)
+						for (int buildIndex = 0; buildIndex < faction.buildableUnits.Count; buildIndex++)
 						{
-							UnitTypeData unitTypeData = Informations.Instance.GetUnitTypeData(faction.buildableUnits[i4]);
-							if (unitTypeData.type == noFavourUnits[i3] && faction.gold >= unitTypeData.BuildGold(fleet) && faction.supply >= unitTypeData.BuildSupply(fleet) && fleet.TotalCost + unitTypeData.cost <= commander.military && fleet.units.Count < 10 && this.CheckSupply(fleet.faction))
+							UnitTypeData unitTypeData = Informations.Instance.GetUnitTypeData(faction.buildableUnits[buildIndex]);
+							if (unitTypeData.type == noFavourUnits[typeIndex] && faction.gold >= unitTypeData.BuildGold(fleet) && faction.supply >= unitTypeData.BuildSupply(fleet) && fleet.TotalCost + unitTypeData.cost <= commander.military && fleet.units.Count < 10 && this.CheckSupply(fleet.faction))
 							{
 								bool isCanRecruit = true;
 								if (unitTypeData.limit > 0)
 								{
-									int num = 0;
+									int count = 0;
 									foreach (Unit unit in fleet.units)
 									{
 										if (unit.Mold == unitTypeData.id)
 										{
-											num++;
+											count++;
 										}
 									}
-									if (num >= unitTypeData.limit)
+									if (count >= unitTypeData.limit)
 									{
 										isCanRecruit = false;
 									}
@@ -846,9 +846,9 @@ public partial class StrategyEnemyMonthState : StrategyState
 		yield break;
 	}
 
-	private bool CheckSupply(int fa)
+	private bool CheckSupply(int factionId)
 	{
-		Faction faction = Informations.Instance.GetFaction(fa);
+		Faction faction = Informations.Instance.GetFaction(factionId);
 		// Supply counts as healthy when 300 per planet plus half the stock, less 1500, is more
 		// than total upkeep, and the stock is above 2000. Example: 10 planets and 4000 supply give
 		// 3000 + 2000 - 1500 = 3500.
