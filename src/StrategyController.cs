@@ -823,22 +823,21 @@ public partial class StrategyController : StateMachine
         for (int i = Informations.planetNum; i > 0; i--)
         {
             Planet planet = Informations.Instance.GetPlanet(i);
-            GameObject gameObject = (GameObject)Instantiate(Resources.Load(path));
-            gameObject.transform.SetParent(planetList, false);
-            gameObject.GetComponent<MapPlanetController>().planet = planet;
-            planet.controller = gameObject.GetComponent<MapPlanetController>();
-            gameObject.GetComponent<MapPlanetController>().Show();
+            GameObject planetObject = (GameObject)Instantiate(Resources.Load(path));
+            planetObject.transform.SetParent(planetList, false);
+            planetObject.GetComponent<MapPlanetController>().planet = planet;
+            planet.controller = planetObject.GetComponent<MapPlanetController>();
+            planetObject.GetComponent<MapPlanetController>().Show();
             Point point = planet.point;
-            gameObject.GetComponent<Transform>().localPosition = PointtoPos(point);
+            planetObject.GetComponent<Transform>().localPosition = PointtoPos(point);
             strategyPoints[point.x, point.y].planet = planet;
-            gameObject.GetComponent<MapPlanetController>().SortingOrder();
+            planetObject.GetComponent<MapPlanetController>().SortingOrder();
         }
 
-        // Lane ids also start at 1. The loop copies the index into a local before calling SetLane.
+        // Lane ids also start at 1.
         for (int i = 1; i <= Informations.spaceLaneNum; i++)
         {
-            int value = i;
-            SetLane(value);
+            SetLane(i);
         }
 
         //ミニマップの表示
@@ -854,7 +853,7 @@ public partial class StrategyController : StateMachine
         {
             Destroy(fleetList.GetChild(i).gameObject);
         }
-        string id = "Prefabs/Strategy/fleet";
+        string path = "Prefabs/Strategy/fleet";
         // Only factions with active == 1 get markers, and only for fleets with lost == 0. Fleets
         // with no marker are also never entered into strategyPoints.
         for (int i = Informations.factionNum - 1; i >= 0; i--)
@@ -868,15 +867,15 @@ public partial class StrategyController : StateMachine
                     Fleet fleet = faction.fleets[j];
                     if (fleet.lost == 0)
                     {
-                        GameObject gameObject = (GameObject)Instantiate(Resources.Load(id));
-                        gameObject.transform.SetParent(fleetList, false);
-                        gameObject.GetComponent<MapFleetController>().fleet = fleet;
-                        fleet.controller = gameObject.GetComponent<MapFleetController>();
-                        gameObject.GetComponent<MapFleetController>().Show();
+                        GameObject fleetObject = (GameObject)Instantiate(Resources.Load(path));
+                        fleetObject.transform.SetParent(fleetList, false);
+                        fleetObject.GetComponent<MapFleetController>().fleet = fleet;
+                        fleet.controller = fleetObject.GetComponent<MapFleetController>();
+                        fleetObject.GetComponent<MapFleetController>().Show();
                         Point point = fleet.point;
-                        gameObject.GetComponent<Transform>().localPosition = PointtoPos(point);
+                        fleetObject.GetComponent<Transform>().localPosition = PointtoPos(point);
                         strategyPoints[point.x, point.y].fleet = fleet;
-                        gameObject.GetComponent<MapFleetController>().SortingOrder();
+                        fleetObject.GetComponent<MapFleetController>().SortingOrder();
 
                         //艦隊内の旗艦プレイヤーの確認
                         Commander commander = Informations.Instance.GetCommander(fleet.commander);
@@ -971,9 +970,9 @@ public partial class StrategyController : StateMachine
 
         if (CheckPoint(selectPoint))
         {
-            GameObject gameObject2 = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/FleetTag/fleetGridSelect"));
-            gameObject2.transform.SetParent(selectGridBack, false);
-            gameObject2.GetComponent<Transform>().localPosition = PointtoPos(selectPoint);
+            GameObject selectMarker = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/FleetTag/fleetGridSelect"));
+            selectMarker.transform.SetParent(selectGridBack, false);
+            selectMarker.GetComponent<Transform>().localPosition = PointtoPos(selectPoint);
         }
     }
 
@@ -1001,28 +1000,28 @@ public partial class StrategyController : StateMachine
             // on its own cell and no move range.
             if (fleet.faction == Controller.playFaction && (CheckPoint(fleet.moveBackPoint) || fleet.actOver))
             {
-                GameObject gameObject = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/FleetTag/fleetGridPlayer"));
-                gameObject.transform.SetParent(fleetGridBack, false);
-                gameObject.GetComponent<Transform>().localPosition = PointtoPos(selectPoint);
+                GameObject fleetTag = (GameObject)Instantiate(Resources.Load("Prefabs/Strategy/FleetTag/fleetGridPlayer"));
+                fleetTag.transform.SetParent(fleetGridBack, false);
+                fleetTag.GetComponent<Transform>().localPosition = PointtoPos(selectPoint);
             }
             else
             {
-                string str = "";
+                string movePrefix = "";
                 if (Controller.playFaction == fleet.faction)
                 {
-                    str = "Prefabs/Strategy/FleetMove/fleetMovePlayer";
+                    movePrefix = "Prefabs/Strategy/FleetMove/fleetMovePlayer";
                 }
                 else if (playFaction.CheckFriend(fleet.faction))
                 {
-                    str = "Prefabs/Strategy/FleetMove/fleetMoveAlly";
+                    movePrefix = "Prefabs/Strategy/FleetMove/fleetMoveAlly";
                 }
                 else if (playFaction.Enemies.Contains(fleet.faction))
                 {
-                    str = "Prefabs/Strategy/FleetMove/fleetMoveEnemy";
+                    movePrefix = "Prefabs/Strategy/FleetMove/fleetMoveEnemy";
                 }
                 else
                 {
-                    str = "Prefabs/Strategy/FleetMove/fleetMoveNone";
+                    movePrefix = "Prefabs/Strategy/FleetMove/fleetMoveNone";
                 }
 
                 // speedPoints are all cells within the fleet's Move radius. Once the cells the
@@ -1046,19 +1045,19 @@ public partial class StrategyController : StateMachine
                         // The prefab name is the relation prefix plus a shape index from
                         // GetMoveGridId, so each cell's edge matches its neighbours in the move
                         // area.
-                        GameObject gameObject = (GameObject)Instantiate(Resources.Load(str + GetMoveGridId(movePoints[i], movePoints)));
-                        gameObject.transform.SetParent(moveGridBack, false);
+                        GameObject moveGrid = (GameObject)Instantiate(Resources.Load(movePrefix + GetMoveGridId(movePoints[i], movePoints)));
+                        moveGrid.transform.SetParent(moveGridBack, false);
                         // Only the player's own move range is animated. Ally, enemy and neutral
                         // ranges are shown static.
                         if (Controller.playFaction == fleet.faction)
                         {
-                            gameObject.GetComponent<Animator>().enabled = true;
+                            moveGrid.GetComponent<Animator>().enabled = true;
                         }
                         else
                         {
-                            gameObject.GetComponent<Animator>().enabled = false;
+                            moveGrid.GetComponent<Animator>().enabled = false;
                         }
-                        gameObject.GetComponent<Transform>().localPosition = PointtoPos(movePoints[i]);
+                        moveGrid.GetComponent<Transform>().localPosition = PointtoPos(movePoints[i]);
                     }
                 }
 
@@ -1105,9 +1104,9 @@ public partial class StrategyController : StateMachine
                                         {
                                             fortStr = "Prefabs/Strategy/FleetTag/fleetGridNone";
                                         }
-                                        GameObject gameObject = (GameObject)Instantiate(Resources.Load(fortStr));
-                                        gameObject.transform.SetParent(fleetGridBack, false);
-                                        gameObject.GetComponent<Transform>().localPosition = PointtoPos(speedPoints[i]);
+                                        GameObject fortTag = (GameObject)Instantiate(Resources.Load(fortStr));
+                                        fortTag.transform.SetParent(fleetGridBack, false);
+                                        fortTag.GetComponent<Transform>().localPosition = PointtoPos(speedPoints[i]);
                                     }
                                 }
                             }
@@ -1215,27 +1214,27 @@ public partial class StrategyController : StateMachine
         // own cell.
         Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
 
-        string str = "";
+        string tagPath = "";
         if (Controller.playFaction == fleet.faction)
         {
-            str = "Prefabs/Strategy/FleetTag/fleetGridPlayer";
+            tagPath = "Prefabs/Strategy/FleetTag/fleetGridPlayer";
         }
         else if (faction.CheckFriend(fleet.faction))
         {
-            str = "Prefabs/Strategy/FleetTag/fleetGridAlly";
+            tagPath = "Prefabs/Strategy/FleetTag/fleetGridAlly";
         }
         else if (
             faction.Enemies.Contains(fleet.faction))
         {
-            str = "Prefabs/Strategy/FleetTag/fleetGridEnemy";
+            tagPath = "Prefabs/Strategy/FleetTag/fleetGridEnemy";
         }
         else
         {
-            str = "Prefabs/Strategy/FleetTag/fleetGridNone";
+            tagPath = "Prefabs/Strategy/FleetTag/fleetGridNone";
         }
 
-        GameObject gameObject = (GameObject)Instantiate(Resources.Load(str));
-        gameObject.transform.SetParent(fleetGridBack, false);
-        gameObject.GetComponent<Transform>().localPosition = PointtoPos(fleet.point);
+        GameObject fleetTag = (GameObject)Instantiate(Resources.Load(tagPath));
+        fleetTag.transform.SetParent(fleetGridBack, false);
+        fleetTag.GetComponent<Transform>().localPosition = PointtoPos(fleet.point);
     }
 }
