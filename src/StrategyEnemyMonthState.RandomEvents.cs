@@ -114,7 +114,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 				loyalist.leader = 2;
 				// Only the first 30 policy entries are copied, so every faction's policyStatus
 				// needs at least 30 entries.
-				for (int i = 0; i < 30; i++)
+				for (int i = 0; i < Informations.policyNum; i++)
 				{
 					regent.policyStatus[i].learned = currentFaction.policyStatus[i].learned;
 					regent.policyStatus[i].learningTime = currentFaction.policyStatus[i].learningTime;
@@ -232,11 +232,11 @@ public partial class StrategyEnemyMonthState : StrategyState
 						while (!found)
 						{
 							radius++;
-							foreach (Point circle in owner.GetCircle(targetPlanet.point, radius))
+							foreach (Point circlePoint in owner.GetCircle(targetPlanet.point, radius))
 							{
-								if (owner.GetStrategyPoint(circle).fleet == null)
+								if (owner.GetStrategyPoint(circlePoint).fleet == null)
 								{
-									freePoint = circle;
+									freePoint = circlePoint;
 									found = true;
 									break;
 								}
@@ -274,11 +274,11 @@ public partial class StrategyEnemyMonthState : StrategyState
 						while (!found)
 						{
 							radius++;
-							foreach (Point circle in owner.GetCircle(targetPlanet.point, radius))
+							foreach (Point circlePoint in owner.GetCircle(targetPlanet.point, radius))
 							{
-								if (owner.GetStrategyPoint(circle).fleet == null)
+								if (owner.GetStrategyPoint(circlePoint).fleet == null)
 								{
-									freePoint = circle;
+									freePoint = circlePoint;
 									found = true;
 									break;
 								}
@@ -1173,8 +1173,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			ownTypes.AddRange(currentFaction.buildableUnits);
 			for (int i = 0; i < Informations.policyNum; i++)
 			{
-				int pageIndex = i + 1;
-				Policy policy = Informations.Instance.GetPolicy(currentFaction.policyId, pageIndex);
+				Policy policy = Informations.Instance.GetPolicy(currentFaction.policyId, i + 1);
 				if (policy.unitPaper > 0 && !ownTypes.Contains(policy.unitPaper))
 				{
 					ownTypes.Add(policy.unitPaper);
@@ -1475,8 +1474,7 @@ public partial class StrategyEnemyMonthState : StrategyState
 			{
 				owner.gameOver = true;
 				SoundController.Instance.PlayBackgroundMusic("Music/19Fail");
-				string statement = LanguageCollect.Instance.GetMenuName(2208);
-				yield return StartCoroutine(owner.dialogueCtrl.EventShort(statement, null, true));
+				yield return StartCoroutine(owner.dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(2208), null, true));
 				owner.fadeOut.SetLevelName("StartGame");
 			}
 			if (!Controller.eventCollections[7])
