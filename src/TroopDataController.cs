@@ -119,9 +119,7 @@ public class TroopDataController : MonoBehaviour
             {
                 GameObject weaponIcon = (GameObject)Instantiate(Resources.Load("Prefabs/UI/UnitWeaponIcon/unitWeapon" + troop.Weapons[i].ability.id));
                 weaponIcon.transform.SetParent(weapons[i], false);
-                // The loop index is copied so the tip keeps the slot number it was made for.
-                int index = i;
-                weaponIcon.AddComponent<HoverTipController>().SetData(TipType.UnitWeapon, troop.unit, index);
+                weaponIcon.AddComponent<HoverTipController>().SetData(TipType.UnitWeapon, troop.unit, i);
             }
         }
 
@@ -139,8 +137,7 @@ public class TroopDataController : MonoBehaviour
         {
             GameObject ablity = (GameObject)Instantiate(Resources.Load("Prefabs/UI/UnitAblityIcon/unitAblityIcon" + troop.unit.AblityIds[i]));
             ablity.transform.SetParent(ablitys[i], false);
-            int index = i;
-            ablity.AddComponent<HoverTipController>().SetData(TipType.UnitAblity, troop.unit, index);
+            ablity.AddComponent<HoverTipController>().SetData(TipType.UnitAblity, troop.unit, i);
         }
         //兵种当前带来的buff
         int showCount = 0;
@@ -149,11 +146,11 @@ public class TroopDataController : MonoBehaviour
         // order.
         for (int i = troop.effectList.Count - 1; i >= 0; --i)
         {
-            TroopEffect te = troop.effectList[i];
-            if (te.effect.showInBattle)
+            TroopEffect troopEffect = troop.effectList[i];
+            if (troopEffect.effect.showInBattle)
             {
                 ++showCount;
-                troopEffectShows.Add(te);
+                troopEffectShows.Add(troopEffect);
             }
         }
         // A 15 base plus 20 per shown effect; three visible effects give 75.
@@ -164,23 +161,23 @@ public class TroopDataController : MonoBehaviour
         // rows.
         for (int i = troopEffectShows.Count - 1; i >= 0; --i)
         {
-            GameObject goGo = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Battle/buffShow"));
-            goGo.GetComponent<BuffShow>().Show(troopEffectShows[i], false);
-            goGo.transform.SetParent(troopBuffList, false);
+            GameObject buffRow = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Battle/buffShow"));
+            buffRow.GetComponent<BuffShow>().Show(troopEffectShows[i], false);
+            buffRow.transform.SetParent(troopBuffList, false);
 
         }
         //显示兵种指挥官的信息
-        GameObject go1 = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + Informations.Instance.GetFaction(troop.Faction).colorStyle));
-        go1.transform.SetParent(flagBack, false);
-        string flagCom = LanguageCollect.Instance.GetMenuName(troop.unit.Commander.name);
+        GameObject flagRound = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + Informations.Instance.GetFaction(troop.Faction).colorStyle));
+        flagRound.transform.SetParent(flagBack, false);
+        string flagTip = LanguageCollect.Instance.GetMenuName(troop.unit.Commander.name);
         // English needs a space between the commander name and the following word; other languages
         // join them directly.
         if (Controller.languageSelect == "EN")
         {
-            flagCom += " ";
+            flagTip += " ";
         }
-        flagCom += LanguageCollect.Instance.GetMenuName(2339);
-        go1.AddComponent<HoverTipController>().SetData(TipType.Help, flagCom);
+        flagTip += LanguageCollect.Instance.GetMenuName(2339);
+        flagRound.AddComponent<HoverTipController>().SetData(TipType.Help, flagTip);
         //初始化其他底版显示的数据信息
         flag.GetComponent<HoverTipController>().SetData(TipType.Help, LanguageCollect.Instance.GetMenuName(4487));
         //框的那些数据
