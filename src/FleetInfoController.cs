@@ -40,11 +40,11 @@ public class FleetInfoController : MonoBehaviour
         public Text storyText;
 
         /// <summary>
-        /// Shows commander co and opens the skill tab.
+        /// Shows commander commanderId and opens the skill tab.
         /// </summary>
-        public void Show(int co)
+        public void Show(int commanderId)
         {
-            Commander commander = Informations.Instance.GetCommander(co);
+            Commander commander = Informations.Instance.GetCommander(commanderId);
             nameText.text = LanguageCollect.Instance.GetMenuName(commander.name);
             starText.text = commander.star.ToString();
             militaryText.text = commander.military.ToString();
@@ -122,11 +122,11 @@ public class FleetInfoController : MonoBehaviour
 
     private static string UnitsText(Fleet fleet)
     {
-        string text = "";
+        string lines = "";
         foreach (Unit unit in fleet.units)
         {
-            text += (text.Length > 0 ? "\n" : "") + UnitLine(unit);
+            lines += (lines.Length > 0 ? "\n" : "") + UnitLine(unit);
         }
-        return text;
+        return lines;
     }
 }
