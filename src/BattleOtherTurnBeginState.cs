@@ -29,12 +29,12 @@ public class BattleOtherTurnBeginState : BattleState {
 
         // All troops and defence forts together, so effects below can be filtered by the side
         // whose turn it is.
-        List<Troop> bigTroops = new List<Troop>();
-        bigTroops.AddRange(owner.playerTroops);
-        bigTroops.AddRange(owner.enemyTroops);
-        bigTroops.AddRange(owner.enemyAidTroops);
-        bigTroops.AddRange(owner.playerAidTroops);
-        bigTroops.AddRange(owner.defenceForts);
+        List<Troop> allTroops = new List<Troop>();
+        allTroops.AddRange(owner.playerTroops);
+        allTroops.AddRange(owner.enemyTroops);
+        allTroops.AddRange(owner.enemyAidTroops);
+        allTroops.AddRange(owner.playerAidTroops);
+        allTroops.AddRange(owner.defenceForts);
 
         // A side gains tacticsAutoAdd points only if at least one of its troops is neither
         // destroyed nor retreated and its fleet commander value is between 1 and 99.
@@ -86,21 +86,21 @@ public class BattleOtherTurnBeginState : BattleState {
         if (owner.turnCount > 1) {
             // Iterated backwards over a snapshot list, so troops leaving the live lists during the
             // yields do not shift indices here.
-            for (int i = bigTroops.Count - 1; i >= 0; i--) {
-                if (!bigTroops[i].isDestory && !bigTroops[i].isRetreat && bigTroops[i].Side == owner.sideTurn[owner.currentSide]) {
-                    yield return StartCoroutine(bigTroops[i].BuffPass(true));
-                    if (!bigTroops[i].isDestory && !bigTroops[i].isRetreat) {
-                        yield return StartCoroutine(bigTroops[i].TurnCheck());
+            for (int i = allTroops.Count - 1; i >= 0; i--) {
+                if (!allTroops[i].isDestory && !allTroops[i].isRetreat && allTroops[i].Side == owner.sideTurn[owner.currentSide]) {
+                    yield return StartCoroutine(allTroops[i].BuffPass(true));
+                    if (!allTroops[i].isDestory && !allTroops[i].isRetreat) {
+                        yield return StartCoroutine(allTroops[i].TurnCheck());
                     }
                 }
             }
         } else {
-            for (int i = bigTroops.Count - 1; i >= 0; i--) {
-                if (!bigTroops[i].isDestory && !bigTroops[i].isRetreat && bigTroops[i].Side == owner.sideTurn[owner.currentSide]) {
-                    if (owner.InLeadRange(bigTroops[i])) {
-                        if (bigTroops[i].unit.Commander != null && bigTroops[i].unit.Commander.talent == 50) {
-                            bigTroops[i].AddEffect(new TroopEffect(66, 1));
-                            yield return StartCoroutine(bigTroops[i].TextAnim(145));
+            for (int i = allTroops.Count - 1; i >= 0; i--) {
+                if (!allTroops[i].isDestory && !allTroops[i].isRetreat && allTroops[i].Side == owner.sideTurn[owner.currentSide]) {
+                    if (owner.InLeadRange(allTroops[i])) {
+                        if (allTroops[i].unit.Commander != null && allTroops[i].unit.Commander.talent == 50) {
+                            allTroops[i].AddEffect(new TroopEffect(66, 1));
+                            yield return StartCoroutine(allTroops[i].TextAnim(145));
                         }
                     }
                 }

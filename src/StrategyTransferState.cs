@@ -94,8 +94,8 @@ public class StrategyTransferState : StrategyState
             this.owner.transferCtrl.left.actOver = true;
             this.owner.transferCtrl.left.controller.Show();
             this.owner.transferCtrl.right.controller.Show();
-            string name = LanguageCollect.Instance.GetMenuName((Informations.Instance.GetCommander(this.owner.transferCtrl.right.commander).name));
-            yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(this.owner.transferCtrl.left.commander, LanguageCollect.Instance.GetMenuName(2515, name), null, true));
+            string rightCommanderName = LanguageCollect.Instance.GetMenuName((Informations.Instance.GetCommander(this.owner.transferCtrl.right.commander).name));
+            yield return base.StartCoroutine(this.owner.dialogueCtrl.TalkShort(this.owner.transferCtrl.left.commander, LanguageCollect.Instance.GetMenuName(2515, rightCommanderName), null, true));
             // backFleet must be set on entry; both branches read its point.
             this.owner.selectPoint = this.owner.backFleet.point;
             this.owner.backFleet = null;
