@@ -167,10 +167,10 @@ public class Informations
         TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
         foreach (string line in asset.text.Split('\n'))
         {
-            string text = line.TrimEnd('\r');
-            if (text.Length > 0 && !text.StartsWith("#"))
+            string trimmed = line.TrimEnd('\r');
+            if (trimmed.Length > 0 && !trimmed.StartsWith("#"))
             {
-                rows.Add(text.Split('\t'));
+                rows.Add(trimmed.Split('\t'));
             }
         }
         rows.RemoveAt(0);
@@ -218,12 +218,12 @@ public class Informations
         {
             Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             string[] parts = cell.Length == 0 ? new string[0] : cell.Split('|');
-            Array array = Array.CreateInstance(element, parts.Length);
+            Array values = Array.CreateInstance(element, parts.Length);
             for (int i = 0; i < parts.Length; i++)
             {
-                array.SetValue(Parse(element, parts[i]), i);
+                values.SetValue(Parse(element, parts[i]), i);
             }
-            return type.IsArray ? array : Activator.CreateInstance(type, array);
+            return type.IsArray ? values : Activator.CreateInstance(type, values);
         }
         return Convert.ChangeType(cell, type, System.Globalization.CultureInfo.InvariantCulture);
     }
