@@ -18,10 +18,10 @@ public partial class StrategyController : StateMachine
 	{
 		if(GetStrategyPoint(planet.point).fleet != null)
 		{
-			Faction faction1 = Informations.Instance.GetFaction(GetStrategyPoint(planet.point).fleet.faction);
-			if (faction1.Enemies.Contains(planet.faction) || planet.faction == 0)
+			Faction fleetFaction = Informations.Instance.GetFaction(GetStrategyPoint(planet.point).fleet.faction);
+			if (fleetFaction.Enemies.Contains(planet.faction) || planet.faction == 0)
 			{
-				return faction1.id;
+				return fleetFaction.id;
 			}
 		}
 		return -1;
@@ -47,28 +47,28 @@ public partial class StrategyController : StateMachine
 	/// Clears, from every cell this faction holds or stands on, any fleet whose relation no longer
 	/// allows it there, then repeats for each vassal recursively.
 	/// </summary>
-	public void FactionFleetOut(int fa)  //安排势力出兵攻击
+	public void FactionFleetOut(int factionId)  //安排势力出兵攻击
 	{
-		Faction faction = Informations.Instance.GetFaction(fa);
+		Faction faction = Informations.Instance.GetFaction(factionId);
 		foreach(int i in faction.planets)
 		{
 			Point point = Informations.Instance.GetPlanet(i).point;
 			if(GetStrategyPoint(point).fleet != null)
 			{
-				Fleet fleet1 = GetStrategyPoint(point).fleet;
+				Fleet stationedFleet = GetStrategyPoint(point).fleet;
 				// Only fleets not marked lost and standing on a valid map cell are moved.
-				if(fleet1.lost == 0 && CheckPoint(fleet1.point))
+				if(stationedFleet.lost == 0 && CheckPoint(stationedFleet.point))
 				{
 					// A fleet on this faction's planet is pushed out if it is neutral (neither
 					// own, friend nor enemy), or if it is an enemy and the planet still has forts;
 					// a hostile fleet on an unfortified planet stays.
-					if(fleet1.faction != fa && !faction.CheckFriend(fleet1.faction) && !faction.Enemies.Contains(fleet1.faction))
+					if(stationedFleet.faction != factionId && !faction.CheckFriend(stationedFleet.faction) && !faction.Enemies.Contains(stationedFleet.faction))
 					{
-						SetFleetOut(fleet1);
+						SetFleetOut(stationedFleet);
 					}
-					else if(faction.Enemies.Contains(fleet1.faction) && Informations.Instance.GetPlanet(i).FortCount() > 0)
+					else if(faction.Enemies.Contains(stationedFleet.faction) && Informations.Instance.GetPlanet(i).FortCount() > 0)
 					{
-						SetFleetOut(fleet1);
+						SetFleetOut(stationedFleet);
 					}
 				}
 			}
@@ -81,7 +81,7 @@ public partial class StrategyController : StateMachine
 				// Unowned planets (faction 0) never push this faction's fleets off.
 				if(strategyPoint.planet != null && strategyPoint.planet.faction > 0)
 				{
-					if(strategyPoint.planet.faction != fa && !faction.CheckFriend(strategyPoint.planet.faction) && !faction.Enemies.Contains(strategyPoint.planet.faction))
+					if(strategyPoint.planet.faction != factionId && !faction.CheckFriend(strategyPoint.planet.faction) && !faction.Enemies.Contains(strategyPoint.planet.faction))
 					{
 						SetFleetOut(fleet);
 					}
@@ -233,13 +233,13 @@ public partial class StrategyController : StateMachine
 			else if(commander.talent == 26)  //补给
 			{
 				// Random.Range with ints excludes the maximum, so supply gain is 500..1999.
-				int sc = UnityEngine.Random.Range(500, 2000);
+				int supplyGain = UnityEngine.Random.Range(500, 2000);
 				yield return StartCoroutine(dialogueCtrl.TalkShort(fleet.commander, LanguageCollect.Instance.GetMenuName(2584), null, true));
-				beginFaction.supply += sc;
+				beginFaction.supply += supplyGain;
 				// Only the player's faction sees the amount and a resource bar refresh.
 				if(fleet.faction == Controller.playFaction)
 				{
-					yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(2586, sc.ToString()), null, true));
+					yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(2586, supplyGain.ToString()), null, true));
 					upUICtrl.ShowResource();
 				}
 			}
@@ -301,15 +301,14 @@ public partial class StrategyController : StateMachine
 				// declarations or fleet checks; faction 15 is rechecked after the loop.
 				for(int i = 1; i < Informations.factionNum; i++)
 				{
-					int num = i;
-					Faction factionn = Informations.Instance.GetFaction(num);
-					if(num != 15 && factionn.active == 1 && factionn.suzerain <= 0)
+					Faction otherFaction = Informations.Instance.GetFaction(i);
+					if(i != 15 && otherFaction.active == 1 && otherFaction.suzerain <= 0)
 					{
-						faction.DeclareWar(num);
+						faction.DeclareWar(i);
 					}
 					// Fleets are pushed out for every faction, even inactive or vassal ones,
 					// because the new wars change which cells each may hold.
-					FactionFleetOut(num);
+					FactionFleetOut(i);
 				}
 				FactionFleetOut(15);
 				// Map planets and fleets are rebuilt after relations change so visuals match the
@@ -331,24 +330,24 @@ public partial class StrategyController : StateMachine
 			{
 				SoundController.Instance.PlayBackgroundMusic("Music/02Event");
 				Faction faction = Informations.Instance.GetFaction(6);
-				int chiefID = faction.leader;
+				int leaderID = faction.leader;
 				int counsellorID = faction.GetCounsellor();
 				int chiefStaffID = faction.GetChiefStaff();
 				dialogueCtrl.eventShowUI.anchoredPosition = dialogueCtrl.menuTransformUp;
 				dialogueCtrl.eventShowUI.gameObject.SetActive(true);
-				dialogueCtrl.eventShow.Show(6, chiefID, counsellorID, chiefStaffID, 2);
+				dialogueCtrl.eventShow.Show(6, leaderID, counsellorID, chiefStaffID, 2);
 				dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformCenter, 0.2f);
 				yield return new WaitForSeconds(0.5f);
-				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3223), null, false));
+				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3223), null, false));
 				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3224), null, false));
-				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3225), null, false));
+				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3225), null, false));
 				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(2, LanguageCollect.Instance.GetMenuName(3226), null, false));
-				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3227), null, false));
+				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3227), null, false));
 				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(2, LanguageCollect.Instance.GetMenuName(3228), null, false));
-				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3229), null, false));
+				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3229), null, false));
 				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(2, LanguageCollect.Instance.GetMenuName(3230), null, false));
 				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(2, LanguageCollect.Instance.GetMenuName(3231), null, false));
-				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3232), null, false));
+				yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3232), null, false));
 				yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3233), null, false));
 				dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformUp, 0.2f);
 				yield return new WaitForSeconds(0.2f);
@@ -417,27 +416,24 @@ public partial class StrategyController : StateMachine
 				{
 					SoundController.Instance.PlayBackgroundMusic("Music/02Event");
 					Faction faction = Informations.Instance.GetFaction(17);
-					// Variable names here do not match roles: leader is in counsellorID and the
-					// counsellor in chiefID; the Show call and the dialogue use them in that
-					// order.
-					int counsellorID = faction.leader;
-					int chiefID = faction.GetCounsellor();
+					int leaderID = faction.leader;
+					int counsellorID = faction.GetCounsellor();
 					int chiefStaffID = faction.GetChiefStaff();
 					dialogueCtrl.eventShowUI.anchoredPosition = dialogueCtrl.menuTransformUp;
 					dialogueCtrl.eventShowUI.gameObject.SetActive(true);
-					dialogueCtrl.eventShow.Show(17, counsellorID, chiefID, chiefStaffID, 61);
+					dialogueCtrl.eventShow.Show(17, leaderID, counsellorID, chiefStaffID, 61);
 					dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformCenter, 0.2f);
 					yield return new WaitForSeconds(0.5f);
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefStaffID, LanguageCollect.Instance.GetMenuName(3282), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3283), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3283), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefStaffID, LanguageCollect.Instance.GetMenuName(3284), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3285), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3286), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3286), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3287), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3288), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3289), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3288), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3289), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3290), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3291), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3291), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefStaffID, LanguageCollect.Instance.GetMenuName(3292), null, false));
 					yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3293), null, false));
 					dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformUp, 0.2f);
@@ -462,26 +458,26 @@ public partial class StrategyController : StateMachine
 				{
 					SoundController.Instance.PlayBackgroundMusic("Music/02Event");
 					Faction faction = Informations.Instance.GetFaction(18);
-					int counsellorID = faction.leader;
-					int chiefStaffID = faction.GetCounsellor();
-					int chiefID = faction.GetChiefStaff();
+					int leaderID = faction.leader;
+					int counsellorID = faction.GetCounsellor();
+					int chiefStaffID = faction.GetChiefStaff();
 					dialogueCtrl.eventShowUI.anchoredPosition = dialogueCtrl.menuTransformUp;
 					dialogueCtrl.eventShowUI.gameObject.SetActive(true);
-					dialogueCtrl.eventShow.Show(18, counsellorID, chiefStaffID, chiefID, 61);
+					dialogueCtrl.eventShow.Show(18, leaderID, counsellorID, chiefStaffID, 61);
 					dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformCenter, 0.2f);
 					yield return new WaitForSeconds(0.5f);
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefID, LanguageCollect.Instance.GetMenuName(3294), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3295), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3296), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(chiefStaffID, LanguageCollect.Instance.GetMenuName(3294), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3295), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3296), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3297), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3298), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3299), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3298), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3299), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3300), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3301), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3301), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3302), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3303), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3303), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3304), null, false));
-					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(counsellorID, LanguageCollect.Instance.GetMenuName(3305), null, false));
+					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(leaderID, LanguageCollect.Instance.GetMenuName(3305), null, false));
 					yield return StartCoroutine(dialogueCtrl.RoomTalkShort(61, LanguageCollect.Instance.GetMenuName(3306), null, false));
 					yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3307), null, false));
 					dialogueCtrl.eventShowUI.AnchorTo(dialogueCtrl.menuTransformUp, 0.2f);
@@ -511,13 +507,13 @@ public partial class StrategyController : StateMachine
 					}
 					if(planetPlaceable.Count > 0)
 					{
-						int p = planetPlaceable[UnityEngine.Random.Range(0, planetPlaceable.Count)];
+						int planetId = planetPlaceable[UnityEngine.Random.Range(0, planetPlaceable.Count)];
 						GameObject fl = Instantiate(Resources.Load("Prefabs/Strategy/fleet")) as GameObject;
 						fl.transform.SetParent(this.fleetList, false);
 						fl.GetComponent<MapFleetController>().fleet = crateFleet;
 						crateFleet.controller = fl.GetComponent<MapFleetController>();
 						fl.GetComponent<MapFleetController>().Show();
-						crateFleet.point = Informations.Instance.GetPlanet(p).point;
+						crateFleet.point = Informations.Instance.GetPlanet(planetId).point;
 						fl.GetComponent<Transform>().localPosition = PointtoPos(crateFleet.point);
 						GetStrategyPoint(crateFleet.point).fleet = crateFleet;
 						fl.GetComponent<MapFleetController>().SortingOrder();
@@ -527,15 +523,15 @@ public partial class StrategyController : StateMachine
 						// If every owned planet is occupied, it searches outward in rings around
 						// the faction's greatest planet for the first cell without a fleet. The
 						// loop has no ring limit, so it relies on some free cell existing.
-						Planet planet2 = Informations.Instance.GetPlanet(faction.GetGreatestPlanet());
+						Planet greatestPlanet = Informations.Instance.GetPlanet(faction.GetGreatestPlanet());
 						Point p = new Point(-1, -1);
 						bool result = false;
-						int oo = 0;
+						int radius = 0;
 						while(!result)
 						{
-							oo++;
-							List<Point> pl = GetCircle(planet2.point, oo, false);
-							foreach(Point p2 in pl)
+							radius++;
+							List<Point> ring = GetCircle(greatestPlanet.point, radius, false);
+							foreach(Point p2 in ring)
 							{
 								if(GetStrategyPoint(p2).fleet == null)
 								{
