@@ -164,18 +164,18 @@ public partial class StrategyEnemyMonthState : StrategyState {
             // entry, so counting down keeps the earlier indices valid while the list shrinks.
             for (int j = faction.prisoners.Count - 1; j >= 0; j--)
             {
-                Commander comamnder = Informations.Instance.GetCommander(faction.prisoners[j]);
+                Commander prisoner = Informations.Instance.GetCommander(faction.prisoners[j]);
                 //处理俘虏
                 Commander leader = Informations.Instance.GetCommander(faction.leader);
          
                 int token = 0;
-                int needPrestigel = comamnder.needPrestige;
+                int needPrestige = prisoner.needPrestige;
                 // The 100 reduction applies only to faction 3 with policy slot 18 at learned state
                 // 2. It only lowers the threshold used in the recruit check below and never
                 // changes the commander's stored value.
                 if (faction.id == 3 && faction.policyStatus[18].learned == 2)
                 {
-                    needPrestigel -= 100;
+                    needPrestige -= 100;
                 }
                 // Faction 15 skips the prestige and personality rules entirely. Species 2 is
                 // always recruited. Otherwise the prisoner goes to RougeList under diplomacy, or
@@ -183,14 +183,14 @@ public partial class StrategyEnemyMonthState : StrategyState {
                 if(faction.id == 15)
                 {
                 
-                    if(comamnder.species == 2)
+                    if(prisoner.species == 2)
                     {
                         // A recruited prisoner becomes a new fleet at (-1, -1) with lost set to 1.
                         // IAICheckAttack skips fleets whose lost is not 0, so this fleet takes no
                         // attack action.
-                        Fleet fleelt1 = new Fleet(faction.id, faction.prisoners[j], new Point(-1, -1));
-                        fleelt1.lost = 1;
-                        faction.fleets.Add(fleelt1);
+                        Fleet newFleet = new Fleet(faction.id, faction.prisoners[j], new Point(-1, -1));
+                        newFleet.lost = 1;
+                        faction.fleets.Add(newFleet);
                         token = 1;
                         faction.prisoners.Remove(faction.prisoners[j]);
                     }
@@ -218,11 +218,11 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         token = 2;
                         faction.ModifyPrestige(-20);
                     }
-                    else if (faction.prestige >= leader.PersonalityDValue(faction.prisoners[j]) * 5 + needPrestigel)
+                    else if (faction.prestige >= leader.PersonalityDValue(faction.prisoners[j]) * 5 + needPrestige)
                     {
-                        Fleet fleelt2 = new Fleet(faction.id, faction.prisoners[j], new Point(-1, -1));
-                        fleelt2.lost = 1;
-                        faction.fleets.Add(fleelt2);
+                        Fleet newFleet = new Fleet(faction.id, faction.prisoners[j], new Point(-1, -1));
+                        newFleet.lost = 1;
+                        faction.fleets.Add(newFleet);
                         token = 1;
                         faction.prisoners.Remove(faction.prisoners[j]);
                     }
@@ -233,25 +233,25 @@ public partial class StrategyEnemyMonthState : StrategyState {
                     }
                 }
 
-                int mes = Informations.Instance.GetFaction(Controller.playFaction).GetCounsellor();
-                int reportName = Informations.Instance.GetFaction(Controller.playFaction).leaderTitle;
+                int counsellor = Informations.Instance.GetFaction(Controller.playFaction).GetCounsellor();
+                int leaderTitle = Informations.Instance.GetFaction(Controller.playFaction).leaderTitle;
                 // Token 0 means the prisoner went to RougeList, and no counsellor report is shown
                 // for that case.
                 if (token == 1)
                 {
                     string s = LanguageCollect.Instance.GetMenuName(2753,
-                         LanguageCollect.Instance.GetMenuName(reportName),
+                         LanguageCollect.Instance.GetMenuName(leaderTitle),
                          LanguageCollect.Instance.GetMenuName(faction.name), 
-                         LanguageCollect.Instance.GetMenuName(comamnder.name));
-                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(mes, s));
+                         LanguageCollect.Instance.GetMenuName(prisoner.name));
+                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, s));
                 }
                 else if(token == 2)
                 {
                     string s = LanguageCollect.Instance.GetMenuName(2755,
-                       LanguageCollect.Instance.GetMenuName(reportName),
+                       LanguageCollect.Instance.GetMenuName(leaderTitle),
                        LanguageCollect.Instance.GetMenuName(faction.name),
-                       LanguageCollect.Instance.GetMenuName(comamnder.name));
-                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(mes, s));
+                       LanguageCollect.Instance.GetMenuName(prisoner.name));
+                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, s));
                 }
 
             }
@@ -268,54 +268,54 @@ public partial class StrategyEnemyMonthState : StrategyState {
         if (fleet.lost == 0 && fleet.actOver == false)
         {
             // Only points one step from the fleet are considered as attack targets.
-            List<Point> a = owner.GetCircle(fleet.point, 1,false);
-            List<Point> b = new List<Point>();
-            Faction fa = Informations.Instance.GetFaction(fleet.faction);
-            for (int i = a.Count - 1; i >= 0; i--)
+            List<Point> neighbours = owner.GetCircle(fleet.point, 1,false);
+            List<Point> targets = new List<Point>();
+            Faction faction = Informations.Instance.GetFaction(fleet.faction);
+            for (int i = neighbours.Count - 1; i >= 0; i--)
             {
-                StrategyPoint data = owner.GetStrategyPoint(a[i]);
+                StrategyPoint data = owner.GetStrategyPoint(neighbours[i]);
                 // && binds tighter than ||. A point qualifies if it holds an enemy fleet, or if it
                 // has no fleet but has an enemy planet with at least one fort.
-                if (data.fleet != null && fa.Enemies.Contains(data.fleet.faction) || (data.fleet == null &&data.planet != null &&fa.Enemies.Contains(data.planet.faction) && data.planet.FortCount() > 0))
+                if (data.fleet != null && faction.Enemies.Contains(data.fleet.faction) || (data.fleet == null &&data.planet != null &&faction.Enemies.Contains(data.planet.faction) && data.planet.FortCount() > 0))
                 {
-                    b.Add(a[i]);
+                    targets.Add(neighbours[i]);
                 }
             }
-            if (b.Count > 0)
+            if (targets.Count > 0)
             {
 
                 int enemyPower = 99999;
                 Point attackPoint = fleet.point;
-                for (int i = 0; i < b.Count; i++)
+                for (int i = 0; i < targets.Count; i++)
                 {
-                    StrategyPoint information = owner.GetStrategyPoint(b[i]);
-                    int defenceFa = 0;
+                    StrategyPoint information = owner.GetStrategyPoint(targets[i]);
+                    int defenceFaction = 0;
                     int defencePower = 0;
-                    if (information.fleet != null && fa.Enemies.Contains(information.fleet.faction))
+                    if (information.fleet != null && faction.Enemies.Contains(information.fleet.faction))
                     {
                         defencePower += information.fleet.TotalPower;
-                        defenceFa = information.fleet.faction;
+                        defenceFaction = information.fleet.faction;
 
 
                     }
-                    if (information.planet != null && information.planet.FortCount() > 0 && fa.Enemies.Contains(information.planet.faction))
+                    if (information.planet != null && information.planet.FortCount() > 0 && faction.Enemies.Contains(information.planet.faction))
                     {
                         // Each fort adds a flat 1000 to the defence estimate, on top of any enemy
                         // fleet at the same point.
                         defencePower += 1000 * information.planet.FortCount();
-                        defenceFa = information.planet.faction;
+                        defenceFaction = information.planet.faction;
                     }
-                    // If neither an enemy fleet nor an enemy fort was found, defenceFa stays 0 and
+                    // If neither an enemy fleet nor an enemy fort was found, defenceFaction stays 0 and
                     // no helper adjustment is made.
-                    if (defenceFa > 0)
+                    if (defenceFaction > 0)
                     {
 
-                        Faction attackedFaction = Informations.Instance.GetFaction(defenceFa);
+                        Faction attackedFaction = Informations.Instance.GetFaction(defenceFaction);
                         int attackFriendPower = 0;
                         int proFriendPower = 0;
                         // Helpers are searched within four steps of the target, not of the
                         // attacking fleet.
-                        List<Point> attackCloudpoints = owner.GetCircle(b[i], 4, false);
+                        List<Point> attackCloudpoints = owner.GetCircle(targets[i], 4, false);
                         // The acting fleet is taken out of the helper ring so its own power is not
                         // counted as support for itself.
                         attackCloudpoints.Remove(fleet.point);
@@ -323,24 +323,24 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         {
                             if (owner.GetStrategyPoint(attackCloudpoints[j]).fleet != null)
                             {
-                                Fleet temp = owner.GetStrategyPoint(attackCloudpoints[j]).fleet;
-                                if (temp.faction == fleet.faction || !attackedFaction.CheckFriend(temp.faction) && fa.CheckFriend(temp.faction))
+                                Fleet nearFleet = owner.GetStrategyPoint(attackCloudpoints[j]).fleet;
+                                if (nearFleet.faction == fleet.faction || !attackedFaction.CheckFriend(nearFleet.faction) && faction.CheckFriend(nearFleet.faction))
                                 {
                                     // A nearby fleet's power is weighted by (11 - distance) / 10.
                                     // For example, 500 power at distance 3 counts as 400. Only the
                                     // single strongest helper on each side counts, not the sum.
-                                    int tp = (int)(temp.TotalPower * (11 - b[i].Distance(temp.point)) * 0.1f);
-                                    if (tp > attackFriendPower)
+                                    int weightedPower = (int)(nearFleet.TotalPower * (11 - targets[i].Distance(nearFleet.point)) * 0.1f);
+                                    if (weightedPower > attackFriendPower)
                                     {
-                                        attackFriendPower = tp;
+                                        attackFriendPower = weightedPower;
                                     }
                                 }
-                                if (temp.faction == defenceFa || attackedFaction.CheckFriend(temp.faction)   && !fa.CheckFriend(temp.faction))
+                                if (nearFleet.faction == defenceFaction || attackedFaction.CheckFriend(nearFleet.faction)   && !faction.CheckFriend(nearFleet.faction))
                                 {
-                                    int tp = (int)(temp.TotalPower * (11 - b[i].Distance(temp.point)) * 0.1f);
-                                    if (tp > proFriendPower)
+                                    int weightedPower = (int)(nearFleet.TotalPower * (11 - targets[i].Distance(nearFleet.point)) * 0.1f);
+                                    if (weightedPower > proFriendPower)
                                     {
-                                        proFriendPower = tp;
+                                        proFriendPower = weightedPower;
                                     }
                                 }
                             }
@@ -350,11 +350,11 @@ public partial class StrategyEnemyMonthState : StrategyState {
                     }
                     // The target with the lowest net defence wins. Enemy-side helpers raise it and
                     // the attacker's helpers lower it, so it can go negative. On a tie the first
-                    // target in b keeps the slot.
+                    // target in targets keeps the slot.
                     if (defencePower < enemyPower)
                     {
                         enemyPower = defencePower;
-                        attackPoint = b[i];
+                        attackPoint = targets[i];
                     }
 
 
@@ -458,8 +458,7 @@ public partial class StrategyEnemyMonthState : StrategyState {
             // which three remain differs from call to call.
             while (aidFleets.Count > 3)
             {
-                int m = aidFleets.Count;
-                aidFleets.RemoveAt(Random.Range(0, m));
+                aidFleets.RemoveAt(Random.Range(0, aidFleets.Count));
             }
 
  
@@ -963,25 +962,25 @@ public partial class StrategyEnemyMonthState : StrategyState {
         yield return  StartCoroutine(owner.dialogueCtrl.MoveOut(true));
 
         string words = LanguageCollect.Instance.GetMenuName(2253);
-        int sayMan = 0;
+        int speaker = 0;
         // A planet battle is placed on the planet's point and a fleet battle on the defending
         // fleet's point. noPlanetFleetType is 0 when a defending fleet is present and 2 when only
         // a planet defends.
         Point battlePoint = BattleController.attackFleet.point;
         if (BattleController.defenceFleet != null)
         {
-            sayMan = BattleController.defenceFleet.commander;
+            speaker = BattleController.defenceFleet.commander;
             BattleController.noPlanetFleetType = 0;
             battlePoint = BattleController.defenceFleet.point;
         }
         else
         {
-            sayMan = Informations.Instance.GetFaction(Informations.Instance.GetPlanet(BattleController.planetId).faction).GetCounsellor();
+            speaker = Informations.Instance.GetFaction(Informations.Instance.GetPlanet(BattleController.planetId).faction).GetCounsellor();
             BattleController.noPlanetFleetType = 2;
             battlePoint = Informations.Instance.GetPlanet(BattleController.planetId).point;
         }
         
-        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(sayMan, words));
+        yield return StartCoroutine(owner.dialogueCtrl.TalkShort(speaker, words));
         
 
         if (BattleController.defenceFleet != null)
