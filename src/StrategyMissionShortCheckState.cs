@@ -692,18 +692,18 @@ public class StrategyMissionShortCheckState : StrategyState
         string speak2 = LanguageCollect.Instance.GetMenuName(2112, player.planets.Count.ToString(), player.TotalTrade().ToString(), player.TotalIndustry().ToString());
         if (Controller.languageSelect == "EN")
             speak2 += " ";
-        bool have = false;
+        bool hasUnfortified = false;
         // One planet with no forts is enough to pick the "unfortified" text, so the loop stops at
         // the first one found.
-        foreach(int key in player.planets)
+        foreach(int planetId in player.planets)
         {
-            if(Informations.Instance.GetPlanet(key).FortCount() == 0)
+            if(Informations.Instance.GetPlanet(planetId).FortCount() == 0)
             {
-                have = true;
+                hasUnfortified = true;
                 break;
             }
         }
-        if (have)
+        if (hasUnfortified)
             speak2 += LanguageCollect.Instance.GetMenuName(2113);
         else
             speak2 += LanguageCollect.Instance.GetMenuName(2114);
@@ -741,7 +741,7 @@ public class StrategyMissionShortCheckState : StrategyState
         // inside the switch below. Each case must therefore find at least one candidate under the
         // same test its kind used.
         int militaryAdvise = GetMilitaryAdvise();
-        int adminsterAdvise = GetAdministerAdvise();
+        int administerAdvise = GetAdministerAdvise();
 
         owner.dialogueCtrl.eventShow.Speak(player.leader);
         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(player.leader, LanguageCollect.Instance.GetMenuName(2525)));
@@ -857,7 +857,7 @@ public class StrategyMissionShortCheckState : StrategyState
                 }
             case 4:
                 {
-                    List<int> enemies = new List<int>();
+                    List<int> targetPlanets = new List<int>();
                     // Planet ids run from 1 to planetNum. Faction 0 marks an unowned planet, which
                     // counts as a target here just like an enemy planet.
                     for (int p = 1; p <= Informations.planetNum; p++)
@@ -869,13 +869,13 @@ public class StrategyMissionShortCheckState : StrategyState
                             {
                                 if (f.lost == 0 && f.point.Distance(planet.point) < 16)
                                 {
-                                    enemies.Add(planet.id);
+                                    targetPlanets.Add(planet.id);
                                     break;
                                 }
                             }
                         }
                     }
-                    int target = enemies[Random.Range(0, enemies.Count)];
+                    int target = targetPlanets[Random.Range(0, targetPlanets.Count)];
                     // Kind 4: targetCount holds a planet id that is unowned or held by an enemy
                     // and lies within 16 of an active player fleet.
                     militaryMission = new Mission()
@@ -1072,34 +1072,33 @@ public class StrategyMissionShortCheckState : StrategyState
                     // there are fewer units of it across active fleets than there are active
                     // fleets.
                     List<int> unitPool = new List<int>();
-                    int canUse = player.buildableUnits.Count;
-                    for(int j = canUse - 1; j >= canUse - 3 && j >= 0; j--)
+                    int moldCount = player.buildableUnits.Count;
+                    for(int j = moldCount - 1; j >= moldCount - 3 && j >= 0; j--)
                     {
                         int count = 0;
-                        int ifHave = 0;
+                        int moldUnitCount = 0;
                         foreach(Fleet f in player.fleets)
                         {
                             if(f.lost == 0)
                             {
-                                int index = j;
                                 // count ends up as the number of active fleets. It is added up
                                 // again for every mold checked.
                                 count++;
                                 foreach(Unit unit in f.units)
                                 {
-                                    if (unit.Mold == player.buildableUnits[index])
-                                        ifHave++;
+                                    if (unit.Mold == player.buildableUnits[j])
+                                        moldUnitCount++;
                                 }
                             }
                         }
-                        if (ifHave < count) //该兵种数量不足
+                        if (moldUnitCount < count) //该兵种数量不足
                             unitPool.Add(player.buildableUnits[j]);
                     }
                     int target = unitPool[Random.Range(0, unitPool.Count)];
                     // targetCount holds the unit mold and targetCount2 holds the goal. The goal is
                     // the current number of units of that mold plus 5, so 2 units already held
                     // gives a goal of 7.
-                    int targetCount = 5;
+                    int goal = 5;
                     foreach(Fleet f in player.fleets)
                     {
                         if (f.lost == 0)
@@ -1107,7 +1106,7 @@ public class StrategyMissionShortCheckState : StrategyState
                             foreach (Unit unit in f.units)
                             {
                                 if (unit.Mold == target)
-                                    targetCount++;
+                                    goal++;
                             }
                         }
                     }
@@ -1117,7 +1116,7 @@ public class StrategyMissionShortCheckState : StrategyState
                         missionName = 2090,
                         target = 11,
                         targetCount = target,
-                        targetCount2 = targetCount,
+                        targetCount2 = goal,
                         monthLimit = Controller.month + 12,
                         successType = 0,
                         successCount = 40,
@@ -1134,7 +1133,7 @@ public class StrategyMissionShortCheckState : StrategyState
 
         string adviseStr2 = "";
         // Administrative kinds are numbered 12 to 22, and 0 means no proposal.
-        switch(adminsterAdvise)
+        switch(administerAdvise)
         {
             case 0:
                 {
@@ -1145,14 +1144,14 @@ public class StrategyMissionShortCheckState : StrategyState
                 {
                     // Rounded down to whole thousands. For example, trade 1200 and gold 3500 give
                     // (6000 + 3500) × 0.001 = 9.5, which becomes 9, so the goal is 9000 gold.
-                    int goldTemp = (int)((player.TotalTrade() * 5 + player.gold) * 0.001f) * 1000;
+                    int goal = (int)((player.TotalTrade() * 5 + player.gold) * 0.001f) * 1000;
                     AdministerMission = new Mission()
                     {
                         type = 1,
                         missionName = 2091,
                         needMissionResult = 0,
                         target = 12,
-                        targetCount = goldTemp,
+                        targetCount = goal,
                         targetCount2 = 0,
                         monthLimit = Controller.month + 12,
                         successType = 0,
@@ -1167,14 +1166,14 @@ public class StrategyMissionShortCheckState : StrategyState
                 {
                     // The same rule, using industry and supply. For example, industry 800 and
                     // supply 2300 give 6300, so the goal is 6000.
-                    int goldTemp = (int)((player.TotalIndustry() * 5 + player.supply) * 0.001f) * 1000;
+                    int goal = (int)((player.TotalIndustry() * 5 + player.supply) * 0.001f) * 1000;
                     AdministerMission = new Mission()
                     {
                         type = 1,
                         missionName = 2092,
                         needMissionResult = 0,
                         target = 13,
-                        targetCount = goldTemp,
+                        targetCount = goal,
                         targetCount2 = 0,
                         monthLimit = Controller.month + 12,
                         successType = 0,
@@ -1190,14 +1189,14 @@ public class StrategyMissionShortCheckState : StrategyState
                     // Asks for 600 more total trade, rounded down to tens. For example, trade 745
                     // gives 134.5, which becomes 134, so the goal is 1340. This kind is only
                     // offered when the gap to the maximum is above 800.
-                    int goldTemp = (int)((player.TotalTrade() + 600) * 0.1f) * 10;
+                    int goal = (int)((player.TotalTrade() + 600) * 0.1f) * 10;
                     AdministerMission = new Mission()
                     {
                         type = 1,
                         missionName = 2093,
                         needMissionResult = 0,
                         target = 14,
-                        targetCount = goldTemp,
+                        targetCount = goal,
                         targetCount2 = 0,
                         monthLimit = Controller.month + 12,
                         successType = 0,
@@ -1210,14 +1209,14 @@ public class StrategyMissionShortCheckState : StrategyState
                 }
             case 15:
                 {
-                    int goldTemp = (int)((player.TotalIndustry() + 600) * 0.1f) * 10;
+                    int goal = (int)((player.TotalIndustry() + 600) * 0.1f) * 10;
                     AdministerMission = new Mission()
                     {
                         type = 1,
                         missionName = 2094,
                         needMissionResult = 0,
                         target = 15,
-                        targetCount = goldTemp,
+                        targetCount = goal,
                         targetCount2 = 0,
                         monthLimit = Controller.month + 12,
                         successType = 0,
@@ -1231,14 +1230,14 @@ public class StrategyMissionShortCheckState : StrategyState
             case 16:
                 {
                     // Asks for 10 more forts than the player owns now.
-                    int goldTemp = player.TotalFort() + 10;
+                    int goal = player.TotalFort() + 10;
                     AdministerMission = new Mission()
                     {
                         type = 1,
                         missionName = 2095,
                         needMissionResult = 0,
                         target = 16,
-                        targetCount = goldTemp,
+                        targetCount = goal,
                         targetCount2 = 0,
                         monthLimit = Controller.month + 12,
                         successType = 0,
@@ -1387,13 +1386,13 @@ public class StrategyMissionShortCheckState : StrategyState
                 {
                     // Picks one owned planet with fewer than 3 forts. targetCount2 sets the fort
                     // goal at 5.
-                    List<int> enough = new List<int>();
-                    foreach(int key in player.planets)
+                    List<int> fewFortPlanets = new List<int>();
+                    foreach(int planetId in player.planets)
                     {
-                        if (Informations.Instance.GetPlanet(key).FortCount() < 3)
-                            enough.Add(key);
+                        if (Informations.Instance.GetPlanet(planetId).FortCount() < 3)
+                            fewFortPlanets.Add(planetId);
                     }
-                    int target = enough[Random.Range(0, enough.Count)];
+                    int target = fewFortPlanets[Random.Range(0, fewFortPlanets.Count)];
                     AdministerMission = new Mission()
                     {
                         type = 1,
@@ -1525,7 +1524,7 @@ public class StrategyMissionShortCheckState : StrategyState
     int GetMilitaryAdvise()
     {
         Faction player = Informations.Instance.GetFaction(Controller.playFaction);
-        List<int> target = new List<int>();
+        List<int> kinds = new List<int>();
         #region Military
         // Kinds 1, 3 and 11 are only offered from year 1022 onward.
         if (Controller.Year >= 1022)
@@ -1540,7 +1539,7 @@ public class StrategyMissionShortCheckState : StrategyState
                     // enough.
                     if (f.active == 1 && (int)(f.TotalPower() * 1.3f) < player.TotalPower())
                     {
-                        target.Add(1);
+                        kinds.Add(1);
                         break;
                     }
                 }
@@ -1568,49 +1567,48 @@ public class StrategyMissionShortCheckState : StrategyState
                         }
                         if (count >= 2)
                         {
-                            target.Add(3);
+                            kinds.Add(3);
                             break;
                         }
                     }
                 }
                 
             }
-            int canUse = player.buildableUnits.Count;
-            bool flag1 = false;
+            int moldCount = player.buildableUnits.Count;
+            bool moldShort = false;
             // Walks the last three buildable molds, newest first, and stops at the first mold that
             // is short.
-            for (int j = canUse - 1; j >= canUse - 3 && j >= 0; j--)
+            for (int j = moldCount - 1; j >= moldCount - 3 && j >= 0; j--)
             {
                 int count = 0;
-                int ifHave = 0;
+                int moldUnitCount = 0;
                 foreach (Fleet f in player.fleets)
                 {
                     if (f.lost == 0)
                     {
-                        int index = j;
                         count++;
                         foreach (Unit unit in f.units)
                         {
-                            if (unit.Mold == player.buildableUnits[index])
-                                ifHave++;
+                            if (unit.Mold == player.buildableUnits[j])
+                                moldUnitCount++;
                         }
                     }
                 }
                 // For example, with 4 active fleets, a mold with only 3 units across them is
                 // short.
-                if (ifHave < count) //该兵种数量不足
+                if (moldUnitCount < count) //该兵种数量不足
                 {
-                    flag1 = true;
+                    moldShort = true;
                     break;
                 }
             }
-            if (flag1)
-                target.Add(11);
+            if (moldShort)
+                kinds.Add(11);
         }
         #endregion
         #region Front
         if (player.Enemies.Count > 0)
-            target.Add(2);
+            kinds.Add(2);
         // Kind 4 is added once for every qualifying planet, so many nearby targets make it more
         // likely to be drawn.
         for (int r = 1; r <= Informations.planetNum; r++)
@@ -1622,7 +1620,7 @@ public class StrategyMissionShortCheckState : StrategyState
                 {
                     if (f.lost == 0 && f.point.Distance(planet.point) < 16)
                     {
-                        target.Add(4);
+                        kinds.Add(4);
                         break;
                     }
                 }
@@ -1630,13 +1628,13 @@ public class StrategyMissionShortCheckState : StrategyState
         }
         #endregion
         #region Power
-        int typeCount = 0, warshipCount = 0, cruiserCount = 0, escortVesselCount = 0, transportVesselCount = 0, allCount = 0;
+        int unitCount = 0, warshipCount = 0, cruiserCount = 0, escortVesselCount = 0, transportVesselCount = 0, activeFleetCount = 0;
         foreach (Fleet f in player.fleets)
         {
             if (f.lost == 0)
             {
-                typeCount += f.units.Count;
-                allCount++;
+                unitCount += f.units.Count;
+                activeFleetCount++;
                 foreach (Unit unit in f.units)
                 {
                     if (unit.Type == 1) //战舰
@@ -1652,25 +1650,25 @@ public class StrategyMissionShortCheckState : StrategyState
         }
         // Kind 5 is offered while the player holds fewer than 68 planets.
         if (player.planets.Count < 68)
-            target.Add(5);
+            kinds.Add(5);
         // These tests use integer averages per active fleet. For example, 11 units in 2 fleets
         // gives 5, which is below 6.
-        if (allCount > 0 && typeCount / allCount < 6)
-            target.Add(6);
-        if (allCount > 0 && warshipCount / allCount < 3)
-            target.Add(7);
-        if (allCount > 0 && cruiserCount / allCount < 3)
-            target.Add(8);
-        if (allCount > 0 && escortVesselCount / allCount < 2)
-            target.Add(9);
-        if ((float)transportVesselCount / (float)allCount < 1.5f)
-            target.Add(10);
+        if (activeFleetCount > 0 && unitCount / activeFleetCount < 6)
+            kinds.Add(6);
+        if (activeFleetCount > 0 && warshipCount / activeFleetCount < 3)
+            kinds.Add(7);
+        if (activeFleetCount > 0 && cruiserCount / activeFleetCount < 3)
+            kinds.Add(8);
+        if (activeFleetCount > 0 && escortVesselCount / activeFleetCount < 2)
+            kinds.Add(9);
+        if ((float)transportVesselCount / (float)activeFleetCount < 1.5f)
+            kinds.Add(10);
         #endregion
 
 
         // Every entry has the same chance of being drawn.
-        if(target.Count > 0)
-            return target[Random.Range(0, target.Count)];
+        if(kinds.Count > 0)
+            return kinds[Random.Range(0, kinds.Count)];
         else
             return 0;
     }
