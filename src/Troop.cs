@@ -593,7 +593,7 @@ public class Troop : MonoBehaviour
 				dmgRate += 0.3;
 				// The Faction property follows a temptation's faction override. Tempted units
 				// therefore use their temporary faction's policies.
-				if((int)Faction == 5)
+				if(Faction == 5)
 				{
 					if(selfFaction.policyStatus[22].learned == 2)
 					{
@@ -607,7 +607,7 @@ public class Troop : MonoBehaviour
 			else if(FacingsExtensions.GetFacing(this, enemy) == Facings.Side)
 			{
 				dmgRate += 0.2;
-				if((int)Faction == 5)
+				if(Faction == 5)
 				{
 					if(selfFaction.policyStatus[22].learned == 2)
 					{
@@ -687,7 +687,7 @@ public class Troop : MonoBehaviour
 		}
 
 		//* Faction Buff
-		if((int)enemyFaction.factionSide == 3 && Faction == 2 && selfFaction.policyStatus[3].learned == 2)//attack OH
+		if(enemyFaction.factionSide == 3 && Faction == 2 && selfFaction.policyStatus[3].learned == 2)//attack OH
 		{
 			dmgRate += 0.1;
 		}
@@ -695,7 +695,7 @@ public class Troop : MonoBehaviour
 		{
 			dmgRate -= 0.1;
 		}
-		if((int)enemyFaction.factionSide != 1 && Faction == 3 && selfFaction.policyStatus[1].learned == 2)//attack RF
+		if(enemyFaction.factionSide != 1 && Faction == 3 && selfFaction.policyStatus[1].learned == 2)//attack RF
 		{
 			dmgRate += 0.05;
 		}
@@ -704,11 +704,11 @@ public class Troop : MonoBehaviour
 			dmgRate += 0.2;
 		}
 
-		if((int)enemyFaction.factionSide == 1 && Faction == 8 && selfFaction.policyStatus[0].learned == 2)//attack ZAFT
+		if(enemyFaction.factionSide == 1 && Faction == 8 && selfFaction.policyStatus[0].learned == 2)//attack ZAFT
 		{
 			dmgRate += 0.1;
 		}
-		if((int)enemyFaction.factionSide == 1 && Faction == 8 && selfFaction.policyStatus[18].learned == 2)//attack ZAFT
+		if(enemyFaction.factionSide == 1 && Faction == 8 && selfFaction.policyStatus[18].learned == 2)//attack ZAFT
 		{
 			dmgRate += 0.15;
 		}
@@ -841,16 +841,16 @@ public class Troop : MonoBehaviour
 		if(enemy.unit.Team && weapon.ability.target == 1)
 		{
 			//* 最大生命值的三分之一（向上取整）
-			int read = enemy.MaxPower / 3;
+			int maxHit = enemy.MaxPower / 3;
 			// This rounds a third of MaxPower up. Example: MaxPower 1000 gives 333 remainder 1, so
 			// one hit is capped at 334. A team unit therefore needs at least three hits to die.
 			if(enemy.MaxPower % 3 > 0)
 			{
-				read++;
+				maxHit++;
 			}
-			if(damage > read)
+			if(damage > maxHit)
 			{
-				damage = read;
+				damage = maxHit;
 			}
 		}
 		else if(!enemy.unit.Team && damage > enemy.MaxPower)
@@ -895,19 +895,19 @@ public class Troop : MonoBehaviour
 		// These faction dodge bonuses apply only against damage type 4.
 		if(enemyWeapon.ability.damageType == 4)
 		{
-			if((int)Faction == 2 && faction.policyStatus[18].learned == 2)
+			if(Faction == 2 && faction.policyStatus[18].learned == 2)
 			{
 				value += 5;
 			}
-			if((int)Faction == 4 && faction.policyStatus[19].learned == 2)
+			if(Faction == 4 && faction.policyStatus[19].learned == 2)
 			{
 				value += 5;
 			}
-			if(unit.Type == 1 && (int)Faction == 8 && faction.policyStatus[23].learned == 2)
+			if(unit.Type == 1 && Faction == 8 && faction.policyStatus[23].learned == 2)
 			{
 				value += 10;
 			}
-			if((int)Faction == 12 && faction.policyStatus[23].learned == 2)
+			if(Faction == 12 && faction.policyStatus[23].learned == 2)
 			{
 				value += 10;
 			}
@@ -1094,17 +1094,17 @@ public class Troop : MonoBehaviour
 		//* 癫狂
 		if(unit.AblityIds.Contains(15))
 		{
-			bool dele = false;
+			bool removed = false;
 			for(int i = effectList.Count - 1; i >= 0; i--)
 			{
 				TroopEffect effect = effectList[i];
 				if(effect.effect.badEffect)
 				{
 					effectList.Remove(effect);
-					dele = true;
+					removed = true;
 				}
 			}
-			if(dele && tile.discover)
+			if(removed && tile.discover)
 			{
 				yield return StartCoroutine(TextAnim(503));
 			}
@@ -1365,7 +1365,7 @@ public class Troop : MonoBehaviour
 		// check only happen when at least one effect was cleared.
 		int cost = Informations.Instance.GetUnitAbility(3).energy;
 		currentEnergy -= cost;
-		bool dele = false;//* 判断是否有效果被清除
+		bool removed = false;//* 判断是否有效果被清除
 
 		//* 清楚目标的负面效果
 		for(int i = target.effectList.Count - 1; i >= 0; i--)
@@ -1374,11 +1374,11 @@ public class Troop : MonoBehaviour
 			if(targetEffect.effect.badEffect)
 			{
 				target.effectList.Remove(targetEffect);
-				dele = true;
+				removed = true;
 			}
 		}
 
-		if(dele)
+		if(removed)
 		{
 			target.CheckBadBuff();
 			StartCoroutine(target.TextAnim(491));
@@ -3689,18 +3689,18 @@ public class Troop : MonoBehaviour
 					{
 						//* 清楚目标的负面效果
 						Troop target = tile.troop;
-						bool dele = false;//* 判断是否有效果被清除
+						bool removed = false;//* 判断是否有效果被清除
 						for(int i = target.effectList.Count - 1; i >= 0; i--)
 						{
 							TroopEffect targetEffect = target.effectList[i];
 							if(targetEffect.effect.badEffect)
 							{
 								target.effectList.Remove(targetEffect);
-								dele = true;
+								removed = true;
 							}
 						}
 
-						if(dele)
+						if(removed)
 						{
 							target.CheckBadBuff();
 							yield return StartCoroutine(target.TextAnim(491));
@@ -3722,17 +3722,17 @@ public class Troop : MonoBehaviour
 	}
 
 	//* 检测武器故障
-	public IEnumerator CheckWeaponFault(int num)
+	public IEnumerator CheckWeaponFault(int weaponIndex)
 	{
 		//* 无机体 && 3%
 		if(!unit.Organism && UnityEngine.Random.Range(0, 100) < 3)
 		{
-			if(num == 0)
+			if(weaponIndex == 0)
 			{
 				AddEffect(new TroopEffect(6, 3));
 				yield return StartCoroutine(TextAnim(1658));
 			}
-			else if(num == 1)
+			else if(weaponIndex == 1)
 			{
 				AddEffect(new TroopEffect(7, 3));
 				yield return StartCoroutine(TextAnim(1659));
@@ -3756,7 +3756,7 @@ public class Troop : MonoBehaviour
 		else if(Shield != null && Shield.id == 22)
 		{
 			//* THFF
-			if((int)Faction != 1 || Informations.Instance.GetFaction(Faction).policyStatus[27].learned != 2)
+			if(Faction != 1 || Informations.Instance.GetFaction(Faction).policyStatus[27].learned != 2)
 			{
 				if(UnityEngine.Random.Range(0, 100) < 15)
 				{
@@ -4288,12 +4288,12 @@ public class Troop : MonoBehaviour
 	//* 检测带有负面效果
 	public void CheckBadBuff()
 	{
-		bool have = false;
+		bool hasBadEffect = false;
 		foreach(TroopEffect troopEffect in effectList)
 		{
 			if(troopEffect.effect.badEffect)
 			{
-				have = true;
+				hasBadEffect = true;
 				if(troopEffect.effect.id == 1)
 				{
 					onFireShow = true;
@@ -4311,7 +4311,7 @@ public class Troop : MonoBehaviour
 
 		// The material check keeps this call from failing when it runs before Awake has fetched
 		// the material.
-		if(!have && (bool)material)
+		if(!hasBadEffect && (bool)material)
 		{
 			poisonShow = false;
 			onFireShow = false;
@@ -4351,17 +4351,17 @@ public class Troop : MonoBehaviour
 		
 		//* faction policy effect
 		//BITD
-		if((int)target.Faction == 2 && Informations.Instance.GetFaction(target.Faction).policyStatus[19].learned == 2)
+		if(target.Faction == 2 && Informations.Instance.GetFaction(target.Faction).policyStatus[19].learned == 2)
 		{
 			rate -= 10;
 		}
 		//XUCC
-		if((int)Faction == 8 && Informations.Instance.GetFaction(Faction).policyStatus[29].learned == 2)
+		if(Faction == 8 && Informations.Instance.GetFaction(Faction).policyStatus[29].learned == 2)
 		{
 			rate += 10;
 		}
 		//FUF
-		if((int)Faction == 12 && Informations.Instance.GetFaction(Faction).policyStatus[29].learned == 2)
+		if(Faction == 12 && Informations.Instance.GetFaction(Faction).policyStatus[29].learned == 2)
 		{
 			rate += 10;
 		}
@@ -4423,12 +4423,12 @@ public class Troop : MonoBehaviour
 
 		//* faction policy effect
 		//CTCF
-		if((int)Faction == 9 && Informations.Instance.GetFaction(Faction).policyStatus[23].learned == 2)
+		if(Faction == 9 && Informations.Instance.GetFaction(Faction).policyStatus[23].learned == 2)
 		{
 			rate += 10;
 		}
 		//FUF
-		if((int)Faction == 12 && Informations.Instance.GetFaction(Faction).policyStatus[27].learned == 2)
+		if(Faction == 12 && Informations.Instance.GetFaction(Faction).policyStatus[27].learned == 2)
 		{
 			rate += 10;
 		}
@@ -4498,7 +4498,7 @@ public class Troop : MonoBehaviour
 
 		sr.color = new Color(srR, srG, srB, 1);
 		//* 如果是玩家控制位置，移动相机
-		if((int)Faction == Controller.playFaction)
+		if(Faction == Controller.playFaction)
 		{
 			yield return StartCoroutine(battleCtrl.MoveCam(BattleController.PointToPostion(p)));
 			battleCtrl.CheckFog();
