@@ -101,11 +101,11 @@ public class StrategyLoadState : StrategyState
 
 	private IEnumerator ILoadGame()
 	{
-		int num = owner.saveLoadCtrl.selectOrder;
-		string path = Application.persistentDataPath + "/savedata" + num + ".cg";
+		int slot = owner.saveLoadCtrl.selectOrder;
+		string path = Application.persistentDataPath + "/savedata" + slot + ".cg";
 		// The load only starts for a slot index in 0..saveSoltNum whose file exists; otherwise the
 		// click is ignored and the panel stays open.
-		if (this.instate && num >= 0 && num <= Informations.saveSoltNum && File.Exists(path))
+		if (this.instate && slot >= 0 && slot <= Informations.saveSoltNum && File.Exists(path))
 		{
 			this.instate = false;
 			this.RemoveListeners();
@@ -114,20 +114,20 @@ public class StrategyLoadState : StrategyState
 			// happens behind the fade.
 			owner.fadeOut.FakeLoad();
 			yield return new WaitForSeconds(1f);
-			RecordController.LoadGame(num);
+			RecordController.LoadGame(slot);
 			StartCoroutine(this.MoveRighft());
 			owner.fadeOut.SetLevelName("Strategy");
 		}
 		yield break;
 	}
 
-	private void SelectSlot(int num)
+	private void SelectSlot(int slot)
 	{
 		// Clicking the slot that is already selected plays no sound and changes nothing.
-		if (owner.saveLoadCtrl.selectOrder != num)
+		if (owner.saveLoadCtrl.selectOrder != slot)
 		{
             SoundController.Instance.PlaySound("Effect/UI/buttonL");
-			owner.saveLoadCtrl.SelectSlot(num, false);
+			owner.saveLoadCtrl.SelectSlot(slot, false);
 		}
 	}
 
