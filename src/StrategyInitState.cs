@@ -23,15 +23,15 @@ public class StrategyInitState : StrategyState
         owner.CreateLanes();
         owner.CreateFleets();
         owner.CreatePlanets();
-        Point m = new Point(0, 0);
+        Point camPoint = new Point(0, 0);
         Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
-        int p = faction.GetGreatestPlanet();
+        int planetId = faction.GetGreatestPlanet();
         // A non-positive result from GetGreatestPlanet is taken as the faction holding no planet;
         // the camera then falls back to a fleet led by the leader that is not lost, or stays at
         // (0,0) when there is none.
-        if (p > 0)
+        if (planetId > 0)
         {
-            m = Informations.Instance.GetPlanet(p).point;
+            camPoint = Informations.Instance.GetPlanet(planetId).point;
         }
         else
         {
@@ -39,14 +39,14 @@ public class StrategyInitState : StrategyState
             // wins.
             for (int j = faction.fleets.Count - 1; j >= 0; j--)
             {
-                Fleet fleet2 = faction.fleets[j];
-                if (fleet2.commander == faction.leader && fleet2.lost == 0)
+                Fleet fleet = faction.fleets[j];
+                if (fleet.commander == faction.leader && fleet.lost == 0)
                 {
-                    m = fleet2.point;
+                    camPoint = fleet.point;
                 }
             }
         }
-        owner.SetCam(this.owner.PointtoPos(m));
+        owner.SetCam(this.owner.PointtoPos(camPoint));
         yield return new WaitForSeconds(0.1f);
         owner.isCamControll = false;
         owner.selectPoint = new Point(-1, -1);
