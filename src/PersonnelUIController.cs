@@ -116,15 +116,15 @@ public class PersonnelUIController : MonoBehaviour
     private List<int> Commanders()
     {
         Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
-        List<int> list = new List<int> { faction.leader };
+        List<int> commanders = new List<int> { faction.leader };
         foreach (Fleet fleet in faction.fleets)
         {
-            if (!list.Contains(fleet.commander))
+            if (!commanders.Contains(fleet.commander))
             {
-                list.Add(fleet.commander);
+                commanders.Add(fleet.commander);
             }
         }
-        return list;
+        return commanders;
     }
 
     /// <summary>
@@ -133,18 +133,18 @@ public class PersonnelUIController : MonoBehaviour
     public void Show()
     {
         Faction faction = Informations.Instance.GetFaction(Controller.playFaction);
-        List<int> list = Commanders();
+        List<int> commanders = Commanders();
         int first = (page - 1) * personButtons.Count;
         for (int i = 0; i < personButtons.Count; i++)
         {
-            personButtons[i].gameObject.SetActive(first + i < list.Count);
-            if (first + i < list.Count)
+            personButtons[i].gameObject.SetActive(first + i < commanders.Count);
+            if (first + i < commanders.Count)
             {
-                personButtons[i].GetComponent<ChooseOption>().buttonText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(list[first + i]).name);
+                personButtons[i].GetComponent<ChooseOption>().buttonText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(commanders[first + i]).name);
             }
         }
         pageUp.interactable = page > 1;
-        pageDown.interactable = page * personButtons.Count < list.Count;
+        pageDown.interactable = page * personButtons.Count < commanders.Count;
         marshalText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(faction.GetChiefStaff()).name);
         counsellorText.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(faction.GetCounsellor()).name);
     }
