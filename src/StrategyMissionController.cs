@@ -197,7 +197,7 @@ public class StrategyMissionController : MonoBehaviour
     /// </summary>
     private static string MonthText(int month)
     {
-        int m = month % 12 == 0 ? 12 : month % 12;
-        return LanguageCollect.Instance.GetMenuName(1927, ((month - 1) / 12 + Informations.beginYear).ToString(), m.ToString());
+        int monthOfYear = month % 12 == 0 ? 12 : month % 12;
+        return LanguageCollect.Instance.GetMenuName(1927, ((month - 1) / 12 + Informations.beginYear).ToString(), monthOfYear.ToString());
     }
 }
