@@ -210,23 +210,23 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 commonAnim.Play("move");
                 break;
             case 11:
-                var unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                var unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                            enemy.unit.Mold;
-                var close1Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close1Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close1Unit.transform.SetParent(hitPoint, false);
                 close1Unit.transform.localScale = new Vector3(-1, 1, 1);
                 // Recolours the soldier to the attacking faction, read from enemy before the
                 // switch.
                 close1Unit.GetComponent<SwapColor>().Show(faction);
 
-                float frac1destPoint = UnityEngine.Random.Range(-0.5f, -0.3f);
-                float close1HitY = 0;
+                float closeDestX = UnityEngine.Random.Range(-0.5f, -0.3f);
+                float closeHitY = 0;
                 // A z of -0.01 draws the soldier in front of this unit's sprites at the same
                 // anchor.
-                close1Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                close1Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close1Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close1Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close1Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 // Matches the 0.8 second approach, so the "attack" swing begins when the soldier
                 // arrives.
@@ -254,7 +254,7 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close1Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close1Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close1Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close1Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 // The soldier is still parented to hitPoint, so it follows this unit's transform;
                 // SelfDestroy is given the same 0.8 seconds as the retreat so it disappears just
@@ -262,20 +262,20 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 StartCoroutine(FightController.SelfDestroy(close1Unit, 0.8f));
                 break;
             case 12:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close2Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close2Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close2Unit.transform.SetParent(hitPoint, false);
                 close2Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close2Unit.GetComponent<SwapColor>().Show(faction);
 
 
-                frac1destPoint = UnityEngine.Random.Range(-0.6f, -0.45f);
-                close1HitY = 0;
-                close2Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-0.6f, -0.45f);
+                closeHitY = 0;
+                close2Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close2Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close2Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close2Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close2Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -294,24 +294,24 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close2Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close2Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close2Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close2Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close2Unit, 0.8f));
                 break;
             case 13:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close3Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close3Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close3Unit.transform.SetParent(hitPoint, false);
                 close3Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close3Unit.GetComponent<SwapColor>().Show(faction);
 
-                frac1destPoint = UnityEngine.Random.Range(-0.7f, -0.5f);
-                close1HitY = 0;
-                close3Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-0.7f, -0.5f);
+                closeHitY = 0;
+                close3Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close3Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close3Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close3Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close3Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -331,24 +331,24 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close3Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close3Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close3Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close3Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close3Unit, 0.8f));
                 break;
             case 14:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close4Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close4Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close4Unit.transform.SetParent(hitPoint, false);
                 close4Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close4Unit.GetComponent<SwapColor>().Show(faction);
 
-                frac1destPoint = UnityEngine.Random.Range(-0.65f, -0.5f);
-                close1HitY = 0;
-                close4Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-0.65f, -0.5f);
+                closeHitY = 0;
+                close4Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close4Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close4Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close4Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close4Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -368,23 +368,23 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close4Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close4Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close4Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close4Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close4Unit, 0.8f));
                 break;
             case 15:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close5Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close5Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close5Unit.transform.SetParent(hitPoint, false);
                 close5Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close5Unit.GetComponent<SwapColor>().Show(faction);
-                frac1destPoint = UnityEngine.Random.Range(-1.3f, -1f);
-                close1HitY = 0;
-                close5Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-1.3f, -1f);
+                closeHitY = 0;
+                close5Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close5Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close5Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close5Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close5Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -404,25 +404,25 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close5Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close5Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close5Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close5Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close5Unit, 0.8f));
                 break;
             case 16:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close6Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close6Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close6Unit.transform.SetParent(hitPoint, false);
                 close6Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close6Unit.GetComponent<SwapColor>().Show(faction);
 
 
-                frac1destPoint = UnityEngine.Random.Range(-0.8f, -0.6f);
-                close1HitY = 0;
-                close6Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-0.8f, -0.6f);
+                closeHitY = 0;
+                close6Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close6Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close6Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close6Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close6Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -441,26 +441,26 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close6Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close6Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close6Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close6Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close6Unit, 0.8f));
                 break;
             case 17:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close7Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close7Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close7Unit.transform.SetParent(hitPoint, false);
                 // This soldier is drawn at 1.5 scale and 0.2 lower, so both the outward and return
                 // scales must keep the 1.5 factor or it shrinks when it turns.
                 close7Unit.transform.localScale = new Vector3(-1.5f, 1.5f, 1);
                 close7Unit.GetComponent<SwapColor>().Show(faction);
 
-                frac1destPoint = UnityEngine.Random.Range(-1.5f, -1.3f);
-                close1HitY = -0.2f;
-                close7Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-1.5f, -1.3f);
+                closeHitY = -0.2f;
+                close7Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close7Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close7Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close7Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close7Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -481,23 +481,23 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close7Unit.transform.localScale = new Vector3(1.5f, 1.5f, 1);
                 close7Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close7Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close7Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close7Unit, 0.8f));
                 break;
             case 18:
-                unit = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
+                unitPath = "Prefabs/Battle/FightEffect/CloseSoldiers/unit" +
                        enemy.unit.Mold;
-                var close8Unit = (GameObject) Instantiate(Resources.Load(unit));
+                var close8Unit = (GameObject) Instantiate(Resources.Load(unitPath));
                 close8Unit.transform.SetParent(hitPoint, false);
                 close8Unit.transform.localScale = new Vector3(-1, 1, 1);
                 close8Unit.GetComponent<SwapColor>().Show(faction);
-                frac1destPoint = UnityEngine.Random.Range(-0.6f, -0.4f);
-                close1HitY = 0;
-                close8Unit.transform.localPosition = new Vector3(-7f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-0.6f, -0.4f);
+                closeHitY = 0;
+                close8Unit.transform.localPosition = new Vector3(-7f, closeHitY, -0.01f);
                 close8Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close8Unit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                close8Unit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 close8Unit.transform.GetChild(0).GetComponent<Animator>().Play("attack");
@@ -516,26 +516,26 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 close8Unit.transform.localScale = new Vector3(1f, 1f, 1);
                 close8Unit.transform.GetChild(0).GetComponent<Animator>().Play("assault");
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                close8Unit.transform.MoveToLocal(new Vector3(-7f, close1HitY, -0.01f), 0.8f,
+                close8Unit.transform.MoveToLocal(new Vector3(-7f, closeHitY, -0.01f), 0.8f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(close8Unit, 0.8f));
                 break;
             case 19:
                 // The rammer is a full fight unit prefab for the enemy's Mold, not a soldier
                 // prefab, and SetTroop gives it the enemy's troop so that unit colours itself.
-                unit = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
-                var fightUnit = (GameObject) Instantiate(Resources.Load(unit));
+                unitPath = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
+                var fightUnit = (GameObject) Instantiate(Resources.Load(unitPath));
                 fightUnit.transform.SetParent(hitPoint, false);
                 // At scale 2 with x mirrored, the vehicle is twice its usual size and faces right
                 // toward this unit.
                 fightUnit.transform.localScale = new Vector3(-2, 2, 1);
                 fightUnit.GetComponent<IFightUnit>()
                     .SetTroop(enemy);
-                frac1destPoint = UnityEngine.Random.Range(-1.6f, -1.4f);
-                close1HitY = .25f;
+                closeDestX = UnityEngine.Random.Range(-1.6f, -1.4f);
+                closeHitY = .25f;
                 // It starts at -20, twice as far as the soldiers, so the 0.8 second approach
                 // covers about 18.5 units.
-                fightUnit.transform.localPosition = new Vector3(-20f, close1HitY, -0.01f);
+                fightUnit.transform.localPosition = new Vector3(-20f, closeHitY, -0.01f);
                 fightUnit.transform.GetChild(0).GetComponent<Animator>().Play("normal");
                 // Needs a child named "lastFire" under the first child of the prefab; Find returns
                 // null otherwise and this line throws.
@@ -545,7 +545,7 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 }
 
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                fightUnit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                fightUnit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 var ramEffect = (GameObject) Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/ramEffect"));
@@ -568,22 +568,22 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
                 // The vehicle backs off only to -12, not -20; it is destroyed after the same 0.6
                 // seconds the move takes, so it vanishes on arrival.
-                fightUnit.transform.MoveToLocal(new Vector3(-12f, close1HitY, -0.01f), 0.6f,
+                fightUnit.transform.MoveToLocal(new Vector3(-12f, closeHitY, -0.01f), 0.6f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(fightUnit, 0.6f));
                 break;
             case 20:
-                unit = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
-                var drillUnit = (GameObject) Instantiate(Resources.Load(unit));
+                unitPath = "Prefabs/Battle/Fight/fightUnit" + enemy.unit.Mold;
+                var drillUnit = (GameObject) Instantiate(Resources.Load(unitPath));
                 drillUnit.transform.SetParent(hitPoint, false);
                 drillUnit.transform.localScale = new Vector3(-2, 2, 1);
                 drillUnit.GetComponent<IFightUnit>()
                     .SetTroop(enemy);
                 // The drill stops further out, between -2.2 and -1.8, and gets a 0.2 second
                 // contact delay instead of 0.1.
-                frac1destPoint = UnityEngine.Random.Range(-2.2f, -1.8f);
-                close1HitY = .25f;
-                drillUnit.transform.localPosition = new Vector3(-20f, close1HitY, -0.01f);
+                closeDestX = UnityEngine.Random.Range(-2.2f, -1.8f);
+                closeHitY = .25f;
+                drillUnit.transform.localPosition = new Vector3(-20f, closeHitY, -0.01f);
                 drillUnit.transform.GetChild(0).GetComponent<Animator>().Play("normal");
                 foreach (var a in drillUnit.transform.GetChild(0).Find("lastFire").GetComponentsInChildren<Animator>())
                 {
@@ -591,7 +591,7 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 }
 
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                drillUnit.transform.MoveToLocal(new Vector3(frac1destPoint, close1HitY, -0.01f),
+                drillUnit.transform.MoveToLocal(new Vector3(closeDestX, closeHitY, -0.01f),
                     0.8f, EasingEquations.Linear);
                 yield return new WaitForSeconds(0.8f);
                 var drillEffect = (GameObject) Instantiate(Resources.Load("Prefabs/Battle/FightEffect/CloseShips/drillEffect"));
@@ -610,7 +610,7 @@ public class FightUnit76 : MonoBehaviour, IFightUnit
                 yield return new WaitForSeconds(0.1f);
 
                 SoundController.Instance.PlaySound("Effect/Fight/assault");
-                drillUnit.transform.MoveToLocal(new Vector3(-12f, close1HitY, -0.01f), 0.6f,
+                drillUnit.transform.MoveToLocal(new Vector3(-12f, closeHitY, -0.01f), 0.6f,
                     EasingEquations.Linear);
                 StartCoroutine(FightController.SelfDestroy(drillUnit, 0.6f));
                 break;
