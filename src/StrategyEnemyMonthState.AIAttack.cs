@@ -29,13 +29,13 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         // When a player planet is attacked, the camera moves there and the
                         // counsellor warns before the assault is resolved.
                         Faction playerFaction = Informations.Instance.GetFaction(Controller.playFaction);
-                        string s = LanguageCollect.Instance.GetMenuName(2841,
+                        string warning = LanguageCollect.Instance.GetMenuName(2841,
                             LanguageCollect.Instance.GetMenuName(playerFaction.leaderTitle),
                             factionName, 
                             LanguageCollect.Instance.GetMenuName(commander.name), 
                             planetName);
                         yield return StartCoroutine(owner.MoveCam(owner.PointtoPos(planet.point)));
-                        yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(),s));
+                        yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(),warning));
                     }
                     //攻占及轰炸成功
                     if (planet.defence <= fleet.TotalAssault)
@@ -95,9 +95,9 @@ public partial class StrategyEnemyMonthState : StrategyState {
                             commander.AIGetLevelUp();
 
                         }
-                        string s2 = LanguageCollect.Instance.GetMenuName(2151, 
+                        string captureLine = LanguageCollect.Instance.GetMenuName(2151, 
                             LanguageCollect.Instance.GetMenuName(planet.name));
-                        yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(fleet.commander, s2));
+                        yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(fleet.commander, captureLine));
                         if(commander.talent == 29)
                         {
                             int gold = UnityEngine.Random.Range(500, 2000);
@@ -108,11 +108,11 @@ public partial class StrategyEnemyMonthState : StrategyState {
                         if(oldFaction == Controller.playFaction)
                         {
                             Faction playerFaction = Informations.Instance.GetFaction(Controller.playFaction);
-                            string s1 = LanguageCollect.Instance.GetMenuName(2152,
+                            string lossReport = LanguageCollect.Instance.GetMenuName(2152,
                                 LanguageCollect.Instance.GetMenuName(playerFaction.leaderTitle),
                                 LanguageCollect.Instance.GetMenuName(faction.name),
                                 LanguageCollect.Instance.GetMenuName(planet.name));
-                            yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), s1));
+                            yield return StartCoroutine(owner.dialogueCtrl.TalkShort(playerFaction.GetCounsellor(), lossReport));
                         }
                         // Planet id 40 triggers an extra event check for the capturing faction
                         // before the fall check.
@@ -239,19 +239,19 @@ public partial class StrategyEnemyMonthState : StrategyState {
                 // for that case.
                 if (token == 1)
                 {
-                    string s = LanguageCollect.Instance.GetMenuName(2753,
+                    string report = LanguageCollect.Instance.GetMenuName(2753,
                          LanguageCollect.Instance.GetMenuName(leaderTitle),
                          LanguageCollect.Instance.GetMenuName(faction.name), 
                          LanguageCollect.Instance.GetMenuName(prisoner.name));
-                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, s));
+                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, report));
                 }
                 else if(token == 2)
                 {
-                    string s = LanguageCollect.Instance.GetMenuName(2755,
+                    string report = LanguageCollect.Instance.GetMenuName(2755,
                        LanguageCollect.Instance.GetMenuName(leaderTitle),
                        LanguageCollect.Instance.GetMenuName(faction.name),
                        LanguageCollect.Instance.GetMenuName(prisoner.name));
-                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, s));
+                    yield return  StartCoroutine(owner.dialogueCtrl.TalkShort(counsellor, report));
                 }
 
             }
