@@ -155,12 +155,12 @@ public class StrategyMissionShortCheckState : StrategyState
         // Goals with target 1 to 11 come from the military list and are reported by the chief of
         // staff. Targets of 12 and above come from the administrative list and are reported by the
         // counsellor.
-        int npc = player.GetCounsellor();
+        int adviser = player.GetCounsellor();
         if (mission.target < 12)
-            npc = player.GetChiefStaff();
+            adviser = player.GetChiefStaff();
 
         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(
-            npc,
+            adviser,
             LanguageCollect.Instance.GetMenuName(2228, missionStr)
             ));
 
@@ -410,12 +410,12 @@ public class StrategyMissionShortCheckState : StrategyState
 
         // The same adviser split as on failure: target below 12 means the chief of staff speaks,
         // otherwise the counsellor.
-        int npc = player.GetCounsellor();
+        int adviser = player.GetCounsellor();
         if (mission.target < 12)
-            npc = player.GetChiefStaff();
+            adviser = player.GetChiefStaff();
 
         yield return StartCoroutine(owner.dialogueCtrl.TalkShort(
-            npc,
+            adviser,
             LanguageCollect.Instance.GetMenuName(2229, missionStr)
             ));
 
