@@ -110,41 +110,40 @@ public partial class StrategyController : StateMachine
                             Fleet f = new Fleet(winFaction, 61, new Point(-1, -1), false);
                             f.lost = 0;
                             w.fleets.Add(f);
-                            Planet p2 = Informations.Instance.GetPlanet(40);
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
                             // Put the fleet on planet 40's own cell when it is free. Otherwise
                             // search outward from it.
-                            if (GetStrategyPoint(p2.point).fleet == null)
+                            if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = f;
-                                f.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                f.point = p2.point;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                f.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                f.point = shenduPlanet.point;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                 // Registering the fleet on its strategy point marks the cell as
                                 // taken for later placement searches.
                                 GetStrategyPoint(f.point).fleet = f;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                             else
                             {
-                                Point point3 = new Point(-1, -1);
-                                bool flag = false;
+                                Point freePoint = new Point(-1, -1);
+                                bool found = false;
                                 int n = 0;
                                 // Rings of growing radius n = 1, 2, 3… are scanned, and the first
                                 // cell without a fleet is taken. The loop only ends once such a
                                 // cell is found.
-                                while (!flag)
+                                while (!found)
                                 {
                                     n++;
-                                    List<Point> list = GetCircle(p2.point, n, false);
-                                    foreach (Point point4 in list)
+                                    foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                     {
-                                        if (GetStrategyPoint(point4).fleet == null)
+                                        if (GetStrategyPoint(circlePoint).fleet == null)
                                         {
-                                            point3 = point4;
-                                            flag = true;
+                                            freePoint = circlePoint;
+                                            found = true;
                                             break;
                                         }
                                     }
@@ -152,17 +151,17 @@ public partial class StrategyController : StateMachine
                                 // The found cell is used only if CheckPoint accepts it. Otherwise
                                 // the fleet stays in w.fleets with point (-1, -1) and no map
                                 // object.
-                                if (CheckPoint(point3))
+                                if (CheckPoint(freePoint))
                                 {
-                                    GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                    item.transform.SetParent(fleetList, false);
-                                    item.GetComponent<MapFleetController>().fleet = f;
-                                    f.controller = item.GetComponent<MapFleetController>();
-                                    item.GetComponent<MapFleetController>().Show();
-                                    f.point = point3;
-                                    item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                    GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                    fleetObject.transform.SetParent(fleetList, false);
+                                    fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                    f.controller = fleetObject.GetComponent<MapFleetController>();
+                                    fleetObject.GetComponent<MapFleetController>().Show();
+                                    f.point = freePoint;
+                                    fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                     GetStrategyPoint(f.point).fleet = f;
-                                    item.GetComponent<MapFleetController>().SortingOrder();
+                                    fleetObject.GetComponent<MapFleetController>().SortingOrder();
                                 }
                             }
                             // The leader is replaced only after the new fleet exists. The local l
@@ -254,49 +253,48 @@ public partial class StrategyController : StateMachine
                             Fleet f = new Fleet(winFaction, 61, new Point(-1, -1), false);
                             f.lost = 0;
                             w.fleets.Add(f);
-                            Planet p3 = Informations.Instance.GetPlanet(40);
-                            if (GetStrategyPoint(p3.point).fleet == null)
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                            if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = f;
-                                f.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                f.point = p3.point;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                f.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                f.point = shenduPlanet.point;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                 GetStrategyPoint(f.point).fleet = f;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                             else
                             {
-                                Point point3 = new Point(-1, -1);
-                                bool flag = false;
+                                Point freePoint = new Point(-1, -1);
+                                bool found = false;
                                 int n = 0;
-                                while (!flag)
+                                while (!found)
                                 {
                                     n++;
-                                    List<Point> list = GetCircle(p3.point, n, false);
-                                    foreach (Point point4 in list)
+                                    foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                     {
-                                        if (GetStrategyPoint(point4).fleet == null)
+                                        if (GetStrategyPoint(circlePoint).fleet == null)
                                         {
-                                            point3 = point4;
-                                            flag = true;
+                                            freePoint = circlePoint;
+                                            found = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (CheckPoint(point3))
+                                if (CheckPoint(freePoint))
                                 {
-                                    GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                    item.transform.SetParent(fleetList, false);
-                                    item.GetComponent<MapFleetController>().fleet = f;
-                                    f.controller = item.GetComponent<MapFleetController>();
-                                    item.GetComponent<MapFleetController>().Show();
-                                    f.point = point3;
-                                    item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                    GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                    fleetObject.transform.SetParent(fleetList, false);
+                                    fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                    f.controller = fleetObject.GetComponent<MapFleetController>();
+                                    fleetObject.GetComponent<MapFleetController>().Show();
+                                    f.point = freePoint;
+                                    fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                     GetStrategyPoint(f.point).fleet = f;
-                                    item.GetComponent<MapFleetController>().SortingOrder();
+                                    fleetObject.GetComponent<MapFleetController>().SortingOrder();
                                 }
                             }
                             w.leader = 61;
@@ -377,49 +375,48 @@ public partial class StrategyController : StateMachine
                             Fleet f = new Fleet(winFaction, 61, new Point(-1, -1), false);
                             f.lost = 0;
                             w.fleets.Add(f);
-                            Planet p4 = Informations.Instance.GetPlanet(40);
-                            if (GetStrategyPoint(p4.point).fleet == null)
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                            if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = f;
-                                f.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                f.point = p4.point;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                f.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                f.point = shenduPlanet.point;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                 GetStrategyPoint(f.point).fleet = f;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                             else
                             {
-                                Point point3 = new Point(-1, -1);
-                                bool flag = false;
+                                Point freePoint = new Point(-1, -1);
+                                bool found = false;
                                 int n = 0;
-                                while (!flag)
+                                while (!found)
                                 {
                                     n++;
-                                    List<Point> list = GetCircle(p4.point, n, false);
-                                    foreach (Point point4 in list)
+                                    foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                     {
-                                        if (GetStrategyPoint(point4).fleet == null)
+                                        if (GetStrategyPoint(circlePoint).fleet == null)
                                         {
-                                            point3 = point4;
-                                            flag = true;
+                                            freePoint = circlePoint;
+                                            found = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (CheckPoint(point3))
+                                if (CheckPoint(freePoint))
                                 {
-                                    GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                    item.transform.SetParent(fleetList, false);
-                                    item.GetComponent<MapFleetController>().fleet = f;
-                                    f.controller = item.GetComponent<MapFleetController>();
-                                    item.GetComponent<MapFleetController>().Show();
-                                    f.point = point3;
-                                    item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                    GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                    fleetObject.transform.SetParent(fleetList, false);
+                                    fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                    f.controller = fleetObject.GetComponent<MapFleetController>();
+                                    fleetObject.GetComponent<MapFleetController>().Show();
+                                    f.point = freePoint;
+                                    fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                     GetStrategyPoint(f.point).fleet = f;
-                                    item.GetComponent<MapFleetController>().SortingOrder();
+                                    fleetObject.GetComponent<MapFleetController>().SortingOrder();
                                 }
                             }
                             w.leader = 61;
@@ -500,49 +497,48 @@ public partial class StrategyController : StateMachine
                             Fleet f = new Fleet(winFaction, 61, new Point(-1, -1), false);
                             f.lost = 0;
                             w.fleets.Add(f);
-                            Planet p5 = Informations.Instance.GetPlanet(40);
-                            if (GetStrategyPoint(p5.point).fleet == null)
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                            if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = f;
-                                f.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                f.point = p5.point;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                f.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                f.point = shenduPlanet.point;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                 GetStrategyPoint(f.point).fleet = f;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                             else
                             {
-                                Point point3 = new Point(-1, -1);
-                                bool flag = false;
+                                Point freePoint = new Point(-1, -1);
+                                bool found = false;
                                 int n = 0;
-                                while (!flag)
+                                while (!found)
                                 {
                                     n++;
-                                    List<Point> list = GetCircle(p5.point, n, false);
-                                    foreach (Point point4 in list)
+                                    foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                     {
-                                        if (GetStrategyPoint(point4).fleet == null)
+                                        if (GetStrategyPoint(circlePoint).fleet == null)
                                         {
-                                            point3 = point4;
-                                            flag = true;
+                                            freePoint = circlePoint;
+                                            found = true;
                                             break;
                                         }
                                     }
                                 }
-                                if (CheckPoint(point3))
+                                if (CheckPoint(freePoint))
                                 {
-                                    GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                    item.transform.SetParent(fleetList, false);
-                                    item.GetComponent<MapFleetController>().fleet = f;
-                                    f.controller = item.GetComponent<MapFleetController>();
-                                    item.GetComponent<MapFleetController>().Show();
-                                    f.point = point3;
-                                    item.GetComponent<Transform>().localPosition = PointtoPos(f.point);
+                                    GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                    fleetObject.transform.SetParent(fleetList, false);
+                                    fleetObject.GetComponent<MapFleetController>().fleet = f;
+                                    f.controller = fleetObject.GetComponent<MapFleetController>();
+                                    fleetObject.GetComponent<MapFleetController>().Show();
+                                    f.point = freePoint;
+                                    fleetObject.GetComponent<Transform>().localPosition = PointtoPos(f.point);
                                     GetStrategyPoint(f.point).fleet = f;
-                                    item.GetComponent<MapFleetController>().SortingOrder();
+                                    fleetObject.GetComponent<MapFleetController>().SortingOrder();
                                 }
                             }
                             w.leader = 61;
@@ -599,7 +595,7 @@ public partial class StrategyController : StateMachine
                         // Faction 19 takes over the learned state and learning time of policies
                         // 0–29 from faction 1.
                         Faction s = Informations.Instance.GetFaction(1);
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < Informations.policyNum; i++)
                         {
                             f.policyStatus[i].learned = s.policyStatus[i].learned;
                             f.policyStatus[i].learningTime = s.policyStatus[i].learningTime;
@@ -638,49 +634,48 @@ public partial class StrategyController : StateMachine
                         // Faction 19's fleet is also placed on the map by hand below.
                         FactionFleetOut(19);
                         FactionFleetOut(winFaction);
-                        Planet p6 = Informations.Instance.GetPlanet(40);
-                        if (GetStrategyPoint(p6.point).fleet == null)
+                        Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                        if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                         {
-                            GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                            item.transform.SetParent(fleetList, false);
-                            item.GetComponent<MapFleetController>().fleet = fl;
-                            fl.controller = item.GetComponent<MapFleetController>();
-                            item.GetComponent<MapFleetController>().Show();
-                            fl.point = p6.point;
-                            item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                            GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                            fleetObject.transform.SetParent(fleetList, false);
+                            fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                            fl.controller = fleetObject.GetComponent<MapFleetController>();
+                            fleetObject.GetComponent<MapFleetController>().Show();
+                            fl.point = shenduPlanet.point;
+                            fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                             GetStrategyPoint(fl.point).fleet = fl;
-                            item.GetComponent<MapFleetController>().SortingOrder();
+                            fleetObject.GetComponent<MapFleetController>().SortingOrder();
                         }
                         else
                         {
-                            Point point3 = new Point(-1, -1);
-                            bool flag = false;
+                            Point freePoint = new Point(-1, -1);
+                            bool found = false;
                             int n = 0;
-                            while (!flag)
+                            while (!found)
                             {
                                 n++;
-                                List<Point> list = GetCircle(p6.point, n, false);
-                                foreach (Point point4 in list)
+                                foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                 {
-                                    if (GetStrategyPoint(point4).fleet == null)
+                                    if (GetStrategyPoint(circlePoint).fleet == null)
                                     {
-                                        point3 = point4;
-                                        flag = true;
+                                        freePoint = circlePoint;
+                                        found = true;
                                         break;
                                     }
                                 }
                             }
-                            if (CheckPoint(point3))
+                            if (CheckPoint(freePoint))
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = fl;
-                                fl.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                fl.point = point3;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                                fl.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                fl.point = freePoint;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                                 GetStrategyPoint(fl.point).fleet = fl;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                         }
                         // Unlike the rename branches, the map is rebuilt here before the panel
@@ -731,7 +726,7 @@ public partial class StrategyController : StateMachine
                         Faction f = Informations.Instance.GetFaction(19);
                         f.active = 1;
                         Faction s = Informations.Instance.GetFaction(1);
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < Informations.policyNum; i++)
                         {
                             f.policyStatus[i].learned = s.policyStatus[i].learned;
                             f.policyStatus[i].learningTime = s.policyStatus[i].learningTime;
@@ -761,49 +756,48 @@ public partial class StrategyController : StateMachine
                         }
                         FactionFleetOut(19);
                         FactionFleetOut(winFaction);
-                        Planet p7 = Informations.Instance.GetPlanet(40);
-                        if (GetStrategyPoint(p7.point).fleet == null)
+                        Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                        if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                         {
-                            GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                            item.transform.SetParent(fleetList, false);
-                            item.GetComponent<MapFleetController>().fleet = fl;
-                            fl.controller = item.GetComponent<MapFleetController>();
-                            item.GetComponent<MapFleetController>().Show();
-                            fl.point = p7.point;
-                            item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                            GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                            fleetObject.transform.SetParent(fleetList, false);
+                            fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                            fl.controller = fleetObject.GetComponent<MapFleetController>();
+                            fleetObject.GetComponent<MapFleetController>().Show();
+                            fl.point = shenduPlanet.point;
+                            fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                             GetStrategyPoint(fl.point).fleet = fl;
-                            item.GetComponent<MapFleetController>().SortingOrder();
+                            fleetObject.GetComponent<MapFleetController>().SortingOrder();
                         }
                         else
                         {
-                            Point point3 = new Point(-1, -1);
-                            bool flag = false;
+                            Point freePoint = new Point(-1, -1);
+                            bool found = false;
                             int n = 0;
-                            while (!flag)
+                            while (!found)
                             {
                                 n++;
-                                List<Point> list = GetCircle(p7.point, n, false);
-                                foreach (Point point4 in list)
+                                foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                 {
-                                    if (GetStrategyPoint(point4).fleet == null)
+                                    if (GetStrategyPoint(circlePoint).fleet == null)
                                     {
-                                        point3 = point4;
-                                        flag = true;
+                                        freePoint = circlePoint;
+                                        found = true;
                                         break;
                                     }
                                 }
                             }
-                            if (CheckPoint(point3))
+                            if (CheckPoint(freePoint))
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = fl;
-                                fl.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                fl.point = point3;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                                fl.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                fl.point = freePoint;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                                 GetStrategyPoint(fl.point).fleet = fl;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                         }
                         yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3389)));
@@ -855,14 +849,14 @@ public partial class StrategyController : StateMachine
                         if (sel == 0)
                         {
                             yield return StartCoroutine(dialogueCtrl.RoomTalkShort(l, LanguageCollect.Instance.GetMenuName(3394)));
-                            Planet p8 = Informations.Instance.GetPlanet(40);
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
                             // The planet's feature, trade, industry, loyalty and defence are all
                             // set to 0, and the winner loses 100 prestige.
-                            p8.feature = 0;
-                            p8.trade = 0;
-                            p8.industry = 0;
-                            p8.loyalty = 0;
-                            p8.defence = 0;
+                            shenduPlanet.feature = 0;
+                            shenduPlanet.trade = 0;
+                            shenduPlanet.industry = 0;
+                            shenduPlanet.loyalty = 0;
+                            shenduPlanet.defence = 0;
                             w.ModifyPrestige(-100);
                             SoundController.Instance.PlaySound("Effect/Siege/nuclearBomb");
                             yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3395)));
@@ -976,12 +970,12 @@ public partial class StrategyController : StateMachine
                         if (sel == 0)
                         {
                             yield return StartCoroutine(dialogueCtrl.RoomTalkShort(l, LanguageCollect.Instance.GetMenuName(3408)));
-                            Planet p9 = Informations.Instance.GetPlanet(40);
-                            p9.feature = 0;
-                            p9.trade = 0;
-                            p9.industry = 0;
-                            p9.loyalty = 0;
-                            p9.defence = 0;
+                            Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                            shenduPlanet.feature = 0;
+                            shenduPlanet.trade = 0;
+                            shenduPlanet.industry = 0;
+                            shenduPlanet.loyalty = 0;
+                            shenduPlanet.defence = 0;
                             w.ModifyPrestige(-100);
                             SoundController.Instance.PlaySound("Effect/Siege/nuclearBomb");
                             yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3409)));
@@ -1153,7 +1147,7 @@ public partial class StrategyController : StateMachine
                         Faction f = Informations.Instance.GetFaction(19);
                         f.active = 1;
                         Faction s = Informations.Instance.GetFaction(1);
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < Informations.policyNum; i++)
                         {
                             f.policyStatus[i].learned = s.policyStatus[i].learned;
                             f.policyStatus[i].learningTime = s.policyStatus[i].learningTime;
@@ -1183,49 +1177,48 @@ public partial class StrategyController : StateMachine
                         }
                         FactionFleetOut(19);
                         FactionFleetOut(winFaction);
-                        Planet p10 = Informations.Instance.GetPlanet(40);
-                        if (GetStrategyPoint(p10.point).fleet == null)
+                        Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                        if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                         {
-                            GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                            item.transform.SetParent(fleetList, false);
-                            item.GetComponent<MapFleetController>().fleet = fl;
-                            fl.controller = item.GetComponent<MapFleetController>();
-                            item.GetComponent<MapFleetController>().Show();
-                            fl.point = p10.point;
-                            item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                            GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                            fleetObject.transform.SetParent(fleetList, false);
+                            fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                            fl.controller = fleetObject.GetComponent<MapFleetController>();
+                            fleetObject.GetComponent<MapFleetController>().Show();
+                            fl.point = shenduPlanet.point;
+                            fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                             GetStrategyPoint(fl.point).fleet = fl;
-                            item.GetComponent<MapFleetController>().SortingOrder();
+                            fleetObject.GetComponent<MapFleetController>().SortingOrder();
                         }
                         else
                         {
-                            Point point3 = new Point(-1, -1);
-                            bool flag = false;
+                            Point freePoint = new Point(-1, -1);
+                            bool found = false;
                             int n = 0;
-                            while (!flag)
+                            while (!found)
                             {
                                 n++;
-                                List<Point> list = GetCircle(p10.point, n, false);
-                                foreach (Point point4 in list)
+                                foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                 {
-                                    if (GetStrategyPoint(point4).fleet == null)
+                                    if (GetStrategyPoint(circlePoint).fleet == null)
                                     {
-                                        point3 = point4;
-                                        flag = true;
+                                        freePoint = circlePoint;
+                                        found = true;
                                         break;
                                     }
                                 }
                             }
-                            if (CheckPoint(point3))
+                            if (CheckPoint(freePoint))
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = fl;
-                                fl.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                fl.point = point3;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                                fl.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                fl.point = freePoint;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                                 GetStrategyPoint(fl.point).fleet = fl;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                         }
                         yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3450)));
@@ -1309,7 +1302,7 @@ public partial class StrategyController : StateMachine
                         Faction f = Informations.Instance.GetFaction(19);
                         f.active = 1;
                         Faction s = Informations.Instance.GetFaction(1);
-                        for (int i = 0; i < 30; i++)
+                        for (int i = 0; i < Informations.policyNum; i++)
                         {
                             f.policyStatus[i].learned = s.policyStatus[i].learned;
                             f.policyStatus[i].learningTime = s.policyStatus[i].learningTime;
@@ -1339,49 +1332,48 @@ public partial class StrategyController : StateMachine
                         }
                         FactionFleetOut(19);
                         FactionFleetOut(winFaction);
-                        Planet p11 = Informations.Instance.GetPlanet(40);
-                        if (GetStrategyPoint(p11.point).fleet == null)
+                        Planet shenduPlanet = Informations.Instance.GetPlanet(40);
+                        if (GetStrategyPoint(shenduPlanet.point).fleet == null)
                         {
-                            GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                            item.transform.SetParent(fleetList, false);
-                            item.GetComponent<MapFleetController>().fleet = fl;
-                            fl.controller = item.GetComponent<MapFleetController>();
-                            item.GetComponent<MapFleetController>().Show();
-                            fl.point = p11.point;
-                            item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                            GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                            fleetObject.transform.SetParent(fleetList, false);
+                            fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                            fl.controller = fleetObject.GetComponent<MapFleetController>();
+                            fleetObject.GetComponent<MapFleetController>().Show();
+                            fl.point = shenduPlanet.point;
+                            fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                             GetStrategyPoint(fl.point).fleet = fl;
-                            item.GetComponent<MapFleetController>().SortingOrder();
+                            fleetObject.GetComponent<MapFleetController>().SortingOrder();
                         }
                         else
                         {
-                            Point point3 = new Point(-1, -1);
-                            bool flag = false;
+                            Point freePoint = new Point(-1, -1);
+                            bool found = false;
                             int n = 0;
-                            while (!flag)
+                            while (!found)
                             {
                                 n++;
-                                List<Point> list = GetCircle(p11.point, n, false);
-                                foreach (Point point4 in list)
+                                foreach (Point circlePoint in GetCircle(shenduPlanet.point, n, false))
                                 {
-                                    if (GetStrategyPoint(point4).fleet == null)
+                                    if (GetStrategyPoint(circlePoint).fleet == null)
                                     {
-                                        point3 = point4;
-                                        flag = true;
+                                        freePoint = circlePoint;
+                                        found = true;
                                         break;
                                     }
                                 }
                             }
-                            if (CheckPoint(point3))
+                            if (CheckPoint(freePoint))
                             {
-                                GameObject item = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
-                                item.transform.SetParent(fleetList, false);
-                                item.GetComponent<MapFleetController>().fleet = fl;
-                                fl.controller = item.GetComponent<MapFleetController>();
-                                item.GetComponent<MapFleetController>().Show();
-                                fl.point = point3;
-                                item.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
+                                GameObject fleetObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Strategy/fleet"));
+                                fleetObject.transform.SetParent(fleetList, false);
+                                fleetObject.GetComponent<MapFleetController>().fleet = fl;
+                                fl.controller = fleetObject.GetComponent<MapFleetController>();
+                                fleetObject.GetComponent<MapFleetController>().Show();
+                                fl.point = freePoint;
+                                fleetObject.GetComponent<Transform>().localPosition = PointtoPos(fl.point);
                                 GetStrategyPoint(fl.point).fleet = fl;
-                                item.GetComponent<MapFleetController>().SortingOrder();
+                                fleetObject.GetComponent<MapFleetController>().SortingOrder();
                             }
                         }
                         yield return StartCoroutine(dialogueCtrl.EventShort(LanguageCollect.Instance.GetMenuName(3476)));
