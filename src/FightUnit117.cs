@@ -123,46 +123,46 @@ public class FightUnit117 : MonoBehaviour, IFightUnit {
                     // A shielded beam shows a field at a random field point rather than at the hit
                     // point, and the unit plays no hit animation. fieldPoints must not be empty.
                     Transform field = fieldPoints[UnityEngine.Random.Range(0, fieldPoints.Length)];
-                    GameObject aa = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/beamField"));
-                    aa.transform.SetParent(field, false);
-                    aa.transform.localScale = new Vector3(1f, 1f, 1f);
-                    aa.GetComponent<Animator>().Play("field");
+                    GameObject beamEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/beamField"));
+                    beamEffect.transform.SetParent(field, false);
+                    beamEffect.transform.localScale = new Vector3(1f, 1f, 1f);
+                    beamEffect.GetComponent<Animator>().Play("field");
                     SoundController.Instance.PlaySound("Effect/Fight/spear");
                     // Two sounds 0.1s apart: the impact, then the field.
                     yield return new WaitForSeconds(0.1f);
                     SoundController.Instance.PlaySound("Effect/Fight/beamField");
-                    StartCoroutine(FightController.SelfDestroy(aa, 0.6f));
+                    StartCoroutine(FightController.SelfDestroy(beamEffect, 0.6f));
                     yield return new WaitForSeconds(0.2f);
                 } else {
-                    GameObject aa = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/beamHit"));
-                    aa.transform.SetParent(hitPoint, false);
-                    aa.transform.localScale = new Vector3(1f, 1f, 1f);
-                    aa.GetComponent<Animator>().Play("hit");
+                    GameObject beamEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/beamHit"));
+                    beamEffect.transform.SetParent(hitPoint, false);
+                    beamEffect.transform.localScale = new Vector3(1f, 1f, 1f);
+                    beamEffect.GetComponent<Animator>().Play("hit");
                     SoundController.Instance.PlaySound("Effect/Fight/spear");
                     // HitEffect runs alongside rather than being awaited, so its 0.7s cleanup does
                     // not lengthen this step.
                     StartCoroutine(HitEffect(hitPoint));
                     yield return new WaitForSeconds(0.1f);
-                    StartCoroutine(FightController.SelfDestroy(aa, 1f));
+                    StartCoroutine(FightController.SelfDestroy(beamEffect, 1f));
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                     commonAnim.Play("move");
                 }
                 break;
             case 6:
-                GameObject missle1 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/canoonShell"));
+                GameObject cannonShell = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/canoonShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
-                missle1.transform.SetParent(hitPoint, false);
+                cannonShell.transform.SetParent(hitPoint, false);
                 // A negative x scale mirrors the projectile so it faces toward the unit while
                 // flying in from the left.
-                missle1.transform.localScale = new Vector3(-1f, 1f, 1f);
+                cannonShell.transform.localScale = new Vector3(-1f, 1f, 1f);
                 // The shell stops 1 to 1.2 units left of the hit point, and only y varies a
                 // little, so repeated shots do not overlap exactly.
                 float ranX = UnityEngine.Random.Range(-1.2f, -1f);
                 float ranY01 = UnityEngine.Random.Range(-0.1f, 0.1f);
                 // It starts at x = -10 relative to the hit point and covers the distance in 0.5s.
-                missle1.transform.localPosition = new Vector3(-10f, ranY01, 0f);
-                missle1.transform.MoveToLocal(new Vector3(ranX, ranY01, 0f), 0.5f, EasingEquations.Linear);
+                cannonShell.transform.localPosition = new Vector3(-10f, ranY01, 0f);
+                cannonShell.transform.MoveToLocal(new Vector3(ranX, ranY01, 0f), 0.5f, EasingEquations.Linear);
                 // Both branches wait 0.5s in total before the explosion, so it appears when the
                 // tween ends. A dodge plays the dodge pose at 0.3s and shows the big blast.
                 if (dodge) {
@@ -172,90 +172,90 @@ public class FightUnit117 : MonoBehaviour, IFightUnit {
                     StartCoroutine(HitEffectBig(hitPoint));
                     // Destroyed at arrival. The tween is not awaited, so this fixed delay keeps
                     // the timing in step with it.
-                    Destroy(missle1);
+                    Destroy(cannonShell);
                     yield return new WaitForSeconds(0.2f);
                 } else {
                     yield return new WaitForSeconds(0.5f);
                     StartCoroutine(HitEffect(hitPoint));
-                    Destroy(missle1);
+                    Destroy(cannonShell);
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                 }
                 commonAnim.Play("move");
                 break;
             case 7:
-                GameObject missle2 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/missleHit"));
+                GameObject missile = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/missleHit"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
-                missle2.transform.SetParent(hitPoint, false);
-                missle2.transform.localScale = new Vector3(-1f, 1f, 1f);
+                missile.transform.SetParent(hitPoint, false);
+                missile.transform.localScale = new Vector3(-1f, 1f, 1f);
                 // This projectile stops closer, 0.4 to 0.6 units left of the hit point. Unlike the
                 // shells, it plays its own "fly" animation.
                 float ranX2 = UnityEngine.Random.Range(-0.6f, -0.4f);
                 float ranY02 = UnityEngine.Random.Range(-0.1f, 0.1f);
-                missle2.transform.localPosition = new Vector3(-10f, ranY02, 0f);
-                missle2.GetComponent<Animator>().Play("fly");
-                missle2.transform.MoveToLocal(new Vector3(ranX2, ranY02, 0f), 0.5f, EasingEquations.Linear);
+                missile.transform.localPosition = new Vector3(-10f, ranY02, 0f);
+                missile.GetComponent<Animator>().Play("fly");
+                missile.transform.MoveToLocal(new Vector3(ranX2, ranY02, 0f), 0.5f, EasingEquations.Linear);
                 if (dodge) {
                     yield return new WaitForSeconds(0.3f);
                     commonAnim.Play("dodge");
                     yield return new WaitForSeconds(0.2f);
                     StartCoroutine(HitEffectBig(hitPoint));
-                    Destroy(missle2);
+                    Destroy(missile);
                     yield return new WaitForSeconds(0.2f);
                 } else {
                     yield return new WaitForSeconds(0.5f);
                     StartCoroutine(HitEffect(hitPoint));
-                    Destroy(missle2);
+                    Destroy(missile);
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                 }
                 commonAnim.Play("move");
                 break;
             case 8:
-                GameObject missle3 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/fortShell"));
+                GameObject fortShell = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/fortShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
-                missle3.transform.SetParent(hitPoint, false);
-                missle3.transform.localScale = new Vector3(-1f, 1f, 1f);
+                fortShell.transform.SetParent(hitPoint, false);
+                fortShell.transform.localScale = new Vector3(-1f, 1f, 1f);
                 float ranX3 = UnityEngine.Random.Range(-1.2f, -1f);
                 float ranY03 = UnityEngine.Random.Range(-0.1f, 0.1f);
-                missle3.transform.localPosition = new Vector3(-10f, ranY03, 0f);
-                missle3.transform.MoveToLocal(new Vector3(ranX3, ranY03, 0f), 0.5f, EasingEquations.Linear);
+                fortShell.transform.localPosition = new Vector3(-10f, ranY03, 0f);
+                fortShell.transform.MoveToLocal(new Vector3(ranX3, ranY03, 0f), 0.5f, EasingEquations.Linear);
                 if (dodge) {
                     yield return new WaitForSeconds(0.3f);
                     commonAnim.Play("dodge");
                     yield return new WaitForSeconds(0.2f);
                     StartCoroutine(HitEffectBig(hitPoint));
-                    Destroy(missle3);
+                    Destroy(fortShell);
                     yield return new WaitForSeconds(0.2f);
                 } else {
                     yield return new WaitForSeconds(0.5f);
                     StartCoroutine(HitEffect(hitPoint));
-                    Destroy(missle3);
+                    Destroy(fortShell);
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                 }
                 commonAnim.Play("move");
                 break;
             case 9:
-                GameObject missle4 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/railgunShell"));
+                GameObject railgunShell = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/railgunShell"));
                 SoundController.Instance.PlaySound("Effect/Fight/bombFly");
-                missle4.transform.SetParent(hitPoint, false);
-                missle4.transform.localScale = new Vector3(-1f, 1f, 1f);
+                railgunShell.transform.SetParent(hitPoint, false);
+                railgunShell.transform.localScale = new Vector3(-1f, 1f, 1f);
                 float ranX4 = UnityEngine.Random.Range(-1.2f, -1f);
                 float ranY04 = UnityEngine.Random.Range(-0.1f, 0.1f);
-                missle4.transform.localPosition = new Vector3(-10f, ranY04, 0f);
-                missle4.transform.MoveToLocal(new Vector3(ranX4, ranY04, 0f), 0.5f, EasingEquations.Linear);
+                railgunShell.transform.localPosition = new Vector3(-10f, ranY04, 0f);
+                railgunShell.transform.MoveToLocal(new Vector3(ranX4, ranY04, 0f), 0.5f, EasingEquations.Linear);
                 if (dodge) {
                     yield return new WaitForSeconds(0.3f);
                     commonAnim.Play("dodge");
                     yield return new WaitForSeconds(0.2f);
                     StartCoroutine(HitEffectBig(hitPoint));
-                    Destroy(missle4);
+                    Destroy(railgunShell);
                     yield return new WaitForSeconds(0.2f);
                 } else {
                     yield return new WaitForSeconds(0.5f);
                     StartCoroutine(HitEffect(hitPoint));
-                    Destroy(missle4);
+                    Destroy(railgunShell);
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                 }
@@ -265,24 +265,24 @@ public class FightUnit117 : MonoBehaviour, IFightUnit {
                 // Same layout as id 1, with the wave prefabs and sound.
                 if (shield) {
                     Transform field = fieldPoints[UnityEngine.Random.Range(0, fieldPoints.Length)];
-                    GameObject missle5 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveField"));
-                    missle5.transform.SetParent(field, false);
-                    missle5.transform.localScale = new Vector3(1f, 1f, 1f);
-                    missle5.GetComponent<Animator>().Play("field");
+                    GameObject waveEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveField"));
+                    waveEffect.transform.SetParent(field, false);
+                    waveEffect.transform.localScale = new Vector3(1f, 1f, 1f);
+                    waveEffect.GetComponent<Animator>().Play("field");
                     SoundController.Instance.PlaySound("Effect/Fight/wave");
                     yield return new WaitForSeconds(0.1f);
                     SoundController.Instance.PlaySound("Effect/Fight/beamField");
-                    StartCoroutine(FightController.SelfDestroy(missle5, 0.6f));
+                    StartCoroutine(FightController.SelfDestroy(waveEffect, 0.6f));
                     yield return new WaitForSeconds(0.2f);
                 } else {
-                    GameObject missle5 = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveHit"));
-                    missle5.transform.SetParent(hitPoint, false);
-                    missle5.transform.localScale = new Vector3(1f, 1f, 1f);
-                    missle5.GetComponent<Animator>().Play("hit");
+                    GameObject waveEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/waveHit"));
+                    waveEffect.transform.SetParent(hitPoint, false);
+                    waveEffect.transform.localScale = new Vector3(1f, 1f, 1f);
+                    waveEffect.GetComponent<Animator>().Play("hit");
                     SoundController.Instance.PlaySound("Effect/Fight/wave");
                     StartCoroutine(HitEffect(hitPoint));
                     yield return new WaitForSeconds(0.1f);
-                    StartCoroutine(FightController.SelfDestroy(missle5, 1f));
+                    StartCoroutine(FightController.SelfDestroy(waveEffect, 1f));
                     commonAnim.Play("hit");
                     yield return new WaitForSeconds(0.3f);
                     commonAnim.Play("move");
@@ -612,11 +612,11 @@ public class FightUnit117 : MonoBehaviour, IFightUnit {
         // Death runs after any weapon case, including unknown ids. The explosion is anchored at
         // the same hitPoint, which is weapon2Point if dodge was set.
         if (dead) {
-            GameObject bb = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/blustS"));
+            GameObject blast = (GameObject)Instantiate(Resources.Load("Prefabs/Battle/FightEffect/blustS"));
             SoundController.Instance.PlaySound("Effect/Fight/bigBlust");
-            bb.transform.SetParent(hitPoint, false);
-            bb.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
-            bb.transform.GetChild(0).GetComponent<Animator>().Play("blust");
+            blast.transform.SetParent(hitPoint, false);
+            blast.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
+            blast.transform.GetChild(0).GetComponent<Animator>().Play("blust");
             commonAnim.Play("dead");
             // Awaited, so EnemyHit ends only after the 1.5s death delay, once the unit is
             // deactivated.
