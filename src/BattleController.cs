@@ -934,7 +934,7 @@ public class BattleController : StateMachine
 			{
 				// The forts share a throwaway fleet of the defender's faction. They are not part
 				// of any fleet that took part in the battle.
-				Fleet defenceDefence = new Fleet(defenceFactionId);
+				Fleet fortFleet = new Fleet(defenceFactionId);
 				
 				if (playerAttack)
 				{
@@ -943,7 +943,7 @@ public class BattleController : StateMachine
 					{
 						if (forts[i] > 0)
 						{
-							Unit fort = new Unit(forts[i], 0, defenceDefence, false);
+							Unit fort = new Unit(forts[i], 0, fortFleet, false);
 							// Each fort takes a random free fort cell, which is then removed so
 							// two forts never share one. This needs at least as many type-5 cells
 							// as forts, or Random.Range(0,0) indexes an empty list.
@@ -968,7 +968,7 @@ public class BattleController : StateMachine
 					{
 						if (forts[i] > 0)
 						{
-							Unit fort = new Unit(forts[i], 0, defenceDefence, false);
+							Unit fort = new Unit(forts[i], 0, fortFleet, false);
 							Point fortPoint = fortressPos[UnityEngine.Random.Range(0, fortressPos.Count)];
 							fortressPos.Remove(fortPoint);
 							Troop fortTroop = SettleUnit(fort, fortPoint, defenceDir, fortSide, false);
@@ -1156,26 +1156,26 @@ public class BattleController : StateMachine
 		Planet planet = Informations.Instance.GetPlanet(planetId);
 		int factionColor = Informations.Instance.GetFaction(planet.faction).colorStyle;
 
-		GameObject troopObject;
-		troopObject = Instantiate(Resources.Load("Prefabs/Battle/PlanetSprite/planetSprite" + planet.planetType + "F" + factionColor)) as GameObject;
-		troopObject.transform.SetParent(planetRoof, false);
-		troopObject.transform.localPosition = PointToPostion(point);
+		GameObject planetObject;
+		planetObject = Instantiate(Resources.Load("Prefabs/Battle/PlanetSprite/planetSprite" + planet.planetType + "F" + factionColor)) as GameObject;
+		planetObject.transform.SetParent(planetRoof, false);
+		planetObject.transform.localPosition = PointToPostion(point);
 
 		//添加扩散
-		int logLeft = point.x - 1;
-		int logRight = point.x + 1;
-		int highLeft = point.y - 1;
-		int highRight = point.y + 1;
-		for (int i = logLeft; i <= logRight; i++)
+		int minX = point.x - 1;
+		int maxX = point.x + 1;
+		int minY = point.y - 1;
+		int maxY = point.y + 1;
+		for (int i = minX; i <= maxX; i++)
 		{
-			for (int j = highLeft; j <= highRight; j++)
+			for (int j = minY; j <= maxY; j++)
 			{
 				// This marks the 3x3 block around the planet as orbit, except the (-1,-1) and
 				// (+1,+1) corners, which leaves seven tiles. The tiles are indexed directly, so a
 				// planet on the map edge will throw.
-				if (i == logLeft && j == highLeft)
+				if (i == minX && j == minY)
 					continue;
-				if (i == logRight && j == highRight)
+				if (i == maxX && j == maxY)
 					continue;
 				Point p = new Point(i, j);
 				tiles[p].orbit = true;
@@ -1209,8 +1209,8 @@ public class BattleController : StateMachine
 		// undiscovered, so the fog only ever recedes.
 		foreach (Troop t in GetFriendSide(Sides.Player))
 		{
-			int v = t.Vision;
-			foreach (Point p in GetCircle(t.point, v, true))
+			int vision = t.Vision;
+			foreach (Point p in GetCircle(t.point, vision, true))
 			{
 				GetTile(p).discover = true;
 			}
@@ -2183,7 +2183,7 @@ public class BattleController : StateMachine
 		// Destroying a unit pays the destroying side the full amount and each other side 75%,
 		// rounded down. For example, 10 gives 7. Every side still gets its share. AddTp skips
 		// sides with no fleet or no living flagship.
-		int enemyValue = (int)(TpCount * 0.75);
+		int otherSideTp = (int)(TpCount * 0.75);
 		switch (side)
 		{
 			case Sides.Player:
@@ -2193,26 +2193,26 @@ public class BattleController : StateMachine
 				}
 				if (enemyFleet != null && enemyFlagship)
 				{
-					AddTp(Sides.Enemy, enemyValue);
+					AddTp(Sides.Enemy, otherSideTp);
 				}
 				if (playerAidFleet != null && playerAidFlagship)
 				{
-					AddTp(Sides.PlayerAid, enemyValue);
+					AddTp(Sides.PlayerAid, otherSideTp);
 				}
 				if (enemyAidFleet != null && enemyAidFlagship)
 				{
-					AddTp(Sides.EnemyAid, enemyValue);
+					AddTp(Sides.EnemyAid, otherSideTp);
 				}
 				break;
 
 			case Sides.PlayerAid:
 				if (playerFleet != null && playerFlagship)
 				{
-					AddTp(Sides.Player, enemyValue);
+					AddTp(Sides.Player, otherSideTp);
 				}
 				if (enemyFleet != null && enemyFlagship)
 				{
-					AddTp(Sides.Enemy, enemyValue);
+					AddTp(Sides.Enemy, otherSideTp);
 				}
 				if (playerAidFleet != null && playerAidFlagship)
 				{
@@ -2220,14 +2220,14 @@ public class BattleController : StateMachine
 				}
 				if (enemyAidFleet != null && enemyAidFlagship)
 				{
-					AddTp(Sides.EnemyAid, enemyValue);
+					AddTp(Sides.EnemyAid, otherSideTp);
 				}
 				break;
 
 			case Sides.Enemy:
 				if (playerFleet != null && playerFlagship)
 				{
-					AddTp(Sides.Player, enemyValue);
+					AddTp(Sides.Player, otherSideTp);
 				}
 				if (enemyFleet != null && enemyFlagship)
 				{
@@ -2235,26 +2235,26 @@ public class BattleController : StateMachine
 				}
 				if (playerAidFleet != null && playerAidFlagship)
 				{
-					AddTp(Sides.PlayerAid, enemyValue);
+					AddTp(Sides.PlayerAid, otherSideTp);
 				}
 				if (enemyAidFleet != null && enemyAidFlagship)
 				{
-					AddTp(Sides.EnemyAid, enemyValue);
+					AddTp(Sides.EnemyAid, otherSideTp);
 				}
 				break;
 
 			case Sides.EnemyAid:
 				if (playerFleet != null && playerFlagship)
 				{
-					AddTp(Sides.Player, enemyValue);
+					AddTp(Sides.Player, otherSideTp);
 				}
 				if (enemyFleet != null && enemyFlagship)
 				{
-					AddTp(Sides.Enemy, enemyValue);
+					AddTp(Sides.Enemy, otherSideTp);
 				}
 				if (playerAidFleet != null && playerAidFlagship)
 				{
-					AddTp(Sides.PlayerAid, enemyValue);
+					AddTp(Sides.PlayerAid, otherSideTp);
 				}
 				if (enemyAidFleet != null && enemyAidFlagship)
 				{
@@ -3147,8 +3147,8 @@ public class BattleController : StateMachine
 				break;
 		}
 		string word = LanguageCollect.Instance.GetMenuName(2385);
-		int type = Informations.Instance.GetCommander(commanderId).flagShip;
-		if (type > 0 && Informations.Instance.GetUnitTypeData(type).type == (int)UnitType.Space)
+		int flagShipType = Informations.Instance.GetCommander(commanderId).flagShip;
+		if (flagShipType > 0 && Informations.Instance.GetUnitTypeData(flagShipType).type == (int)UnitType.Space)
 		{
 			word = LanguageCollect.Instance.GetMenuName(4733);
 		}
@@ -3229,8 +3229,8 @@ public class BattleController : StateMachine
 				break;
 		}
 		string word = LanguageCollect.Instance.GetMenuName(2386, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(commanderId).name));
-		int type = Informations.Instance.GetCommander(commanderId).flagShip;
-		if (type > 0 && Informations.Instance.GetUnitTypeData(type).type == (int)UnitType.Space)
+		int flagShipType = Informations.Instance.GetCommander(commanderId).flagShip;
+		if (flagShipType > 0 && Informations.Instance.GetUnitTypeData(flagShipType).type == (int)UnitType.Space)
 		{
 			word = LanguageCollect.Instance.GetMenuName(4734, LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(commanderId).name));
 		}
