@@ -28,11 +28,11 @@ public class SaveLoadUIController : MonoBehaviour
         public Text factionText;
 
         /// <summary>
-        /// Shows the summary of save file num, or an empty slot when there is none.
+        /// Shows the summary of the save file in slot, or an empty slot when there is none.
         /// </summary>
-        public void Show(int num)
+        public void Show(int slot)
         {
-            string path = Application.persistentDataPath + "/savedata" + num + ".cg";
+            string path = Application.persistentDataPath + "/savedata" + slot + ".cg";
             dateText.text = "";
             factionText.text = "";
             if (File.Exists(path))
@@ -115,20 +115,20 @@ public class SaveLoadUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Selects slot num and stores it in selectOrder. Saving needs a numbered slot, loading a slot
+    /// Selects slot and stores it in selectOrder. Saving needs a numbered slot, loading a slot
     /// with a save. The mode the panel was opened in decides, whatever save says: the save and load
     /// states leave their slot listeners on the buttons, so a slot click reaches both.
     /// </summary>
-    public void SelectSlot(int num, bool save)
+    public void SelectSlot(int slot, bool save)
     {
         save = saveMode;
-        selectOrder = num;
-        saveSolt0.selectButton.GetComponent<ChooseOption>().Select(num == 0 && !save);
+        selectOrder = slot;
+        saveSolt0.selectButton.GetComponent<ChooseOption>().Select(slot == 0 && !save);
         for (int i = 1; i <= Informations.saveSoltNum; i++)
         {
-            slots[i].selectButton.GetComponent<ChooseOption>().Select(i == num);
+            slots[i].selectButton.GetComponent<ChooseOption>().Select(i == slot);
         }
-        saveLoadButton.interactable = save ? num > 0 : num >= 0 && File.Exists(Application.persistentDataPath + "/savedata" + num + ".cg");
+        saveLoadButton.interactable = save ? slot > 0 : slot >= 0 && File.Exists(Application.persistentDataPath + "/savedata" + slot + ".cg");
     }
 
     public void PageUp(bool save)
