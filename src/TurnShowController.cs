@@ -23,26 +23,26 @@ public class TurnShowController : MonoBehaviour {
             Destroy(flagBack.GetChild(j).gameObject);
         }
         int colorStyle = Informations.Instance.GetFaction(Controller.playFaction).colorStyle;
-        GameObject go1 = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + colorStyle.ToString()));
-        go1.transform.SetParent(flagBack, false);
+        GameObject flagObject = (GameObject)Instantiate(Resources.Load("Prefabs/UI/Strategy/FlagRound/flagRound" + colorStyle.ToString()));
+        flagObject.transform.SetParent(flagBack, false);
         
 
-        int com = 0;
+        int commanderId = 0;
         if (bCtrl.sideTurn[bCtrl.currentSide] == Sides.Player && bCtrl.playerFleet != null)
         {
-            com = bCtrl.playerFleet.commander;
+            commanderId = bCtrl.playerFleet.commander;
         }
         else if (bCtrl.sideTurn[bCtrl.currentSide] == Sides.PlayerAid && bCtrl.playerAidFleet != null)
         {
-            com = bCtrl.playerAidFleet.commander;
+            commanderId = bCtrl.playerAidFleet.commander;
         }
         else
         {
             // Any side other than a present player or player aid fleet shows commander id
             // playFaction + 100.
-            com = Controller.playFaction + 100;
+            commanderId = Controller.playFaction + 100;
         }
-        fleetName.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(com).name) + LanguageCollect.Instance.GetMenuName(2339);
+        fleetName.text = LanguageCollect.Instance.GetMenuName(Informations.Instance.GetCommander(commanderId).name) + LanguageCollect.Instance.GetMenuName(2339);
         turnNum.text = LanguageCollect.Instance.GetMenuName(2338) + "    " + bCtrl.turnCount;
     }
 }
