@@ -269,10 +269,10 @@ public partial class StrategyEnemyMonthState : StrategyState {
 				{
 					if(report.defenceFleet != null)
 					{
-						Commander coCommand = Informations.Instance.GetCommander(report.defenceFleet.commander);
-						if(coCommand.star < 10 && coCommand.exp >= coCommand.StarExpTable[coCommand.star])
+						Commander defenceCommander = Informations.Instance.GetCommander(report.defenceFleet.commander);
+						if(defenceCommander.star < 10 && defenceCommander.exp >= defenceCommander.StarExpTable[defenceCommander.star])
 						{
-							coCommand.AIGetLevelUp();
+							defenceCommander.AIGetLevelUp();
 						}
 						report.defenceFleet.controller.Show();	
 					}
@@ -368,10 +368,10 @@ public partial class StrategyEnemyMonthState : StrategyState {
 				{
 					if(report.defenceFleet != null)
 					{
-						Commander coCommand = Informations.Instance.GetCommander(report.defenceFleet.commander);
-						if(coCommand.star < 10 && coCommand.exp >= coCommand.StarExpTable[coCommand.star])
+						Commander defenceCommander = Informations.Instance.GetCommander(report.defenceFleet.commander);
+						if(defenceCommander.star < 10 && defenceCommander.exp >= defenceCommander.StarExpTable[defenceCommander.star])
 						{
-							coCommand.AIGetLevelUp();
+							defenceCommander.AIGetLevelUp();
 						}
 						report.defenceFleet.controller.Show();	
 					}
