@@ -1431,11 +1431,11 @@ public partial class StrategyController : StateMachine
                                             // The commander collection is indexed by commander id
                                             // minus 1. It is granted only for the player, and only
                                             // for ids listed in Informations.commandnerArrays.
-                                            int s = fleet.commander - 1;
+                                            int collectionIndex = fleet.commander - 1;
                                             List<int> plist = new List<int>(Informations.commandnerArrays);
-                                            if (!Controller.commanderCollections[s] && plist.Contains(s))
+                                            if (!Controller.commanderCollections[collectionIndex] && plist.Contains(collectionIndex))
                                             {
-                                                RecordController.GainCommanderCollection(s);
+                                                RecordController.GainCommanderCollection(collectionIndex);
                                             }
                                         }
                                         for (int t = 0; t < fleet.units.Count; t++)
