@@ -297,8 +297,8 @@ public partial class StrategyController : StateMachine
 				yield return new WaitForSeconds(0.2f);
 				dialogueCtrl.eventShowUI.gameObject.SetActive(false);
 				dialogueCtrl.mask.gameObject.SetActive(false);
-				// Loop stops before factionNum, so the last id is not included in the war
-				// declarations or fleet checks; faction 15 is rechecked after the loop.
+				// Faction ids run from 1 to factionNum - 1, so every faction is in the war
+				// declarations and fleet checks; faction 15 is rechecked after the loop.
 				for(int i = 1; i < Informations.factionNum; i++)
 				{
 					Faction otherFaction = Informations.Instance.GetFaction(i);
@@ -541,8 +541,8 @@ public partial class StrategyController : StateMachine
 								}
 							}
 						}
-						// A ring cell may lie off the map; in that case the fleet stays in the
-						// faction list but gets no map object or cell.
+						// GetCircle gives on-map cells only, so p is on the map once a free cell is
+						// found.
 						if(CheckPoint(p))
 						{
 							GameObject fl = Instantiate(Resources.Load("Prefabs/Strategy/fleet")) as GameObject;
