@@ -99,7 +99,7 @@ public class BattleOtherTurnState : BattleState
         List<Troop> actTroops = GetActroops();
         yield return StartCoroutine(CheckTacticSkill());
 
-        while (actTroops.Count > 0)
+        while (actTroops.Count > 0 && !battleEnd)
         {
             // One action per pass: the single highest-scoring act across all ready troops, not one
             // act per troop.
@@ -1262,9 +1262,9 @@ public class BattleOtherTurnState : BattleState
             for (int i = 0; i < 2; i++)
             {
                 int actOrder = i;
-                // Weapons are skipped when unaffordable, or under effects 3, 5, 6 or 12. Unlike
-                // the ambush and counter checks, 6 here blocks both slots.
-                if (troop.Weapons[i] != null && troop.currentEnergy >= troop.Weapons[i].Energy && !troop.EffectListContain(3) && !troop.EffectListContain(5) && !troop.EffectListContain(6) && !troop.EffectListContain(12))
+                // Weapons are skipped when unaffordable, or under effects 3, 5 or 12; as in the
+                // ambush and counter checks, 6 blocks slot 0 and 7 blocks slot 1.
+                if (troop.Weapons[i] != null && troop.currentEnergy >= troop.Weapons[i].Energy && !troop.EffectListContain(3) && !troop.EffectListContain(5) && !troop.EffectListContain(i == 0 ? 6 : 7) && !troop.EffectListContain(12))
                 {
                     List<Point> points = new List<Point>();
                     switch (troop.Weapons[i].ability.id)
@@ -3003,8 +3003,8 @@ public class BattleOtherTurnState : BattleState
     /// </summary>
     void CheckBattleEnd()
     {
-        // Turn 1 never ends the battle.
-        if (owner.turnCount > 1)
+        // Turn 1 never ends the battle, and a battle that has ended is not reported again.
+        if (owner.turnCount > 1 && !battleEnd)
         {
             bool isKill = true;
 

@@ -241,26 +241,80 @@ public class BattleTests
         Assert.Empty(Runtime.errors);
     }
 
+    /// <summary>
+    /// Ends the player's turn and answers each attack and line until the turn comes back or the
+    /// battle ends; returns every battle report written on the way.
+    /// </summary>
+    private static List<BattleReport> EnemyTurn(GamePlayer player, BattleController battle)
+    {
+        List<BattleReport> reports = new List<BattleReport>();
+        player.Execute("click turnEndButton");
+        player.Wait(1);
+        Assert.Equal(Sides.Enemy, battle.sideTurn[battle.currentSide]);
+        for (int i = 0; i < 1200 && !(battle.CurrentState is BattlePlayerTurnState) && battle.battleEndCtrl.resultText.text.Length == 0; i++)
+        {
+            // Each attack on the player's troops waits for the answer to be chosen.
+            if (battle.fightCheckCtrl.gameObject.activeSelf)
+            {
+                player.Execute("click fightCheckCtrl.counterFightButton");
+            }
+            if (battle.dialogueCtrl.okButton.gameObject.activeInHierarchy)
+            {
+                player.Execute("click dialogueCtrl.okButton");
+            }
+            BattleReport report = Informations.Instance.battleReport;
+            if (report != null && !reports.Contains(report))
+            {
+                reports.Add(report);
+            }
+            player.Wait(0.05f);
+        }
+        return reports;
+    }
+
     [Fact]
     public void TheEnemyActsInItsTurnAndTheTurnComesBack()
     {
         GamePlayer player = StartBattle(out BattleController battle);
         List<Point> before = battle.enemyTroops.Select(t => t.point).ToList();
-        player.Execute("click turnEndButton");
-        player.Wait(1);
-        Assert.Equal(Sides.Enemy, battle.sideTurn[battle.currentSide]);
-        // Each attack on the player's troops waits for the answer to be chosen.
-        for (int i = 0; i < 60 && player.Execute("state") != "scene Battle state BattlePlayerTurnState"; i++)
-        {
-            if (battle.fightCheckCtrl.gameObject.activeSelf)
-            {
-                player.Execute("click fightCheckCtrl.counterFightButton");
-            }
-            player.Wait(1);
-        }
+        EnemyTurn(player, battle);
         Assert.Equal("scene Battle state BattlePlayerTurnState", player.Execute("state"));
         Assert.Equal(2, battle.turnCount);
         Assert.NotEqual(before, battle.enemyTroops.Select(t => t.point).ToList());
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void AnEnemyWhoseFirstWeaponIsLockedFiresItsSecond()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        // Effect 6 locks the first weapon alone; the battleship and the cruiser still have their second.
+        foreach (Troop t in battle.enemyTroops)
+        {
+            t.AddEffect(new TroopEffect(6, 2));
+        }
+        int energy = battle.enemyTroops.Sum(t => t.currentEnergy);
+        EnemyTurn(player, battle);
+        Assert.True(battle.enemyTroops.Sum(t => t.currentEnergy) < energy);
+        Assert.Empty(Runtime.errors);
+    }
+
+    [Fact]
+    public void TheEnemyThatDestroysTheLastShipWinsWithOneReport()
+    {
+        GamePlayer player = StartBattle(out BattleController battle);
+        // Turn 1 never ends the battle.
+        EnemyTurn(player, battle);
+        player.Wait(1);
+        foreach (Troop t in battle.playerTroops)
+        {
+            t.currentPower = 1;
+        }
+        List<BattleReport> reports = EnemyTurn(player, battle);
+        Assert.Equal("scene Battle state BattleEndingState", player.Execute("state"));
+        Assert.All(battle.playerTroops, t => Assert.True(t.isDestory));
+        BattleReport report = Assert.Single(reports);
+        Assert.Equal(2, report.result);
         Assert.Empty(Runtime.errors);
     }
 
