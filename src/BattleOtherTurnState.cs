@@ -5024,11 +5024,13 @@ public class BattleOtherTurnState : BattleState
                                     {
                                         targetPoint = randomPointA[UnityEngine.Random.Range(0, randomPointA.Count)];
                                         randomPointA.Remove(targetPoint);
+                                        randomPointB.Remove(targetPoint);
                                     }
                                     else
                                     {
                                         targetPoint = randomPointB[UnityEngine.Random.Range(0, randomPointB.Count)];
                                         randomPointB.Remove(targetPoint);
+                                        randomPointA.Remove(targetPoint);
                                     }
 
                                     yield return StartCoroutine(checkTroop.TroopTransfer(targetPoint));
