@@ -2736,8 +2736,7 @@ public class BattleOtherTurnState : BattleState
 
 
         int slot = 0;
-        // Reads Weapons[1] without a null check, so the firer must have a second weapon here.
-        if (troop.Weapons[1].ability.id == 3)
+        if (troop.Weapons[1] != null && troop.Weapons[1].ability.id == 3)
         {
             slot = 1;
         }
